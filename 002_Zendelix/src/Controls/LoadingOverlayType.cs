@@ -1,0 +1,8 @@
+namespace Zendelix.Controls
+{
+    public enum LoadingOverlayType
+    {
+        Default,
+        Counter
+    }
+}

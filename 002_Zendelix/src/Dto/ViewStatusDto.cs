@@ -1,0 +1,7 @@
+namespace Zendelix.Dto
+{
+    public sealed class ViewStatusDto
+    {
+        public bool IsVoted { set; get; }
+    }
+}

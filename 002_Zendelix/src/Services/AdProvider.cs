@@ -1,0 +1,8 @@
+namespace Zendelix.Services
+{
+    public enum AdProvider
+    {
+        MoPub,
+        AdMob
+    }
+}

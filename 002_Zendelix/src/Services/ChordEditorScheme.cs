@@ -1,0 +1,8 @@
+namespace Zendelix.Services
+{
+    public enum ChordEditorScheme
+    {
+        Color = 1,
+        Green
+    }
+}

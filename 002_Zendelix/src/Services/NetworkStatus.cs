@@ -1,0 +1,9 @@
+namespace Zendelix.Services
+{
+    public enum NetworkStatus
+    {
+        NotReachable,
+        ReachableViaCarrierDataNetwork,
+        ReachableViaWiFiNetwork
+    }
+}

@@ -1,0 +1,9 @@
+namespace Zendelix.Services
+{
+    public enum RelatedChordsMode
+    {
+        Off,
+        PrimaryRelated,
+        PrimaryChordType
+    }
+}

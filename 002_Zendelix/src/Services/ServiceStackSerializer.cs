@@ -1,0 +1,25 @@
+using ServiceStack.Text;
+namespace Zendelix.Services
+{
+    public sealed partial class ServiceStackSerializer : ISerializer
+    {
+        internal static void InitConfig(bool addDefaultXmlNamespace)
+        {
+            JsConfig.ExcludeTypeInfo = true;
+            JsConfig.IncludeNullValues = true;
+            JsConfig<Semitone>.SerializeFn = st =>
+            {
+                if (st.Accidental.HasValue == false)
+                    return st.Value.ToString();
+
+                if (st.Accidental == AccidentalType.Sharp)
+                    return $"{st.Value}#";
+
+                if (st.Accidental == AccidentalType.Flat)
+                    return $"{st.Value}b";
+
+                return st.Value.ToString();
+            };
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Zendelix.UI
+{
+    public enum ColorMode
+    {
+        Value,
+        Clear
+    }
+}

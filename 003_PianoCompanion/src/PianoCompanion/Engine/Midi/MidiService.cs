@@ -1,0 +1,9 @@
+using NAudio.Midi;
+
+namespace PianoCompanion.Engine.Midi {
+	public sealed class MidiService {
+		public static void ExportMidi (string path, MidiEventCollection em)
+		{
+		}
+	}
+}

@@ -1,0 +1,18 @@
+namespace PianoCompanion.Engine.Sequencer
+{
+    public enum TrackItemType
+    {
+        Silence,
+
+        Chord,
+
+        Formula
+    }
+
+    public enum PlayMode
+    {
+        Default,
+
+        Arpeggio,
+    }
+}

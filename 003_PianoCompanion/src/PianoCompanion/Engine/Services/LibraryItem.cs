@@ -1,0 +1,100 @@
+using System;
+
+using Zendelix.Extensions;
+using Zendelix.Scores.Scheme;
+using Zendelix.Services;
+using Zendelix.EventArguments;
+
+namespace PianoCompanion.Engine.Services
+{
+  public sealed class LibraryItem
+  {
+    #region Data
+
+    string _name;
+
+    int _id;
+    int? _parentId;
+    int _inversion;
+    int[] _formula;
+    int _root;
+
+    LibraryItemType _type;
+    #endregion
+
+    #region Properties
+
+    public string Name
+    {
+      set
+      {
+        _name = value;
+      }
+    }
+
+    public int Id
+    {
+      set
+      {
+        _id = value;
+      }
+    }
+
+    public int? ParentId
+    {
+      set
+      {
+        _parentId = value;
+      }
+    }
+
+    public int Inversion
+    {
+      set
+      {
+        _inversion = value;
+      }
+    }
+
+    public int[] Formula
+    {
+      set
+      {
+        _formula = value;
+      }
+    }
+
+    public int Root
+    {
+      get { return _root; }
+    }
+
+    public Semitone Semitone
+    {
+      set
+      {
+      }
+    }
+
+    public LibraryItemType Type
+    {
+      set
+      {
+        _type = value;
+      }
+    }
+
+    #endregion
+
+    #region Ctor
+
+    public LibraryItem (string name, Chord chord)
+    { }
+
+    public LibraryItem (Scale scale)
+    {
+    }
+
+    #endregion
+  }
+}

@@ -1,0 +1,61 @@
+using Zendelix.Services;
+using System;
+using System.IO;
+
+using SQLite;
+using PianoCompanion.Dto;
+using PianoCompanion.Engine.Services.Chords;
+using PianoCompanion.Engine.Services.Chords.Common;
+using PianoCompanion.Engine.Sequencer;
+using PianoCompanion.Engine.Dto;
+
+namespace PianoCompanion.Engine.Services
+{
+    public sealed partial class LocalStorage : ILocalStorage, IDisposable
+    {
+        SQLiteConnection _conn;
+		ISerializer _serializer;
+
+        public LocalStorage(ISerializer serializet)
+        {
+            _serializer = serializet;
+        }
+
+        public bool HasChords
+        {
+            get
+            {
+                return _conn.Table<LocalChord>().Count() > 0;
+            }
+        }
+
+        public bool HasScales
+        {
+            get
+            {
+                return _conn.Table<LocalScale>().Count() > 0;
+            }
+        }
+        
+        void Init()
+        {
+            string folder = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
+			_conn = new SQLiteConnection(System.IO.Path.Combine(folder, "pianocompanion.sqlite"), SQLiteOpenFlags.ReadWrite | SQLiteOpenFlags.Create, true);
+        }
+
+        void InitVersion()
+        {
+            string folder = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
+			_conn = new SQLiteConnection(Path.Combine(folder, "pianocompanion.sqlite"), SQLiteOpenFlags.ReadWrite | SQLiteOpenFlags.Create, true);
+        }
+
+        #region IDisposable implementation
+
+        public void Dispose()
+        {
+            _conn.Dispose();
+        }
+
+        #endregion
+	}
+}

@@ -1,0 +1,96 @@
+using System;
+
+using PianoCompanion.Engine.Sequencer;
+
+using Zendelix.EventArguments;
+
+namespace PianoCompanion.Engine.Services
+{
+  public abstract class Player
+  {
+    #region Events
+
+    /// <summary>
+    /// Проигрывание завершено
+    /// </summary>
+    public event EventHandler<EventArgs> Stopped;
+
+    /// <summary>
+    /// Проигрывание началось
+    /// </summary>
+    public event EventHandler<EventArgs> Playing;
+
+    public event EventHandler<TrackItemChangedEventArgs> TrackItemChanged;
+
+    #endregion
+
+    #region Handlers
+
+    protected void OnStopped (EventArgs e)
+    {
+      if (Stopped != null) Stopped (this, e);
+    }
+
+    protected void OnPlaying (EventArgs e)
+    {
+      if (Playing != null) Playing (this, e);
+    }
+
+    public void OnTrackItemChanged (TrackItemChangedEventArgs e)
+    {
+      if (TrackItemChanged != null)
+        TrackItemChanged (this, e);
+    }
+
+    #endregion
+
+    #region Public
+    
+    /// <summary>
+    /// Проиграть аккорд по переданной формуле
+    /// </summary>
+    /// <param name="formula">Формула аккорда</param>
+    /// <param name="octave">Октава</param>
+    public abstract void PlayChordForFormula (int[] formula, int octave = 4);
+
+    public abstract void PlayTrack (PianoCompanion.Engine.Sequencer.Track track, double tempo);
+
+    /// <summary>
+    /// Проиграть арпеджио по переданной формуле
+    /// </summary>
+    public abstract void PlayArpeggio (int[] formula, int? tempo = null, int octave = 4);
+
+    /// <summary>
+    /// Установить инструмент
+    /// </summary>
+    public abstract void SetInstrument (byte instrument);
+
+    /// <summary>
+    /// Начать проигрывание
+    /// </summary>
+    public void PlayTrackItem (PianoCompanion.Engine.Sequencer.TrackItem item)
+    {
+    }
+
+    public abstract void NoteOn (Int32 pitch, Int32 velocity);
+
+    public abstract void NoteOff (int pitch);
+
+    public abstract void Stop ();
+
+    #endregion
+
+    #region Public interface
+
+    public abstract void Init ();
+
+    /// <summary>
+    /// Остановить движок рендеринга синтезатора.
+    /// </summary>
+    public abstract void StopEngine ();
+
+    #endregion
+
+
+  }
+}

@@ -1,0 +1,338 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Zendelix.Services;
+using PianoCompanion.Engine.Dto;
+using PianoCompanion.Engine.Sequencer;
+using System.Threading.Tasks;
+using Zendelix.Dto;
+
+namespace PianoCompanion.Engine.Services
+{
+	public sealed class ScaleService
+	{
+		private Dictionary<int, Scale> scales;
+
+		public Dictionary<int, Scale> Scales
+		{
+			get { return scales; }
+			private set { scales = value; }
+		}
+
+		private List<Scale> allScales;
+
+		public readonly static int[] PopularScalesIds = { 1, 19, 121, 122, 4, 5, 6, 29, 15, 25, 130 };
+
+		private List<Scale> popularScales;
+
+		public IList<Scale> PopularScales
+		{
+			get { return popularScales; }
+		}
+
+		public Scale Major { get; private set; }
+
+		public Scale NaturalMinor { get; private set; }
+
+		public Scale HarmonicMinor { get; private set; }
+
+		ILocalStorage _localStorage;
+
+		ISettingsManager _settingsManager;
+
+		ServiceClient _serviceClient;
+
+		Settings _settings;
+
+		List<Scale> _favouriteScales;
+
+		event EventHandler<EventArgs> favouriteScalesChanged;
+
+		Dictionary<int, List<FingeringShortDto>> fetchedFingeringCache = new Dictionary<int, List<FingeringShortDto>>(100);
+
+		static Dictionary<string, List<Chord>> _generateChordListCache = new Dictionary<string, List<Chord>>();
+
+		Dictionary<string, AccidentalPosition[]> _majorDegrees;
+
+		public ScaleService(ISettingsManager settingsManager, ILocalStorage localStorage, ServiceClient serviceClient, Settings settings)
+		{
+			_localStorage = localStorage;
+			_settingsManager = settingsManager;
+			_serviceClient = serviceClient;
+			_settings = settings;
+
+			_settingsManager.SetSerializer<List<int>>();
+			_favouriteScales = new List<Scale>();
+		}
+
+		void LoadScales()
+		{
+			allScales = _localStorage.GetScales().ToList();
+
+			Scales = new Dictionary<int, Scale>(allScales.Count);
+
+			for (int i = 0; i < allScales.Count; i++)
+			{
+				allScales[i].IsCustom = allScales[i].Id > 0;
+				allScales[i].Id = i + 1;
+				Scales.Add(allScales[i].Id, allScales[i]);
+				if (allScales[i].Id == 1)
+				{
+					Major = allScales[i];
+				}
+				else if (allScales[i].Id == 2)
+				{
+					NaturalMinor = allScales[i];
+				}
+				else if (allScales[i].Id == 22)
+				{
+					HarmonicMinor = allScales[i];
+				}
+			}
+
+			popularScales = new List<Scale>();
+			sortPopular(PopularScalesIds, popularScales);
+		}
+
+		public event EventHandler<EventArgs> FavouriteScalesChanged
+		{
+			add
+			{
+				favouriteScalesChanged += value;
+			}
+			remove
+			{
+				favouriteScalesChanged -= value;
+			}
+		}
+
+		public void AddRemoveFavouriteScale(int scaleId, bool isFavourite)
+		{
+			if (isFavourite)
+			{
+				_favouriteScales.Remove(Scales[scaleId]);
+			}
+			else
+			{
+				_favouriteScales.Add(Scales[scaleId]);
+			}
+
+			_settingsManager.Save(_favouriteScales.Select(o => o.Id).ToList(), settings => settings.UserFavouriteScalesIds);
+
+			if (favouriteScalesChanged != null)
+			{
+				favouriteScalesChanged(this, new EventArgs());
+			}
+		}
+
+		public void AddCustomScale(Scale scale)
+		{
+			scale.Id = Scales.Count + 1;
+			scale.IsCustom = true;
+			_localStorage.SaveScale(scale);
+			Scales.Add(scale.Id, scale);
+		}
+
+		public void UpdateCustomScale(Scale scale)
+		{
+			_localStorage.SaveScale(scale);
+		}
+
+		public void RemoveCustomScale(Scale scale)
+		{
+			scale.IsRemoved = true;
+			_localStorage.SaveScale(scale);
+		}
+
+		public IEnumerable<Scale> FavouriteScales
+		{
+			get
+			{
+				return _favouriteScales;
+			}
+		}
+
+		public void CalculateScaleChordsForTrack(Track track, Scale scale, ChordService chordService, TrackItem item = null)
+		{
+			track.Scale = Scales[scale.Id];
+			track.Key = item != null ? item.Key : track.Key;
+
+			foreach (var ti in track.Items.Where(o=>o.Type == TrackItemType.Chord && (item == null || o == item)))
+			{
+				if (ti.IsChordCalculated && item == null)
+				{
+					continue;
+				}
+
+				ti.Scale = track.Scale;
+
+				track.Items[track.Items.IndexOf(ti)] = ti;
+
+				var index = -1;
+
+				var relativeChord = Scales[scale.Id].Chords.First(o => o.Chord == ti.MasterChord);
+
+				List<Chord> chords = null;
+
+				if (ti.InstrumentType != Instrument.Piano)
+				{
+					chords = chordService.GetFullChords().Where(o => o.Root == "C" && o.Notes.Count == 3).ToList();
+				}
+				else
+				{
+					var cacheKey = relativeChord.Name + scale.Id + ti.Scale.Chords.Count;
+
+					if (_generateChordListCache.ContainsKey(cacheKey))
+					{
+						chords = _generateChordListCache[cacheKey];
+					}
+					else
+					{
+						var name = relativeChord.Notes[0].Name;
+
+						if (ti.Scale.Chords.Count(o => o.Notes.Count == 3 && o.Notes[0].Name == relativeChord.Notes[0].Name) > 1)
+						{
+							name = relativeChord.Name;
+						}
+						chords = chordService.GetChordsForScale(ti.Scale, name, true);
+						_generateChordListCache.Add(cacheKey, chords);
+					}
+				}
+
+				foreach (var chord in chords)
+				{
+					index++;
+
+					var c = chord.Clone();
+
+					c.Root = ti.MasterChord.Notes[0].Name;
+					c.Name += " (-" + (chord.Root) + ")";
+
+					if (index == 0)
+					{
+						ti.Chord = ti.MasterChord ?? c;
+
+						ti.Notes.Clear();
+
+						foreach (var n in c.Notes)
+						{
+							ti.Notes.Add(n.Index);
+						}
+
+						ti.IsChordCalculated = true;
+						ti.Sequence = index;
+					}
+				}
+			}
+		}
+		void sortPopular(int [] neededScales, List<Scale> ps)
+		{
+			foreach (var s in Scales.Values)
+			{
+				if (neededScales.Contains(s.Id))
+				{
+					ps.Add(s);
+				}
+			}
+			ps.Sort(new ScaleComparer(neededScales, this));
+		}
+
+		void InitScales()
+		{
+			foreach (var s in Scales.Values)
+			{
+				if (s.Chords.Count > 0 && s.Chords[0].Chord.Notes[0].Name != "C" && s.Chords[0].Chord.Notes[0].Name != "D")
+				{
+					foreach (var ch in s.Chords)
+					{
+						var first = PianoCompanion.Engine.Services.Chords.Chords.Process(ch.Chord.Notes[0].Name, PianoCompanion.Engine.Services.Chords.Common.Note.Names.IndexOf(ch.Key) - PianoCompanion.Engine.Services.Chords.Common.Note.Names.IndexOf("C"));
+						var last = System.Text.RegularExpressions.Regex.Replace(ch.Chord.Input, @"(?<=^([CDEFGAB][#b]?))(.*?)(?=(/|$))", first.Notes[0].Name);
+					}
+				}
+			}
+		}
+
+		public async Task<FingeringShortDto> GetScaleFingering(int scaleId)
+		{
+			if (fetchedFingeringCache.ContainsKey(scaleId))
+			{
+				return fetchedFingeringCache[scaleId].Where(o=>o.InstrumentId == 34).FirstOrDefault();
+			}
+			return null;
+		}
+
+		public async Task<FingeringShortDto> UploadFingering(FingeringDto fingeringDto, int scaleId)
+		{
+			if (_settings.UserProfile.Identity == null)
+				return null;
+
+			var result = await _serviceClient.ScaleFingerings.Save(fingeringDto, Scales[scaleId], _settings.UserProfile.Identity);
+
+			if (!fetchedFingeringCache.ContainsKey(scaleId))
+			{
+				fetchedFingeringCache.Add(scaleId, new List<FingeringShortDto>());
+			}
+
+			fetchedFingeringCache[scaleId].Add(result);
+
+			return result;
+		}
+
+		public async Task<FingeringShortDto> GetScaleFingering(Scale scale, bool forceFetch = false)
+		{
+			string socialId = _settings.UserProfile.Identity;
+
+			if (!fetchedFingeringCache.ContainsKey(scale.Id) || forceFetch)
+			{
+			    fetchedFingeringCache[scale.Id] =
+			        await _serviceClient.ScaleFingerings.ShortList(scale,
+			            _settingsManager.Settings.UserProfile.Identity);
+			}
+
+			var ff = fetchedFingeringCache[scale.Id].Any(o => o.InstrumentId == 34);
+
+			var result = ff ? fetchedFingeringCache[scale.Id].FirstOrDefault(o => o.InstrumentId == 34 && o.Identity == socialId) : null;
+
+			if (result != null)
+			{
+				return result;
+			}
+			else
+			{
+				return ff ? fetchedFingeringCache[scale.Id].FirstOrDefault(o => o.InstrumentId == 34 && o.Identity == null) : null;
+			}
+		}
+		public sealed class ScaleComparer : IComparer<Scale>
+		{
+			int[] _nf;
+			ScaleService _ss;
+
+			public ScaleComparer(int[] neededScales, ScaleService ss)
+			{
+				_nf = neededScales;
+				_ss = ss;
+			}
+			#region IComparer implementation
+
+			public int Compare(Scale x, Scale y)
+			{
+				return Array.IndexOf(_nf, x.Id).CompareTo(Array.IndexOf(_nf, y.Id));
+			}
+
+			#endregion
+		}
+
+		public sealed class WeightedScale
+		{
+			Scale hm;
+			public Scale Scale { set { hm = value; } }
+			float hn;
+			public float Weight { set { hn = value; } }
+			public WeightedScale(Scale scale, float weight)
+			{
+				hm = scale;
+				hn = weight;
+			}
+		}
+	}
+}

@@ -1,0 +1,270 @@
+using System;
+using UIKit;
+using MonoTouch.Dialog;
+using Foundation;
+using PianoCompanion.Engine.Services;
+using Zendelix;
+using System.Timers;
+using Timer = System.Timers.Timer;
+using PianoCompanion.Helper;
+using PianoView;
+using ObjCRuntime;
+using PianoCompanion.Controls;
+using PianoCompanion.Styles;
+using PianoCompanion.Engine.Sequencer;
+using Zendelix.Controls;
+using System.Runtime.CompilerServices;
+#pragma warning disable 1591
+
+namespace PianoCompanion
+{
+	using System.Runtime.CompilerServices;
+
+	[Preserve(AllMembers = true)]
+    public class BaseDialogViewController : DialogViewController
+	{
+		protected sealed class SourceEx : Source
+		{
+            public SourceEx(DialogViewController container) : base(container)
+            {
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            protected sealed override void Dispose(bool c)
+			{
+				base.Dispose (c);
+			}
+		}
+
+		[Preserve(AllMembers = true)]
+		sealed class SizingSourceEx : SizingSource
+		{
+            public SizingSourceEx(DialogViewController container) : base(container)
+            {
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public sealed override void AccessoryButtonTapped(UITableView c, NSIndexPath e)
+			{
+                try
+				{
+                    base.AccessoryButtonTapped(c, e);
+				}
+				catch { }
+			}
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            protected sealed override void Dispose(bool c)
+			{
+				base.Dispose (c);
+			}
+		}
+
+		[Preserve(AllMembers = true)]
+		sealed class SearchDelegate : UISearchBarDelegate
+		{
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public SearchDelegate(BaseDialogViewController s)
+			{
+			}
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public sealed override void OnEditingStarted(UISearchBar c)
+			{
+			}
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public sealed override void OnEditingStopped(UISearchBar c)
+			{
+			}
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public sealed override void TextChanged(UISearchBar c, string e)
+			{
+			}
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public sealed override void CancelButtonClicked(UISearchBar c)
+			{
+			}
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public sealed override void SearchButtonClicked(UISearchBar c)
+			{
+			}
+		}
+
+        public BaseDialogViewController(RootElement root) : base(root)
+        {
+        }
+
+        public bool IsEmbedded
+        {
+            get;
+            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+set;
+        }
+
+        /// <summary>
+        /// Ignore root_disposes, mostly for close-new-dialog case
+        /// </summary>
+        /// <value><c>true</c> if ignore root dispose; otherwise, <c>false</c>.</value>
+        public bool IgnoreRootDispose
+        {
+            get;
+            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+set;
+        }
+
+        public Action ControllerDismissed
+        {
+            get;
+            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+set;
+        }
+
+        public virtual BarButtonManager BarButtonManager
+        {
+            get;
+            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+set;
+        }
+
+        public sealed override UIRectEdge EdgesForExtendedLayout
+        {
+            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+set
+            {
+                base.EdgesForExtendedLayout = value;
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected virtual void PerformFilter(string s)
+        {
+		}
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override void ViewWillAppear(bool a)
+        {
+            base.ViewWillAppear(a);
+            ViewWillAppearEx(a, CustomSearch);
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void ViewWillAppearEx(bool a, bool hideSearchBar)
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override void ViewDidAppear(bool a)
+        {
+            base.ViewDidAppear(a);
+            ViewDidAppearEx(a, CustomSearch);
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void ViewDidAppearEx(bool a, bool hideSearchBar)
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public sealed override void ViewWillDisappear(bool animated)
+        {
+            base.ViewWillDisappear(animated);
+            ViewWillDisappearEx(animated, CustomSearch);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void ViewWillDisappearEx(bool animated, bool hideSearchBar)
+        {
+
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public sealed override void ViewDidDisappear(bool animated)
+        {
+            base.ViewDidDisappear(animated);
+            ViewDidDisappearEx(animated, CustomSearch);
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual void ViewDidDisappearEx(bool animated, bool hideSearchBar)
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected void OnControllerDismissed()
+        {
+            if (ControllerDismissed != null)
+                ControllerDismissed();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void CleanController()
+        {
+            TableView = null;
+            Root = null;
+        }
+
+        protected bool CustomSearch
+        {
+            get;
+            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+set;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public sealed override void DidMoveToParentViewController(UIViewController c)
+        {
+            base.DidMoveToParentViewController(c);
+
+            if (BarButtonManager != null)
+            {
+                if (c == null)
+                    BarButtonManager.Clear();
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected virtual void UnbindEvents()
+        {
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected override void Dispose(bool c)
+        {
+			UnbindEvents();
+
+            base.Dispose(c);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override void ViewDidLoad()
+        {
+            base.ViewDidLoad();
+
+            if (TableView != null)
+                Zendelix.UIColorExtensions.clearColor(TableView);
+		}
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual void TrackView()
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void ShowToast(string text, int duration, ToastGravity gravity = ToastGravity.Bottom, int yShift = 0)
+        {
+            var prevToast = NavigationController == null
+				? View.FindSubview<Toast>()
+				: NavigationController.View.FindSubview<Toast> ();
+
+            if (prevToast != null)
+                prevToast.RemoveFromSuperview();
+
+            var toastView = Toast.MakeText(this.View, text, duration/1000f);
+            toastView.FadeDuration = 500;
+            toastView.Show(NavigationController);
+        }
+    }
+}

@@ -1,0 +1,52 @@
+using System.Runtime.CompilerServices;
+
+using Foundation;
+using UIKit;
+
+using PianoCompanion.Engine.Services;
+using Zendelix.Controls;
+
+namespace PianoCompanion
+{
+	public class BaseSplitViewController : MTSplitViewLib.MTSplitViewController {
+
+		public BarButtonManager BarButtonManager {
+			[MethodImpl (MethodImplOptions.NoInlining)]
+			get { return (this._barButtonManager); }
+		}
+
+
+		// CONSTRUCTORS
+
+		[MethodImpl (MethodImplOptions.NoInlining)]
+		public BaseSplitViewController()
+		{
+		}
+
+
+		// PUBLIC
+
+		[MethodImpl (MethodImplOptions.NoInlining)]
+		public sealed override void DidMoveToParentViewController(UIViewController c)
+		{
+		}
+
+
+		// INTERNAL
+
+		[MethodImpl (MethodImplOptions.NoInlining)]
+		protected void UnbindEvents()
+		{
+		}
+
+		[MethodImpl (MethodImplOptions.NoInlining)]
+		protected override void Dispose(bool c)
+		{
+		}
+
+
+		// PRIVATE
+
+		private BarButtonManager _barButtonManager;
+	}
+}

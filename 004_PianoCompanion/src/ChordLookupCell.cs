@@ -1,0 +1,156 @@
+using System;
+using UIKit;
+using PianoCompanion.Engine.Services;
+using Zendelix;
+using Foundation;
+using PianoCompanion.Engine.Sequencer;
+#pragma warning disable 1591
+
+namespace PianoCompanion
+{
+	using System.Runtime.CompilerServices;
+	using PianoCompanion.Converters;
+	using Screens.Main;
+
+	public sealed partial class ChordLookupCell : UITableViewCell
+    {
+        [Export("Add:")]
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Add(UIMenuController sender)
+        {
+        }
+
+        [Export("Delete:")]
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Delete(UIMenuController sender)
+        {
+        }
+
+        [Export("MoveUp:")]
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void MoveUp(UIMenuController sender)
+        {
+        }
+
+        [Export("Copy:")]
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Copy(UIMenuController sender)
+        {
+        }
+
+        [Export("MoveDown:")]
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void MoveDown(UIMenuController sender)
+        {
+        }
+
+        Action<NSIndexPath> AccessoryButtonTouched
+        {
+            get;
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void Init(MenuItemType chordDisplayType, bool isEditable = false, ChordLookupCellMarkMode markMode = ChordLookupCellMarkMode.None, Action<NSIndexPath> markTouched = null)
+        {
+            AccessoryButtonTouched = markTouched;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void MarkTouched(object sender, EventArgs e)
+        {
+            if (AccessoryButtonTouched != null)
+                AccessoryButtonTouched(indexPath);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void SetChordNameText(string chordName, bool hasIntervals = false, string strIntervals = null)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void SetDetailsText(string text)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Bind(Chord c, UITableView tableView, string info = null, string strIntervals = null, bool CanMark = false, ChordLookupCellMarkMode markMode = ChordLookupCellMarkMode.None, Action<NSIndexPath> markAction = null)
+        {
+            // try downcast
+            var chord = c as Engine.Services.ExtendedChord;
+            var langUtils = Container.Resolve<ILocalizationUtils>();
+
+            if (info == null)
+                info = (chord == null) ? c.Provider.GetDisplayName(c) : langUtils.GetChordProviderName(chord,c.Provider);
+
+            if (chord != null)
+                strIntervals = chord.StringIntervals;
+
+            AccessoryButtonTouched = markAction;
+            SetChordNameText(c.Name, strIntervals != null, strIntervals);
+            SetDetailsText(info);
+            UpdateLayout();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void BindReverse(Chord c, UITableView tableView, bool CanMark = false, ChordLookupCellMarkMode markMode = ChordLookupCellMarkMode.None, Action<NSIndexPath> markAction = null)
+        {
+            var chord = c as ExtendedChord;
+            var info = (chord == null) ? c.Provider.GetReverseName(c) : chord.Provider.GetChordProviderName(chord);
+
+            Bind(c, tableView, info, null, CanMark, markMode, markAction);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Bind(Scale c, UITableView tableView, Action<NSIndexPath> markAction = null)
+        {
+            var strIntervals = default(string);
+            var scale = c as ScaleLookupItemBindingElement;
+
+            if (scale != null)
+                strIntervals = scale.StringIntervals;
+
+            AccessoryButtonTouched = markAction;
+            SetChordNameText(c.GetScaleName(), strIntervals != null, strIntervals);
+            UpdateLayout();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void BindReverse(Scale c, UITableView tableView, Action<NSIndexPath> markAction = null)
+        {
+            AccessoryButtonTouched = markAction;
+            SetChordNameText(c.GetScaleName());
+            SetDetailsText(c.FillChordsDescription());
+            UpdateLayout();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Bind(Library library, LibraryItem item, UITableView tableView, Action<NSIndexPath> action = null)
+        {
+            UpdateLayout();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Bind(Screens.ChordProgression.ChordProgression c, UITableView tableView, TrackItem trackItem)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public sealed override void LayoutSubviews()
+        {
+            UpdateLayout();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void UpdateLayout()
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected sealed override void Dispose(bool c)
+        {
+            base.Dispose(c);
+        }
+    }
+}

@@ -1,0 +1,19 @@
+using System;
+using CoreGraphics;
+using Foundation;
+using MonoTouch.Dialog;
+using Zendelix.Services;
+using UIKit;
+
+namespace PianoCompanion.Controls {
+    public sealed class EntryElementEx : BaseEntryElement {
+        public event EventHandler Changing;
+
+        void OnChanging (object sender, EventArgs e) {
+            var c = Changing;
+            if (c != null) {
+                c (this, e);
+            }
+        }
+    }
+}

@@ -1,0 +1,31 @@
+using CoreGraphics;
+using Foundation;
+using MonoTouch.Dialog;
+using PianoCompanion.Dto;
+using PianoCompanion.Engine;
+using PianoCompanion.Engine.Resources;
+using UIKit;
+
+namespace PianoCompanion.Controls {
+    public sealed partial class ProductElement : StringElementEx, IElementSizing {
+        sealed partial class UITableViewCellEx : UITableViewCell {
+            public sealed override void LayoutSubviews () {
+                var pe = (ProductElement)Parent;
+                pe.LayoutSubviews (ContentView);
+            }
+        }
+
+        public void LayoutSubviews (UIView container) {
+            var price = this;
+            const int margins = Constants.ELEMENT_MARGIN;
+            var bounds = container.Bounds;
+            var size = Parent.GetHeight (null, null, bounds.Width);
+            var ps = price.DetailTextLabel.StringSize (price.Caption, UITableViewCell.DefaultFont, new CGSize (float.MaxValue, float.MaxValue));
+
+            price.TextLabel.Frame = new CGRect (bounds.X - 2 * margins + size.Width, bounds.Y, bounds.Width + 2 * margins - size.Width - ps.Width, size.Height);
+            var frame = price.TextLabel.Frame;
+            frame.Offset (bounds.Right - ps.Width - 2 * margins, 0);
+            price.DetailTextLabel.Frame = frame.MutateSize (width: ps.Width, height: ps.Height);
+        }
+    }
+}

@@ -1,0 +1,32 @@
+using System;
+using CoreGraphics;
+using MonoTouch.Dialog;
+using PianoCompanion.Engine.Services;
+using Zendelix.Services;
+using UIKit;
+
+namespace PianoCompanion.Controls {
+    public sealed partial class SimilarScalesElement : Element, IElementSizing {
+        const string CellId = "SimilarScalesCell";
+
+        public static void RegisterClassForCellReuse (UITableView c) {
+            c.RegisterClassForCellReuse (typeof (UITableViewCellEx), CellId);
+        }
+
+        protected sealed override void Dispose (bool disposing) {
+            base.Dispose (disposing);
+        }
+
+        public sealed class UITableViewCellEx : UITableViewCell {
+            public void Update (Scale scale, Action<Scale> callback) {
+            }
+
+            public sealed override void LayoutSubviews () {
+            }
+
+            protected sealed override void Dispose (bool disposing) {
+                base.Dispose (disposing);
+            }
+        }
+    }
+}

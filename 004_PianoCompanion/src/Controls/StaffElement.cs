@@ -1,0 +1,56 @@
+using Foundation;
+using UIKit;
+using PianoCompanion.Engine.Services;
+using PianoCompanion.Controls;
+
+namespace PianoCompanion.Controls
+{
+	public sealed class StaffElement : MonoTouch.Dialog.Element, MonoTouch.Dialog.IElementSizing
+	{
+		static StaffElement()
+		{
+		}
+		public Scale Scale
+		{
+			set;
+			private get;
+		}
+		public Chord Chord
+		{
+			set;
+			private get;
+		}
+		public StaffElementMode Mode
+		{
+			set;
+			private get;
+		}
+		public int? Octave
+		{
+			set;
+			private get;
+		}
+		public int? ScaleIndex
+		{
+			set;
+			private get;
+		}
+
+		public static void RegisterClassForCellReuse(UITableView table)
+		{
+			table.RegisterClassForCellReuse(typeof(StaffCell), StaffCell.CellKey);
+		}
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing)
+			{
+				this.Scale = null;
+				this.Chord = null;
+				this.Mode = default(StaffElementMode);
+				this.Octave = null;
+				this.ScaleIndex = null;
+			}
+			base.Dispose(disposing);
+		}
+	} 
+}

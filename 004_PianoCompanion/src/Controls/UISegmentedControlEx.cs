@@ -1,0 +1,65 @@
+/*
+ * Declares a segmented control with a settable Action<int> for index selection and its own
+ * TouchesEnded override, kept apart from the base control's value-changed events.
+ */
+using System;
+using CoreGraphics;
+using UIKit;
+using Foundation;
+using PianoCompanion.Engine;
+using PianoCompanion.Engine.Services;
+using PianoCompanion.Engine.Providers.RuntimeDictionary;
+
+namespace PianoCompanion.Controls
+{
+	/// <summary>
+	/// An UISegmentedControl with specific Actions for each segment (not the dynamic stuff from the parent control)
+	/// </summary>
+	public sealed class UISegmentedControlEx : UISegmentedControl
+	{
+		#region Properties
+				
+		private Action<int> _IndexSelected;
+
+		/// <summary>
+		/// Write-only. Assigning replaces any earlier action instead of adding to it as an event
+		/// would, and callers cannot read it back.
+		/// </summary>
+		public Action<int> IndexSelected {
+			set { _IndexSelected = value; }
+		}
+		#endregion
+		#region Constructors
+        
+		public UISegmentedControlEx() {}
+		
+		public UISegmentedControlEx(CGRect frameRect) : base(frameRect) {}
+			
+		protected void InitView() {}
+        #endregion
+		
+		#region Event handling
+        
+		/// <summary>
+		/// Touches the ended.
+		/// </summary>
+		/// <param name="touches">Touches.</param>
+		/// <param name="evt">Evt.</param>
+		public override void TouchesEnded (NSSet touches, UIEvent evt) {}
+
+
+		#endregion
+        
+		#region Overrides
+
+		/// <summary>
+		/// Releases all resource used by this View instance.
+		/// </summary>
+		/// <param name="disposing">If true, managed resources should be disposed too.</param>
+		protected sealed override void Dispose(bool disposing)
+		{
+			base.Dispose (disposing);
+		}
+		#endregion
+	}
+}

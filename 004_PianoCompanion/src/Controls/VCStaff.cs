@@ -1,0 +1,235 @@
+#region Using
+
+using System;
+using System.Linq;
+using Foundation;
+using UIKit;
+using CoreGraphics;
+using PianoCompanion.Engine.Services;
+using Zendelix.Services;
+using System.Collections.Specialized;
+
+#endregion
+
+namespace PianoCompanion.Controls
+{
+    public sealed partial class VCStaff : UIView
+    {
+        public bool IsBass { private get; set; }
+        public int? Octave
+        {
+            set
+            {
+                this._octave = value;
+            }
+        }
+
+        public Chord Chord
+        {
+            set
+            {
+                this._chord = value;
+                this.setupWebView();
+            }
+        }
+        public Scale Scale
+        {
+            set
+            {
+                this._scale = value;
+                this.setupWebView();
+            }
+        }
+
+        private float Zoom
+        {
+            get
+            {
+                return (float)Utils.RetinaSchm(25 + ((MainApp.Instance.Settings.Version - 3) * 0.3f), 0);
+            }
+        }
+        
+        public VCStaff(StaffScripts _staffScripts, Settings _settings)
+        {
+            BackgroundColor = UIColor.Clear;
+            this._staffScripts = _staffScripts;
+        }
+        
+        public override void LayoutSubviews()
+        {
+            base.LayoutSubviews();
+            if (!this._setup && this._chord != null)
+            {
+                this._setup = true;
+                this._webview = new StaffWebView(this.OnStaffEvent);
+
+                this.AddSubview(this._webview as UIView);
+                var es6Promise = (string)this._staffScripts.SheetScripts["es6-promise"];
+                var webScripts = this._staffScripts.WebScripts;
+                var sourceJs = (string)this._staffScripts.SheetScripts["source"];
+                var trebleFontJs = (string)this._staffScripts.SheetScripts["treble_font"];
+                var bassFontJs = (string)this._staffScripts.SheetScripts["bass_font"];
+                var bravuraJs = (string)this._staffScripts.SheetScripts["bravura_1.18"];
+                var jquery = (string)this._staffScripts.SheetScripts["jquery"];
+
+                (this._webview as UIWebView).LoadHtmlString(
+                "<html>" +
+                    "<head>" +
+                        "<script type='text/javascript'>" +
+                            jquery +
+                        "</script>" +
+
+                        "<script type='text/javascript'>" +
+                            es6Promise +
+                        "</script>" +
+
+                        "<script type='text/javascript'>" +
+                            webScripts +
+                        "</script>" +
+
+                        "<script type='text/javascript'>" +
+                            sourceJs +
+                        "</script>" +
+                        "<script type='text/javascript'>" +
+                            trebleFontJs +
+                        "</script>" + 
+                        
+                        "<script type='text/javascript'>" +
+                            bassFontJs +
+                        "</script>" + 
+                        
+                        "<script type='text/javascript'>" +
+                            bravuraJs +
+                        "</script>" + 
+                        
+                        "<style> html, body { overflow: hidden; margin: 0; padding: 0; border: 0 none; } </style>" +
+
+                    "</head>" +
+                    "<body style='background-color:transparent' onload='staffLoaded()'>" +
+                        "<div id='container' width='100%' />" +
+                    "</body>" +
+                "</html>", new NSUrl(Engine.Services.StaffScripts.BasePath, true));
+                (this._webview as UIView).UserInteractionEnabled = false;
+            }
+            if (this._setup)
+            {
+                if (Utils.RetinaSchm(1, 0) + MainApp.Instance.Settings.Version < 3)
+                {                    
+                    if (this._chord != null) this.ShowChord(this._chord, this._octave);
+                    if (this._scale != null) this.ShowScale(this._scale, this._octave, this._octave);
+                }else
+                {
+                    if (this._chord != null) this.ShowChord(this._chord, this._octave);
+                    if (this._scale != null) this.ShowScale(this._scale, this._octave - 1, this._octave > 6 ? 0 : this._octave);
+                }
+                (this._webview as UIView).Frame = new CGRect(1f, 1f, this.Frame.Width - 10f, (this.Frame.Height - (MainApp.Instance.Settings.Version >= 4 ? 30f : 60f)) + 2 * this.Zoom);
+                ((UIView)this._webview).UserInteractionEnabled = false;
+            }
+        }
+
+        public void ShowChord(Chord chord, int? root)
+        {
+            this.Reset();
+            if (this._chord == null || chord == null || this.IsBass != false)
+            {
+                return;
+            }
+
+            string[] chordNotes = chord.Name.Split('/')[0].Trim().Split(' ');
+            string hehe = "var chordNotes = {";
+            int oct = (12 - ((int)90 % 12));
+            foreach (string n in chordNotes)
+            {
+                var no = new Chord { Notes = chord.GetFormulaUsingOctave(((int)root) % 12) };
+                string addedNote = NoteResolver.ResolveNote(((int)no.Notes[chordNotes.Count() - 1 - Array.IndexOf(chordNotes, n)] - oct + 28) % 12 - 1 == 6 ? ((int)no.Notes[chordNotes.Count() - 1 - Array.IndexOf(chordNotes, n)] - oct + 28) % 12 - 1 : ((int)no.Notes[chordNotes.Count() - 1 - Array.IndexOf(chordNotes, n)] - oct + 28) % 12, MainApp.Instance.Settings.LowDifferentiate, false, 0);
+
+                if (n != chordNotes.Last())
+                {
+                    hehe += ((int)no.Notes[chordNotes.Count() - 1 - Array.IndexOf(chordNotes, n)] - oct + 28) % 12 >= 14 ? "B" : "";
+                    hehe += "\"" + addedNote[0] + "/" + addedNote[1] + "\": 1 ";
+                    hehe += ",";
+                }
+                else
+                {
+                    hehe += ((int)no.Notes[chordNotes.Count() - 1 - Array.IndexOf(chordNotes, n)] - oct + 28) % 12 >= 11 && addedNote.Last() != 'b' ? "B" : "";
+                    hehe += "\"" + addedNote[0] + "/" + addedNote[1] + "\": " + 0 + ", ";
+                }
+            }
+            hehe += "};";
+
+            var runScript = this._staffScripts.CreateNewScript(hehe);
+			
+			this._webview.ExecJS(runScript);
+        }
+
+
+        public void Reset()
+        {
+            this._webview.ExecJS("clear()");
+        }
+
+
+
+        public void ShowScale(Scale scale, int? start, int? end)
+        {
+            this._scale = scale;
+            this.Reset();
+            int[] notes = scale.GetScaleFormula(start, end);
+
+            string hehe = "var scaleNotes = {";
+            int i = 0;
+            foreach (int j in notes)
+            {
+                string firstNote = NoteResolver.ResolveNote(j >= 25 && j + 7 < 32 ? j + 7 : j, MainApp.Instance.Settings.LowDifferentiate, i != notes.Length - 1, (int)(Utils.RetinaSchm(100, 0) - Math.Min(this.Zoom / 3.1, 50)), true);
+
+                string added = "";
+                hehe += ((int)firstNote[1].Pt()) >= 14 ? "b" : "";
+                hehe += "\"" + firstNote[0] + "/" + 4 + added + "\": 1";
+                if (i != notes.Length - 1)
+                    hehe += ",";
+                i++;
+            }
+            hehe += "};";
+
+            var runScript = this._staffScripts.CreateNewScript(hehe);
+			
+			this._webview.ExecJS(runScript);
+        }
+
+        private void OnStaffEvent(object a, EventArgs b)
+        {
+            this.Alpha = 1f;
+            var args = TriggeredEventArgs.CreateEvent((StringDictionary)a);
+            if (args.EventName.IsEqual("noteHighlightedEvent"))
+            {
+                ((TriggeredEventArgs)args).arguments = ((TriggeredEventArgs)args).arguments.Replace("'", "");
+            }
+            else if (args.EventName.IsEqual("scaleNoteClickedEvent"))
+            {
+                ((TriggeredEventArgs)args).arguments = ((int.Parse(((TriggeredEventArgs)args).arguments) + 21) % 12 + 60 + (int.Parse(((TriggeredEventArgs)args).arguments) + 21 > 7 ? 0 : 12)) + "";
+            }
+            
+        }
+
+
+        private StaffScripts _staffScripts;
+        private Chord _chord;
+        Scale _scale;
+        IStaffView _webview;
+        private bool _setup;
+        private int? _octave;
+
+        public interface IStaffView
+        {
+            string ExecJS(string checkLoadScript);
+        }
+    }
+
+    internal sealed partial class StaffWebView : UIWebView, VCStaff.IStaffView
+    {
+        public StaffWebView(EventHandler bridgeSet)
+        {
+        }
+    }
+
+}

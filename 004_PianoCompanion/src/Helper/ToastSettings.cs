@@ -1,0 +1,56 @@
+/*
+ * Write-only holder for toast options: a duration, a gravity, and a position that is written into
+ * that gravity.
+ */
+using Cirrious.CrossCore;
+using UIKit;
+using Toast;
+using CoreGraphics;
+using System.Runtime.CompilerServices;
+
+namespace PianoCompanion.Helper
+{
+	public sealed class ToastSettings
+	{
+		#region Ctor
+
+		[MethodImpl (MethodImplOptions.NoInlining)]
+		public ToastSettings ()
+		{
+
+		}
+		#endregion
+
+		#region Fields
+		private int _duration;
+		ToastGravity _gravity;
+
+		#endregion
+
+		#region Properties
+
+		public int Duration {
+			[MethodImpl (MethodImplOptions.NoInlining)]
+			set { _duration = value; }
+		}
+
+		/// <summary>
+		/// Returns the stored duration unchanged as a double, so a Duration of 3 reads back as 3.0
+		/// with no unit conversion.
+		/// </summary>
+		public double DurationSeconds {
+			[MethodImpl (MethodImplOptions.NoInlining)]
+			get { return _duration; }
+		}
+
+		public ToastGravity Gravity {
+			[MethodImpl (MethodImplOptions.NoInlining)]
+			set { _gravity = value; }
+		}
+		public CGPoint Position {
+			[MethodImpl (MethodImplOptions.NoInlining)]
+			set { _gravity.Position = value; }
+		}
+		#endregion
+	}
+}

@@ -1,0 +1,12 @@
+using PianoCompanion;
+using Zendelix;
+using System.Runtime.CompilerServices;
+
+namespace PianoCompanion
+{
+	public interface IReloadableData
+	{
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void Reload();
+	}
+}

@@ -1,0 +1,88 @@
+using System;
+using UIKit;
+using PianoCompanion.Engine.Services;
+using CoreGraphics;
+using PianoCompanion.Converters;
+using PianoCompanion.Screens.Main;
+using Zendelix;
+using Foundation;
+using PianoCompanion.Screens.ChordProgression;
+using PianoCompanion.Screens.SpecialChords;
+using Zendelix.Controls;
+#pragma warning disable 1591
+
+
+namespace PianoCompanion
+{
+	using System.Runtime.CompilerServices;
+
+	[Preserve(AllMembers = true)]
+    public sealed class RecentChords : UICollectionViewController, IReloadableData
+	{
+		[Preserve(AllMembers = true)]
+		public sealed class RecentCell : UICollectionViewCell
+		{
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public void Bind(Chord chord, System.Action<Chord> chordSelected, bool isSelected)
+			{
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public sealed override void LayoutSubviews()
+            {
+                base.LayoutSubviews();
+            }
+		}
+
+		System.Action<Chord> chordSelected;
+		bool addMode;
+
+		public System.Action<Chord> ChordSelected
+		{
+            [MethodImpl(MethodImplOptions.NoInlining)]
+set
+			{
+				chordSelected = value;
+			}
+		}
+
+		public bool AddMode
+		{
+            [MethodImpl(MethodImplOptions.NoInlining)]
+set
+			{
+				addMode = value;
+			}
+		}
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+public void Refresh()
+		{
+			View.SetNeedsLayout();
+		}
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+public sealed override void ViewDidLoad ()
+		{
+            base.ViewDidLoad();
+		}
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+public sealed override void ViewWillLayoutSubviews ()
+		{
+            base.ViewWillLayoutSubviews();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+public void Reload()
+		{
+			View.SetNeedsLayout ();
+		}
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+protected sealed override void Dispose (bool c)
+		{
+			base.Dispose (c);
+		}
+	}
+}

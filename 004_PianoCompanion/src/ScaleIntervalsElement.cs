@@ -1,0 +1,56 @@
+using UIKit;
+
+using CoreGraphics;
+using MonoTouch.Dialog;
+
+using PianoCompanion.Engine.Services;
+using PianoCompanion.Styles;
+using PianoCompanion.Controls;
+using Foundation;
+using System.Runtime.CompilerServices;
+using Zendelix;
+
+namespace PianoCompanion
+{
+	public sealed partial class ScaleIntervalsElement : Element, IElementSizing
+	{
+
+		public sealed class UITableViewCellEx : UITableViewCell
+		{
+
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            void InitCell()
+			{
+				
+			}
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public sealed override void LayoutSubviews()
+			{
+				base.LayoutSubviews ();
+			}
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public void Bind(Scale e)
+			{
+			}
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            protected sealed override void Dispose (bool c)
+			{
+				base.Dispose (c);
+			}
+		}
+
+		static ScaleIntervalsElement()
+		{
+		}
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+public static void RegisterClassForCellReuse(UITableView tableView)
+        {
+            Zendelix.UITableViewExtensions.register(tableView, typeof(BaseScaleElement.UITableViewCellEx), new NSString("CellScaleIntervals"));
+		}
+	}
+}

@@ -1,0 +1,164 @@
+using System;
+using System.Linq;
+using PianoCompanion.Engine.Sequencer;
+using Foundation;
+using UIKit;
+using MonoTouch.Dialog.Utilities;
+using MonoTouch.Dialog;
+
+namespace PianoCompanion.Screens.ChordProgression
+{
+	public sealed class LoadProgressionDialog : BaseDialogViewController
+	{
+		#region Nested Types
+		public sealed class EditingSource : DialogViewController.Source
+		{
+			public override void RowSelected(UITableView tableView, NSIndexPath indexPath)
+			{
+				base.RowSelected(tableView, indexPath);
+				if (indexPath.Section == 0 && indexPath.Row == 0)
+				{
+					if (SongContainer.Default.Count == 0 || SongContainer.Default.GetSong("Untitled") == null)
+					{
+						Song.FromMemory(TrackManager.Track).Name = "Untitled";
+					}
+					this.Controller.DidSelectRow(tableView, NSIndexPath.FromItemSection(0, 1));
+					(this.Controller as LoadProgressionDialog).Refresh();
+				}
+			}
+			public override void CommitEditingStyle(UITableView tableView, UITableViewCellEditingStyle editingStyle, NSIndexPath indexPath)
+			{
+				if (editingStyle == UITableViewCellEditingStyle.Delete)
+				{
+					var element = this.Controller.Root[indexPath.Section][indexPath.Row] as StyledMultilineElement;
+					this.Controller.Root[indexPath.Section].Remove(element);
+					SongContainer.Default.RemoveSong(element.Tag.ToString());
+					tableView.ReloadData();
+				}
+			}
+		}
+		#endregion
+		public bool SaveMode
+		{
+			set;
+			get;
+		}
+		public LoadProgressionDialog(bool saveMode)
+			: base(UITableViewStyle.Grouped, null, false)
+		{
+			this.SaveMode = saveMode;
+
+			var songContainer = SongContainer.Default;
+
+			this.Root = new RootElement("Choose Chord Progression")
+			{
+				new Section()
+				{
+						new StyledMultilineElement("New") { Tag = typeof(SavingSongDialog) }
+				}
+			};
+			for (int i = 0; i < songContainer.Count; i++)
+			{
+				this.Root[0].Insert(1, new StyledMultilineElement(songContainer.GetNameAt(i)) { Tag = songContainer.GetNameAt(i) });
+			}
+		}
+		void EnterEditMode()
+		{
+			var item = new UIBarButtonItem(UIBarButtonSystemItem.Add, (e, o) =>
+			{
+				this.AddNewRow();
+			});
+			if (NavigationItem.LeftBarButtonItem == null || NavigationItem.LeftBarButtonItem.Action != EditButtonItem.Action)
+			{
+				this.NavigationItem.LeftItemsSupplementBackButton = false;
+				this.NavigationItem.SetLeftBarButtonItem(item, true);
+			}
+			this.ConfigEdit(this);
+			this.TableView.SetEditing(true, true);
+		}
+
+		void ConfigEdit(DialogViewController obj)
+		{
+			obj.NavigationItem.LeftItemsSupplementBackButton = false;
+			obj.NavigationItem.HidesBackButton = false;
+			obj.NavigationItem.LeftBarButtonItem = null;
+			EditButtonItem.Clicked += (sender, e) => this.ConfigDone(obj);
+			obj.NavigationItem.SetRightBarButtonItem(this.EditButtonItem, true);
+			obj.TableView.AllowsSelectionDuringEditing = true;
+		}
+
+		private void AddNewRow()
+		{
+			this.Root[0].Insert(1, new StyledMultilineElement("New") { Tag = "New" });
+			int rowToSelect = this.Root[0].Count - 2;
+			SongContainer.Default.GetSongList(TrackManager.Track.Instrument);
+			for (int i = 0; i < SongContainer.Default.Count; i++)
+			{
+				var item = SongContainer.Default.GetNameAt(i);
+				if (!this.Root[0].OfType<StyledMultilineElement>().Any(o => item == o.Tag.ToString()))
+				{
+					this.Root[0].Insert(1, new StyledMultilineElement(item) { Tag = item });
+
+				}
+			}
+			if (SongContainer.Default.Count == 0 || SongContainer.Default.GetSong("Untitled") == null)
+			{
+				Song.FromMemory(TrackManager.Track).Name = "Untitled";
+			}
+			this.DidSelectRow(this.TableView, NSIndexPath.FromItemSection(0, 0));
+
+			this.TableView.ScrollToRow(NSIndexPath.FromRowSection(rowToSelect, 0), UITableViewScrollPosition.Bottom, true);
+		}
+
+		void ConfigDone(DialogViewController obj)
+		{
+			this.TableView.SetEditing(false, true);
+			obj.NavigationItem.LeftBarButtonItem = null;
+			obj.NavigationItem.HidesBackButton = false;
+			obj.NavigationItem.LeftItemsSupplementBackButton = false;
+		}
+
+		public void Refresh()
+		{
+			foreach (var section in Root)
+			{
+				foreach (var item in section)
+				{
+					if (item is RadioElementEx)
+					{
+						var element = this.Root[0].OfType<StyledMultilineElement>().SingleOrDefault(o =>
+						{
+							return (string)o.Tag == (string)((((RadioElementEx)item).Tag));
+						});
+						if (element == null)
+						{
+							while (this.Root[0].Count > 1)
+							{
+								this.Root[0].RemoveRange(1, 1, UITableViewRowAnimation.None);
+							}
+
+							for (int i = 0; i < SongContainer.Default.Count; i++)
+							{
+								var name = SongContainer.Default.GetNameAt(i);
+								if (!this.Root[0].OfType<StyledMultilineElement>().Any(o => name == o.Tag.ToString()))
+								{
+									this.Root[0].Insert(1, new StyledMultilineElement(name) { Tag = name });
+
+								}
+							}
+							break;
+						}
+					}
+				}
+			}
+		}
+		public void OnSelected(Song song)
+		{
+			if (SongSelected != null)
+			{
+				SongSelected(song);
+			}
+		}
+		public event SongSelectedHandler SongSelected;
+	} 
+}

@@ -1,0 +1,160 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UIKit;
+using Foundation;
+using CoreGraphics;
+using PianoCompanion.Engine;
+using PianoCompanion.Engine.Services;
+using Zendelix.Services;
+using PianoCompanion.Engine.Sequencer;
+using PianoCompanion.Controls;
+
+
+namespace PianoCompanion.Screens.ChordProgression
+{
+	public sealed partial class TrackItemInfo : BaseUIViewController 
+    {
+        private ChordProgression _progression;
+        public bool IsAddMode { set; private get; }
+        public Track CurrentTrack { set; private get; }
+
+        private bool _editMenuShown;
+
+        private ChordSuggester _chordSuggester;
+        public TrackItem TrackItem { private get; set; }
+
+        public override UINavigationController NavigationController
+        {
+            get
+            {
+                var controller = ((ChordProgressionSplitView)this.SplitViewController).NavigationController;
+                controller.NavigationBar.TintColor = null;
+                return controller;
+            }
+        }
+
+        public override UINavigationItem NavigationItem
+        {
+            get
+            {
+                return ((ChordProgressionSplitView)this.SplitViewController).NavigationItem;
+            }
+        }
+
+        public ChordProgression ChordProgression
+        {
+            get
+            {
+                return this._progression;
+            }
+        }
+
+        public void ToggleAddMode(bool toggle)
+        {
+            this.IsAddMode = toggle;
+            this._chordSuggester.ChordTrackItems(this.TrackItem.Item.Chord, true, this.CurrentTrack);
+        }
+
+        public void UpdateSuggestion()
+        {
+            if (IsAddMode) this._chordSuggester.ChordTrackItems(this.TrackItem.Item.Chord, true, this.CurrentTrack);
+        }
+
+
+        private ChordProgressionSplitView container;
+		
+		public override void ViewDidLoad ()
+		{
+			base.ViewDidLoad ();
+            this.container = (ChordProgressionSplitView)this.SplitViewController;            
+            this.View.BackgroundColor = UIColor.FromPatternImage(UIImage.FromFile("assets/wood_panel.png"));
+
+            var scrollview = new UIScrollView();
+            this.View.AddSubview(scrollview);
+
+            scrollview.MaximumZoomScale = Utils.RetinaSchm(70, 0);
+            scrollview.MinimumZoomScale = Utils.RetinaSchm(35, 0);            
+            scrollview.ZoomScale = Utils.RetinaSchm(70, 0);
+
+
+            this._progression = new ChordProgression();
+            this._progression.Initialize(false, true);
+            this._progression.Action = this.ChordTapped;
+            this._progression.Configure(Utils.RetinaSchm(110, 200), 0, 0);            
+            scrollview.AddSubview(this._progression);
+
+            this._chordSuggester = new ChordSuggester();
+            this._chordSuggester.BackgroundColor = UIColor.Clear;
+            this._chordSuggester.Frame = new CGRect(0, Utils.RetinaSchm(80, 150), this.View.Frame.Width, 200);
+            this.View.AddSubview(this._chordSuggester);            
+ 
+            this._chordSuggester.ChordTrackItems(this.TrackItem.Item.Chord, true, this.CurrentTrack);
+		}
+
+        private void ChordTapped(UICollectionViewCell forCell, Chord forChord)
+        {
+            if (this._editMenuShown) return;
+            this._editMenuShown = true;
+
+            List<UITableSource.Factory.Section> sections = new List<UITableSource.Factory.Section>();
+
+            var cell1 = UITableSource.Factory.CreateStringElement("Remove from Track", true, false);
+            cell1.selected = FilterChord;
+            cell1.iconFile = "assets/songs.png";
+
+            string[] code = forChord.CDE.Name.Split(TrackItemExtensions.Separator);
+
+            for (int i = 0; i < code.Length; i++)
+                code[i] = code[i].Split('/')[0];
+            
+            var cell2 = UITableSource.Factory.CreateStringElement("View Suggestions", false, true);
+
+            string type = System.Text.RegularExpressions.Regex.Replace(forChord.CDE.Name, @"[^A-Za-z#]", "");
+            if (type == "") type = "Maj";
+
+            cell2.selected = delegate { this._chordSuggester.SuggestSpecificChord(type, false); };
+            cell2.iconFile = "assets/picker.png";
+            
+            string[] suggs;
+            
+            string[] tweets = Zendelix.Cache.Repository.GetSimilarTweets(code.ToList());
+            if (tweets != null)
+            {
+                List<string> songs = new List<string>();
+                
+                for (int i = 0; i < tweets.Length; i++)
+                    songs.Add(tweets[i].Split(';')[1].Replace("{line_break}", "\n"));
+                if (songs.Count > 0) songs.RemoveAt(0);
+                
+                suggs = songs.Count > 0 ? songs.ToArray() : (new string[] { "No Song Once for this chord." });
+            }
+            else
+                suggs = new string[] { "This chord is not in a song." };
+            var cell3 = UITableSource.Factory.CreateStringRepeaterElement(suggs, false, false);
+            cell3.selected = delegate
+            {
+                this._editMenuShown = false;
+                this.container.DismissModalViewControllerAnimated(true);
+            };
+                
+            sections.Add(UITableSource.Factory.CreateSection(new UITableSource.Factory.StringElement[] { cell1, cell2 }, null, null));
+            
+            if (tweets != null) sections.Add(UITableSource.Factory.CreateSection(new UITableSource.Factory.StringElement[] { cell3 }, null, null));
+            
+            UITableSource.Factory.LaunchModal(sections, "Edit Chord", forCell.Frame, this, delegate { this._editMenuShown = false; });
+        }
+
+        public override void ViewDidLayoutSubviews()
+        {
+            base.ViewDidLayoutSubviews();
+            this._chordSuggester.ChordTrackItems(this.TrackItem.Item.Chord, true, this.CurrentTrack);
+        }
+        
+        protected override void Dispose(bool disposing)
+        {
+            if (this._progression != null) this._progression.Action = null;
+            base.Dispose(disposing);
+        }
+	}
+}

@@ -1,0 +1,145 @@
+using System;
+using System.Threading.Tasks;
+using MonoTouch.Dialog;
+using Sonorous;
+using PianoCompanion.Engine.Services;
+using UIKit;
+using PianoCompanion.Modules.iOS;
+using PianoCompanion.Controls;
+using PianoCompanion.Engine;
+
+namespace PianoCompanion.Screens
+{
+	public sealed partial class CustomChordsDialog : BaseDialogViewController
+	{
+		public Action<Chord> ChordSaved { set; private get; }
+
+		public Action ChordRemoved { set; private get; }
+		public Chord Chord { set {
+				_chord = value;
+				if (this.ViewIfLoaded == null) {
+					_wasChanged = false;
+					return;
+				}
+				_rootSelector.Root = _chord.Root;
+				_typeSelector.Root = _chord.Type;
+				RefreshBladeName();
+				InitNavBarButtons();
+				_wasChanged = false;
+			} }
+		public CustomChordsDialog(Chord currentChord = null, string name = null, int index = 0) : base(UITableViewStyle.Grouped, null, false) {
+			_chord = currentChord ?? new Chord(1, Sonorous.Theory.ChordType.Major);
+			_chordIndex = index;
+		}
+
+		private void InitNavBarButtons() {
+			_removeBtn.Hidden = _chordIndex == -1;
+			_addBtn.Hidden = _chordIndex >= 0;
+			_saveBtn.Hidden = _chordIndex == -1 || !_wasChanged;
+			NavigationItem.RightBarButtonItems.DoIfNotNull(c => c.ForEach(d => d.Enabled = IsChordValid()));
+			NavigationItem.RightBarButtonItems = NavigationItem.RightBarButtonItems;
+		}
+
+		private void RemoveTouched(object sender, EventArgs e) {
+			TryShowWarning(Textes.ConfirmRemoving);
+		}
+
+		private void Add(Chord chord) {
+			var count = _root.Count;
+			OnChordSaved(chord);
+			OnChordChanged();
+			TryShowWarning(Textes.SuccessfullyAdded);
+			var str = new StringElement(String.Empty);
+			Task.Delay(50).ContinueWith((t) => this.BeginInvokeOnMainThread(() => {
+				_root[0].Elements.Insert(count - 1, str);
+			}));
+		}
+		private void Update(Chord chord) {
+			OnChordSaved(chord);
+			OnChordChanged();
+			TryShowWarning(Textes.SuccessfullyUpdated);
+		}
+		private void Remove() {
+			OnChordRemoved();
+			TryShowWarning(Textes.SuccessfullyRemoved);
+		}
+
+		private void OnChordSaved(Chord chord) {
+			ChordSaved(chord);
+		}
+
+		private void OnChordRemoved(){
+			ChordRemoved();
+		}
+
+		public override void ViewDidLoad() {
+			base.ViewDidLoad();
+			ChordChanged (this, new EventArgs ());
+			navItem.Title = "Chords";
+			EnableSearch = false;
+			_rootSelector = new RootSelectorElement () {
+				Root = _chord.Root,
+			};
+			_rootSelector.Changed += ChordChanged;
+			_typeSelector = new ChordTypeSelectorElement () {
+				Root = _chord.Type,
+			};
+			_typeSelector.Changed += ChordChanged;
+			_root = new RootElement(String.Empty) {
+				new Section("Chord Name") {
+					(_bladeName = new EntryElement(Textes.NotSpecified, String.Empty, "Name", false, true) {
+						ForceSetText = Textes.NotSpecified,
+					})
+				},
+				new Section ("Tonality")  {
+					_rootSelector
+				},
+				new Section ("Type") {
+					_typeSelector
+				}
+			};
+			Root.Add (_root);
+			this.Style = UITableViewStyle.Grouped;
+			_bladeName.ForceFocus();
+			RefreshBladeName();
+		}
+
+		private void ChordChanged(object sender, EventArgs e) {
+			var isValid = ActivateSaveBtn(sender as IBadgable);
+			if (isValid) {
+				_chord = new Chord (_rootSelector.Root, _typeSelector.Root);
+				_wasChanged = true;
+			}
+			OnChordChanged();
+			if (_chordIndex >= 0) {
+				Style = isValid ? UITableViewStyle.Plain : UITableViewStyle.Grouped;
+			}
+		}
+
+		private void OnChordChanged() {
+			InitNavBarButtons ();
+		}
+
+		private void TryShowWarning(string text, bool longDelay = false) {
+			ShowWarning(text, longDelay ? Warning.StringLength.Long : Warning.StringLength.Short);
+		}
+
+		private void CancelWarning() {
+			CancelOperation(true);
+		}
+
+		protected override void Dispose(bool disposing) {
+			CancelWarning();
+			RefreshBladeName();
+			base.Dispose(disposing);
+		}
+
+		private RootSelectorElement _rootSelector;
+		private ChordTypeSelectorElement _typeSelector;
+		private EntryElement _bladeName;
+		private Chord _chord;
+		private int _chordIndex;
+		private RootElement _root;
+		private bool _wasChanged;
+	}
+}

@@ -1,0 +1,196 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using MonoTouch.Dialog;
+using Sonorous;
+using PianoCompanion.Engine.Services;
+using UIKit;
+using PianoCompanion.Modules.iOS;
+using PianoCompanion.Controls;
+using PianoCompanion.Engine;
+
+namespace PianoCompanion.Screens
+{
+	public sealed partial class CustomScaleDialog : BaseDialogViewController
+	{
+		public Action<Scale> ScaleSaved { set; private get; }
+
+		public Action ScaleRemoved { set; private get; }
+		public Scale Scale { set {
+				_scale = value;
+				if (this.ViewIfLoaded == null) {
+					_wasChanged = false;
+					return;
+				}
+				if (_rootSelector == null || _typeSelector == null || _octaveSelector == default(Section) || _sectionName == default(Section) || _bladeName == default(EntryElement))
+					return;
+				_rootSelector.Root = _scale.Root;
+				_typeSelector.Root = _scale.Type;
+
+				Section curOctave = new Section(Textes.OctaveNumber);
+				curOctave.AddAll(from oct in Enumerable.Range(1, 4)
+					                 select (Element)new RadioElement("{0}".F(oct), Textes.OctaveNumber) { Value = oct });
+				curOctave.AddAll(_toNone);
+				curOctave.SelectSections = true;
+				var allSects = _root.Where(c => c != _sectionName).ToArray().Select(c => {
+					var lsect = new Section(c.Caption);
+					lsect.AllowEmptySectionsAfterDeletion = c.AllowEmptySectionsAfterDeletion;
+					lsect.AddAll(c.Elements);
+					return lsect;
+				}).ToArray();
+				_root.Clear();
+				_root.Add(allSects);
+				if (_scale.SectionName != null) {
+					if (!allSects.Any(c => c.Caption == _scale.SectionName)) {
+						var cSect = new Section(_scale.SectionName);
+						_root.Add(cSect);
+						_root.Add(curOctave);
+					} else {
+						_root.Insert(1, curOctave);
+					}
+				} else {
+					_root.Insert(0, curOctave);
+				}
+				_root[0].Insert(1, _sectionName);
+				RefreshBladeName();
+				InitNavBarButtons();
+				_wasChanged = false;
+			} }
+		public CustomScaleDialog(Scale currentScale = null, string name = null): base(UITableViewStyle.Grouped, null, false) {
+			_scale = currentScale ?? new Scale(1, Sonorous.Theory.ScaleType.Major);
+		}
+
+		private void InitNavBarButtons() {
+			_removeBtn.Hidden = _scaleIndex == -1;
+			_addBtn.Hidden = _scaleIndex >= 0;
+			_saveBtn.Hidden = _scaleIndex == -1 || !_wasChanged;
+			NavigationItem.RightBarButtonItems.DoIfNotNull(c => c.ForEach(d => d.Enabled = IsScaleValid()));
+			NavigationItem.RightBarButtonItems = NavigationItem.RightBarButtonItems;
+		}
+
+		private void RemoveTouched(object sender, EventArgs e) {
+			TryShowWarning(Textes.ConfirmRemoving);
+		}
+
+		private void Add(Scale scale) {
+			var count = _root.Count;
+			OnScaleSaved(scale);
+			OnScaleChanged();
+			TryShowWarning(Textes.SuccessfullyAdded);
+			var str = new StringElement(String.Empty);
+			Task.Delay(50).ContinueWith((t) => this.BeginInvokeOnMainThread(() => {
+				_root[0].Elements.Insert(count - 1, str);
+			}));
+		}
+		private void Update(Scale scale) {
+			OnScaleSaved(scale);
+			OnScaleChanged();
+			TryShowWarning(Textes.SuccessfullyUpdated);
+		}
+		private void Remove() {
+			OnScaleRemoved();
+			TryShowWarning(Textes.SuccessfullyRemoved);
+		}
+
+		private void OnScaleSaved(Scale scale) {
+			ScaleSaved(scale);
+			if (scale.SectionName != null || scale.OctaveInc != 0 || _scale.SectionName != null || _scale.OctaveInc != 0 || this.ViewIfLoaded == null ||
+				string.IsNullOrEmpty(SearchBox.Text))
+				return;
+			var isFilterCovered = FilterPredicate(_scale.Name, true);
+			if (!isFilterCovered)
+				return;
+			((MainMenu)MainDialog.ViewController).PerformFilter(FilterPredicate, null);
+		}
+
+		private void OnScaleRemoved(){
+            ScaleRemoved();
+			if (this.ViewIfLoaded == null || string.IsNullOrEmpty(SearchBox.Text))
+				return;
+			var isFilterCovered = FilterPredicate(_scale.Name, true);
+			if (!isFilterCovered)
+				return;
+			((MainMenu)MainDialog.ViewController).PerformFilter(FilterPredicate, null);
+		}
+
+		public override void ViewDidLoad() {
+			base.ViewDidLoad();
+			ScaleChange (this, new EventArgs ());
+			navItem.Title = "Scales";
+			EnableSearch = false;
+			_rootSelector = new RootSelectorElement(_scale.Root) {
+
+			};
+			_rootSelector.Changed += ScaleChange;
+			_typeSelector = new ScaleTypeSelectorElement(_scale.Type) {
+
+			};
+			_typeSelector.Changed += ScaleChange;
+			_octaveSelector = new Section(Textes.OctaveNumber);
+			_octaveSelector.AddAll(from oct in Enumerable.Range(1, 4)
+									 select (Element)new RadioElement("{0}".F(oct), Textes.OctaveNumber) { Value = oct } );
+			_octaveSelector.AddAll(_toNone);
+			_octaveSelector.SelectSections = true;
+
+			_sectionName = new Section(Textes.Category);
+			_bladeName = new EntryElement(Textes.NotSpecified, String.Empty, "Name", false, true)
+			{
+				ForceSetText = Textes.NotSpecified,
+			};
+			_root = new RootElement(String.Empty) {
+				new Section(Textes.Category) {
+					_bladeName
+				},
+				new[] { _octaveSelector },
+				new Section(Textes.Tonality) {
+					_rootSelector
+				},
+				new Section(Textes.Type) {
+					_typeSelector
+				}
+			};
+			Root.Add(_root);
+			_bladeName.SetFocus (true);
+			this.Style = UITableViewStyle.Grouped;
+			RefreshBladeName();
+		}
+
+		private void ScaleChange(object sender, EventArgs e) {
+			if (ActivateSaveBtn(sender as IBadgable)) {
+				var _fingering = _scale.Fingerings == null ? null : _scale.Fingerings.FirstOrDefault();
+				_scale = new Scale (_rootSelector.Root, _typeSelector.Root, ((RadioElement)((Section)_root[1]).Elements [_octaveSelector.Elements.IndexOf(_octaveSelector.Elements.OfType<RadioElement>().FirstOrDefault(c => c.Selected))]).Value);
+				_scale.Fingerings = _fingering == null ? null :  new [] { _fingering };
+				_wasChanged = true;
+			}
+			OnScaleChanged();
+		}
+
+		private void OnScaleChanged() {
+			InitNavBarButtons ();
+		}
+
+		private void TryShowWarning(string text, bool longDelay = false) {
+			ShowWarning(text, longDelay ? Warning.StringLength.Long : Warning.StringLength.Short);
+		}
+
+		private void CancelWarning() {
+			CancelOperation(true);
+		}
+
+		protected override void Dispose(bool disposing) {
+			CancelWarning();
+			RefreshBladeName();
+			base.Dispose(disposing);
+		}
+
+		private RootSelectorElement _rootSelector;
+		private ScaleTypeSelectorElement _typeSelector;
+		private Section _octaveSelector;
+		private Section _sectionName;
+		private EntryElement _bladeName;
+		private Scale _scale;
+		private int _scaleIndex;
+		private RootElement _root;
+		private bool _wasChanged;
+	}
+}

@@ -1,0 +1,81 @@
+using UIKit;
+using PianoCompanion.Engine.Mt;
+using PianoCompanion.Engine.Services;
+using PianoCompanion.Engine.Song;
+using Zendelix.Services;
+using PianoCompanion.Engine.Data.Interfaces;
+using System;
+using Zendelix.Engine;
+using Foundation;
+
+namespace PianoCompanion.Screens
+{
+	public sealed class ScaleChordsSplitView : BaseSplitViewController
+	{
+		public ChordInfo DetailsViewController{
+			set { 
+				RightViewController = value; 
+				SplitController.Delegate = value as ISplitViewControllerDelegate;
+			}
+		}
+
+		public ScaleChordsSplitView() : base()
+		{
+		}
+
+		protected override void Dispose(bool disposing)
+		{
+			base.Dispose(disposing);
+		}
+	}
+
+	public sealed class ScalesSplitView : BaseSplitViewController, IScalesList, IDisposable
+    {
+        ReverseScales reverseScales;
+		Scales _scales;
+
+		public ScaleInfo DetailsViewController {
+			set {
+				RightViewController = value;
+				value.Delegate = reverseScales as ISplitViewControllerDelegate;
+				SplitController.Delegate = value as ISplitViewControllerDelegate;
+				SplitController.DidMoveSplitToPositionHandler = DidMoveSplitToPosition;
+			}
+		}
+
+		public ReverseScales ReverseScales { 
+			set {
+				reverseScales = value;
+			}
+		}
+		public Scales Scales 
+		{ 
+			set {
+				_scales = value;
+			}
+		}
+
+	    public Scale AutoSelectedScale { set { this.SetScale(value); } }
+        public bool SelectMode { set { if (this._scales != null) this._scales.SelectMode = value; } }
+        public Scale SelectedScale { get { return this._scales != null ? this._scales.SelectedScale : null; } }
+        public event EventHandler<ScaleChangedEventAgrs> ScaleChanged;
+        public void OnChordChanged (EventArgs e)
+        {
+            var fn = this.ScaleChanged;
+            var s = this.SelectedScale;
+            if (fn != null && s != null)
+            {
+                fn(this._scales, new ScaleChangedEventAgrs(s));
+            }
+        }
+
+        public ScalesSplitView(bool isPhone, bool infrastructure = false)
+		{
+		}
+
+		protected override void Dispose(bool disposing)
+		{
+			base.Dispose(disposing);
+		}
+	}
+}

@@ -1,0 +1,191 @@
+using System;
+
+using Foundation;
+using AudioToolbox;
+using AudioUnit;
+using CoreMidi;
+using ObjCRuntime;
+using AVFoundation;
+
+using PianoCompanion.Engine.Sequencer;
+using PianoCompanion.Engine.Services;
+using Zendelix.Engine;
+
+namespace PianoCompanion
+{
+    public sealed class Sequencer
+    {
+        private AudioUnit.AudioUnit samplerUnit;
+        private AudioUnit.AudioUnit outputUnit;
+        private object SyncObj;
+        private int samplerNode = -1;
+        private int outputNode = -1;
+        private nint virtualEndpoint;
+        private MidiClient _client;
+        private AUGraph auGraph;
+        private MusicPlayer musicPlayer;
+        private Track _lastTrack;
+        private double _maxTrackLength;
+        private long _timestamp;
+        private bool _isTrackEnded;
+        private IOS5PlusPlayer _player;
+        private int _currentTrackItemPosition;
+        private double[] _trackItemStarts;
+        private static bool isDevice;
+        private Random rand;
+
+        static Sequencer()
+        {
+            isDevice = Runtime.Arch == Arch.DEVICE;
+        }
+
+        public void OnTrackEnded(EventArgs e)
+        {
+            var t = TrackEnded;
+            t?.Invoke(this, e);
+        }
+
+        public event EventHandler<EventArgs> TrackEnded;
+
+        private int CurrentTrackItemPosition
+        {
+            set
+            {
+            }
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public Sequencer(IOS5PlusPlayer player)
+        {
+        }
+
+        public void Init(byte instrument)
+        {
+        }
+
+        public void NoteOn(int channel, int note)
+        {
+        }
+
+        public void NoteOff(int channel)
+        {
+        }
+
+        public bool IsPlaying
+        {
+            get
+            {
+                return false;
+            }
+        }
+
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public void PlayTrack(Track track, double tempoBPM) {
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private unsafe void PlayMidi(string midiPath, double tempoBPM, bool withTimerEvents = false)
+        {
+        }
+
+
+        public void Stop()
+        {
+        }
+
+        [ObjCRuntime.MonoPInvokeCallbackAttribute(typeof(MidiReadProc))]
+        private static void Read(IntPtr pktlist, IntPtr readProcRefCon, IntPtr srcConnRefCon)
+        {
+        }
+
+        internal void Tick(double tick)
+        {
+        }
+
+        public void StopEngine()
+        {
+        }
+         private void InitAUGraph()
+        {
+        }
+
+
+        public void InitSession()
+        {
+        }
+        
+        
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public void SetInstrument(byte instrumentId) {
+        }
+        
+        [System.Runtime.InteropServices.DllImport("/System/Library/Frameworks/AudioToolbox.framework/AudioToolbox", EntryPoint = "AudioUnitSetProperty")]
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static extern int AudioUnitSetProperty(IntPtr unit, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U4)] uint prop, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U4)] AudioUnitScopeType scope, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U4)] uint element, SamplerBankPresetData inData, uint inDataSize);
+
+        [System.Runtime.InteropServices.DllImport("/System/Library/Frameworks/AudioToolbox.framework/AudioToolbox", EntryPoint = "MusicSequenceSetMIDIEndpoint")]
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static extern int MusicSequenceSetMIDIEndpoint(IntPtr sequence, IntPtr inEndpoint);
+
+        [System.Runtime.InteropServices.DllImport("/System/Library/Frameworks/AudioToolbox.framework/AudioToolbox", EntryPoint = "MusicDeviceMIDIEvent")]
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static extern int MusicDeviceMIDIEvent(IntPtr inUnit, uint inStatus, uint inData1, uint inData2, uint inOffsetSampleFrame);
+
+        [System.Runtime.InteropServices.DllImport("/System/Library/Frameworks/AudioToolbox.framework/AudioToolbox", EntryPoint = "MusicSequenceGetIndTrack")]
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static extern int MusicSequenceGetIndTrack(IntPtr sequence, uint trackIndex, out IntPtr outTrack);
+
+        [System.Runtime.InteropServices.DllImport("/System/Library/Frameworks/AudioToolbox.framework/AudioToolbox", EntryPoint = "MusicTrackGetProperty")]
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static extern int MusicTrackGetProperty(IntPtr inTrack, uint propertyID, ref double outValueDouble, ref uint ioLength);
+
+        [System.Runtime.InteropServices.DllImport("/System/Library/Frameworks/AudioToolbox.framework/AudioToolbox", EntryPoint = "MusicPlayerGetTime")]
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static extern int MusicPlayerGetTime(IntPtr inMusicPlayer, ref double time);
+
+        [System.Runtime.InteropServices.DllImport("/System/Library/Frameworks/AudioToolbox.framework/AudioToolbox", EntryPoint = "MusicTrackSetProperty")]
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static extern int MusicTrackSetProperty(IntPtr inTrack, uint propertyId, Sequencer.MusicTrackLoopInfo inData, uint inLength);
+
+        [System.Runtime.InteropServices.DllImport("/System/Library/Frameworks/CoreMIDI.framework/CoreMIDI", EntryPoint = "MIDIDestinationCreate")]
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static extern int MIDIDestinationCreate(int client, IntPtr name, MidiReadProc readProc, IntPtr refConnection, out IntPtr outDest);
+        
+        [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential)]
+        public sealed class SamplerBankPresetData
+        {
+            public IntPtr bankURL;
+
+            [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            public SamplerBankType bankMSB = SamplerBankType.DefaultMelodicBankMSB;
+
+            [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            public SamplerBankType bankLSB = SamplerBankType.DefaultBankLSB;
+
+            [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            public byte presetID;
+
+            [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            public byte reserved;
+        }
+
+        public enum SamplerBankType : byte
+        {
+            DefaultPercussionBankMSB = 120,
+
+            DefaultMelodicBankMSB,
+
+            DefaultBankLSB = 0
+        }
+
+        [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential)]
+        public sealed class MusicTrackLoopInfo
+        {
+            public double loopDuration;
+            public int numberOfLoops;
+        }
+
+        private delegate void MidiReadProc(IntPtr pktlist, IntPtr readProcRefCon, IntPtr srcConnRefCon);
+    }
+}
