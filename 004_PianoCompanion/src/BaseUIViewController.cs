@@ -39,6 +39,31 @@ namespace PianoCompanion
                 _controllerDismissed = value;
             }
         }
+        public BaseUIViewController()
+        {
+            constructorInit(Workspace.Instance.Context);
+        }
+
+        private Context _context;
+
+        private void constructorInit(Context context)
+        {
+            _context = context;
+        }
+
+        public static bool UserInterfaceIdiomIsPhone
+        {
+            get { return UIDevice.CurrentDevice.UserInterfaceIdiom == UIUserInterfaceIdiom.Phone; }
+        }
+
+        /// <summary>
+        /// From iOS 8 on, the screen's bounds follow the interface orientation.
+        /// </summary>
+        public static bool IsBoundsOriented()
+        {
+            return UIDevice.CurrentDevice.CheckSystemVersion(8, 0);
+        }
+
         public BaseUIViewController(string iosTitle, NSBundle nssb)
         {
             Title = iosTitle;
@@ -269,7 +294,7 @@ namespace PianoCompanion
             }
         }
 
-        public ScaleService ScaleService
+        public PianoCompanion.Engine.Services.ScaleService ScaleService
         {
             get
             {

@@ -23,6 +23,13 @@ namespace Zendelix.Controls
             }
         }
 
+        public enum Mode
+        {
+            Question,
+            Rate,
+            Feedback
+        }
+
         public static void RegisterClassForCellReuse(UITableView uiTableView)
         {
         }

@@ -113,6 +113,11 @@ namespace Zendelix.Controls
             RightBarButtonItems();
         }
 
+        public void Clear()
+        {
+            RemoveAll();
+        }
+
         public void RemoveByGroupId(int groupId)
         {
             DisposeNative();

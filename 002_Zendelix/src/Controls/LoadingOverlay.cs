@@ -4,12 +4,6 @@ using UIKit;
 
 namespace Zendelix.Controls
 {
-	public enum LoadingOverlayType
-	{
-		Default,
-		Highlight
-	}
-	
 	public sealed class LoadingOverlay : UIView
 	{
 		private UIActivityIndicatorView activitySpinner;
@@ -44,6 +38,15 @@ namespace Zendelix.Controls
 			}
 		}
 
+		public string MessageText
+		{
+			set
+			{
+				Text = value;
+				CreateLoadingLabel ();
+			}
+		}
+
 		static LoadingOverlay ()
 		{
 			DefaultBorder = UIColor.FromRGB (0x2f,0x31,0x3b).CGColor;
@@ -57,7 +60,7 @@ namespace Zendelix.Controls
 			
 			AddSubview (container);
 			
-			Center = container.Center;
+			container.Center = new CGPoint (Bounds.Width / 2, Bounds.Height / 2);
 			
 			activitySpinner = new UIActivityIndicatorView (UIActivityIndicatorViewStyle.White);
 			activitySpinner.Frame = new CGRect (0, 0, 80, 80);
@@ -103,6 +106,9 @@ namespace Zendelix.Controls
 		
 		private void CreateLoadingLabel()
 		{
+			withLabel = true;
+			loadingLabel.Frame = new CGRect (0, 140, 200, 60);
+			loadingLabel.Lines = 2;
 			loadingLabel.Text = _text;
 			container.AddSubview (loadingLabel);
 		}

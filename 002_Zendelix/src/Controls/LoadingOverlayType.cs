@@ -3,6 +3,7 @@ namespace Zendelix.Controls
     public enum LoadingOverlayType
     {
         Default,
+        Highlight,
         Counter
     }
 }

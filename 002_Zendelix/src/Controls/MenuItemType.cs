@@ -3,6 +3,8 @@ namespace Zendelix.Controls
     public enum MenuItemType
     {
         General,
-        More
+        More,
+        MoreFirst,
+        Dispensable
     }
 }

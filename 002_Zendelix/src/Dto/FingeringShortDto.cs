@@ -9,5 +9,7 @@ namespace Zendelix.Dto
         public int Semitone { set; get; }
         public string LeftHand { set; get; }
         public string RightHand { set; get; }
+        public int InstrumentId { set; get; }
+        public string Identity { set; get; }
     }
 }

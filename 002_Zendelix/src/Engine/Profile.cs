@@ -19,6 +19,13 @@ namespace Zendelix.Engine
             internal set { _token = value; }
         }
 
+        /// <summary>
+        /// The signed-in user's identity; null while nobody is signed in.
+        /// </summary>
+        public string Identity { get; set; }
+
+        public event EventHandler Changed;
+
         public Profile (string token)
         {
             _settings = new SettingsManager ();

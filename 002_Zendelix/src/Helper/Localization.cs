@@ -13,7 +13,11 @@ namespace Zendelix.Helper
 	{
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public Localization (ResourceManager manager = null, Action<CultureInfo> setCultureAction = null)
-		{}
+		{
+			_manager = manager;
+			_setCultureAction = setCultureAction;
+			DefaultLanguage = CultureInfo.CurrentUICulture.TwoLetterISOLanguageName;
+		}
 
 		public string DefaultLanguage {
 			[MethodImpl (MethodImplOptions.NoInlining)]
@@ -23,6 +27,20 @@ namespace Zendelix.Helper
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public void ChangeLanguage (string language)
 		{
+			_culture = new CultureInfo (language);
+			_setCultureAction?.Invoke (_culture);
+		}
+
+		[MethodImpl (MethodImplOptions.NoInlining)]
+		public string GetString (string key)
+		{
+			return _manager?.GetString (key, _culture) ?? key;
+		}
+
+		[MethodImpl (MethodImplOptions.NoInlining)]
+		public string Get (string key)
+		{
+			return GetString (key);
 		}
 
 		NSBundle bundle;
@@ -30,5 +48,6 @@ namespace Zendelix.Helper
 
 		ResourceManager _manager;
 		Action<CultureInfo> _setCultureAction;
+		CultureInfo _culture;
 	}
 }

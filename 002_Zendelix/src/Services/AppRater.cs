@@ -10,6 +10,9 @@ namespace Zendelix.Services
 
         public AppRater(ISettingsManager settings, ILocalization localization, Workspace workspace, int max = 10)
         {
+            this._settings = settings;
+            this._localization = localization;
+            this._workspace = workspace;
             this._appName = "";
         }
 

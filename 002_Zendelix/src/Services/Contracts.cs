@@ -1,4 +1,5 @@
 using System;
+using System.Linq.Expressions;
 using System.Threading.Tasks;
 
 using UIKit;
@@ -10,6 +11,15 @@ namespace Zendelix.Services
         Task<bool> TryShow(UIViewController p0);
 
         Task<bool> TryShowInMenu(UIViewController p0);
+
+        Task<bool> AdsAvailable(PopupAdPlacement placement);
+
+        void ShowAd(PopupAdPlacement placement, object activity);
+    }
+
+    public interface IAdActivityProvider
+    {
+        object GetCurrentActivity();
     }
 
     public interface IFormPresenter
@@ -20,6 +30,8 @@ namespace Zendelix.Services
     public interface ILocalization
     {
         string GetString(string p0);
+
+        string Get(string key);
 
         string DefaultLanguage { get; }
         
@@ -54,5 +66,13 @@ namespace Zendelix.Services
         void SetObject(string p0, object p1);
 
         T GetObject<T>(string p0);
+
+        PianoCompanion.Engine.Services.Settings Settings { get; set; }
+
+        void SetSerializer<T>();
+
+        void Save<T>(T value, Expression<Func<PianoCompanion.Engine.Services.Settings, T>> property);
+
+        Task LoadZendelixSettings();
     }
 }

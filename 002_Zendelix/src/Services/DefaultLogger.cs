@@ -6,10 +6,12 @@ namespace Zendelix.Services
     {
         public void Error(Exception ex)
         {
+            Console.Error.WriteLine(ex);
         }
 
         public void Error(string format, params object[] args)
         {
+            Console.Error.WriteLine(args.Length == 0 ? format : string.Format(format, args));
         }
     }
 }

@@ -10,6 +10,8 @@ namespace Zendelix.Services
         French,
         Korean,
         ChineseNumbers,
-        Numbers
+        Numbers,
+        Chinese,
+        Hindi
     }
 }

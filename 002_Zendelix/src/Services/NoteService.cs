@@ -12,7 +12,7 @@ namespace Zendelix.Services
 				notation = value;
                 switch (value)
                 {
-					case Notation.Western:
+					case Notation.English:
 						notationNotes = NoteService.ENGLIH_NOTATION_NOTES;
 						notationPlainNotes = NoteService.ENGLIH_NOTATION_NOTES;
 						notationFlats = NoteService.ENGLIH_NOTATION_NOTES;
@@ -68,7 +68,7 @@ namespace Zendelix.Services
 						notationSharps = NoteService.RUSSIAN_NOTATION_NOTES;
 						notationHasCustomSharpFlat = false;
 						break;
-					case Notation.IndianHindustani:
+					case Notation.Hindi:
 						notationNotes = NoteService.INDIAN_HINDUSTANI_NOTES;
 						notationPlainNotes = NoteService.INDIAN_HINDUSTANI_NOTES;
 						notationFlats = NoteService.INDIAN_HINDUSTANI_FLATS_SHARPS;

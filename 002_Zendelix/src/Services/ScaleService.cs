@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using ServiceStack.Text;
 using Zendelix.Engine;
+using PianoCompanion.Engine.Services;
 
 namespace Zendelix.Services
 {

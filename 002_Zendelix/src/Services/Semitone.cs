@@ -56,7 +56,8 @@ namespace Zendelix.Services
         public Semitone(int value, AccidentalType? type = null)
         {
             this.Value = value;
-            this.Note = semitoneNameRegex.Match(this.Name).Groups["Letter"].Value[0] - 'C';
+            this.NameShort = this.Name = "CDEFGAB"[value] + (type == AccidentalType.Sharp ? "#" : type == AccidentalType.Flat ? "b" : "");
+            this.Note = (new[] { 0, 2, 4, 5, 7, 9, 11 }[value] + (this.Name.EndsWith("#") ? 1 : this.Name.EndsWith("b") ? 11 : 0)) % 12;
 
             if (type.HasValue)
                 this.Accidental = type;
@@ -71,6 +72,34 @@ namespace Zendelix.Services
         public string Name { get; }
 
         public string NameShort { get; }
+
+        public static readonly Semitone None = null;
+
+        public int CompareTo(object obj)
+        {
+            var other = obj as Semitone;
+            return other == null ? 1 : this.Note != other.Note ? this.Note.CompareTo(other.Note) : this.Value.CompareTo(other.Value);
+        }
+
+        public int AsInt()
+        {
+            return this.Note;
+        }
+
+        public Semitone NoteWithSemitones(int semitones)
+        {
+            return (Semitone)(this.Note + semitones);
+        }
+
+        public static explicit operator int(Semitone semitone)
+        {
+            return semitone.Note;
+        }
+
+        public static explicit operator Semitone(int pitchClass)
+        {
+            return NotesWithSharps[((pitchClass % 12) + 12) % 12];
+        }
 
         static Semitone()
         {

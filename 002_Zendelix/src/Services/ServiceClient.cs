@@ -1,3 +1,7 @@
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using PianoCompanion.Engine.Services;
 using RestSharp;
 using RestSharp.Authenticators;
 using RestSharp.Deserializers;
@@ -29,7 +33,49 @@ namespace Zendelix.Services
 
         public ServiceClient(string url, ISerializer engineSerializer, Workspace workspace)
         {
+            _url = url;
+            _engineSerializer = engineSerializer;
+            _workspace = workspace;
+            _serializer = new ServiceClient.ServiceStackSerializer(engineSerializer) { ContentType = "application/json" };
+            _client = new RestClient(url);
+            ScaleFingerings = new ScaleFingeringsClient(this);
+        }
 
+        public ScaleFingeringsClient ScaleFingerings { get; }
+
+        async Task<T> Execute<T>(RestRequest request)
+        {
+            request.JsonSerializer = _serializer;
+            var response = await _client.ExecuteAsync(request);
+            ServiceStackSerializer.HandleStatusCode(response, _engineSerializer);
+            return _serializer.Deserialize<T>(response);
+        }
+
+        public sealed class ScaleFingeringsClient
+        {
+            readonly ServiceClient _owner;
+
+            internal ScaleFingeringsClient(ServiceClient owner)
+            {
+                _owner = owner;
+            }
+
+            public Task<List<FingeringShortDto>> ShortList(Scale scale, string identity)
+            {
+                var request = new RestRequest("scales/{id}/fingerings", Method.GET);
+                request.AddUrlSegment("id", scale.Id);
+                request.AddQueryParameter("identity", identity ?? "");
+                return _owner.Execute<List<FingeringShortDto>>(request);
+            }
+
+            public Task<FingeringShortDto> Save(FingeringDto fingering, Scale scale, string identity)
+            {
+                var request = new RestRequest("scales/{id}/fingerings", Method.POST);
+                request.AddUrlSegment("id", scale.Id);
+                request.AddQueryParameter("identity", identity ?? "");
+                request.AddJsonBody(fingering);
+                return _owner.Execute<FingeringShortDto>(request);
+            }
         }
 
         static ServiceClient()
@@ -98,8 +144,22 @@ namespace Zendelix.Services
                 this._strategy = strategy;
             }
 
+            public string Serialize(object obj)
+            {
+                return _strategy.ToString(obj);
+            }
+
+            public T Deserialize<T>(IRestResponse response)
+            {
+                return _strategy.FromString<T>(response.Content);
+            }
+
             public static void HandleStatusCode(IRestResponse response, ISerializer serializer)
             {
+                if (response.ErrorException != null)
+                    throw response.ErrorException;
+                if ((int)response.StatusCode >= 400)
+                    throw new InvalidOperationException($"{(int)response.StatusCode} {response.StatusDescription}");
             }
         }
     }

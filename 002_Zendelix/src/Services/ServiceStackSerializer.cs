@@ -3,6 +3,16 @@ namespace Zendelix.Services
 {
     public sealed partial class ServiceStackSerializer : ISerializer
     {
+        public string ToString(object value)
+        {
+            return JsonSerializer.SerializeToString(value);
+        }
+
+        public T FromString<T>(string value)
+        {
+            return JsonSerializer.DeserializeFromString<T>(value);
+        }
+
         internal static void InitConfig(bool addDefaultXmlNamespace)
         {
             JsConfig.ExcludeTypeInfo = true;

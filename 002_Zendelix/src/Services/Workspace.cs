@@ -6,6 +6,7 @@ using System.Runtime.CompilerServices;
 
 using UIKit;
 using Foundation;
+using CoreGraphics;
 using Google.Analytics;
 using AVFoundation;
 
@@ -219,6 +220,34 @@ namespace Zendelix.Services
 			[MethodImpl (MethodImplOptions.NoInlining)]
 			get;
 		}
+
+		public static Workspace Instance { get; set; }
+
+		public UINavigationController InAppNavigationController { get; set; }
+
+		public PianoCompanion.Engine.Services.ChordService ChordService { get; set; }
+
+		public PianoCompanion.Engine.Services.ScaleService ScaleService { get; set; }
+
+		public User User { get; set; }
+
+		public static UIColor PaperColor { get; } = UIColor.FromRGB (0xf4, 0xf1, 0xea);
+
+		public static UIColor CellColor { get; } = UIColor.FromRGB (0x2f, 0x31, 0x3b);
+
+		public static UIColor TextColor { get; } = UIColor.White;
+
+		public static CGSize ScreenSize {
+			get { return UIScreen.MainScreen.Bounds.Size; }
+		}
+
+		public static nfloat HeaderFontSize { get; } = 14;
+
+		public static nfloat IconSize { get; } = 40;
+
+		public static nfloat MenuCellWidth { get; } = 150;
+
+		public static nfloat MenuCellHeight { get; } = 80;
 		#endregion
 
 		#region MISC
@@ -231,16 +260,35 @@ namespace Zendelix.Services
 		public void ShowAlert (string title, string message, string buttonLabel, Context context = null)
 		{
 		}
+
+		[MethodImpl (MethodImplOptions.NoInlining)]
+		public void ReportError (Exception ex)
+		{
+			Logger.Error (ex);
+		}
+
+		[MethodImpl (MethodImplOptions.NoInlining)]
+		public void Track (string name)
+		{
+			global::Firebase.Analytics.Analytics.LogEvent (name, new Dictionary<object, object> { { "category", AppName ?? "" } });
+		}
 		#endregion
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public Workspace (Profile profile, string appName = null, string appId = null, string analyticsId = null)
 		{
+			Profile = _profile = profile;
+			AppName = appName;
+			AppId = appId;
+			AnalyticsId = analyticsId;
+			Context = new Context ();
+			Instance = this;
 		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		static Workspace ()
 		{
+			Invoker = new NSObject ();
 		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)]

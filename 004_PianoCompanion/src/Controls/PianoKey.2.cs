@@ -13,13 +13,17 @@ namespace PianoCompanion.Controls
 	public delegate void PianoKeyPressed(int key);
 	public enum PianoKeyType
 	{
-		White,
-		Black
+		WhiteKey,
+		BlackKey
 	}
 
 	public enum PianoKeyMode
 	{
 		Normal,
-		Pressed
+		Pressed,
+		None,
+		RootNotes,
+		Selected,
+		Hide
 	}
 }

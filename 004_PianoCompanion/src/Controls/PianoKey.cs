@@ -2,6 +2,7 @@ using System;
 
 using UIKit;
 using Foundation;
+using CoreGraphics;
 using CoreAnimation;
 using PianoCompanion.Engine;
 namespace PianoCompanion.Controls
@@ -29,6 +30,7 @@ namespace PianoCompanion.Controls
             _blackKey = new string[MAX_SIZES];
             _blackKeyPressed = new string[MAX_SIZES];
             _blackKeyRoot = new string[MAX_SIZES];
+            PreLoad();
         }
 
         public static void PreLoad()
@@ -50,6 +52,8 @@ namespace PianoCompanion.Controls
             _widthPartXOffset = widthPartXOffset;
             _note = note;
             Tag = note;
+            nfloat width = _mode == PianoMode.Small ? 28 : _mode == PianoMode.Large ? 56 : 40, height = width * 3.75f;
+            Frame = _type == PianoKeyType.WhiteKey ? new CGRect(x, y, width, height) : new CGRect(x, y, width * 0.6f, height * 0.62f);
 
             ChangeMode(state);
             IsLarge = isLarge;
@@ -140,16 +144,22 @@ namespace PianoCompanion.Controls
             switch (mode)
             {
                 case PianoKeyMode.None:
+                    Hidden = false;
                     AccessibilityLabel = null;
                     SetImage(UIImage.FromFile((isWhite ? _whiteKey : _blackKey)[_imageSetIndex]), UIControlState.Normal);
                     SetImage(UIImage.FromFile((isWhite ? _whiteKeyPressed : _blackKeyPressed)[_imageSetIndex]), UIControlState.Selected);
                     break;
                 case PianoKeyMode.RootNotes:
+                    Hidden = false;
                     SetImage(UIImage.FromFile((isWhite ? _whiteKey : _blackKey)[_imageSetIndex]), UIControlState.Normal);
                     SetImage(UIImage.FromFile((isWhite ? _whiteKeyRoot : _blackKeyRoot)[_imageSetIndex]), UIControlState.Selected);
                     break;
                 case PianoKeyMode.Pressed:
+                case PianoKeyMode.Selected:
                     AnimateSelected();
+                    break;
+                case PianoKeyMode.Hide:
+                    Hidden = true;
                     break;
             }
         }
@@ -167,6 +177,13 @@ namespace PianoCompanion.Controls
         {
             _isPressed = isPressed;
             _pressedByPlayer = byPlayer;
+            Selected = isPressed;
+        }
+
+        private void AnimateSelected()
+        {
+            Selected = true;
+            if (!_dontSetHighlighted) Highlighted = true;
         }
 
     }

@@ -11,7 +11,10 @@ namespace PianoCompanion.Controls
 	{
 		Small,
 		Normal,
-		Large
+		Large,
+		Hide,
+		Dimmed,
+		Scale
 	}
 
 }

@@ -10,7 +10,6 @@ using CoreGraphics;
 using PianoCompanion.Engine;
 using PianoCompanion.Engine.Sequencer;
 using PianoCompanion.Engine.Services;
-using PianoCompanion.Pages;
 using Zendelix.Services;
 
 #endregion
@@ -50,7 +49,7 @@ namespace PianoCompanion.Controls
             set
             {
                 this.ClearNotes();
-                this.ShowScale(new PianoCompanion.Engine.Services.Scale { Name = "Piano Tones Selection" }, value.ToArray(), value.Select(v =>
+                this.ShowScale(new PianoCompanion.Engine.Services.Scale("Piano Tones Selection"), value.ToArray(), value.Select(v =>
                 {
                     return v % 12;
                 }).ToArray());
@@ -62,7 +61,7 @@ namespace PianoCompanion.Controls
             set
             {
                 this.ClearNotes();
-                this.ShowScale(new PianoCompanion.Engine.Services.Scale { Name = "Piano Tones Selection" }, value.Select(v => { return v % 12; }).ToArray(), value.ToArray());
+                this.ShowScale(new PianoCompanion.Engine.Services.Scale("Piano Tones Selection"), value.Select(v => { return v % 12; }).ToArray(), value.ToArray());
             }
         }
         public bool PlayKeys
@@ -120,7 +119,73 @@ namespace PianoCompanion.Controls
             this._x = x; this._y = y; this._offsetY = offsetY; this._playKeys = playKeys; this._clickable = clickable; _mode = mode; _autoToggleKeys = autoToggle;
             _touchToPlayChord = touchToPlayChord;
 
-            parent.AddSubview(this);
+            parent?.AddSubview(this);
+        }
+
+        public VCPiano() : this(0, 0, null)
+        {
+        }
+
+        public UIViewController LowestKeyViewController { get; set; }
+        public UIViewController HighestKeyViewController { get; set; }
+        public UIViewController KeyboardSchemeViewController { get; set; }
+        public UIViewController ForceAutolayoutLightController { get; set; }
+        public UIViewController PerformanceNotationController { get; set; }
+        public UIView BendTouchArea { get; set; }
+        public UIControl OctaveUpControl { get; set; }
+        public UIControl OctaveDownControl { get; set; }
+        public UIControl SustainControl { get; set; }
+        public UIControl NotationFormatControl { get; set; }
+        public UIControl FunctionEnterControl { get; set; }
+        public UILabel OctaveUpTextlette { get; set; }
+        public UILabel OctaveDownTextlette { get; set; }
+        public UILabel SustainTextlette { get; set; }
+        public UILabel ListenBackupTextlette { get; set; }
+        public NSObject KeyboardHeightSizingConstraint { get; set; }
+        public NSObject KeyboardWidthSizingConstraint { get; set; }
+
+        /// <summary>Parks the keyboard in its pool (hidden, silent) or brings it back into use.</summary>
+        public void Sitting(bool sitting)
+        {
+            this.Hidden = sitting;
+            this.UserInteractionEnabled = !sitting;
+            if (!sitting) return;
+            this.ClearFingers();
+            this.ClearNotes();
+        }
+
+        /// <summary>Gets the keyboard ready again: the keys are rebuilt on the next layout.</summary>
+        public void Awake()
+        {
+            this.SetNeedsLayout();
+        }
+
+        /// <summary>Number of keys the keyboard shows: 25, 37, 49, 61 or 88.</summary>
+        private int getSize()
+        {
+            var settings = MainApp.Instance.Settings;
+            if (settings.MaxKeys != null) return (int)settings.MaxKeys;
+            return settings.Version >= 3 && settings.Version <= 6 ? 25 + 12 * (settings.Version - 3) : 88;
+        }
+
+        /// <summary>Dims the keys in Dimmed mode and drops the finger and note marks in Hide mode.</summary>
+        private void ConfigureMode()
+        {
+            if (this.keys != null)
+                foreach (var key in this.keys) key.Alpha = this._mode == PianoMode.Dimmed ? 0.5f : 1f;
+            if (this._mode == PianoMode.Hide)
+            {
+                this.ClearFingers();
+                this.ClearNotes();
+            }
+        }
+
+        /// <summary>Moves the shown track item's chord to the touched key and shows it again.</summary>
+        private void newTrackItem(int note, bool notify)
+        {
+            this._trackItem.Chord.RootNote = note % 12;
+            this.ShowTrackItem(this._trackItem);
+            if (notify && this._keyPressed != null) this._keyPressed(note);
         }
 
         public event PianoKeyPressed KeyPressed
@@ -196,6 +261,7 @@ namespace PianoCompanion.Controls
             }
 
             this.keys = new List<PianoKey>();
+            this._contentWidth = 0;
             bool first = true;
             int maxKeys = 88;
             if (MainApp.Instance.Settings.Version == 6) maxKeys = 61;
@@ -468,7 +534,7 @@ namespace PianoCompanion.Controls
                     if ((int)key.Tag % 12 == note)
                     {
                         key.IsPressed(true, false);
-                        if (degrees != null && key.Type == PianoKeyType.WhiteKey) this.AddCircleForNote(key, scale == null ? Chord.NOTE_NAMES[note] : Scale.INTERVALS_NAMES[(degrees[n] % 12) == 6 ? (note < 6 ? 0 : 1) : (int) note - scale.Semitone.Root + 1][intervals[n]], degrees[n]);
+                        if (degrees != null && key.Type == PianoKeyType.WhiteKey) this.AddCircleForNote(key, scale == null ? Chord.NOTE_NAMES[note] : Scale.INTERVALS_NAMES[(degrees[n] % 12) == 6 ? (note < 6 ? 0 : 1) : 0][intervals[n]], degrees[n]);
                         break;
                     }
                 }
@@ -741,64 +807,19 @@ namespace PianoCompanion.Controls
 
         public void ShowTrackItem(TrackItem trackitem)
         {
-            var track = trackitem.ConvertTo<Track>();
             this._trackItem = trackitem;
             this.ClearFingers();
             this.ClearNotes();
             if (trackitem == null)
                 return;
 
+            int root = trackitem.Chord.RootNote % 12;
+            var chordNotes = trackitem.Chord.Formula.Select(i => (root + i) % 12).ToList();
             foreach (var key in this.keys)
             {
-                var availableKeys = new List<int> { 
-                    trackitem.Sounds.Phrase.Notes[0],
-                    trackitem.Sounds.Phrase.Notes[1],
-                    trackitem.Sounds.Phrase.Notes[2],
-                    ((trackitem.Sounds.Phrase.Notes[1] + 1 > 7) ? 3 : trackitem.Sounds.Phrase.Notes[1] + 1),
-                    ((trackitem.Sounds.Phrase.Notes[2]  + 1 > 7) ? 4 : trackitem.Sounds.Phrase.Notes[2] + 1),
-                    ((trackitem.Sounds.Phrase.Notes[1] - 1 < 2) ? 2 : trackitem.Sounds.Phrase.Notes[1] - 1),
-                    ((trackitem.Sounds.Phrase.Notes[2] - 1 < 3) ? 3 : trackitem.Sounds.Phrase.Notes[2] - 1)
-                };
-                for (var o = 0; o <= track.TrackType; o++)
-                    availableKeys.Add(((trackitem.Sounds.Phrase.Notes[o] - 1 > 7) ? (trackitem.Sounds.Phrase.Notes[o - 1] + 1 > 7 ? 2 : trackitem.Sounds.Phrase.Notes[o - 1] + 1) : trackitem.Sounds.Phrase.Notes[o] - 1));
-                var note = trackitem.Item.Song.Temperment.Encode((int)key.Tag, trackitem.Song.Root, true, false, trackitem.Song.RomanAcc == 1);
-
-                key.ChangeMode(note % 12 == trackitem.Item.Chord.Root ? PianoKeyMode.RootNotes : PianoKeyMode.None);
-                foreach (var f in availableKeys)
-                {
-                    var done = false;
-                    var notesiter = trackitem.Item.Chord.Notes.Concat(trackitem.Available).ToList();
-                    var iter = 0;
-                    while (true)
-                    {
-                        if (!notesiter.Any()) break;
-                        if ((note % 12) == notesiter[0] && (((note + 1) % 12) == notesiter[1] || ((note + 1) % 12) == ((notesiter[1] + 1) % 12)))
-                        {
-                            key.ChangeMode(note % 12 == trackitem.Item.Chord.Root ? PianoKeyMode.RootNotes : PianoKeyMode.Selected);
-                            key.Enabled = true;
-                            if (key.Type == PianoKeyType.WhiteKey) this.AddCircleForFinger(key, f, note % 12 == trackitem.Item.Chord.Root);
-                            done = true;
-                            break;
-                        }
-                        else if ((note % 12) == notesiter[0])
-                        {
-                            key.ChangeMode(note % 12 == trackitem.Item.Chord.Root ? PianoKeyMode.RootNotes : PianoKeyMode.Selected);
-                            key.Enabled = true;
-                            if (key.Type == PianoKeyType.WhiteKey) this.AddCircleForFinger(key, f, note % 12 == trackitem.Item.Chord.Root);
-                            done = true;
-                            if (iter > 0) key.ChangeMode(PianoKeyMode.Hide);
-                            break;
-                        }
-                        notesiter.RemoveAt(0);
-                        iter++;
-                    }
-                    if (!done)
-                    {
-                        key.ChangeMode(PianoKeyMode.Hide);
-                        key.Enabled = false;
-                    }
-                    else break;
-                }
+                int note = (int)key.Tag % 12;
+                key.Enabled = note == root || chordNotes.Contains(note);
+                key.ChangeMode(note == root ? PianoKeyMode.RootNotes : key.Enabled ? PianoKeyMode.Selected : PianoKeyMode.Hide);
             }
         }
 

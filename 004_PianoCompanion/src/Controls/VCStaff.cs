@@ -49,16 +49,38 @@ namespace PianoCompanion.Controls
             }
         }
         
-        public VCStaff(StaffScripts _staffScripts, Settings _settings)
+        public VCStaff(StaffScripts _staffScripts, Engine.Services.Settings _settings)
         {
             BackgroundColor = UIColor.Clear;
             this._staffScripts = _staffScripts;
+        }
+
+        public VCStaff() : this(null, null)
+        {
+        }
+
+        /// <summary>Parks the staff in its pool (hidden) or brings it back into use.</summary>
+        public void Sitting(bool sitting)
+        {
+            this.Hidden = sitting;
+        }
+
+        /// <summary>Gets the staff ready again: it is drawn anew on the next layout.</summary>
+        public void Awake()
+        {
+            this.SetNeedsLayout();
+        }
+
+        /// <summary>Asks for a layout pass, which loads the staff page once and shows the chord or scale.</summary>
+        private void setupWebView()
+        {
+            this.SetNeedsLayout();
         }
         
         public override void LayoutSubviews()
         {
             base.LayoutSubviews();
-            if (!this._setup && this._chord != null)
+            if (!this._setup && (this._chord != null || this._scale != null))
             {
                 this._setup = true;
                 this._webview = new StaffWebView(this.OnStaffEvent);
@@ -140,7 +162,7 @@ namespace PianoCompanion.Controls
             int oct = (12 - ((int)90 % 12));
             foreach (string n in chordNotes)
             {
-                var no = new Chord { Notes = chord.GetFormulaUsingOctave(((int)root) % 12) };
+                var no = new Chord { Notes = chord.GetFormulaUsingOctave((root ?? 4) % 12) };
                 string addedNote = NoteResolver.ResolveNote(((int)no.Notes[chordNotes.Count() - 1 - Array.IndexOf(chordNotes, n)] - oct + 28) % 12 - 1 == 6 ? ((int)no.Notes[chordNotes.Count() - 1 - Array.IndexOf(chordNotes, n)] - oct + 28) % 12 - 1 : ((int)no.Notes[chordNotes.Count() - 1 - Array.IndexOf(chordNotes, n)] - oct + 28) % 12, MainApp.Instance.Settings.LowDifferentiate, false, 0);
 
                 if (n != chordNotes.Last())
@@ -165,7 +187,7 @@ namespace PianoCompanion.Controls
 
         public void Reset()
         {
-            this._webview.ExecJS("clear()");
+            this._webview?.ExecJS("clear()");
         }
 
 
@@ -183,7 +205,7 @@ namespace PianoCompanion.Controls
                 string firstNote = NoteResolver.ResolveNote(j >= 25 && j + 7 < 32 ? j + 7 : j, MainApp.Instance.Settings.LowDifferentiate, i != notes.Length - 1, (int)(Utils.RetinaSchm(100, 0) - Math.Min(this.Zoom / 3.1, 50)), true);
 
                 string added = "";
-                hehe += ((int)firstNote[1].Pt()) >= 14 ? "b" : "";
+                hehe += ((int)char.GetNumericValue(firstNote[1])) >= 14 ? "b" : "";
                 hehe += "\"" + firstNote[0] + "/" + 4 + added + "\": 1";
                 if (i != notes.Length - 1)
                     hehe += ",";
@@ -200,11 +222,11 @@ namespace PianoCompanion.Controls
         {
             this.Alpha = 1f;
             var args = TriggeredEventArgs.CreateEvent((StringDictionary)a);
-            if (args.EventName.IsEqual("noteHighlightedEvent"))
+            if (args.EventName == "noteHighlightedEvent")
             {
                 ((TriggeredEventArgs)args).arguments = ((TriggeredEventArgs)args).arguments.Replace("'", "");
             }
-            else if (args.EventName.IsEqual("scaleNoteClickedEvent"))
+            else if (args.EventName == "scaleNoteClickedEvent")
             {
                 ((TriggeredEventArgs)args).arguments = ((int.Parse(((TriggeredEventArgs)args).arguments) + 21) % 12 + 60 + (int.Parse(((TriggeredEventArgs)args).arguments) + 21 > 7 ? 0 : 12)) + "";
             }
@@ -229,6 +251,18 @@ namespace PianoCompanion.Controls
     {
         public StaffWebView(EventHandler bridgeSet)
         {
+            // The page reports an event by loading "staff://EVENT?ARGUMENTS"; it reaches bridgeSet as a StringDictionary.
+            ShouldStartLoad = (webView, request, navigationType) =>
+            {
+                if (request.Url.Scheme != "staff") return true;
+                bridgeSet(new StringDictionary { { "event", request.Url.Host }, { "arguments", Uri.UnescapeDataString(request.Url.Query ?? "") } }, EventArgs.Empty);
+                return false;
+            };
+        }
+
+        public string ExecJS(string script)
+        {
+            return EvaluateJavascript(script);
         }
     }
 

@@ -294,5 +294,25 @@ namespace PianoCompanion.Helper
 
 
 
+		/// <summary>
+		/// Paints an icon routine into a square image of the given size, once per routine and size.
+		/// </summary>
+		[MethodImpl (MethodImplOptions.NoInlining)]
+		public static UIImage GetImage (System.Action<CGContext> icon, nfloat size)
+		{
+			return _imageWeakTable.GetOrAdd (icon.Method.Name + size, key => {
+				UIGraphics.BeginImageContextWithOptions (new CGSize (size, size), false, 0);
+				icon (UIGraphics.GetCurrentContext ());
+				var image = UIGraphics.GetImageFromCurrentImageContext ();
+				UIGraphics.EndImageContext ();
+				return image;
+			});
+		}
+
+		[MethodImpl (MethodImplOptions.NoInlining)]
+		public static UIImage GetImage (System.Func<nfloat, UIImage> icon, nfloat size)
+		{
+			return icon (size);
+		}
 	}
 }

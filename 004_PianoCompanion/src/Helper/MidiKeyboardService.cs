@@ -10,7 +10,6 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 using Zendelix.Services;
-using Zendelix.Models;
 using CoreMidi;
 using Foundation;
 using System.Runtime.CompilerServices;
@@ -182,8 +181,8 @@ namespace PianoCompanion.Helper
 				// The second byte is read as the MIDI note number. Subtracting 21 maps note 21,
 				// the lowest piano key, to 0, so middle C (60) becomes 39. Each packet must carry
 				// at least two bytes.
-				var k = (Key)packet.Bytes[1] - 21;
-				OnNoteChanged(new NoteChangedEventArgs() { Key = k, On = packet.Bytes[0] < 128 });
+				var k = packet.Bytes[1] - 21;
+				OnNoteChanged(new NoteChangedEventArgs(k, packet.Bytes[1], packet.Bytes[2], (packet.Bytes[0] & 0xF0) == 0x90 && packet.Bytes[2] > 0));
 			}
 		}
 		#endregion

@@ -6,7 +6,6 @@ using Zendelix.Services;
 using Foundation;
 using StoreKit;
 using Cirrious.CrossCore;
-using Zendelix.Models;
 using MonoTouch.Dialog;
 
 namespace PianoCompanion.Helper

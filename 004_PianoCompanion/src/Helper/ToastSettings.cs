@@ -1,6 +1,5 @@
 /*
- * Write-only holder for toast options: a duration, a gravity, and a position that is written into
- * that gravity.
+ * Write-only holder for toast options: a duration, a gravity and a position.
  */
 using Cirrious.CrossCore;
 using UIKit;
@@ -24,6 +23,7 @@ namespace PianoCompanion.Helper
 		#region Fields
 		private int _duration;
 		ToastGravity _gravity;
+		CGPoint _position;
 
 		#endregion
 
@@ -49,7 +49,7 @@ namespace PianoCompanion.Helper
 		}
 		public CGPoint Position {
 			[MethodImpl (MethodImplOptions.NoInlining)]
-			set { _gravity.Position = value; }
+			set { _position = value; }
 		}
 		#endregion
 	}

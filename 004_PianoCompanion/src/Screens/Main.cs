@@ -8,16 +8,15 @@
  */
 namespace PianoCompanion.Screens
 {
-	using Autofac;
 	using CoreGraphics;
 	using Foundation;
 	using Zendelix.Helper;
 	using Zendelix.Services;
-	using PianoCompanion.Engine.Helper;
 	using PianoCompanion.Engine.Services;
 	using PianoCompanion.Helper;
 	using System;
 	using System.Collections.Generic;
+	using System.ComponentModel;
 	using System.Linq;
 	using UIKit;
 	using global::Zendelix.Controls;
@@ -40,23 +39,23 @@ namespace PianoCompanion.Screens
 		/// </summary>
 		public enum MenuItemType
 		{
-			ChordLookup = 1,
-			ReverseChordLookup = 2,
-			ScaleLookup = 3,
-			ReverseScaleLookup = 4,
-			UserLibrary = 5,
-			Settings = 6,
-			About = 7,
-			FullVersion = 8,
-			Rate = 9,
+			[Description("Chords Dictionary")] ChordLookup = 1,
+			[Description("Reverse Chord Lookup")] ReverseChordLookup = 2,
+			[Description("Scales Dictionary")] ScaleLookup = 3,
+			[Description("Reverse Scale Lookup")] ReverseScaleLookup = 4,
+			[Description("Your Song Folders")] UserLibrary = 5,
+			[Description("Settings")] Settings = 6,
+			[Description("About")] About = 7,
+			[Description("Full Version")] FullVersion = 8,
+			[Description("Rate")] Rate = 9,
 			Facebook = 10,
 			Twitter = 11,
-			CircleOfFifths = 12,
-			ChordProgression = 13,
+			[Description("Circle of Fifths & Fourths")] CircleOfFifths = 12,
+			[Description("Chord Progressions")] ChordProgression = 13,
 			Zendelix = 14,
-			Share = 15,
+			[Description("Share")] Share = 15,
 			Piano = 16,
-			Quiz = 17
+			[Description("Quiz")] Quiz = 17
 		}
 
 		/// <summary>
@@ -125,6 +124,8 @@ namespace PianoCompanion.Screens
 				_instance = value;
 			}
 		}
+
+		public bool HasUnsavedSong { get; set; }
 
 		public bool IsLoaded
 		{

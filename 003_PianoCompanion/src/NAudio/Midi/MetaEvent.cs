@@ -1,7 +1,7 @@
 /*
  * Writes a MIDI meta event after the base class has written the delta time and command byte: one
- * byte for the meta type, the payload length as a variable-length integer, then the payload
- * itself.
+ * byte for the meta type; for a plain meta event, the payload length as a variable-length integer,
+ * then the payload itself (subclasses write their own).
  */
 using System.IO;
 
@@ -15,6 +15,16 @@ namespace NAudio.Midi
         private MetaEventType metaEvent;
         internal int metaDataLength;
         private byte[] data;
+
+        /// <summary>
+        /// Creates a meta event of the given type and payload length
+        /// </summary>
+        public MetaEvent(MetaEventType metaEventType, int metaDataLength, long absoluteTime)
+            : base(absoluteTime, 1, MidiCommandCode.MetaEvent)
+        {
+            this.metaEvent = metaEventType;
+            this.metaDataLength = metaDataLength;
+        }
 
         /// <summary>
         /// Gets the type of this meta event
@@ -32,9 +42,10 @@ namespace NAudio.Midi
         {
             base.Export(ref absoluteTime, writer);
             writer.Write((byte)metaEvent);
-            // The length written is taken from the payload array itself, not from metaDataLength.
-            MidiEvent.WriteVarInt(writer, data.Length);
-            writer.Write(data);
+            // Subclasses write their own length and payload; a plain meta event writes a zeroed one.
+            if (GetType() != typeof(MetaEvent)) return;
+            MidiEvent.WriteVarInt(writer, metaDataLength);
+            writer.Write(data ?? new byte[metaDataLength]);
         }
     }
 }

@@ -114,9 +114,12 @@ namespace NAudio.Midi
             // the value is then updated so the next event measures from this one.
             MidiEvent.WriteVarInt(writer, (int) (AbsoluteTime - absoluteTime));
             absoluteTime = AbsoluteTime;
-            // Codes below 256 fit in a single status byte, and larger codes are written as the
-            // TrackSequenceNumber meta type byte instead.
-            if ((int) CommandCode < 256)
+            // Channel messages carry their channel (1 to 16) in the low nibble of the status byte.
+            if (CommandCode < MidiCommandCode.Sysex)
+            {
+                writer.Write((byte)((int)CommandCode + channel - 1));
+            }
+            else if ((int) CommandCode < 256)
             {
                 writer.Write((byte)CommandCode);
             }

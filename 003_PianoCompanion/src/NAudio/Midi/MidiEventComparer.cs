@@ -7,5 +7,12 @@ namespace NAudio.Midi
     /// </summary>
     public sealed class MidiEventComparer : IComparer<MidiEvent>
     {
+        /// <summary>
+        /// Compares two events by absolute time
+        /// </summary>
+        public int Compare(MidiEvent x, MidiEvent y)
+        {
+            return x.AbsoluteTime.CompareTo(y.AbsoluteTime);
+        }
     }
 }

@@ -19,6 +19,16 @@ namespace NAudio.Midi
         protected MidiEvent linkedEvent;
 
         /// <summary>
+        /// Creates a note event
+        /// </summary>
+        public NoteEvent(long absoluteTime, int channel, MidiCommandCode commandCode, int noteNumber, int velocity)
+            : base(absoluteTime, channel, commandCode)
+        {
+            this.NoteNumber = noteNumber;
+            this.Velocity = velocity;
+        }
+
+        /// <summary>
         /// The note number
         /// </summary>
         public virtual int NoteNumber

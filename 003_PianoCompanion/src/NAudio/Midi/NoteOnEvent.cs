@@ -51,6 +51,16 @@ namespace NAudio.Midi
 			public static int rest = -1;
 
         /// <summary>
+        /// Creates a note-on event with its linked note-off event duration ticks later
+        /// </summary>
+        public NoteOnEvent(long absoluteTime, int channel, int noteNumber, int velocity, int duration)
+            : base(absoluteTime, channel, MidiCommandCode.NoteOn, noteNumber, velocity)
+        {
+            this.linkedEvent = new NoteEvent(absoluteTime, channel, MidiCommandCode.NoteOff, noteNumber, 0);
+            NoteLength = duration;
+        }
+
+        /// <summary>
         /// Gets the linked note off event
         /// </summary>
         public NoteEvent OffEvent

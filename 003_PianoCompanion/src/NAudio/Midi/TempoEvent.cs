@@ -14,6 +14,15 @@ namespace NAudio.Midi
         private int microsecondsPerQuarterNote;
 
         /// <summary>
+        /// Creates a tempo event
+        /// </summary>
+        public TempoEvent(int microsecondsPerQuarterNote, long absoluteTime)
+            : base(MetaEventType.SetTempo, 3, absoluteTime)
+        {
+            this.microsecondsPerQuarterNote = microsecondsPerQuarterNote;
+        }
+
+        /// <summary>
         /// Exports this event
         /// </summary>
         /// <param name="absoluteTime">The absolute time</param>

@@ -19,6 +19,18 @@ namespace NAudio.Midi
         private byte no32ndNotesInQuarterNote;
 
         /// <summary>
+        /// Creates a time signature event
+        /// </summary>
+        public TimeSignatureEvent(long absoluteTime, int numerator, int denominator, int ticksInMetronomeClick, int no32ndNotesInQuarterNote)
+            : base(MetaEventType.TimeSignature, 4, absoluteTime)
+        {
+            this.numerator = (byte)numerator;
+            this.denominator = (byte)denominator;
+            this.ticksInMetronomeClick = (byte)ticksInMetronomeClick;
+            this.no32ndNotesInQuarterNote = (byte)no32ndNotesInQuarterNote;
+        }
+
+        /// <summary>
         /// Gets the time signature as a string
         /// </summary>
         public string TimeSignature

@@ -15,6 +15,21 @@ namespace NAudio.Utils
     {
         private static void Sort<T>(IList<T> list, int startIndex, int length, IComparer<T> comparer)
         {
+            if (length < 2) return;
+            int leftLength = length / 2;
+            Sort(list, startIndex, leftLength, comparer);
+            Sort(list, startIndex + leftLength, length - leftLength, comparer);
+            var merged = new List<T>(length);
+            int left = startIndex, right = startIndex + leftLength, end = startIndex + length;
+            while (left < startIndex + leftLength || right < end)
+            {
+                // Taking from the left on ties keeps equal items in their original order.
+                if (right >= end || (left < startIndex + leftLength && comparer.Compare(list[left], list[right]) <= 0))
+                    merged.Add(list[left++]);
+                else
+                    merged.Add(list[right++]);
+            }
+            for (int n = 0; n < length; n++) list[startIndex + n] = merged[n];
         }
 
         /// <summary>
@@ -25,6 +40,7 @@ namespace NAudio.Utils
         /// <param name="comparer">Comparer</param>
         public static void Sort<T>(IList<T> list, IComparer<T> comparer)
         {
+            Sort(list, 0, list.Count, comparer);
         }
     }
 }

@@ -1,6 +1,5 @@
 using Zendelix.Services;
 using PianoCompanion.Engine.Services;
-using PianoCompanion.Engine.Services.Chords.Common;
 
 namespace PianoCompanion.Engine
 {

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using Zendelix.Engine;
 using System.Linq;
 using System.Threading;
-using Zendelix.Droid.Dto;
 using Zendelix.Util;
 
 namespace PianoCompanion.Engine
@@ -79,7 +78,7 @@ namespace PianoCompanion.Engine
             {
                 // OrderBy is a stable sort, so notes with equal times keep the order in which they
                 // were recorded. Every call sorts again and returns a new list.
-                var value = _recordedNotes.OrderBy(v => v.time).ToList();
+                var value = _recordedNotes.OrderBy(v => v.Time).ToList();
                 return value;
             }
         }

@@ -9,7 +9,6 @@ using Zendelix.Services;
 using Zendelix.Dto;
 using Zendelix.Engine;
 using System.Threading;
-using Zendelix.Droid.Dto;
 using Zendelix.Util;
 
 namespace PianoCompanion.Engine

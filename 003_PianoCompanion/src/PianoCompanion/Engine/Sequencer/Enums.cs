@@ -6,7 +6,9 @@ namespace PianoCompanion.Engine.Sequencer
 
         Chord,
 
-        Formula
+        Formula,
+
+        PLAY
     }
 
     public enum PlayMode
@@ -14,5 +16,7 @@ namespace PianoCompanion.Engine.Sequencer
         Default,
 
         Arpeggio,
+
+        Play,
     }
 }

@@ -33,6 +33,11 @@ namespace PianoCompanion.Engine.Sequencer
             /// create a new one each time.
             /// </summary>
             public static readonly InversionComparer Instance = new InversionComparer();
+
+            public int Compare(AccidentalPosition x, AccidentalPosition y)
+            {
+                return x.position.CompareTo(y.position);
+            }
         }
 
         public void Transpose(Track track, Semitone semitone)

@@ -24,7 +24,7 @@ namespace PianoCompanion.Engine.Sequencer
         public TrackItemType Type { set { _type = value; } }
 
         private TrackItemChord _chord;
-        public TrackItemChord Chord { set { _chord = value; } }
+        public TrackItemChord Chord { get { return _chord; } set { _chord = value; } }
 
         /// <summary>
         /// The field starts at 0, while the chord constructor's octave parameter defaults to 4.

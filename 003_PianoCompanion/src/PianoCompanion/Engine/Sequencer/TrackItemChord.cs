@@ -42,6 +42,9 @@ namespace PianoCompanion.Engine.Sequencer {
 		}
 
 		public int RootNote {
+			get {
+				return rootNote;
+			}
 			set {
 				rootNote = value;
 			}
@@ -66,6 +69,9 @@ namespace PianoCompanion.Engine.Sequencer {
 		}
 
 		public int[] Formula {
+			get {
+				return formula;
+			}
 			set {
 				formula = value;
 			}

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using PianoCompanion.Engine.Services.Chords;
 
 namespace PianoCompanion.Engine.Services
 {
@@ -12,17 +11,6 @@ namespace PianoCompanion.Engine.Services
         {
             _chordService = chordService;
         }
-
-        static readonly Dictionary<ModeType, AbstractMode> _modes = new Dictionary<ModeType, AbstractMode>
-            {
-                { ModeType.Ionian, new IonianMode()},
-                { ModeType.Aeolian, new AeolianMode()},
-                { ModeType.Dorian, new DorianMode()},
-                { ModeType.Lydian, new LydianMode()},
-                { ModeType.Mixolydian, new MixolydianMode()},
-                { ModeType.Locrian, new LocrianMode()},
-                { ModeType.Phrygian, new PhrygianMode()},
-            };
 
 		public struct ChordDescriptor
 		{

@@ -27,6 +27,9 @@ namespace PianoCompanion.Engine.Services {
 
 		bool hasStaticDegrees;
 		public int Id {
+			get {
+				return id;
+			}
 			set {
 				id = value;
 			}

@@ -71,6 +71,8 @@ namespace PianoCompanion.Engine.Services
 		ChordsPro  = 2,
 		ProgressionsPro = 3,
 		AllInOne = 4,
+		BackgroundPlay = 5,
+		TriadDictionary = 6,
 	}
 
     public enum LibraryItemType

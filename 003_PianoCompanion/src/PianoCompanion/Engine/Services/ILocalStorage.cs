@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Zendelix.Services;
-using PianoCompanion.Engine.Dto;
+using PianoCompanion.Dto;
 
 namespace PianoCompanion.Engine.Services
 {
@@ -29,5 +29,13 @@ namespace PianoCompanion.Engine.Services
         int MarkChordDeleted(int id);
 
         int MarkScaleDeleted(int id);
+
+        bool HasKey(string key);
+
+        string[] getStringArray(string key);
+
+        void SetObject(string key, string[] value);
+
+        void setItem(string key, string value);
     }
 }

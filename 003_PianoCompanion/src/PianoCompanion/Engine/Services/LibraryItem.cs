@@ -1,9 +1,6 @@
 using System;
 
-using Zendelix.Extensions;
-using Zendelix.Scores.Scheme;
 using Zendelix.Services;
-using Zendelix.EventArguments;
 
 namespace PianoCompanion.Engine.Services
 {
@@ -76,6 +73,10 @@ namespace PianoCompanion.Engine.Services
       }
     }
 
+    public Chord Chord { get; }
+
+    public Scale Scale { get; }
+
     public LibraryItemType Type
     {
       set
@@ -89,10 +90,14 @@ namespace PianoCompanion.Engine.Services
     #region Ctor
 
     public LibraryItem (string name, Chord chord)
-    { }
+    {
+      _name = name;
+      Chord = chord;
+    }
 
     public LibraryItem (Scale scale)
     {
+      Scale = scale;
     }
 
     #endregion

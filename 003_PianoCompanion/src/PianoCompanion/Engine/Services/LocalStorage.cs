@@ -4,10 +4,7 @@ using System.IO;
 
 using SQLite;
 using PianoCompanion.Dto;
-using PianoCompanion.Engine.Services.Chords;
-using PianoCompanion.Engine.Services.Chords.Common;
 using PianoCompanion.Engine.Sequencer;
-using PianoCompanion.Engine.Dto;
 
 namespace PianoCompanion.Engine.Services
 {
@@ -19,6 +16,7 @@ namespace PianoCompanion.Engine.Services
         public LocalStorage(ISerializer serializet)
         {
             _serializer = serializet;
+            Init();
         }
 
         public bool HasChords
@@ -39,8 +37,13 @@ namespace PianoCompanion.Engine.Services
         
         void Init()
         {
-            string folder = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
-			_conn = new SQLiteConnection(System.IO.Path.Combine(folder, "pianocompanion.sqlite"), SQLiteOpenFlags.ReadWrite | SQLiteOpenFlags.Create, true);
+            string folder = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments, Environment.SpecialFolderOption.Create);
+			_conn = new SQLiteConnection(System.IO.Path.Combine(folder, "pianocompanion.sqlite"), SQLiteOpenFlags.ReadWrite | SQLiteOpenFlags.Create | SQLiteOpenFlags.FullMutex, true);
+			_conn.CreateTable<LocalChord>();
+			_conn.CreateTable<LocalRecentChord>();
+			_conn.CreateTable<LocalScale>();
+			_conn.CreateTable<LocalSettings>();
+			_conn.CreateTable<LocalKeyValue>();
         }
 
         void InitVersion()

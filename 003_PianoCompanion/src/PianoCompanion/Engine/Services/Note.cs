@@ -29,9 +29,19 @@ namespace PianoCompanion.Engine.Services {
 		int value;
 
 		public int Value {
+			get {
+				return value;
+			}
 			set {
 				this.value = value;
 			}
+		}
+
+		public static bool SharpsOnly { get; private set; }
+
+		public static void SetSharpsOnly ()
+		{
+			SharpsOnly = true;
 		}
 
 		public Note (int value, string name)

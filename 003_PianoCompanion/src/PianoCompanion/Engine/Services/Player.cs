@@ -2,7 +2,6 @@ using System;
 
 using PianoCompanion.Engine.Sequencer;
 
-using Zendelix.EventArguments;
 
 namespace PianoCompanion.Engine.Services
 {

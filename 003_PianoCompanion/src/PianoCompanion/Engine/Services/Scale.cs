@@ -28,6 +28,9 @@ namespace PianoCompanion.Engine.Services {
 		#region ScaleProperties
 
 		public int Id {
+			get {
+				return id;
+			}
 			set {
 				id = value;
 			}
@@ -137,6 +140,7 @@ namespace PianoCompanion.Engine.Services {
 		public Scale (int note, string name, int[] intervals, AccidentalPosition[] accidentals, ScaleCharacteristic characteristics = ScaleCharacteristic.None)
 		{
 			this.name = name;
+			this.intervals = intervals;
 			int intervalsLength = intervals.Length;
 			int[] intervals2 = new int[intervalsLength + 1];
 			Array.Copy (intervals, intervals2, intervalsLength);

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Zendelix.Services;
-using PianoCompanion.Engine.Dto;
+using PianoCompanion.Dto;
 using PianoCompanion.Engine.Sequencer;
 using System.Threading.Tasks;
 using Zendelix.Dto;
@@ -63,6 +63,7 @@ namespace PianoCompanion.Engine.Services
 
 			_settingsManager.SetSerializer<List<int>>();
 			_favouriteScales = new List<Scale>();
+			LoadScales();
 		}
 
 		void LoadScales()
@@ -152,79 +153,6 @@ namespace PianoCompanion.Engine.Services
 			}
 		}
 
-		public void CalculateScaleChordsForTrack(Track track, Scale scale, ChordService chordService, TrackItem item = null)
-		{
-			track.Scale = Scales[scale.Id];
-			track.Key = item != null ? item.Key : track.Key;
-
-			foreach (var ti in track.Items.Where(o=>o.Type == TrackItemType.Chord && (item == null || o == item)))
-			{
-				if (ti.IsChordCalculated && item == null)
-				{
-					continue;
-				}
-
-				ti.Scale = track.Scale;
-
-				track.Items[track.Items.IndexOf(ti)] = ti;
-
-				var index = -1;
-
-				var relativeChord = Scales[scale.Id].Chords.First(o => o.Chord == ti.MasterChord);
-
-				List<Chord> chords = null;
-
-				if (ti.InstrumentType != Instrument.Piano)
-				{
-					chords = chordService.GetFullChords().Where(o => o.Root == "C" && o.Notes.Count == 3).ToList();
-				}
-				else
-				{
-					var cacheKey = relativeChord.Name + scale.Id + ti.Scale.Chords.Count;
-
-					if (_generateChordListCache.ContainsKey(cacheKey))
-					{
-						chords = _generateChordListCache[cacheKey];
-					}
-					else
-					{
-						var name = relativeChord.Notes[0].Name;
-
-						if (ti.Scale.Chords.Count(o => o.Notes.Count == 3 && o.Notes[0].Name == relativeChord.Notes[0].Name) > 1)
-						{
-							name = relativeChord.Name;
-						}
-						chords = chordService.GetChordsForScale(ti.Scale, name, true);
-						_generateChordListCache.Add(cacheKey, chords);
-					}
-				}
-
-				foreach (var chord in chords)
-				{
-					index++;
-
-					var c = chord.Clone();
-
-					c.Root = ti.MasterChord.Notes[0].Name;
-					c.Name += " (-" + (chord.Root) + ")";
-
-					if (index == 0)
-					{
-						ti.Chord = ti.MasterChord ?? c;
-
-						ti.Notes.Clear();
-
-						foreach (var n in c.Notes)
-						{
-							ti.Notes.Add(n.Index);
-						}
-
-						ti.IsChordCalculated = true;
-						ti.Sequence = index;
-					}
-				}
-			}
-		}
 		void sortPopular(int [] neededScales, List<Scale> ps)
 		{
 			foreach (var s in Scales.Values)
@@ -235,21 +163,6 @@ namespace PianoCompanion.Engine.Services
 				}
 			}
 			ps.Sort(new ScaleComparer(neededScales, this));
-		}
-
-		void InitScales()
-		{
-			foreach (var s in Scales.Values)
-			{
-				if (s.Chords.Count > 0 && s.Chords[0].Chord.Notes[0].Name != "C" && s.Chords[0].Chord.Notes[0].Name != "D")
-				{
-					foreach (var ch in s.Chords)
-					{
-						var first = PianoCompanion.Engine.Services.Chords.Chords.Process(ch.Chord.Notes[0].Name, PianoCompanion.Engine.Services.Chords.Common.Note.Names.IndexOf(ch.Key) - PianoCompanion.Engine.Services.Chords.Common.Note.Names.IndexOf("C"));
-						var last = System.Text.RegularExpressions.Regex.Replace(ch.Chord.Input, @"(?<=^([CDEFGAB][#b]?))(.*?)(?=(/|$))", first.Notes[0].Name);
-					}
-				}
-			}
 		}
 
 		public async Task<FingeringShortDto> GetScaleFingering(int scaleId)

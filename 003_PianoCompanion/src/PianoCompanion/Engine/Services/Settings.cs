@@ -2,8 +2,8 @@ using System;
 using System.Xml.Serialization;
 
 using PianoCompanion.Engine.Services;
-using Zendelix.EventArguments;
-using Zendelix.Extensions;
+using Zendelix;
+using Zendelix.Helper;
 using Zendelix.Services;
 
 namespace PianoCompanion.Engine.Services
@@ -100,6 +100,8 @@ namespace PianoCompanion.Engine.Services
 
     public bool HasBackgroundPlay { set { _hasBackgroundPlay = value; } }
 
+    public Zendelix.Engine.Profile UserProfile { get; set; }
+
     public bool Show9th { set { _show9th = value; } }
     public bool Show11th { set { _show11th = value; } }
     public bool Show13th { set { _show13th = value; } }
@@ -193,6 +195,8 @@ namespace PianoCompanion.Engine.Services
     }
 
     public bool ShowFavouriteScales { set { _showFavouriteScales = value; } }
+
+    public System.Collections.Generic.List<int> UserFavouriteScalesIds { get; set; }
 
     public string Locale
     {

@@ -1,11 +1,9 @@
-using Zendelix.Extensions;
 using Zendelix.Services;
 
-using Zendelix.EventArguments;
 
 namespace PianoCompanion.Engine.Services
 {
-  public sealed class StaffScripts
+  public sealed partial class StaffScripts
   {
     #region Data
 

@@ -1,0 +1,7 @@
+namespace Zendelix.Engine
+{
+    public static class SettingsPath
+    {
+        public const string TOKEN = "token";
+    }
+}

@@ -1,0 +1,7 @@
+namespace Zendelix.Services
+{
+    public enum PopupAdPlacement
+    {
+        StartMenu
+    }
+}

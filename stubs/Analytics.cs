@@ -1,0 +1,83 @@
+// Stands in for the analytics libraries: Google Analytics (Google.Analytics), Firebase
+// (Firebase.Core, Firebase.Analytics), Fabric (FabricSdk) and Crashlytics. Every call is accepted
+// and dropped.
+using System.Collections.Generic;
+using Foundation;
+
+namespace Google.Analytics
+{
+	public interface ITracker
+	{
+		string TrackingId { get; set; }
+		bool AllowIdfaCollection { get; set; }
+		string AppVersion { get; set; }
+		void Set (string parameterName, string value);
+		void Send (NSDictionary parameters);
+	}
+
+	public class GAI
+	{
+		sealed class Tracker : ITracker
+		{
+			public string TrackingId { get; set; }
+			public bool AllowIdfaCollection { get; set; }
+			public string AppVersion { get; set; }
+			public void Set (string parameterName, string value) { }
+			public void Send (NSDictionary parameters) { }
+		}
+
+		public static GAI SharedInstance { get; } = new GAI ();
+		public ITracker DefaultTracker { get; } = new Tracker ();
+	}
+
+	public static class GAIFields
+	{
+		public static readonly string ScreenName = "&cd";
+	}
+
+	public class DictionaryBuilder
+	{
+		public static DictionaryBuilder CreateException (string description, int fatal) => new DictionaryBuilder ();
+		public static DictionaryBuilder CreateScreenView () => new DictionaryBuilder ();
+		public static DictionaryBuilder CreateEvent (string category, string action, string label, object value) => new DictionaryBuilder ();
+		public NSDictionary Build () => new NSDictionary ();
+	}
+}
+
+namespace Firebase.Core
+{
+	internal static class Unused
+	{
+	}
+}
+
+namespace Firebase.Analytics
+{
+	public static class Analytics
+	{
+		public static void LogEvent (string name, Dictionary<object, object> parameters) { }
+	}
+}
+
+namespace FabricSdk
+{
+	public interface IKit
+	{
+	}
+
+	// The Answers kit's interface, implemented by AnswersKit.Answers.
+	public interface IAnswers
+	{
+	}
+
+	public class Kit : IKit
+	{
+	}
+}
+
+namespace Crashlytics
+{
+	internal static class Unused
+	{
+	}
+}

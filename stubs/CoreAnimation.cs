@@ -1,0 +1,15 @@
+// Stands in for iOS CoreAnimation: a view's layer, as plain values.
+using CoreGraphics;
+
+namespace CoreAnimation
+{
+	public class CALayer
+	{
+		public nfloat BorderWidth { get; set; }
+		public CGColor BorderColor { get; set; }
+		public nfloat CornerRadius { get; set; }
+		public CGColor BackgroundColor { get; set; }
+		public CGRect Frame { get; set; }
+		public bool MasksToBounds { get; set; }
+	}
+}

@@ -1,0 +1,81 @@
+// Stands in for iOS-only libraries with no package here: MvvmCross (Cirrious.*: bindings are a
+// no-op, there are none), MTSplitViewLib (a controller showing a left and a right controller side
+// by side) and Toast (imported only).
+using System;
+using CoreGraphics;
+using Foundation;
+using UIKit;
+
+namespace Cirrious.CrossCore
+{
+	internal static class Unused
+	{
+	}
+}
+
+namespace Cirrious.MvvmCross.Touch.Views
+{
+	internal static class Unused
+	{
+	}
+}
+
+namespace Cirrious.MvvmCross.Binding.BindingContext
+{
+	public static class MvxBind
+	{
+		public static void MvxApplyBindings (this object target) { }
+	}
+}
+
+namespace MTSplitViewLib
+{
+	public class MTSplitViewController : UIViewController
+	{
+		UIViewController _left, _right;
+		const int SplitWidth = 320;
+		public UIViewController LeftViewController { get => _left; set => Replace (ref _left, value); }
+		public UIViewController RightViewController { get => _right; set => Replace (ref _right, value); }
+
+		void Replace (ref UIViewController slot, UIViewController value)
+		{
+			if (slot != null) {
+				slot.View.RemoveFromSuperview ();
+				slot.RemoveFromParentViewController ();
+			}
+			slot = value;
+			if (value != null) {
+				AddChildViewController (value);
+				if (IsViewLoaded)
+					LayoutChildren ();
+				value.DidMoveToParentViewController (this);
+			}
+		}
+
+		public override void LoadView ()
+		{
+			View = new UIView (UIScreen.MainScreen.Bounds);
+			LayoutChildren ();
+		}
+
+		void LayoutChildren ()
+		{
+			var b = View.Bounds;
+			if (_left != null) {
+				_left.View.Frame = new CGRect (0, 0, SplitWidth, b.Height);
+				View.AddSubview (_left.View);
+			}
+			if (_right != null) {
+				_right.View.Frame = new CGRect (SplitWidth + 1, 0, b.Width - SplitWidth - 1, b.Height);
+				View.AddSubview (_right.View);
+			}
+		}
+	}
+}
+
+namespace Toast
+{
+	internal static class Unused
+	{
+	}
+}

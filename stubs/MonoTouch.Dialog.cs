@@ -1,0 +1,96 @@
+// Stands in for MonoTouch.Dialog: a table controller showing a RootElement made of Sections of
+// Elements; the host prints each element's cell (caption and value) as a table row.
+using System;
+using System.Collections.Generic;
+using Foundation;
+using UIKit;
+
+namespace MonoTouch.Dialog
+{
+	public interface IElementSizing
+	{
+	}
+
+	public class Element : IDisposable
+	{
+		public Element () { }
+		public Element (string caption) { Caption = caption; }
+		public string Caption { get; set; }
+		public Element Parent { get; set; }
+
+		public virtual UITableViewCell GetCell (UITableView tv)
+		{
+			var cell = new UITableViewCell (UITableViewCellStyle.Default, GetType ().Name);
+			cell.TextLabel.Text = Caption;
+			return cell;
+		}
+
+		public virtual void Selected (DialogViewController dvc, UITableView tableView, NSIndexPath path) { }
+		public void Dispose () { Dispose (true); }
+		protected virtual void Dispose (bool disposing) { }
+	}
+
+	public class Section : Element
+	{
+		public Section () { }
+		public Section (string caption) : base (caption) { }
+		public List<Element> Elements { get; } = new List<Element> ();
+		public int Count => Elements.Count;
+		public void Add (Element element)
+		{
+			element.Parent = this;
+			Elements.Add (element);
+		}
+	}
+
+	public class RootElement : Element
+	{
+		public RootElement (string caption) : base (caption) { }
+		public List<Section> Sections { get; } = new List<Section> ();
+		public int Count => Sections.Count;
+		public Section this[int index] => Sections[index];
+		public void Add (Section section)
+		{
+			section.Parent = this;
+			Sections.Add (section);
+		}
+
+		public override void Selected (DialogViewController dvc, UITableView tableView, NSIndexPath path)
+			=> dvc.NavigationController?.PushViewController (new DialogViewController (this), true);
+	}
+
+	public class DialogViewController : UITableViewController
+	{
+		public class Source : UITableViewSource
+		{
+			public Source (DialogViewController container) { Container = container; }
+			public DialogViewController Container { get; }
+			Section SectionAt (nint section) => Container.Root.Sections[(int)section];
+			Element ElementAt (NSIndexPath path) => SectionAt (path.Section).Elements[(int)path.Row];
+			public override nint NumberOfSections (UITableView tableView) => Container.Root?.Count ?? 0;
+			public override nint RowsInSection (UITableView tableview, nint section) => SectionAt (section).Count;
+			public override string TitleForHeader (UITableView tableView, nint section) => SectionAt (section).Caption;
+			public override UITableViewCell GetCell (UITableView tableView, NSIndexPath indexPath) => ElementAt (indexPath).GetCell (tableView);
+			public override void RowSelected (UITableView tableView, NSIndexPath indexPath) => ElementAt (indexPath).Selected (Container, tableView, indexPath);
+		}
+
+		public class SizingSource : Source
+		{
+			public SizingSource (DialogViewController container) : base (container) { }
+		}
+
+		public DialogViewController (RootElement root) { Root = root; }
+		public RootElement Root { get; set; }
+
+		public virtual Source CreateSizingSource (bool unevenRows) => unevenRows ? new SizingSource (this) : new Source (this);
+
+		public override void LoadView ()
+		{
+			base.LoadView ();
+			TableView.Source = CreateSizingSource (false);
+			Title = Title ?? Root?.Caption;
+		}
+
+		public void ReloadData () => TableView?.ReloadData ();
+	}
+}

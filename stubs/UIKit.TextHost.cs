@@ -1,0 +1,476 @@
+// Stands in for iOS itself: the text-mode host that starts the app delegate, runs the main loop
+// on the calling thread and prints the screen as text.
+// - Start: the data folder (env PIANOCOMPANION_DATA, else ~/.pianocompanion) becomes HOME, with
+//   HOME/Documents in it; the class registered under the delegate's name is created and gets
+//   FinishedLaunching.
+// - Main thread: the thread that called Start. BeginInvokeOnMainThread, InvokeOnMainThread from
+//   other threads, NSTimers and async continuations (a SynchronizationContext) feed its queue.
+// - After each command the queue runs until empty. Timers run on a fake clock: each command lets
+//   2 s of it pass, and timers due by then fire in order. Work from other threads (Task.Delay,
+//   Task.Run continuations) is waited for, at most 2 s of real time, while an async void method
+//   begun on the main thread is unfinished or posts keep arriving within 50 ms. Between commands
+//   nothing runs on the main thread.
+// - Then views that asked for it get LayoutSubviews and Draw(rect) (text drawn is kept for the
+//   view), and the screen is printed: the top controller's title, then the visible views of the
+//   key window, one a line, two spaces a level: "[TypeName] text".
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Threading;
+using CoreGraphics;
+using Foundation;
+
+namespace UIKit
+{
+	public static class TextHost
+	{
+		sealed class Line
+		{
+			public int Depth;
+			public string Type, Text;
+			public object Target;
+		}
+
+		sealed class HostContext : SynchronizationContext
+		{
+			public override void Post (SendOrPostCallback d, object state) => TextHost.Post (() => d (state));
+			public override void Send (SendOrPostCallback d, object state) => TextHost.Send (() => d (state));
+			public override SynchronizationContext CreateCopy () => this;
+			public override void OperationStarted () => Interlocked.Increment (ref _pending);
+			public override void OperationCompleted ()
+			{
+				Interlocked.Decrement (ref _pending);
+				_posted.Set ();
+			}
+		}
+
+		static readonly string OriginalHome = Environment.GetEnvironmentVariable ("HOME");
+		static readonly ConcurrentQueue<Action> _queue = new ConcurrentQueue<Action> ();
+		static readonly AutoResetEvent _posted = new AutoResetEvent (false);
+		static readonly List<NSTimer> _timers = new List<NSTimer> ();
+		static readonly List<UIModalSheet> _sheets = new List<UIModalSheet> ();
+		static Thread _mainThread;
+		static int _pending;
+		static DateTime _clock;
+		static List<string> _output = new List<string> ();
+		static List<Line> _lines = new List<Line> ();
+		static UIView _touchView;
+		static UITouch _touch;
+
+		static string _dataFolder;
+
+		public static string DataFolder => _dataFolder ??= DefaultDataFolder ();
+
+		static string DefaultDataFolder ()
+		{
+			var folder = Environment.GetEnvironmentVariable ("PIANOCOMPANION_DATA");
+			return string.IsNullOrEmpty (folder) ? Path.Combine (OriginalHome ?? Path.GetTempPath (), ".pianocompanion") : folder;
+		}
+
+		internal static void Run (string delegateClassName)
+		{
+			Console.OutputEncoding = Encoding.UTF8;
+			Console.Write (Start (delegateClassName));
+			string command;
+			while ((command = Console.ReadLine ()) != null && command.Trim () != "quit")
+				Console.Write (Execute (command));
+		}
+
+		public static string Start (string delegateClassName)
+		{
+			while (_queue.TryDequeue (out _)) { }
+			_pending = 0;
+			lock (_timers)
+				_timers.Clear ();
+			_sheets.Clear ();
+			_output = new List<string> ();
+			_touchView = null;
+			_clock = new DateTime (2000, 1, 1);
+			NSUserDefaults.Reset ();
+			UIApplication.Reset ();
+			CoreMidi.MidiPort.Reset ();
+
+			_dataFolder = DefaultDataFolder ();
+			Directory.CreateDirectory (Path.Combine (DataFolder, "Documents"));
+			Environment.SetEnvironmentVariable ("HOME", DataFolder);
+
+			_mainThread = Thread.CurrentThread;
+			SynchronizationContext.SetSynchronizationContext (new HostContext ());
+
+			var app = new UIApplication { ApplicationState = UIApplicationState.Active };
+			UIApplication.SharedApplication = app;
+			Perform (() => {
+				var type = FindDelegate (delegateClassName);
+				if (type == null)
+					throw new TypeLoadException ("no class registered as " + delegateClassName);
+				app.Delegate = (UIApplicationDelegate)Activator.CreateInstance (type);
+				app.Delegate.FinishedLaunching (app, new NSDictionary ());
+			});
+			return Finish ();
+		}
+
+		static Type FindDelegate (string name)
+		{
+			var assemblies = AppDomain.CurrentDomain.GetAssemblies ().ToList ();
+			var entry = Assembly.GetEntryAssembly ();
+			if (entry != null)
+				foreach (var r in entry.GetReferencedAssemblies ())
+					try { assemblies.Add (Assembly.Load (r)); } catch (Exception) { }
+			foreach (var a in assemblies.Distinct ()) {
+				Type[] types;
+				try { types = a.GetTypes (); } catch (ReflectionTypeLoadException e) { types = e.Types.Where (t => t != null).ToArray (); }
+				foreach (var t in types)
+					if (typeof (UIApplicationDelegate).IsAssignableFrom (t) && t.GetCustomAttribute<RegisterAttribute> ()?.Name == name)
+						return t;
+			}
+			return null;
+		}
+
+		public static string Execute (string command)
+		{
+			_output = new List<string> ();
+			_mainThread = Thread.CurrentThread;
+			SynchronizationContext.SetSynchronizationContext (new HostContext ());
+			Perform (() => Dispatch (command.Trim ()));
+			return Finish ();
+		}
+
+		public static void Print (string line)
+		{
+			lock (_output)
+				_output.Add (line);
+		}
+
+		internal static void Post (Action action)
+		{
+			if (_mainThread == null) {
+				action ();
+				return;
+			}
+			_queue.Enqueue (action);
+			_posted.Set ();
+		}
+
+		internal static void Send (Action action)
+		{
+			if (_mainThread == null || Thread.CurrentThread == _mainThread) {
+				action ();
+				return;
+			}
+			using (var done = new ManualResetEventSlim ()) {
+				Post (() => { try { action (); } finally { done.Set (); } });
+				done.Wait ();
+			}
+		}
+
+		internal static void AddTimer (NSTimer timer)
+		{
+			timer.Due = _clock.AddSeconds (timer.Interval);
+			lock (_timers)
+				_timers.Add (timer);
+		}
+
+		internal static void OpenSheet (UIModalSheet sheet) => _sheets.Add (sheet);
+		internal static void CloseSheet (UIModalSheet sheet) => _sheets.Remove (sheet);
+
+		static void Perform (Action action)
+		{
+			try {
+				action ();
+			} catch (Exception e) {
+				while (e is TargetInvocationException && e.InnerException != null)
+					e = e.InnerException;
+				Print ($"! {e.GetType ().Name}: {e.Message}");
+			}
+		}
+
+		static string Finish ()
+		{
+			RunQueue ();
+			var sb = new StringBuilder ();
+			lock (_output)
+				foreach (var l in _output)
+					sb.Append (l).Append ('\n');
+			_output = new List<string> ();
+			Perform (() => Render (UIApplication.SharedApplication?.KeyWindow));
+			foreach (var l in _output)
+				sb.Append (l).Append ('\n');
+			_output = new List<string> ();
+			sb.Append (Screen ());
+			return sb.ToString ();
+		}
+
+		static void RunQueue ()
+		{
+			var until = _clock.AddSeconds (2);
+			var started = DateTime.UtcNow;
+			while (true) {
+				while (_queue.TryDequeue (out var a))
+					Perform (a);
+				NSTimer due;
+				lock (_timers) {
+					_timers.RemoveAll (t => !t.IsValid);
+					due = _timers.Where (t => t.Due <= until).OrderBy (t => t.Due).FirstOrDefault ();
+				}
+				if (due != null) {
+					if (due.Due > _clock)
+						_clock = due.Due;
+					if (due.Repeats)
+						due.Due = due.Due.AddSeconds (Math.Max (due.Interval, 0.01));
+					else
+						due.Invalidate ();
+					Perform (() => due.Action (due));
+					continue;
+				}
+				if ((DateTime.UtcNow - started).TotalSeconds > 2 || !_posted.WaitOne (50) && _pending <= 0)
+					break;
+			}
+			_clock = until;
+		}
+
+		static void Render (UIView v)
+		{
+			if (v == null || v.Hidden || v.Alpha <= 0)
+				return;
+			if (v.NeedsLayout) {
+				v.NeedsLayout = false;
+				Perform (() => {
+					v.ViewController?.ViewWillLayoutSubviews ();
+					v.LayoutSubviews ();
+					v.ViewController?.ViewDidLayoutSubviews ();
+				});
+			}
+			if (v.NeedsDisplay) {
+				v.NeedsDisplay = false;
+				var c = new CGContext ();
+				UIGraphics.PushContext (c);
+				Perform (() => v.Draw (v.Bounds));
+				UIGraphics.PopContext ();
+				v.DrawnText = c.Texts;
+			}
+			foreach (var s in v.Subviews)
+				Render (s);
+		}
+
+		static UIViewController TopController (UIViewController vc)
+		{
+			while (vc != null) {
+				if (vc.PresentedViewController != null)
+					vc = vc.PresentedViewController;
+				else if (vc is UINavigationController n && n.TopViewController != null)
+					vc = n.TopViewController;
+				else
+					break;
+			}
+			return vc;
+		}
+
+		static string Screen ()
+		{
+			_lines = new List<Line> ();
+			var window = UIApplication.SharedApplication?.KeyWindow;
+			var top = TopController (window?.RootViewController);
+			var sb = new StringBuilder ();
+			sb.Append (top?.Title ?? top?.NavigationItem.Title ?? "").Append ('\n');
+			if (window != null)
+				foreach (var v in window.Subviews)
+					Perform (() => Show (v, 0));
+			foreach (var sheet in _sheets.ToArray ()) {
+				Add (0, sheet.GetType ().Name, sheet.PrintText, sheet);
+				for (int i = 0; i < sheet.Buttons.Count; i++)
+					Add (1, "Button", sheet.Buttons[i], (sheet, i));
+			}
+			foreach (var l in _lines)
+				sb.Append (' ', l.Depth * 2).Append ('[').Append (l.Type).Append (']').Append (string.IsNullOrEmpty (l.Text) ? "" : " " + l.Text).Append ('\n');
+			return sb.ToString ();
+		}
+
+		static void Add (int depth, string type, string text, object target) => _lines.Add (new Line { Depth = depth, Type = type, Text = (text ?? "").Replace ('\n', ' '), Target = target });
+
+		static void Show (UIView v, int depth)
+		{
+			if (v.Hidden || v.Alpha <= 0)
+				return;
+			if (v is UINavigationBar bar && bar.Owner != null) {
+				if (bar.Owner.NavigationBarHidden)
+					return;
+				var item = bar.Owner.TopViewController?.NavigationItem;
+				Add (depth, v.GetType ().Name, bar.Owner.TopViewController?.Title ?? item?.Title, v);
+				foreach (var b in item?.RightBarButtonItems ?? new UIBarButtonItem[0])
+					Add (depth + 1, b.GetType ().Name, b.PrintText, b);
+				return;
+			}
+			Add (depth, v.GetType ().Name, v.PrintText, v);
+			if (v is UITableView tv && tv.Source != null) {
+				var src = tv.Source;
+				for (nint s = 0; s < src.NumberOfSections (tv); s++) {
+					var header = src.TitleForHeader (tv, s);
+					if (!string.IsNullOrEmpty (header))
+						Add (depth + 1, "Section", header, null);
+					for (nint r = 0; r < src.RowsInSection (tv, s); r++) {
+						var path = NSIndexPath.FromRowSection (r, s);
+						var cell = src.GetCell (tv, path);
+						if (cell == null)
+							continue;
+						Render (cell);
+						int at = _lines.Count;
+						Show (cell, depth + 1);
+						if (_lines.Count > at)
+							_lines[at].Target = (tv, path);
+					}
+				}
+			}
+			foreach (var s in v.Subviews)
+				Show (s, depth + 1);
+		}
+
+		static Line Find (string text) => TryFind (text, out var error) ?? throw new ArgumentException (error);
+
+		static Line TryFind (string text, out string error)
+		{
+			var m = Regex.Match (text, @"^(.*?)#(\d+)$");
+			int n = m.Success ? int.Parse (m.Groups[2].Value) : 1;
+			if (m.Success)
+				text = m.Groups[1].Value.Trim ();
+			foreach (var match in new Func<Line, bool>[] {
+				l => l.Text == text,
+				l => l.Type == text,
+				l => l.Text.Contains (text, StringComparison.OrdinalIgnoreCase) })
+			{
+				var found = _lines.Where (l => l.Target != null).Where (match).ToList ();
+				error = $"only {found.Count} match '{text}'";
+				if (found.Count > 0)
+					return n <= found.Count ? found[n - 1] : null;
+			}
+			error = $"nothing shows '{text}'";
+			return null;
+		}
+
+		static UIView TouchTarget (UIView v)
+		{
+			for (var p = v; p != null; p = p.Superview)
+				if (!p.UserInteractionEnabled && p != v)
+					throw new InvalidOperationException ($"{p.GetType ().Name} does not take touches");
+			while (!v.UserInteractionEnabled && v.Superview != null)
+				v = v.Superview;
+			return v;
+		}
+
+		static void Touch (UIView v, CGPoint windowPoint, int phase)
+		{
+			if (phase == 0)
+				_touch = new UITouch { View = v, WindowPoint = windowPoint, PreviousWindowPoint = windowPoint };
+			else {
+				_touch.PreviousWindowPoint = _touch.WindowPoint;
+				_touch.WindowPoint = windowPoint;
+			}
+			var set = new NSSet (_touch);
+			var evt = new UIEvent ();
+			if (phase == 0)
+				v.TouchesBegan (set, evt);
+			else if (phase == 1)
+				v.TouchesMoved (set, evt);
+			else
+				v.TouchesEnded (set, evt);
+		}
+
+		static CGPoint Point (UIView v, string x, string y)
+		{
+			var o = v.WindowOrigin;
+			return new CGPoint (o.X + double.Parse (x), o.Y + double.Parse (y));
+		}
+
+		static (UITableView, NSIndexPath) Row (string text) => Find (text).Target is ValueTuple<UITableView, NSIndexPath> row ? row : throw new ArgumentException ($"'{text}' is not a table row");
+
+		static void Dispatch (string command)
+		{
+			var app = UIApplication.SharedApplication;
+			var words = command.Split (' ', StringSplitOptions.RemoveEmptyEntries);
+			var verb = words.Length == 0 ? "" : words[0];
+			var rest = command.Substring (verb.Length).Trim ();
+			switch (verb) {
+			case "":
+			case "show":
+				return;
+			case "tap":
+				switch (Find (rest).Target) {
+				case UIView v:
+					var t = TouchTarget (v);
+					var c = v.ConvertPointToView (new CGPoint (v.Bounds.Width / 2, v.Bounds.Height / 2), null);
+					Touch (t, c, 0);
+					Touch (t, c, 2);
+					return;
+				case ValueTuple<UITableView, NSIndexPath> row:
+					row.Item1.Source.RowSelected (row.Item1, row.Item2);
+					return;
+				case UIBarButtonItem item:
+					item.Click ();
+					return;
+				case ValueTuple<UIModalSheet, int> button:
+					button.Item1.DismissWithClickedButtonIndex (button.Item2, true);
+					return;
+				}
+				return;
+			case "touch":
+				if (words.Length < 4)
+					break;
+				var at = Find (string.Join (" ", words.Skip (1).Take (words.Length - 3))).Target as UIView ?? throw new ArgumentException ("not a view");
+				_touchView = TouchTarget (at);
+				Touch (_touchView, Point (at, words[^2], words[^1]), 0);
+				return;
+			case "move":
+			case "release":
+				if (_touchView == null)
+					throw new InvalidOperationException ("no touch");
+				var p = verb == "move" && words.Length == 3 ? Point (_touch.View, words[1], words[2]) : _touch.WindowPoint;
+				Touch (_touchView, p, verb == "move" ? 1 : 2);
+				if (verb == "release")
+					_touchView = null;
+				return;
+			case "type":
+				var field = _lines.Select (l => l.Target).OfType<UIView> ().FirstOrDefault (v => v.CanEnterText);
+				if (field == null)
+					throw new InvalidOperationException ("no text field shows");
+				field.EnterText (rest);
+				return;
+			case "delete":
+				var del = Row (rest);
+				del.Item1.Source.CommitEditingStyle (del.Item1, UITableViewCellEditingStyle.Delete, del.Item2);
+				return;
+			case "drag":
+				var split = Enumerable.Range (1, Math.Max (words.Length - 2, 0)).Select (i => (string.Join (" ", words.Skip (1).Take (i)), string.Join (" ", words.Skip (1 + i))))
+					.FirstOrDefault (s => TryFind (s.Item1, out _)?.Target is ValueTuple<UITableView, NSIndexPath> && TryFind (s.Item2, out _)?.Target is ValueTuple<UITableView, NSIndexPath>);
+				if (split.Item1 == null)
+					throw new ArgumentException ("drag needs two rows shown");
+				var from = Row (split.Item1);
+				var to = Row (split.Item2);
+				from.Item1.Source.MoveRow (from.Item1, from.Item2, to.Item2);
+				return;
+			case "back":
+				var nav = TopController (app.KeyWindow?.RootViewController)?.NavigationController ?? throw new InvalidOperationException ("no navigation controller");
+				nav.PopViewController (true);
+				return;
+			case "midi":
+				CoreMidi.MidiPort.Deliver (words.Skip (1).Select (b => Convert.ToByte (b, 16)).ToArray ());
+				return;
+			case "background":
+				app.ApplicationState = UIApplicationState.Background;
+				app.Delegate.DidEnterBackground (app);
+				return;
+			case "foreground":
+				app.ApplicationState = UIApplicationState.Active;
+				app.Delegate.WillEnterForeground (app);
+				return;
+			case "memory":
+				app.Delegate.ReceiveMemoryWarning (app);
+				return;
+			}
+			Print ($"? unknown command: {command} (tap, touch, move, release, type, delete, drag, back, midi, background, foreground, memory, show, quit)");
+		}
+	}
+}

@@ -1,0 +1,741 @@
+// Stands in for iOS UIKit: application, screen, device, colours, fonts, images, views, controls,
+// tables, alerts and view controllers, as plain objects. Nothing is rendered: TextHost
+// (UIKit.TextHost.cs) prints the view tree as text and turns typed commands into touches.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using CoreAnimation;
+using CoreGraphics;
+using Foundation;
+
+namespace UIKit
+{
+	public enum UIApplicationState { Active, Inactive, Background }
+	public enum UIUserInterfaceIdiom { Unspecified = -1, Phone, Pad }
+	public enum UIInterfaceOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeRight, LandscapeLeft }
+	public enum UIDeviceOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, FaceUp, FaceDown }
+	public enum UITextAlignment { Left, Center, Right, Justified, Natural }
+	public enum UIViewContentMode { ScaleToFill, ScaleAspectFit, ScaleAspectFill, Redraw, Center }
+	[Flags] public enum UIViewAutoresizing { None = 0, FlexibleLeftMargin = 1, FlexibleWidth = 2, FlexibleRightMargin = 4, FlexibleTopMargin = 8, FlexibleHeight = 16, FlexibleBottomMargin = 32, FlexibleDimensions = FlexibleWidth | FlexibleHeight, FlexibleMargins = FlexibleLeftMargin | FlexibleRightMargin | FlexibleTopMargin | FlexibleBottomMargin }
+	[Flags] public enum UIViewAnimationOptions { CurveEaseInOut = 0, CurveEaseIn = 1 << 16, CurveEaseOut = 2 << 16, CurveLinear = 3 << 16 }
+	[Flags] public enum UIControlState { Normal = 0, Highlighted = 1, Disabled = 2, Selected = 4 }
+	[Flags] public enum UIControlEvent { TouchDown = 1, TouchDownRepeat = 2, TouchDragInside = 4, TouchDragOutside = 8, TouchDragEnter = 16, TouchDragExit = 32, TouchUpInside = 64, TouchUpOutside = 128, TouchCancel = 256, ValueChanged = 4096, EditingDidBegin = 65536, EditingChanged = 131072, EditingDidEnd = 262144, AllTouchEvents = 4095, AllEvents = -1 }
+	[Flags] public enum UIRectEdge { None = 0, Top = 1, Left = 2, Bottom = 4, Right = 8, All = 15 }
+	public enum UIBarButtonSystemItem { Done, Cancel, Edit, Save, Add, FlexibleSpace, FixedSpace, Compose, Reply, Action, Organize, Bookmarks, Search, Refresh, Stop, Camera, Trash, Play, Pause, Rewind, FastForward, Undo, Redo }
+	public enum UIBarButtonItemStyle { Plain, Bordered, Done }
+	public enum UIAlertViewStyle { Default, SecureTextInput, PlainTextInput, LoginAndPasswordInput }
+	public enum UIActivityIndicatorViewStyle { WhiteLarge, White, Gray }
+	[Flags] public enum UIAccessibilityTrait : long { None = 0, Button = 1, Link = 2, Image = 4, Selected = 8, PlaysSound = 16, KeyboardKey = 32, StaticText = 64 }
+	public enum UITableViewCellStyle { Default, Value1, Value2, Subtitle }
+	public enum UITableViewCellEditingStyle { None, Delete, Insert }
+	public enum UITableViewStyle { Plain, Grouped }
+	public enum UIWebViewNavigationType { LinkClicked, FormSubmitted, BackForward, Reload, FormResubmitted, Other }
+
+	public static class UIDeviceOrientationExtensions
+	{
+		public static bool IsPortrait (this UIDeviceOrientation o) => o == UIDeviceOrientation.Portrait || o == UIDeviceOrientation.PortraitUpsideDown;
+		public static bool IsPortrait (this UIInterfaceOrientation o) => o == UIInterfaceOrientation.Portrait || o == UIInterfaceOrientation.PortraitUpsideDown;
+		public static bool IsLandscape (this UIInterfaceOrientation o) => o == UIInterfaceOrientation.LandscapeLeft || o == UIInterfaceOrientation.LandscapeRight;
+	}
+
+	public class UIApplication : NSObject
+	{
+		static nint _lastTask;
+		public static UIApplication SharedApplication { get; internal set; }
+		public static bool CheckForIllegalCrossThreadCalls { get; set; }
+		public UIApplicationDelegate Delegate { get; internal set; }
+		public UIApplicationState ApplicationState { get; internal set; }
+		public UIWindow KeyWindow { get; internal set; }
+		public UIInterfaceOrientation StatusBarOrientation => UIInterfaceOrientation.LandscapeLeft;
+		public CGRect StatusBarFrame => new CGRect (0, 0, UIScreen.MainScreen.Bounds.Width, 20);
+
+		public static void Main (string[] args, string principalClassName, string delegateClassName) => TextHost.Run (delegateClassName);
+
+		internal static void Reset () { _lastTask = 0; }
+
+		public bool OpenUrl (NSUrl url)
+		{
+			TextHost.Print ("open " + url);
+			return true;
+		}
+
+		public nint BeginBackgroundTask (Action expirationHandler)
+		{
+			var id = ++_lastTask;
+			TextHost.Print ($"background task {id} begun");
+			return id;
+		}
+
+		public void EndBackgroundTask (nint taskId) => TextHost.Print ($"background task {taskId} ended");
+	}
+
+	public class UIApplicationDelegate : NSObject
+	{
+		public virtual bool FinishedLaunching (UIApplication application, NSDictionary launchOptions) => true;
+		public virtual void DidEnterBackground (UIApplication application) { }
+		public virtual void WillEnterForeground (UIApplication application) { }
+		public virtual void ReceiveMemoryWarning (UIApplication application) { }
+		public UIWindow GetWindow () => UIApplication.SharedApplication?.KeyWindow;
+	}
+
+	public class UIScreen : NSObject
+	{
+		public static UIScreen MainScreen { get; } = new UIScreen ();
+		public CGRect Bounds => new CGRect (0, 0, 1024, 768);
+		public nfloat Scale => 2;
+	}
+
+	public class UIDevice : NSObject
+	{
+		public static UIDevice CurrentDevice { get; } = new UIDevice ();
+		public UIUserInterfaceIdiom UserInterfaceIdiom => UIUserInterfaceIdiom.Pad;
+		public string SystemVersion => "12.0";
+		public string Model => "iPad";
+		public UIDeviceOrientation Orientation => UIDeviceOrientation.LandscapeLeft;
+		public bool CheckSystemVersion (int major, int minor) => new Version (major, minor) <= new Version (SystemVersion);
+	}
+
+	public class UIColor : NSObject
+	{
+		public readonly nfloat Red, Green, Blue, Alpha;
+		public UIColor (nfloat red, nfloat green, nfloat blue, nfloat alpha) { Red = red; Green = green; Blue = blue; Alpha = alpha; }
+		public static UIColor FromRGB (int red, int green, int blue) => FromRGBA (red, green, blue, 255);
+		public static UIColor FromRGBA (int red, int green, int blue, int alpha) => new UIColor (red / 255f, green / 255f, blue / 255f, alpha / 255f);
+		public static UIColor FromRGBA (nfloat red, nfloat green, nfloat blue, nfloat alpha) => new UIColor (red, green, blue, alpha);
+		public static UIColor White => new UIColor (1, 1, 1, 1);
+		public static UIColor Black => new UIColor (0, 0, 0, 1);
+		public static UIColor Clear => new UIColor (0, 0, 0, 0);
+		public CGColor CGColor => new CGColor (Red, Green, Blue, Alpha);
+	}
+
+	public static class UIStringAttributeKey
+	{
+		public static readonly string Font = "NSFont";
+	}
+
+	public class UIFont : NSObject
+	{
+		public string Name { get; private set; }
+		public nfloat PointSize { get; private set; }
+		public static UIFont FromName (string name, nfloat size) => new UIFont { Name = name, PointSize = size };
+		public static UIFont SystemFontOfSize (nfloat size) => FromName ("System", size);
+		public static UIFont BoldSystemFontOfSize (nfloat size) => FromName ("System-Bold", size);
+	}
+
+	// A blank image that keeps its name: there is no art.
+	public class UIImage : NSObject
+	{
+		public string Name { get; private set; }
+		public CGSize Size { get; private set; }
+		public UIImage (string name) { Name = name; }
+		internal UIImage (string name, CGSize size) { Name = name; Size = size; }
+		public static UIImage FromBundle (string name) => new UIImage (name);
+		public static UIImage FromFile (string filename) => new UIImage (filename);
+		public CGImage CGImage => new CGImage { Name = Name };
+	}
+
+	public static class UIGraphics
+	{
+		[ThreadStatic] static Stack<CGContext> _contexts;
+		static Stack<CGContext> Contexts => _contexts ??= new Stack<CGContext> ();
+		internal static void PushContext (CGContext c) => Contexts.Push (c);
+		internal static void PopContext () => Contexts.Pop ();
+		public static CGContext GetCurrentContext () => Contexts.Count == 0 ? null : Contexts.Peek ();
+		public static void BeginImageContextWithOptions (CGSize size, bool opaque, nfloat scale) => PushContext (new CGContext { Size = size });
+		public static UIImage GetImageFromCurrentImageContext () => new UIImage (string.Join (" ", Contexts.Peek ().Texts), Contexts.Peek ().Size);
+		public static void EndImageContext () => PopContext ();
+	}
+
+	public class UIEvent : NSObject
+	{
+	}
+
+	public class UITouch : NSObject
+	{
+		internal CGPoint WindowPoint, PreviousWindowPoint;
+		public UIView View { get; internal set; }
+		public CGPoint LocationInView (UIView view) => view == null ? WindowPoint : view.ConvertPointFromWindow (WindowPoint);
+		public CGPoint PreviousLocationInView (UIView view) => view == null ? PreviousWindowPoint : view.ConvertPointFromWindow (PreviousWindowPoint);
+	}
+
+	public class UIView : NSObject
+	{
+		CGRect _frame;
+		CALayer _layer;
+		internal readonly List<UIView> _subviews = new List<UIView> ();
+		internal bool NeedsLayout = true, NeedsDisplay = true;
+		internal List<string> DrawnText = new List<string> ();
+		internal UIViewController ViewController;
+
+		public UIView () { }
+		public UIView (CGRect frame) { _frame = frame; }
+
+		public virtual CGRect Frame {
+			get => _frame;
+			set {
+				if (value.Size.Width != _frame.Size.Width || value.Size.Height != _frame.Size.Height)
+					SetNeedsLayout ();
+				_frame = value;
+			}
+		}
+		public CGRect Bounds {
+			get => new CGRect (0, 0, _frame.Width, _frame.Height);
+			set => Frame = new CGRect (_frame.X, _frame.Y, value.Width, value.Height);
+		}
+		public CGPoint Center {
+			get => new CGPoint (_frame.X + _frame.Width / 2, _frame.Y + _frame.Height / 2);
+			set => _frame.Location = new CGPoint (value.X - _frame.Width / 2, value.Y - _frame.Height / 2);
+		}
+		public UIView Superview { get; private set; }
+		public UIView[] Subviews => _subviews.ToArray ();
+		public UIColor BackgroundColor { get; set; }
+		public bool Hidden { get; set; }
+		public nfloat Alpha { get; set; } = 1;
+		public virtual bool UserInteractionEnabled { get; set; } = true;
+		public nint Tag { get; set; }
+		public UIViewAutoresizing AutoresizingMask { get; set; }
+		public UIViewContentMode ContentMode { get; set; }
+		public CALayer Layer => _layer ??= new CALayer ();
+		public virtual string AccessibilityLabel { get; set; }
+		public virtual UIAccessibilityTrait AccessibilityTraits { get; set; }
+		public UIWindow Window {
+			get {
+				var v = this;
+				while (v.Superview != null)
+					v = v.Superview;
+				return v as UIWindow;
+			}
+		}
+
+		public void AddSubview (UIView view)
+		{
+			view.RemoveFromSuperview ();
+			view.Superview = this;
+			_subviews.Add (view);
+			SetNeedsLayout ();
+		}
+
+		public void BringSubviewToFront (UIView view)
+		{
+			if (_subviews.Remove (view))
+				_subviews.Add (view);
+		}
+
+		public void RemoveFromSuperview ()
+		{
+			Superview?._subviews.Remove (this);
+			Superview = null;
+		}
+
+		public void SetNeedsLayout () { NeedsLayout = true; }
+		public void SetNeedsDisplay () { NeedsDisplay = true; }
+		public virtual void LayoutSubviews () { }
+		public virtual void Draw (CGRect rect) { }
+		public virtual void TouchesBegan (NSSet touches, UIEvent evt) { }
+		public virtual void TouchesMoved (NSSet touches, UIEvent evt) { }
+		public virtual void TouchesEnded (NSSet touches, UIEvent evt) { }
+		public virtual void TouchesCancelled (NSSet touches, UIEvent evt) { }
+
+		// The text the screen print shows after the type name.
+		internal virtual string PrintText => string.Join (" ", DrawnText);
+
+		internal virtual CGPoint ContentOrigin => CGPoint.Empty;
+		internal virtual bool CanEnterText => false;
+		internal virtual void EnterText (string text) { }
+
+		internal CGPoint WindowOrigin {
+			get {
+				nfloat x = 0, y = 0;
+				for (var v = this; v != null; v = v.Superview) {
+					x += v._frame.X;
+					y += v._frame.Y;
+					if (v.Superview != null) {
+						x -= v.Superview.ContentOrigin.X;
+						y -= v.Superview.ContentOrigin.Y;
+					}
+				}
+				return new CGPoint (x, y);
+			}
+		}
+
+		internal CGPoint ConvertPointFromWindow (CGPoint p)
+		{
+			var o = WindowOrigin;
+			return new CGPoint (p.X - o.X, p.Y - o.Y);
+		}
+
+		public CGPoint ConvertPointToView (CGPoint point, UIView toView)
+		{
+			var o = WindowOrigin;
+			var w = new CGPoint (point.X + o.X, point.Y + o.Y);
+			return toView == null ? w : toView.ConvertPointFromWindow (w);
+		}
+
+		public static void Animate (double duration, Action animation) => animation ();
+		public static void Animate (double duration, Action animation, Action completion) { animation (); completion?.Invoke (); }
+		public static void Animate (double duration, double delay, UIViewAnimationOptions options, Action animation, Action completion) { animation (); completion?.Invoke (); }
+	}
+
+	public class UIWindow : UIView
+	{
+		UIViewController _root;
+		public UIWindow (CGRect frame) : base (frame) { }
+		public UIViewController RootViewController {
+			get => _root;
+			set {
+				_root?.View.RemoveFromSuperview ();
+				_root = value;
+				if (value != null) {
+					value.View.Frame = Bounds;
+					AddSubview (value.View);
+					value.Appear ();
+				}
+			}
+		}
+		public void MakeKeyAndVisible ()
+		{
+			if (UIApplication.SharedApplication != null)
+				UIApplication.SharedApplication.KeyWindow = this;
+		}
+	}
+
+	public class UIScrollView : UIView
+	{
+		public UIScrollView () { }
+		public UIScrollView (CGRect frame) : base (frame) { }
+		public CGSize ContentSize { get; set; }
+		public CGPoint ContentOffset { get; set; }
+		internal override CGPoint ContentOrigin => ContentOffset;
+	}
+
+	public class UILabel : UIView
+	{
+		public UILabel () { UserInteractionEnabled = false; }
+		public UILabel (CGRect frame) : base (frame) { UserInteractionEnabled = false; }
+		public string Text { get; set; }
+		public UIFont Font { get; set; }
+		public UIColor TextColor { get; set; }
+		public UITextAlignment TextAlignment { get; set; }
+		public nint Lines { get; set; } = 1;
+		public bool AdjustsFontSizeToFitWidth { get; set; }
+		public nfloat MinimumFontSize { get; set; }
+		internal override string PrintText => Text ?? "";
+	}
+
+	public class UIImageView : UIView
+	{
+		public UIImageView () { UserInteractionEnabled = false; }
+		public UIImageView (UIImage image) : this () { Image = image; }
+		public UIImage Image { get; set; }
+	}
+
+	public class UIActivityIndicatorView : UIView
+	{
+		public UIActivityIndicatorView (UIActivityIndicatorViewStyle style) { }
+		public bool HidesWhenStopped { get; set; }
+		public void StartAnimating () { }
+	}
+
+	public class UIControl : UIView
+	{
+		readonly List<(EventHandler handler, UIControlEvent events)> _targets = new List<(EventHandler, UIControlEvent)> ();
+		public UIControl () { }
+		public UIControl (CGRect frame) : base (frame) { }
+		public bool Enabled { get; set; } = true;
+		public bool Selected { get; set; }
+		public bool Highlighted { get; set; }
+		public virtual UIControlState State => (Selected ? UIControlState.Selected : 0) | (Highlighted ? UIControlState.Highlighted : 0) | (Enabled ? 0 : UIControlState.Disabled);
+		public event EventHandler TouchDown;
+		public event EventHandler TouchUpInside;
+
+		public void AddTarget (EventHandler notification, UIControlEvent events) => _targets.Add ((notification, events));
+
+		// Raises the events and the targets registered for any of the given events, each once; a
+		// target for all touch events runs once a tap, at touch-up.
+		public void SendActionForControlEvents (UIControlEvent events)
+		{
+			if ((events & UIControlEvent.TouchDown) != 0)
+				TouchDown?.Invoke (this, EventArgs.Empty);
+			if ((events & UIControlEvent.TouchUpInside) != 0)
+				TouchUpInside?.Invoke (this, EventArgs.Empty);
+			foreach (var t in _targets.ToArray ())
+				if (t.events == UIControlEvent.AllTouchEvents ? (events & UIControlEvent.TouchUpInside) != 0 : (t.events & events) != 0)
+					t.handler (this, EventArgs.Empty);
+		}
+
+		public override void TouchesBegan (NSSet touches, UIEvent evt)
+		{
+			if (Enabled) {
+				Highlighted = true;
+				SendActionForControlEvents (UIControlEvent.TouchDown);
+			}
+		}
+
+		public override void TouchesEnded (NSSet touches, UIEvent evt)
+		{
+			if (Enabled && Highlighted) {
+				Highlighted = false;
+				SendActionForControlEvents (UIControlEvent.TouchUpInside);
+			}
+		}
+
+		public override void TouchesCancelled (NSSet touches, UIEvent evt) { Highlighted = false; }
+	}
+
+	public class UIButton : UIControl
+	{
+		readonly Dictionary<UIControlState, string> _titles = new Dictionary<UIControlState, string> ();
+		readonly Dictionary<UIControlState, UIImage> _images = new Dictionary<UIControlState, UIImage> ();
+		public UIButton () { }
+		public UIButton (CGRect frame) : base (frame) { }
+		public UILabel TitleLabel { get; } = new UILabel ();
+		public void SetTitle (string title, UIControlState forState) => _titles[forState] = title;
+		public void SetImage (UIImage image, UIControlState forState) => _images[forState] = image;
+		public void SetTitleColor (UIColor color, UIControlState forState) { }
+		public string Title (UIControlState state) => _titles.TryGetValue (state, out var t) ? t : null;
+		public string CurrentTitle => Title (State) ?? Title (UIControlState.Normal);
+		public UIImage CurrentImage => (_images.TryGetValue (State, out var i) ? i : null) ?? (_images.TryGetValue (UIControlState.Normal, out var n) ? n : null);
+		internal override string PrintText => CurrentTitle ?? CurrentImage?.Name ?? "";
+	}
+
+	public class UISearchBar : UIView
+	{
+		public string Text { get; set; }
+		public UISearchBarDelegate Delegate { get; set; }
+		internal override string PrintText => Text ?? "";
+		internal override bool CanEnterText => true;
+		internal override void EnterText (string text)
+		{
+			Text = text;
+			Delegate?.TextChanged (this, text);
+		}
+	}
+
+	public class UISearchBarDelegate : NSObject
+	{
+		public virtual void OnEditingStarted (UISearchBar searchBar) { }
+		public virtual void OnEditingStopped (UISearchBar searchBar) { }
+		public virtual void TextChanged (UISearchBar searchBar, string searchText) { }
+		public virtual void CancelButtonClicked (UISearchBar searchBar) { }
+		public virtual void SearchButtonClicked (UISearchBar searchBar) { }
+	}
+
+	// Loads nothing (so ShouldStartLoad is never asked) and prints the last script evaluated.
+	public class UIWebView : UIView
+	{
+		public string LastScript { get; private set; }
+		public Func<UIWebView, NSUrlRequest, UIWebViewNavigationType, bool> ShouldStartLoad { get; set; }
+		public void LoadHtmlString (string html, NSUrl baseUrl) { }
+		public string EvaluateJavascript (string script) { LastScript = script; return ""; }
+		internal override string PrintText => LastScript ?? "";
+	}
+
+	public class UINavigationBar : UIView
+	{
+		internal UINavigationController Owner;
+		public UINavigationBar (CGRect frame) : base (frame) { }
+	}
+
+	public class UIBarButtonItem : NSObject
+	{
+		public UIBarButtonItem (UIImage image, UIBarButtonItemStyle style, EventHandler handler) { Image = image; Clicked += handler; }
+		public UIBarButtonItem (string title, UIBarButtonItemStyle style, EventHandler handler) { Title = title; Clicked += handler; }
+		public UIBarButtonItem (UIBarButtonSystemItem systemItem, EventHandler handler) { SystemItem = systemItem; Clicked += handler; }
+		public string Title { get; set; }
+		public UIImage Image { get; set; }
+		public UIBarButtonSystemItem? SystemItem { get; }
+		public bool Enabled { get; set; } = true;
+		public event EventHandler Clicked;
+		internal void Click () { if (Enabled) Clicked?.Invoke (this, EventArgs.Empty); }
+		internal string PrintText => Title ?? Image?.Name ?? SystemItem?.ToString () ?? "";
+	}
+
+	public class UINavigationItem : NSObject
+	{
+		public string Title { get; set; }
+		public UIBarButtonItem[] RightBarButtonItems { get; private set; }
+		public void SetRightBarButtonItems (UIBarButtonItem[] items, bool animated) => RightBarButtonItems = items;
+	}
+
+	public class UIButtonEventArgs : EventArgs
+	{
+		public UIButtonEventArgs (nint buttonIndex) { ButtonIndex = buttonIndex; }
+		public nint ButtonIndex { get; }
+	}
+
+	// Shared by UIAlertView and UIActionSheet: the host prints an open one and taps its buttons.
+	public abstract class UIModalSheet : UIView
+	{
+		internal readonly List<string> Buttons = new List<string> ();
+		public string Title { get; set; }
+		public string Message { get; set; }
+		public nint CancelButtonIndex { get; set; } = -1;
+		public event EventHandler<UIButtonEventArgs> Clicked;
+		public event EventHandler<UIButtonEventArgs> Dismissed;
+		public nint AddButton (string title) { Buttons.Add (title); return Buttons.Count - 1; }
+		internal void Open () => TextHost.OpenSheet (this);
+		protected override void Dispose (bool disposing) => TextHost.CloseSheet (this);
+		public void DismissWithClickedButtonIndex (nint index, bool animated)
+		{
+			TextHost.CloseSheet (this);
+			Clicked?.Invoke (this, new UIButtonEventArgs (index));
+			Dismissed?.Invoke (this, new UIButtonEventArgs (index));
+		}
+		internal override string PrintText => string.Join (" — ", new[] { Title, Message }.Where (s => !string.IsNullOrEmpty (s)));
+	}
+
+	public class UIAlertView : UIModalSheet
+	{
+		public UIAlertViewStyle AlertViewStyle { get; set; }
+		public void Show () => Open ();
+	}
+
+	public class UIActionSheet : UIModalSheet
+	{
+		public UIActionSheet (string title) { Title = title; }
+		public void ShowInView (UIView view) => Open ();
+	}
+
+	public class UIActivityViewController : UIViewController
+	{
+	}
+
+	public class UIPopoverController : NSObject
+	{
+	}
+
+	public class NSLayoutConstraint : NSObject
+	{
+	}
+
+	public class UIViewController : NSObject
+	{
+		UIView _view;
+		UIViewController _parent;
+		internal readonly List<UIViewController> _children = new List<UIViewController> ();
+		UINavigationItem _navigationItem;
+
+		public UIViewController () { }
+		public UIViewController (string nibName, NSBundle bundle) { }
+
+		public UIView View {
+			get {
+				if (_view == null) {
+					LoadView ();
+					if (_view == null)
+						View = new UIView (UIScreen.MainScreen.Bounds);
+					ViewDidLoad ();
+				}
+				return _view;
+			}
+			set {
+				_view = value;
+				if (value != null)
+					value.ViewController = this;
+			}
+		}
+		public bool IsViewLoaded => _view != null;
+		public virtual string Title { get; set; }
+		public UINavigationItem NavigationItem => _navigationItem ??= new UINavigationItem ();
+		public UIViewController ParentViewController => _parent;
+		public UIViewController[] ChildViewControllers => _children.ToArray ();
+		public UIViewController PresentedViewController { get; private set; }
+		public UIViewController PresentingViewController { get; private set; }
+		public UINavigationController NavigationController {
+			get {
+				for (var p = _parent; p != null; p = p._parent)
+					if (p is UINavigationController n)
+						return n;
+				return PresentingViewController?.NavigationController;
+			}
+		}
+		public virtual UIRectEdge EdgesForExtendedLayout { get; set; } = UIRectEdge.All;
+
+		public virtual void LoadView () { }
+		public virtual void ViewDidLoad () { }
+		public virtual void ViewWillAppear (bool animated) { }
+		public virtual void ViewDidAppear (bool animated) { }
+		public virtual void ViewWillDisappear (bool animated) { }
+		public virtual void ViewDidDisappear (bool animated) { }
+		public virtual void ViewWillLayoutSubviews () { }
+		public virtual void ViewDidLayoutSubviews () { }
+		public virtual void DidReceiveMemoryWarning () { }
+		public virtual void DidRotate (UIInterfaceOrientation fromInterfaceOrientation) { }
+		public virtual void WillMoveToParentViewController (UIViewController parent) { }
+		public virtual void DidMoveToParentViewController (UIViewController parent) { }
+
+		// The controllers whose views show now inside this one (for appearance calls and the print).
+		internal virtual IEnumerable<UIViewController> ShownChildren => _children;
+
+		internal void Appear ()
+		{
+			ViewWillAppear (false);
+			foreach (var c in ShownChildren.ToArray ())
+				c.Appear ();
+			ViewDidAppear (false);
+		}
+
+		internal void Disappear ()
+		{
+			ViewWillDisappear (false);
+			foreach (var c in ShownChildren.ToArray ())
+				c.Disappear ();
+			ViewDidDisappear (false);
+		}
+
+		public void AddChildViewController (UIViewController child)
+		{
+			child.RemoveFromParentViewController ();
+			child._parent = this;
+			_children.Add (child);
+		}
+
+		public void RemoveFromParentViewController ()
+		{
+			_parent?._children.Remove (this);
+			_parent = null;
+		}
+
+		public void PresentViewController (UIViewController controller, bool animated, Action completion)
+		{
+			PresentedViewController = controller;
+			controller.PresentingViewController = this;
+			var window = UIApplication.SharedApplication?.KeyWindow;
+			controller.View.Frame = UIScreen.MainScreen.Bounds;
+			window?.AddSubview (controller.View);
+			controller.Appear ();
+			completion?.Invoke ();
+		}
+
+		public void DismissViewController (bool animated, Action completion)
+		{
+			var shown = PresentedViewController ?? this;
+			var presenter = shown.PresentingViewController;
+			if (presenter != null) {
+				shown.Disappear ();
+				shown.View.RemoveFromSuperview ();
+				presenter.PresentedViewController = null;
+				shown.PresentingViewController = null;
+			}
+			completion?.Invoke ();
+		}
+	}
+
+	public class UINavigationController : UIViewController
+	{
+		public UINavigationController () { }
+		public UINavigationController (UIViewController rootViewController) { PushViewController (rootViewController, false); }
+		UINavigationBar _bar;
+		public UINavigationBar NavigationBar => _bar ??= new UINavigationBar (new CGRect (0, 20, 1024, 44)) { Owner = this };
+		public bool NavigationBarHidden { get; set; }
+		public UIViewController TopViewController => _children.LastOrDefault ();
+		internal override IEnumerable<UIViewController> ShownChildren => _children.Skip (_children.Count - 1);
+		bool InWindow => IsViewLoaded && View.Window != null;
+
+		public override void LoadView ()
+		{
+			View = new UIView (UIScreen.MainScreen.Bounds);
+			View.AddSubview (NavigationBar);
+			if (TopViewController != null)
+				Show (TopViewController);
+		}
+
+		void Show (UIViewController vc)
+		{
+			var y = NavigationBar.Frame.Bottom;
+			vc.View.Frame = new CGRect (0, y, View.Frame.Width, View.Frame.Height - y);
+			View.AddSubview (vc.View);
+		}
+
+		public void PushViewController (UIViewController viewController, bool animated)
+		{
+			var top = TopViewController;
+			bool shown = InWindow;
+			if (shown && top != null)
+				top.Disappear ();
+			top?.View.RemoveFromSuperview ();
+			AddChildViewController (viewController);
+			if (IsViewLoaded)
+				Show (viewController);
+			if (shown)
+				viewController.Appear ();
+			viewController.DidMoveToParentViewController (this);
+		}
+
+		public UIViewController PopViewController (bool animated)
+		{
+			if (_children.Count < 2)
+				return null;
+			var top = TopViewController;
+			bool shown = InWindow;
+			if (shown)
+				top.Disappear ();
+			top.View.RemoveFromSuperview ();
+			top.WillMoveToParentViewController (null);
+			top.RemoveFromParentViewController ();
+			Show (TopViewController);
+			if (shown)
+				TopViewController.Appear ();
+			top.DidMoveToParentViewController (null);
+			return top;
+		}
+	}
+
+	public class UITableViewController : UIViewController
+	{
+		public UITableViewController () { }
+		public UITableViewController (UITableViewStyle style) { }
+		public UITableView TableView { get; set; }
+		public override void LoadView ()
+		{
+			TableView = new UITableView (UIScreen.MainScreen.Bounds);
+			View = TableView;
+		}
+	}
+
+	public class UITableViewCell : UIView
+	{
+		public UITableViewCell () { }
+		public UITableViewCell (UITableViewCellStyle style, string reuseIdentifier) { ReuseIdentifier = reuseIdentifier; }
+		public string ReuseIdentifier { get; }
+		public UILabel TextLabel { get; } = new UILabel ();
+		public UILabel DetailTextLabel { get; } = new UILabel ();
+		public UIView ContentView => this;
+		internal override string PrintText => string.Join (" | ", new[] { TextLabel.Text, DetailTextLabel.Text }.Where (s => !string.IsNullOrEmpty (s)));
+	}
+
+	public class UITableViewSource : NSObject
+	{
+		public virtual nint NumberOfSections (UITableView tableView) => 1;
+		public virtual nint RowsInSection (UITableView tableview, nint section) => 0;
+		public virtual UITableViewCell GetCell (UITableView tableView, NSIndexPath indexPath) => null;
+		public virtual string TitleForHeader (UITableView tableView, nint section) => null;
+		public virtual void RowSelected (UITableView tableView, NSIndexPath indexPath) { }
+		public virtual void AccessoryButtonTapped (UITableView tableView, NSIndexPath indexPath) { }
+		public virtual void CommitEditingStyle (UITableView tableView, UITableViewCellEditingStyle editingStyle, NSIndexPath indexPath) { }
+		public virtual void MoveRow (UITableView tableView, NSIndexPath sourceIndexPath, NSIndexPath destinationIndexPath) { }
+	}
+
+	// Rows are asked of the source when the screen is printed.
+	public class UITableView : UIScrollView
+	{
+		public UITableView () { }
+		public UITableView (CGRect frame) : base (frame) { }
+		public UITableView (CGRect frame, UITableViewStyle style) : base (frame) { }
+		public UITableViewSource Source { get; set; }
+		public UIView BackgroundView { get; set; }
+		public void ReloadData () => SetNeedsLayout ();
+	}
+
+	public class UICollectionReusableView : UIView
+	{
+	}
+
+	public class UICollectionViewCell : UICollectionReusableView
+	{
+	}
+
+	public class UICollectionView : UIScrollView
+	{
+	}
+}
