@@ -1,6 +1,6 @@
 // Stands in for the analytics libraries: Google Analytics (Google.Analytics), Firebase
-// (Firebase.Core, Firebase.Analytics), Fabric (FabricSdk) and Crashlytics. Every call is accepted
-// and dropped.
+// (Firebase.Core, Firebase.Analytics) and Fabric (FabricSdk). Every call is accepted and dropped.
+// Crashlytics is in Crashlytics.cs.
 using System.Collections.Generic;
 using Foundation;
 
@@ -71,13 +71,6 @@ namespace FabricSdk
 	}
 
 	public class Kit : IKit
-	{
-	}
-}
-
-namespace Crashlytics
-{
-	internal static class Unused
 	{
 	}
 }

@@ -116,12 +116,12 @@ namespace UIKit
 
 		static Type FindDelegate (string name)
 		{
+			// The loaded assemblies and those they reference (a test's app), that build on these stubs.
+			var stubs = typeof (TextHost).Assembly.GetName ().Name;
 			var assemblies = AppDomain.CurrentDomain.GetAssemblies ().ToList ();
-			var entry = Assembly.GetEntryAssembly ();
-			if (entry != null)
-				foreach (var r in entry.GetReferencedAssemblies ())
-					try { assemblies.Add (Assembly.Load (r)); } catch (Exception) { }
-			foreach (var a in assemblies.Distinct ()) {
+			foreach (var r in assemblies.ToArray ().SelectMany (a => a.GetReferencedAssemblies ()))
+				try { assemblies.Add (Assembly.Load (r)); } catch (Exception) { }
+			foreach (var a in assemblies.Distinct ().Where (a => a.GetReferencedAssemblies ().Any (r => r.Name == stubs))) {
 				Type[] types;
 				try { types = a.GetTypes (); } catch (ReflectionTypeLoadException e) { types = e.Types.Where (t => t != null).ToArray (); }
 				foreach (var t in types)

@@ -44,9 +44,11 @@ namespace PianoCompanion
 			container.Register<ISerializer>(serializer);
 			ContainerLoader.Init(container, SettingsManager.IsTestDriven);
 
-			var workspace = new Workspace(new Profile(null));
+			var profile = new Profile(null);
+			var workspace = new Workspace(profile);
 			var localStorage = container.Get<ILocalStorage>();
-			var settings = new PianoCompanion.Engine.Services.Settings(settingsManager, localization, SettingsManager.IsTestDriven);
+			var settings = new PianoCompanion.Engine.Services.Settings(settingsManager, localization, SettingsManager.IsTestDriven) { UserProfile = profile };
+			settingsManager.Settings = settings;
 			var serviceClient = new ServiceClient(AppSettings.Instance.MasterServerURL, serializer, workspace);
 			workspace.ChordService = new ChordService(localization, localStorage);
 			workspace.ScaleService = new PianoCompanion.Engine.Services.ScaleService(settingsManager, localStorage, serviceClient, settings);

@@ -1,8 +1,8 @@
 /*
- * The app's audio engine: the player the screens play through (the app sets it when it creates
- * one), stopped and started again around a return from the background.
+ * The app's audio engine: the player the screens play through (PianoSounds.Player, set when the
+ * app creates one), stopped and started again around a return from the background.
  */
-using PianoCompanion.Engine.Services;
+using PianoCompanion.Controls;
 
 namespace Zendelix.Engine.Sound
 {
@@ -15,8 +15,6 @@ namespace Zendelix.Engine.Sound
 
 	public static class AudioEngine
 	{
-		public static Player Player { get; set; }
-
 		public static SongSettings SongSettingsDefault { get; } = new SongSettings();
 
 		public static SongSettings Settings { get; private set; } = SongSettingsDefault;
@@ -25,18 +23,18 @@ namespace Zendelix.Engine.Sound
 
 		public static void ShutdownStop()
 		{
-			if (Player == null)
+			if (PianoSounds.Player == null)
 				return;
-			Player.Stop();
-			Player.StopEngine();
+			PianoSounds.Player.Stop();
+			PianoSounds.Player.StopEngine();
 		}
 
 		public static void Init(SongSettings settings, string[] notes)
 		{
 			Settings = settings;
 			Notes = notes;
-			if (Player != null)
-				Player.Init();
+			if (PianoSounds.Player != null)
+				PianoSounds.Player.Init();
 		}
 	}
 
