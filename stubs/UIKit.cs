@@ -496,12 +496,34 @@ namespace UIKit
 		public void ShowInView (UIView view) => Open ();
 	}
 
+	// The share sheet: the host prints it as a label listing the items it offers.
 	public class UIActivityViewController : UIViewController
+	{
+		readonly NSObject[] _items;
+		public UIActivityViewController (NSObject[] activityItems, UIActivity[] applicationActivities) { _items = activityItems; }
+		public override void LoadView () => View = new UILabel { Text = "Share: " + string.Join (", ", _items.Select (i => i.ToString ())) };
+	}
+
+	public class UIActivity : NSObject
 	{
 	}
 
+	public enum UIPopoverArrowDirection
+	{
+		Up = 1, Down = 2, Left = 4, Right = 8, Any = 15
+	}
+
+	// A popover shows its content over the key window's screen, as a presented controller does.
 	public class UIPopoverController : NSObject
 	{
+		readonly UIViewController _content;
+		public UIPopoverController (UIViewController content) { _content = content; }
+		public void PresentFromRect (CGRect rect, UIView view, UIPopoverArrowDirection arrowDirections, bool animated)
+		{
+			var root = UIApplication.SharedApplication.KeyWindow.RootViewController;
+			root.PresentViewController (_content, animated, null);
+			_content.View.Frame = new CGRect (rect.X, rect.Bottom, 320, 44);
+		}
 	}
 
 	public class NSLayoutConstraint : NSObject

@@ -61,7 +61,9 @@ namespace PianoCompanion
 			var ads = new NoAdProvider();
 			container.Register<IAdProvider>(ads);
 			container.Register<IAdActivityProvider>(ads);
-			SE.Instance = new SE(new UserPreferences(new AppRater(settingsManager, localization, workspace)));
+			var rater = new AppRater(settingsManager, localization, workspace);
+			rater.Started();
+			SE.Instance = new SE(new UserPreferences(rater));
 			RateManager.Instance = new RateManager(settingsManager, settings);
 			DomainSettings.Current = new DomainSettings(settingsManager);
 

@@ -179,6 +179,7 @@ namespace PianoCompanion
 
         public static void RedirectToFull(object sender)
         {
+            new PaymentService(Container.Instance.Get<ISettingsManager>()).Buy(ProductType.AllInOne);
         }
 
         public static bool IsIphone

@@ -7,6 +7,7 @@ namespace Zendelix.Services
         private Workspace _workspace;
         private string _appName;
         private int _actionCounter;
+        private readonly int _max;
 
         public AppRater(ISettingsManager settings, ILocalization localization, Workspace workspace, int max = 10)
         {
@@ -14,6 +15,7 @@ namespace Zendelix.Services
             this._localization = localization;
             this._workspace = workspace;
             this._appName = "";
+            this._max = max;
         }
 
         internal long AppFirstLaunch
@@ -26,6 +28,10 @@ namespace Zendelix.Services
 
         internal long AppLaunchCounter
         {
+            get
+            {
+                return this._settings.GetObject<long>("AppLaunchCounterV110");
+            }
             set
             {
                 this._settings.SetObject("AppLaunchCounterV110", value);
@@ -34,6 +40,10 @@ namespace Zendelix.Services
 
         internal string AppLastRatedVersion
         {
+            get
+            {
+                return this._settings.GetString("AppLastRatedVersionV110");
+            }
             set
             {
                 this._settings.SetString("AppLastRatedVersionV110", value);
@@ -49,6 +59,10 @@ namespace Zendelix.Services
 
         internal long AppRaterShown
         {
+            get
+            {
+                return this._settings.GetObject<long>("AppRaterShownV110");
+            }
             set
             {
                 this._settings.SetObject("AppRaterShownV110", value);
@@ -98,11 +112,20 @@ namespace Zendelix.Services
 
         internal long Now
         {
-            get;
+            get { return System.DateTimeOffset.UtcNow.ToUnixTimeSeconds(); }
+        }
+
+        /// <summary>
+        /// The user is asked once, after the app has been launched as often as the maximum.
+        /// </summary>
+        public bool IsReadyForPrompt
+        {
+            get { return this.AppLaunchCounter >= this._max && this.AppRaterShown == 0 && string.IsNullOrEmpty(this.AppLastRatedVersion); }
         }
 
         public void Started()
         {
+            this.AppLaunchCounter = this.AppLaunchCounter + 1;
         }
 
         public void OnFeedbackTapped(bool isFromBanner)
@@ -112,6 +135,8 @@ namespace Zendelix.Services
 
         public void OnRateAppTapped(bool isFromBanner)
         {
+            this.AppRaterShown = this.Now;
+            this.AppLastRatedVersion = this._workspace.AppVersion;
         }
     }
 }

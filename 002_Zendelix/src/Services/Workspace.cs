@@ -281,6 +281,7 @@ namespace Zendelix.Services
 			AppName = appName;
 			AppId = appId;
 			AnalyticsId = analyticsId;
+			AppVersion = typeof (Workspace).Assembly.GetName ().Version.ToString ();
 			Context = new Context ();
 			Instance = this;
 		}

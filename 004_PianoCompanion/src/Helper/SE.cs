@@ -68,8 +68,20 @@ namespace PianoCompanion.Helper
 
 		public Task TryToShowAppRate()
 		{
-			if (_rater.IsReadyForBanner)
-				BaseUIViewController.AreYouSureDialog(() => _rater.OnRateAppTapped(false), "Rate".Localized());
+			if (!_rater.IsReadyForPrompt)
+				return Task.CompletedTask;
+			_rater.AppRaterShown = _rater.Now;
+			var alert = new UIKit.UIAlertView { Title = "Rate".Localized(), Message = "Do you enjoy the app? Please rate it.".Localized() };
+			alert.AddButton("No, thanks".Localized());
+			alert.AddButton("Rate".Localized());
+			alert.Clicked += (sender, e) =>
+			{
+				if (e.ButtonIndex != 1)
+					return;
+				_rater.OnRateAppTapped(false);
+				UIKit.UIApplication.SharedApplication.OpenUrl(new Foundation.NSUrl(AppSettings.Vars.ItunesAppAddress));
+			};
+			alert.Show();
 			return Task.CompletedTask;
 		}
 	}

@@ -291,6 +291,7 @@ namespace PianoCompanion.Screens
 			_container.AddSubview(btnHelp);
 
 			View.AddSubview(_container);
+			_controllers = new Dictionary<MenuItemType, UIViewController>();
 
 			// Must run after _container exists, because the cells are added to it as subviews.
 			InitButtons();
@@ -351,6 +352,7 @@ namespace PianoCompanion.Screens
 		{
 			base.ViewDidAppear(animated);
 
+			IsLoaded = true;
 			this.Refresh();
 
 			// From this point on, UIKit calls made off the main thread raise an exception instead
@@ -438,12 +440,27 @@ namespace PianoCompanion.Screens
 
 			Logger.LogEvent("Clicked " + source.Type);
 
+			switch (source.Type)
+			{
+				case MenuItemType.Rate:
+					SE.Instance.Track("go to ratings");
+					UIApplication.SharedApplication.OpenUrl(new NSUrl(AppSettings.Vars.ItunesAppAddress));
+					return;
+				case MenuItemType.Share:
+					ShowShareDialog();
+					return;
+				case MenuItemType.FullVersion:
+					RedirectToFull(this);
+					return;
+			}
+
 			UIViewController screen;
 
 			if (!_controllers.TryGetValue(source.Type, out screen))
 			{
 				return;
 			}
+			NavigationController.PushViewController(screen, true);
 
 		}
 
@@ -537,6 +554,14 @@ namespace PianoCompanion.Screens
 
 		protected void ShowShareDialog()
 		{
+			activityViewController = new UIActivityViewController(new NSObject[] { new NSUrl(AppSettings.Vars.ItunesAppAddress) }, null);
+			if (IsIphone)
+			{
+				PresentViewController(activityViewController, true, null);
+				return;
+			}
+			popoverController = new UIPopoverController(activityViewController);
+			popoverController.PresentFromRect(_shareCell.Frame, _container, UIPopoverArrowDirection.Any, true);
 		}
 
 		/// <summary>
@@ -580,6 +605,7 @@ namespace PianoCompanion.Screens
 		public sealed override void ViewDidLayoutSubviews()
 		{
 			base.ViewDidLayoutSubviews();
+			AlignCells();
 		}
 		#endregion
 

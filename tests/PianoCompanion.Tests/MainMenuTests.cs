@@ -1,0 +1,89 @@
+using System;
+using System.IO;
+using System.Linq;
+using UIKit;
+using Xunit;
+using PianoCompanion.Screens;
+
+namespace PianoCompanion.Tests
+{
+	public class MainMenuTests
+	{
+		static Main.MainMenuCell[] Cells()
+		{
+			var menu = ((UINavigationController)UIApplication.SharedApplication.KeyWindow.RootViewController).TopViewController;
+			return menu.View.Subviews.OfType<UIScrollView>().Single().Subviews.OfType<Main.MainMenuCell>().ToArray();
+		}
+
+		[Fact]
+		public void CellsAreLaidOutInTwoColumnsShorterFirstTiesRight()
+		{
+			var screen = AppHost.Start();
+
+			foreach (var text in new[] { "Rate", "Chord Progressions", "Quiz", "Your Song Folders", "Chords Dictionary", "Scales Dictionary", "Reverse Chord Lookup", "Reverse Scale Lookup", "Circle of Fifths & Fourths", "Settings", "About", "Full Version", "Share" })
+				Assert.Contains("[MainMenuCell] " + text + "\n", screen);
+			var cells = Cells();
+			Assert.Equal(13, cells.Length);
+			var right = cells.Where((c, i) => i % 2 == 0).ToArray();
+			var left = cells.Where((c, i) => i % 2 == 1).ToArray();
+			var half = (double)cells[0].Superview.Frame.Width / 2;
+			Assert.All(right, c => Assert.Equal(half + (half - 150) / 2, (double)c.Frame.X));
+			Assert.All(left, c => Assert.Equal((half - 150) / 2, (double)c.Frame.X));
+			for (int i = 1; i < right.Length; i++)
+				Assert.Equal((double)right[i - 1].Frame.Bottom, (double)right[i].Frame.Y);
+			Assert.Equal((double)right[0].Frame.Y, (double)left[0].Frame.Y);
+		}
+
+		[Fact]
+		public void ToolbarButtonsOpenTheirAddressesAndTheShareSheet()
+		{
+			AppHost.Start();
+
+			Assert.StartsWith("open https://www.facebook.com/", TextHost.Execute("tap Images/fb"));
+			Assert.StartsWith("open https://twitter.com/", TextHost.Execute("tap Images/tw"));
+			Assert.StartsWith("open " + AppSettings.Vars.ItunesAppAddress, TextHost.Execute("tap Images/rate"));
+			Assert.StartsWith("open " + AppSettings.Vars.ZendelixItunesAppAddress, TextHost.Execute("tap zendelix_ico"));
+			Assert.Contains("[UILabel] Share: " + AppSettings.Vars.ItunesAppAddress, TextHost.Execute("tap Images/share2"));
+		}
+
+		[Fact]
+		public void CellTapsOpenTheStoreTheShareSheetOrNothing()
+		{
+			AppHost.Start();
+
+			Assert.StartsWith("open " + AppSettings.Vars.ItunesAppAddress, TextHost.Execute("tap Rate"));
+			var afterQuiz = TextHost.Execute("tap Quiz");
+			Assert.DoesNotContain("!", afterQuiz.Split('\n')[0]);
+			Assert.Contains("[MainMenuCell] Quiz", afterQuiz);
+			var afterFull = TextHost.Execute("tap Full Version");
+			Assert.StartsWith("store: buy AllInOne declined", afterFull);
+			Assert.Contains("[MainMenuCell] Full Version", afterFull);
+			Assert.Contains("[UILabel] Share: ", TextHost.Execute("tap Share"));
+		}
+
+		[Fact]
+		public void RatePromptComesAtTheTenthLaunchAndRatingRemovesTheRateCell()
+		{
+			var data = Path.Combine(Path.GetTempPath(), "pianocompanion-tests-" + Guid.NewGuid().ToString("N"));
+			for (int launch = 1; launch < 10; launch++)
+				Assert.DoesNotContain("[UIAlertView] Rate", AppHost.Start(data));
+
+			Assert.Contains("[UIAlertView] Rate", AppHost.Start(data));
+			Assert.StartsWith("open " + AppSettings.Vars.ItunesAppAddress, TextHost.Execute("tap Rate#2"));
+
+			var next = AppHost.Start(data);
+			Assert.DoesNotContain("[UIAlertView]", next);
+			Assert.DoesNotContain("[MainMenuCell] Rate\n", next);
+		}
+
+		[Fact]
+		public void SignInOverlayGoesAwayAndTouchesWorkAgain()
+		{
+			var screen = AppHost.Start();
+
+			Assert.DoesNotContain("Connecting to Your Zendelix Account", screen);
+			Assert.True(((UINavigationController)UIApplication.SharedApplication.KeyWindow.RootViewController).TopViewController.View.UserInteractionEnabled);
+			Assert.StartsWith("open ", TextHost.Execute("tap Images/fb"));
+		}
+	}
+}
