@@ -23,7 +23,7 @@ namespace PianoCompanion
 {
 	public sealed partial class AppDelegate
 	{
-		readonly Dictionary<Type, ObjectPool> BrowserObjectsPoolByType = new Dictionary<Type, ObjectPool>();
+		public readonly Dictionary<Type, ObjectPool> BrowserObjectsPoolByType = new Dictionary<Type, ObjectPool>();
 
 		int[] previousPizzas;
 

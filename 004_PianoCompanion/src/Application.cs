@@ -142,13 +142,15 @@ namespace PianoCompanion
 
             window.BackgroundColor = ColorHelper.BackgroundBackForDark;
 
-            // Both start on worker tasks and are not awaited, so this method returns before either
-            // finishes and their relative order is not fixed.
+            // Both are queued on the main thread (InitServices asks for its synchronization
+            // context, InitViewController builds views) and not awaited, so this method returns
+            // before either runs.
             Action t1 = InitServices;
             Func<Task> t2 = InitViewController;
+            var ui = TaskScheduler.FromCurrentSynchronizationContext();
 
-            Task.Factory.StartNew (t1);
-            Task.Factory.StartNew (t2);
+            Task.Factory.StartNew (t1, default, TaskCreationOptions.None, ui);
+            Task.Factory.StartNew (t2, default, TaskCreationOptions.None, ui);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -196,25 +198,26 @@ namespace PianoCompanion
                 return;
             }
 
-            // Otherwise a second state request and a background-task request run in parallel. The
-            // locals below are captured first, so the continuation uses the group, library,
-            // settings and delegate current at this moment.
+            // Otherwise a second state request and a background-task request are queued on the
+            // main thread; the task begun is held until WillEnterForeground ends it. The locals
+            // below are captured first, so the continuation uses the group, library, settings and
+            // delegate current at this moment.
+            var ui = TaskScheduler.FromCurrentSynchronizationContext();
             Task<SongState> t1 = Task.Factory.StartNew<SongState> (() =>
             {
                 return (SongState)PianoSong.Design.Run (new CommandRequestActualState());
-            });
+            }, default, TaskCreationOptions.None, ui);
             Task t2 = Task.Factory.StartNew (() =>
             {
                 UIApplication app = UIApplication.SharedApplication;
                 this.ourTask = app.BeginBackgroundTask (() => { app.EndBackgroundTask (this.ourTask); ourTask = 0; });
-            });
+            }, default, TaskCreationOptions.None, ui);
             var sgroup1 = SongLibrary.CurrentGroup;
             var slibrary = SongLibrary.Instance;
             var domainsetings = DomainSettings.Current;
             var appDg = this;
-            // Runs after both tasks complete. It records t1's state, copies Pizzas to the group,
-            // saves the library with the captured settings and begins another background task
-            // whose expiration handler ends it and resets ourTask.
+            // Runs after both tasks complete. It records t1's state, copies Pizzas produced since to
+            // the group and saves the library with the captured settings.
             Task.Factory.ContinueWhenAll
                 (
                     new Task[] {t1, t2},
@@ -222,14 +225,12 @@ namespace PianoCompanion
                     {
                         LastSong = null;
                         LastState = t1.Result;
-                        if (sgroup1.Exists)
+                        if (sgroup1.Exists && ConsoleOnlyBackgroundWork.Pizzas.Length > 0)
                             sgroup1.Pizzas = ConsoleOnlyBackgroundWork.Pizzas;
 
                         slibrary.Save (domainsetings.Settings);
 
-                        appDg.ourTask = UIApplication.SharedApplication.BeginBackgroundTask (() => { UIApplication.SharedApplication.EndBackgroundTask (this.ourTask); ourTask = 0; });
-
-                    }
+                    }, default, TaskContinuationOptions.None, ui
                 );
         }
 

@@ -44,7 +44,7 @@ namespace Zendelix.Songs
 
 		public static SongLibrary Instance
 		{
-			get { return _instance ?? (_instance = new SongLibrary(DomainSettings.Current.Settings)); }
+			get { return _instance?._settings == DomainSettings.Current.Settings ? _instance : (_instance = new SongLibrary(DomainSettings.Current.Settings)); }
 		}
 
 		public static SongGroup CurrentGroup
@@ -54,8 +54,11 @@ namespace Zendelix.Songs
 
 		public SongGroup Group { get; } = new SongGroup { Exists = true };
 
+		readonly ISettingsManager _settings;
+
 		SongLibrary(ISettingsManager settings)
 		{
+			_settings = settings;
 			var saved = settings.GetString(PizzasKey);
 			if (!string.IsNullOrEmpty(saved))
 				Group.Pizzas = saved.Split(',').Select(int.Parse).ToArray();

@@ -1,0 +1,110 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using PianoCompanion.Controls;
+using PianoCompanion.Engine.Sequencer;
+using PianoCompanion.Engine.Services;
+using UIKit;
+using Xunit;
+using Zendelix.Songs;
+
+namespace PianoCompanion.Tests
+{
+	public class LifecycleTests
+	{
+		static string NewFolder() => Path.Combine(Path.GetTempPath(), "pianocompanion-tests-" + Guid.NewGuid().ToString("N"));
+
+		static Screens.Main MainMenu() => (Screens.Main)((UINavigationController)UIApplication.SharedApplication.KeyWindow.RootViewController).TopViewController;
+
+		static Dictionary<Type, ObjectPool> Pools() => ((AppDelegate)UIApplication.SharedApplication.Delegate).BrowserObjectsPoolByType;
+
+		sealed class RecordingPlayer : Player
+		{
+			public readonly List<string> Calls = new List<string>();
+			public override void PlayChordForFormula(int[] formula, int octave = 4) { }
+			public override void PlayTrack(Track track, double tempo) { }
+			public override void PlayArpeggio(int[] formula, int? tempo = null, int octave = 4) { }
+			public override void SetInstrument(byte instrument) { }
+			public override void NoteOn(int pitch, int velocity) { Calls.Add("on " + pitch); }
+			public override void NoteOff(int pitch) { }
+			public override void Stop() { Calls.Add("stop"); }
+			public override void Init() { Calls.Add("init"); }
+			public override void StopEngine() { Calls.Add("stopEngine"); }
+		}
+
+		[Fact]
+		public void BackgroundParksPoolsSavesLibraryAndHoldsATask()
+		{
+			var folder = NewFolder();
+			AppHost.Start(folder);
+			TextHost.Execute("memory");
+			ConsoleOnlyBackgroundWork.Pizzas = new[] { 3, 5 };
+
+			var output = TextHost.Execute("background");
+
+			Assert.Contains("background task 1 begun", output);
+			Assert.DoesNotContain("ended", output);
+			Assert.True(((UIView)Pools()[typeof(VCPiano)].GetObject()).Hidden);
+			AppHost.Start(folder);
+			Assert.Equal(new[] { 3, 5 }, SongLibrary.CurrentGroup.Pizzas);
+		}
+
+		[Fact]
+		public void ForegroundEndsTheTaskRestartsAudioServicesAndMenu()
+		{
+			AppHost.Start();
+			var player = new RecordingPlayer();
+			PianoSounds.Player = player;
+			try
+			{
+				var menu = MainMenu();
+				ApiKeyList.Keys["stale"] = "key";
+				TextHost.Execute("background");
+
+				var output = TextHost.Execute("foreground");
+				PianoSounds.PlayMidiNote(60);
+
+				Assert.Contains("background task 1 ended", output);
+				Assert.Equal(new[] { "stop", "stopEngine", "init", "on 60" }, player.Calls);
+				Assert.Empty(ApiKeyList.Keys);
+				Assert.NotSame(menu, MainMenu());
+				Assert.Contains("[MainMenuCell] Chords Dictionary", output);
+			}
+			finally
+			{
+				PianoSounds.Player = null;
+			}
+		}
+
+		[Fact]
+		public void BackgroundWithAnUnsavedSongSavesNothingAndRequestsNoTask()
+		{
+			var folder = NewFolder();
+			AppHost.Start(folder);
+			ConsoleOnlyBackgroundWork.Pizzas = new[] { 7 };
+			MainMenu().HasUnsavedSong = true;
+
+			var output = TextHost.Execute("background");
+
+			Assert.DoesNotContain("background task", output);
+			AppHost.Start(folder);
+			Assert.Empty(SongLibrary.CurrentGroup.Pizzas);
+		}
+
+		[Fact]
+		public void MemoryWarningCyclesAPianoAndAStaffOnlyWhileActiveAndNoneIsAvailable()
+		{
+			AppHost.Start();
+			TextHost.Execute("background");
+			TextHost.Execute("memory");
+			Assert.Equal(0, Pools()[typeof(VCPiano)].AvailableCount);
+
+			TextHost.Execute("foreground");
+			TextHost.Execute("memory");
+			TextHost.Execute("memory");
+
+			Assert.Equal(1, Pools()[typeof(VCPiano)].AvailableCount);
+			Assert.Equal(1, Pools()[typeof(VCStaff)].AvailableCount);
+		}
+	}
+}
