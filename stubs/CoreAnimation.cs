@@ -3,6 +3,12 @@ using CoreGraphics;
 
 namespace CoreAnimation
 {
+	public static class CAAnimation
+	{
+		// The host's clock, in seconds: it moves as timers fire and by 2 s a command (see TextHost).
+		public static double CurrentMediaTime () => UIKit.TextHost.ClockSeconds;
+	}
+
 	public class CALayer
 	{
 		public nfloat BorderWidth { get; set; }

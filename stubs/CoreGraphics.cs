@@ -39,6 +39,7 @@ namespace CoreGraphics
 		public nfloat Top => Y;
 		public nfloat Right => X + Width;
 		public nfloat Bottom => Y + Height;
+		public bool Contains (CGPoint p) => p.X >= X && p.X < Right && p.Y >= Y && p.Y < Bottom;
 		public CGRect Inset (nfloat dx, nfloat dy) => new CGRect (X + dx, Y + dy, Width - 2 * dx, Height - 2 * dy);
 	}
 
@@ -60,6 +61,7 @@ namespace CoreGraphics
 		public readonly List<string> Texts = new List<string> ();
 		internal CGSize Size;
 		public void SetFillColor (CGColor color) { }
+		public void SetFillColor (nfloat red, nfloat green, nfloat blue, nfloat alpha) { }
 		public void FillRect (CGRect rect) { }
 		public void DrawImage (CGRect rect, CGImage image) { }
 		public void DrawString (string text, CGRect rect, UIFont font) { if (!string.IsNullOrEmpty (text)) Texts.Add (text); }

@@ -29,6 +29,12 @@ namespace Foundation
 	{
 	}
 
+	[AttributeUsage (AttributeTargets.Property | AttributeTargets.Method)]
+	public sealed class ExportAttribute : Attribute
+	{
+		public ExportAttribute (string selector) { }
+	}
+
 	public class NSObject : IDisposable
 	{
 		public void BeginInvokeOnMainThread (Action action) => TextHost.Post (action);
@@ -48,6 +54,13 @@ namespace Foundation
 		public nuint Count => (nuint)_items.Length;
 		public object AnyObject => _items.FirstOrDefault ();
 		public T[] ToArray<T> () => _items.OfType<T> ().ToArray ();
+	}
+
+	public class NSMutableSet : NSSet
+	{
+		readonly List<NSObject> _added = new List<NSObject> ();
+		public void Add (NSObject item) => _added.Add (item);
+		public bool Contains (NSObject item) => _added.Contains (item);
 	}
 
 	public class NSUrl : NSObject

@@ -64,6 +64,8 @@ namespace UIKit
 
 		static string _dataFolder;
 
+		internal static double ClockSeconds => (_clock - new DateTime (2000, 1, 1)).TotalSeconds;
+
 		public static string DataFolder => _dataFolder ??= DefaultDataFolder ();
 
 		static string DefaultDataFolder ()
@@ -370,7 +372,7 @@ namespace UIKit
 				_touch.WindowPoint = windowPoint;
 			}
 			var set = new NSSet (_touch);
-			var evt = new UIEvent ();
+			var evt = new UIEvent { AllTouches = set };
 			if (phase == 0)
 				v.TouchesBegan (set, evt);
 			else if (phase == 1)

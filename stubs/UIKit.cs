@@ -17,7 +17,7 @@ namespace UIKit
 	public enum UITextAlignment { Left, Center, Right, Justified, Natural }
 	public enum UIViewContentMode { ScaleToFill, ScaleAspectFit, ScaleAspectFill, Redraw, Center }
 	[Flags] public enum UIViewAutoresizing { None = 0, FlexibleLeftMargin = 1, FlexibleWidth = 2, FlexibleRightMargin = 4, FlexibleTopMargin = 8, FlexibleHeight = 16, FlexibleBottomMargin = 32, FlexibleDimensions = FlexibleWidth | FlexibleHeight, FlexibleMargins = FlexibleLeftMargin | FlexibleRightMargin | FlexibleTopMargin | FlexibleBottomMargin }
-	[Flags] public enum UIViewAnimationOptions { CurveEaseInOut = 0, CurveEaseIn = 1 << 16, CurveEaseOut = 2 << 16, CurveLinear = 3 << 16 }
+	[Flags] public enum UIViewAnimationOptions { CurveEaseInOut = 0, TransitionNone = 0, BeginFromCurrentState = 4, CurveEaseIn = 1 << 16, CurveEaseOut = 2 << 16, CurveLinear = 3 << 16 }
 	[Flags] public enum UIControlState { Normal = 0, Highlighted = 1, Disabled = 2, Selected = 4 }
 	[Flags] public enum UIControlEvent { TouchDown = 1, TouchDownRepeat = 2, TouchDragInside = 4, TouchDragOutside = 8, TouchDragEnter = 16, TouchDragExit = 32, TouchUpInside = 64, TouchUpOutside = 128, TouchCancel = 256, ValueChanged = 4096, EditingDidBegin = 65536, EditingChanged = 131072, EditingDidEnd = 262144, AllTouchEvents = 4095, AllEvents = -1 }
 	[Flags] public enum UIRectEdge { None = 0, Top = 1, Left = 2, Bottom = 4, Right = 8, All = 15 }
@@ -148,6 +148,7 @@ namespace UIKit
 
 	public class UIEvent : NSObject
 	{
+		public NSSet AllTouches { get; internal set; }
 	}
 
 	public class UITouch : NSObject
@@ -169,6 +170,7 @@ namespace UIKit
 
 		public UIView () { }
 		public UIView (CGRect frame) { _frame = frame; }
+		public UIView (IntPtr handle) { }
 
 		public virtual CGRect Frame {
 			get => _frame;
@@ -192,6 +194,8 @@ namespace UIKit
 		public bool Hidden { get; set; }
 		public nfloat Alpha { get; set; } = 1;
 		public virtual bool UserInteractionEnabled { get; set; } = true;
+		public bool MultipleTouchEnabled { get; set; }
+		public bool TranslatesAutoresizingMaskIntoConstraints { get; set; } = true;
 		public nint Tag { get; set; }
 		public UIViewAutoresizing AutoresizingMask { get; set; }
 		public UIViewContentMode ContentMode { get; set; }
@@ -215,6 +219,11 @@ namespace UIKit
 			SetNeedsLayout ();
 		}
 
+		public void Add (UIView view) => AddSubview (view);
+
+		// Constraints are kept by no one: views here are placed by their frames.
+		public void AddConstraints (NSLayoutConstraint[] constraints) { }
+
 		public void BringSubviewToFront (UIView view)
 		{
 			if (_subviews.Remove (view))
@@ -229,6 +238,13 @@ namespace UIKit
 
 		public void SetNeedsLayout () { NeedsLayout = true; }
 		public void SetNeedsDisplay () { NeedsDisplay = true; }
+		public void LayoutIfNeeded ()
+		{
+			if (NeedsLayout) {
+				NeedsLayout = false;
+				LayoutSubviews ();
+			}
+		}
 		public virtual void LayoutSubviews () { }
 		public virtual void Draw (CGRect rect) { }
 		public virtual void TouchesBegan (NSSet touches, UIEvent evt) { }
@@ -303,6 +319,7 @@ namespace UIKit
 	{
 		public UIScrollView () { }
 		public UIScrollView (CGRect frame) : base (frame) { }
+		public UIScrollView (IntPtr handle) : base (handle) { }
 		public CGSize ContentSize { get; set; }
 		public CGPoint ContentOffset { get; set; }
 		internal override CGPoint ContentOrigin => ContentOffset;
@@ -526,8 +543,13 @@ namespace UIKit
 		}
 	}
 
+	public enum NSLayoutAttribute { NoAttribute = 0, Left = 1, Top = 3, Width = 7, CenterX = 9 }
+	public enum NSLayoutRelation { Equal = 0 }
+
 	public class NSLayoutConstraint : NSObject
 	{
+		public nfloat Constant { get; set; }
+		public static NSLayoutConstraint Create (NSObject view1, NSLayoutAttribute attribute1, NSLayoutRelation relation, NSObject view2, NSLayoutAttribute attribute2, nfloat multiplier, nfloat constant) => new NSLayoutConstraint { Constant = constant };
 	}
 
 	public class UIViewController : NSObject

@@ -20,10 +20,10 @@ namespace PianoCompanion.Tests
 		{
 			var screen = AppHost.Start();
 
-			foreach (var text in new[] { "Rate", "Chord Progressions", "Quiz", "Your Song Folders", "Chords Dictionary", "Scales Dictionary", "Reverse Chord Lookup", "Reverse Scale Lookup", "Circle of Fifths & Fourths", "Settings", "About", "Full Version", "Share" })
+			foreach (var text in new[] { "Rate", "Chord Progressions", "Quiz", "Your Song Folders", "Chords Dictionary", "Scales Dictionary", "Reverse Chord Lookup", "Reverse Scale Lookup", "Circle of Fifths & Fourths", "Piano", "Settings", "About", "Full Version", "Share" })
 				Assert.Contains("[MainMenuCell] " + text + "\n", screen);
 			var cells = Cells();
-			Assert.Equal(13, cells.Length);
+			Assert.Equal(14, cells.Length);
 			var right = cells.Where((c, i) => i % 2 == 0).ToArray();
 			var left = cells.Where((c, i) => i % 2 == 1).ToArray();
 			var half = (double)cells[0].Superview.Frame.Width / 2;

@@ -1,13 +1,13 @@
-using System.Diagnostics;
+using CoreAnimation;
 
 namespace Zendelix.Util
 {
     public static class Util
     {
-        /// <summary>Seconds from a monotonic clock.</summary>
+        /// <summary>Seconds from the media clock, the one the run loop's timers keep.</summary>
         public static double Time()
         {
-            return Stopwatch.GetTimestamp() / (double)Stopwatch.Frequency;
+            return CAAnimation.CurrentMediaTime();
         }
     }
 }

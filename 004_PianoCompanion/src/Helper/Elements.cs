@@ -223,7 +223,7 @@ namespace PianoCompanion.Helper
 		#region icon_piano2
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
-		static void icon_piano2 (CGContext c)
+		internal static void icon_piano2 (CGContext c)
 		{
 		}
 		#endregion

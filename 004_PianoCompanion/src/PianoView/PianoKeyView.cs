@@ -1,6 +1,7 @@
 /*
  * A single key view that shows either its normal image or its pressed image, and sends note-on to
- * a shared NoteStateObservable when it becomes active. Activate returns at once for any ID other
+ * a shared NoteStateObservable when it becomes active and note-off when it is released. Its ID is
+ * the MIDI note it plays. Activate returns at once for any ID other
  * than its own, so a caller can pass the same ID to several keys. Deactivate acts only on an
  * active key. Active holds the logical state and _pressed picks the image. On iOS 9 and later,
  * both the image change and the notification happen at once. On earlier versions, the notification
@@ -26,6 +27,8 @@ namespace PianoView
         public UIImage PressedStateImage { set { _pressedState = value; UpdateKeyImage (); } }
 
         public bool Active { get; private set; }
+
+        public int KeyID { get { return _keyID; } }
 
         NoteStateObservable _noteState;
         public NoteStateObservable NoteState { set { _noteState = value; } }
@@ -67,7 +70,8 @@ namespace PianoView
         /// </summary>
         /// <param name="keyID">Key ID.</param>
         /// <param name="forceNotify">If set to <c>true</c> force notification.</param>
-        public void Activate (int keyID, bool forceNotify = false)
+        /// <param name="velocity">Velocity sent with the note-on.</param>
+        public void Activate (int keyID, bool forceNotify = false, int velocity = 100)
         {
             if (keyID != _keyID)
                 return;
@@ -87,14 +91,14 @@ namespace PianoView
                         
             Active = true;
 
-            OnActivated(keyID, forceNotify);
+            OnActivated(keyID, forceNotify, velocity);
         }
 
-        void OnActivated(int keyID, bool forceNotify)
+        void OnActivated(int keyID, bool forceNotify, int velocity)
         {
             Action d = delegate {
                 if (_noteState != null)
-                    _noteState.NotifyNoteOn (keyID, keyID);
+                    _noteState.NotifyNoteOn (keyID, velocity);
             };
 
             if (IsOS9Plus) {
@@ -120,6 +124,7 @@ namespace PianoView
             Active = false;
 
             OnDeactivated();
+            _noteState?.NotifyNoteOff (_keyID);
         }
 
         void OnDeactivated()

@@ -1,9 +1,11 @@
 /*
  * Stacks a caret strip and a PianoView and keeps the two in step. When the caret is dragged, it
  * raises its position event; this view shifts the piano to match and then raises its own
- * CaretPositionChanged. KeysOnScreen is pushed to both children so the window and the keys use the
- * same count. LayoutSubviews copies the piano's white key width and padding into the caret before
- * it sets either frame. Play and stop calls go straight to the piano.
+ * CaretPositionChanged. The strip stands for the whole keyboard, so a caret position is scaled by
+ * the keyboard's width over the strip's. KeysOnScreen is pushed to both children so the window and
+ * the keys use the same count. LayoutSubviews sets both frames, lays the piano out, copies its white
+ * key width and padding into the caret and moves the piano to the caret. Play and stop calls go
+ * straight to the piano.
  */
 using System;
 using ObjCRuntime;
@@ -32,10 +34,12 @@ namespace PianoView
                 // ignores values outside 0 to 20, while the caret stores any value.
                 _piano.KeysOnScreen = value;
                 _caret.KeysOnScreen = value;
+                SetNeedsLayout ();
             }
         }
 
         PianoView _piano;
+        public PianoView PianoView { get { return _piano; } }
 
         PianoScrollViewCaret _caret;
         public float CaretPosition
@@ -48,6 +52,8 @@ namespace PianoView
             }
         }
         public event EventHandler CaretPositionChanged;
+
+        const int CaretHeight = 50;
 
         public PianoScrollView(IntPtr handle) : base(handle)
         {
@@ -105,7 +111,7 @@ namespace PianoView
         {
             // The piano moves before the event is raised, so listeners of CaretPositionChanged see
             // the piano already shifted.
-            _piano.SetPianoFramePosition(_caret.Position);
+            _piano.SetPianoFramePosition(_caret.Position * _piano.ContentSize.Width / Frame.Size.Width);
 
             if (CaretPositionChanged != null)
                 CaretPositionChanged(this, e);
@@ -115,12 +121,16 @@ namespace PianoView
         {
             base.LayoutSubviews ();
 
+            // The caret is a strip of CaretHeight along the top; the piano takes the rest.
+            _caret.Frame = new CGRect(0, 0, this.Frame.Size.Width, CaretHeight);
+            _piano.Frame = new CGRect(0, _caret.Frame.Size.Height, this.Frame.Size.Width, this.Frame.Size.Height - _caret.Frame.Size.Height);
+            _caret.LayoutIfNeeded ();
+            _piano.LayoutIfNeeded ();
             // Width and padding are copied on every layout pass, so ShowKey and the next draw use
             // the piano's values.
             _caret.KeyWidth = _piano.WhiteKeyWidth;
             _caret.HorizontalPadding = _piano.HorizontalPadding;
-            _caret.Frame = new CGRect(0, 0, this.Frame.Size.Width, this.Frame.Size.Height);
-            _piano.Frame = new CGRect(0, _caret.Frame.Size.Height, this.Frame.Size.Width, this.Frame.Size.Height - _caret.Frame.Size.Height);
+            CaretPositionChangedInternal (this, EventArgs.Empty);
         }
 
         protected sealed override void Dispose (bool disposing)

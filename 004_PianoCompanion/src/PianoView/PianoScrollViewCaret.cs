@@ -3,7 +3,8 @@
  * records where inside the window the finger landed. TouchesMoved keeps that offset as the finger
  * moves, clamps the window inside the strip, redraws, and raises CaretPositionChanged. ShowKey
  * moves the window from code without raising the event. The owner supplies the key width and
- * horizontal padding, and only ShowKey uses them.
+ * horizontal padding, and only ShowKey uses them. The window is as wide a share of the strip as
+ * KeysOnScreen is of the 52 white keys.
  */
 using System;
 using ObjCRuntime;
@@ -85,6 +86,18 @@ namespace PianoView
         /// </summary>
         void Initialize ()
         {
+        }
+
+        public override void LayoutSubviews ()
+        {
+            base.LayoutSubviews ();
+            UpdateCaretSize ();
+        }
+
+        void UpdateCaretSize ()
+        {
+            _caretWidth = (float)Frame.Size.Width * keysOnScreen / 52;
+            ChangeCaretPosition (_caretX);
         }
 
         public override void Draw (CGRect rect)

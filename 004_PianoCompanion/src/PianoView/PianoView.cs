@@ -2,9 +2,10 @@
  * A horizontally scrolling keyboard that keeps its white and black key views in two arrays and
  * maps note numbers to key views in _noteMap. PlayNote and StopNote check the note range, look the
  * note up, and queue Activate or Deactivate on the main thread. Every key shares one
- * NoteStateObserver. The four image names are reapplied to all keys whenever one of them changes.
- * LayoutSubviews sizes the keys from KeysOnScreen and the view width. SetPianoFramePosition slides
- * the whole frame to show another part, and ending any touch releases every key.
+ * NoteStateObserver. The keys are the 88 of a piano, A0 (21) to C8 (108). The four image names are reapplied to all keys whenever one of them changes.
+ * LayoutSubviews sizes and places the keys from KeysOnScreen and the view width. SetPianoFramePosition
+ * slides the whole frame to show another part. A touch presses the key under it (a black key before
+ * the white one below it), and ending any touch releases every key.
  */
 using System; 
 using ObjCRuntime;
@@ -137,8 +138,7 @@ namespace PianoView
         }
 
         /// <summary>
-        /// Only ShowAllKeys sets this; LayoutSubviews uses its own local width. It keeps the value
-        /// from the last ShowAllKeys call even after KeysOnScreen or the frame changes.
+        /// ShowAllKeys and LayoutSubviews set this from the frame width and KeysOnScreen.
         /// </summary>
         public float WhiteKeyWidth
         {
@@ -195,50 +195,53 @@ namespace PianoView
             _noteMap = new Dictionary<int, PianoKeyView> ();
 
 			int keyCount = 0;
+			int note = 20;
 
 			_whiteKeys = new PianoKeyView[_numberOfWhiteKeys];
 			// start 21
-			for (int octave = 0; octave < 7; ++octave) {
-				for (int key = 0; key < 7; ++key) { 
-					// The key's ID is its index in _whiteKeys, not the note number it is stored
-					// under in _noteMap. Activate compares against this index.
-					PianoKeyView pianoKey = new PianoKeyView(keyCount);
+			for (int octave = 0; octave < 8; ++octave) {
+				for (int key = 0; key < 7 && keyCount < _numberOfWhiteKeys; ++key) { 
+					// The key's ID is the note number it is stored under in _noteMap: the next
+					// white note from A0 (21) up to C8 (108). Activate compares against it.
+					do ++note; while (IsBlackKey (note));
+					PianoKeyView pianoKey = new PianoKeyView(note);
                     pianoKey.NoteState = NoteStateObserver;
 					_whiteKeys[keyCount] = pianoKey;
                     pianoKey.TranslatesAutoresizingMaskIntoConstraints = false;
 					AddSubview(_whiteKeys[keyCount]);
-                    _noteMap[21 + keyCount + octave * 5] = _whiteKeys[keyCount];
+                    _noteMap[note] = _whiteKeys[keyCount];
 					++keyCount;
 				}
 			}
-            _noteMap[21 + keyCount + 6 * 5] = _whiteKeys[keyCount];
 			
 			keyCount = 0;
+			note = 20;
 
-			// (52 - 1) / 7 * 5 = 51 / 7 * 5 = 7 * 5 = 35 slots, which matches the 7 octaves of two
-			// plus three keys filled below.
-			_blackKeys = new PianoKeyView[(_numberOfWhiteKeys - 1) / 7 * 5];
+			// (52 - 1) / 7 * 5 + 1 = 36 slots: A#0, then the 7 octaves of two plus three keys
+			// from C#1 up, filled below.
+			_blackKeys = new PianoKeyView[(_numberOfWhiteKeys - 1) / 7 * 5 + 1];
 
 			// start 21
-			for (int octave = 0; octave < 7; ++octave) {
-				for (int key = 0; key < 2; ++key) { 
-					PianoKeyView pianoKey = new PianoKeyView(keyCount);
+			for (int octave = 0; octave < 8; ++octave) {
+				for (int key = 0; key < 2 && keyCount < _blackKeys.Length; ++key) { 
+					do ++note; while (!IsBlackKey (note));
+					PianoKeyView pianoKey = new PianoKeyView(note);
                     pianoKey.NoteState = NoteStateObserver;
 					_blackKeys[keyCount] = pianoKey;
                     pianoKey.TranslatesAutoresizingMaskIntoConstraints = false;
 					AddSubview(_blackKeys[keyCount]);
-                    // For example, the first black key of octave 1 has index 5 and is stored under
-                    // 22 + 5 + 5 = 32.
-                    _noteMap[22 + keyCount + octave * 5] = _blackKeys[keyCount];
+                    // For example, the black key at index 3 is F#1, stored under 30.
+                    _noteMap[note] = _blackKeys[keyCount];
 					++keyCount;
 				}
-				for (int key = 0; key < 3; ++key) { 
-					PianoKeyView pianoKey = new PianoKeyView(keyCount);
+				for (int key = 0; key < 3 && keyCount < _blackKeys.Length; ++key) { 
+					do ++note; while (!IsBlackKey (note));
+					PianoKeyView pianoKey = new PianoKeyView(note);
                     pianoKey.NoteState = NoteStateObserver;
 					_blackKeys[keyCount] = pianoKey;
 					pianoKey.TranslatesAutoresizingMaskIntoConstraints = false;
 					AddSubview(_blackKeys[keyCount]);
-                    _noteMap[22 + keyCount + octave * 5] = _blackKeys[keyCount];
+                    _noteMap[note] = _blackKeys[keyCount];
 					++keyCount;
 				}
 			}
@@ -298,6 +301,8 @@ namespace PianoView
             var whiteDim = this.Frame.Width / _keysOnScreen;
             var blackDim = (nfloat)_whiteBlackWidthRatio * whiteDim;
             var blackOffset = whiteDim - blackDim / 2;
+            WhiteKeyWidth = (float)whiteDim;
+            ContentSize = new CGSize(whiteDim * _numberOfWhiteKeys, Frame.Height);
             
             var whiteKeyCenterProvider = (IScalarValueProvider<UIView>)InitialStepValueProvider.Create(
                 initialOffsetProvider: ConstantValueProvider<nfloat>.Create(whiteDim * 0.5f), 
@@ -389,6 +394,18 @@ namespace PianoView
                         constant: (nfloat)(blackDim))
                 });
 			}
+
+			// Frames in note order: a white key takes the next whiteDim, and a black key is
+			// centred on the edge between its two white neighbours, _whiteBlackHeightRatio high.
+			nfloat x = 0;
+			for (int note = 21; note <= 108; ++note) {
+				if (IsBlackKey (note)) {
+					_noteMap[note].Frame = new CGRect(x - blackDim / 2, 0, blackDim, Frame.Height * _whiteBlackHeightRatio);
+				} else {
+					_noteMap[note].Frame = new CGRect(x, 0, whiteDim, Frame.Height);
+					x += whiteDim;
+				}
+			}
 				
 		}
 
@@ -416,6 +433,14 @@ namespace PianoView
             return id >= 21 && id <= 108;
         }
 
+        /// <summary>
+        /// C#, D#, F#, G# and A#: pitch classes 1, 3, 6, 8 and 10.
+        /// </summary>
+        static bool IsBlackKey(int note)
+        {
+            return (0x54A >> (note % 12) & 1) == 1;
+        }
+
         Dictionary<int, PianoKeyView> _noteMap;
         
         /// <summary>
@@ -430,7 +455,7 @@ namespace PianoView
             // BeginInvokeOnMainThread, so callers on other threads return before the key changes.
             // interactive is passed on as forceNotify.
             if (CheckKey (key))
-                _noteMap [key].BeginInvokeOnMainThread (() => { _noteMap [key].Activate (key, interactive); });
+                _noteMap [key].BeginInvokeOnMainThread (() => { _noteMap [key].Activate (key, interactive, velocity); });
         }
 
         /// <summary>
@@ -472,11 +497,28 @@ namespace PianoView
 
         void UpdateTouches (NSSet touches, UIEvent e)
         {
+            // Black keys lie over the white ones, so they take a touch first.
+            var touchesToRemove = new NSMutableSet ();
+            foreach (var key in _blackKeys)
+                HandleTouches (key, touchesToRemove, e);
+            foreach (var key in _whiteKeys)
+                HandleTouches (key, touchesToRemove, e);
         }
 
+        /// <summary>
+        /// Presses the key under a touch not yet taken by another key, and releases it otherwise,
+        /// so a finger sliding off a key lets it go.
+        /// </summary>
         void HandleTouches(PianoKeyView key, NSMutableSet touchesToRemove, UIEvent e)
         {
-            
+            foreach (var touch in e.AllTouches.ToArray<UITouch> ()) {
+                if (!touchesToRemove.Contains (touch) && key.Frame.Contains (touch.LocationInView (this))) {
+                    touchesToRemove.Add (touch);
+                    key.Activate (key.KeyID);
+                    return;
+                }
+            }
+            key.Deactivate ();
         }
 		
 		/// <summary>

@@ -14,6 +14,11 @@ namespace PianoView
 		T[] _rangeValues;
 		
 		int _currentValueInd;
+
+		/// <summary>
+		/// The value at the current index.
+		/// </summary>
+		public T Current { get { return _rangeValues[_currentValueInd]; } }
 		
 		/// <summary>
 		/// Initializes a new instance of the <see cref="PianoView.RangeIterator{T}"/> class.
@@ -29,7 +34,7 @@ namespace PianoView
 		/// <summary>
 		/// Increment iterator index.
 		/// </summary>
-		void IncrementInd ()
+		public void IncrementInd ()
 		{
 			_currentValueInd++;
 			// Stepping past the end stays on the last index. With an empty array that index
@@ -41,7 +46,7 @@ namespace PianoView
 		/// <summary>
 		/// Decrement iterator index.
 		/// </summary>
-		void DecrementInd ()
+		public void DecrementInd ()
 		{
 			_currentValueInd--;
 			if (_currentValueInd < 0)

@@ -54,7 +54,7 @@ namespace PianoCompanion.Screens
 			[Description("Chord Progressions")] ChordProgression = 13,
 			Zendelix = 14,
 			[Description("Share")] Share = 15,
-			Piano = 16,
+			[Description("Piano")] Piano = 16,
 			[Description("Quiz")] Quiz = 17
 		}
 
@@ -292,6 +292,7 @@ namespace PianoCompanion.Screens
 
 			View.AddSubview(_container);
 			_controllers = new Dictionary<MenuItemType, UIViewController>();
+			_controllers[MenuItemType.Piano] = new PianoRoll();
 
 			// Must run after _container exists, because the cells are added to it as subviews.
 			InitButtons();
@@ -381,6 +382,7 @@ namespace PianoCompanion.Screens
 			AddMenuItem("Reverse Scale Lookup".Localized(), Elements.GetImage(Elements.icon_reverse_scale_lookup, 33));
 
 			AddMenuItem("Circle of Fifths & Fourths".Localized(), Elements.GetImage(Elements.icon_circle_of_fifths, 33));
+			AddMenuItem("Piano".Localized(), Elements.GetImage(Elements.icon_piano2, 33));
 			AddMenuItem("Settings".Localized(), Elements.GetImage(Elements.icon_settings, 33));
 			AddMenuItem("About".Localized(), Elements.GetImage(Elements.icon_aboutus, 33));
 			AddMenuItem("Full Version".Localized(), Elements.GetImage(Elements.icon_unlock, 33));

@@ -7,6 +7,7 @@ using Zendelix.Engine;
 using System.Linq;
 using System.Threading;
 using Zendelix.Util;
+using Foundation;
 
 namespace PianoCompanion.Engine
 {
@@ -14,47 +15,81 @@ namespace PianoCompanion.Engine
     /// Keeps a list of recorded MIDI event records and a play queue, together with recording and
     /// playing flags, start and end times, a playback timer and a StateChanged callback. Callers
     /// read the notes as a freshly built, time-ordered list. Adding or removing items in that list
-    /// leaves the recording itself unchanged.
+    /// leaves the recording itself unchanged. Times are ticks from the start of the recording, at
+    /// TicksPerQuarterNote and 120 beats a minute. The preview raises NotePlayed for each note at
+    /// its time after the preview's start, from a run-loop timer.
     /// </summary>
     public sealed class NoteRecorder : IDisposable
     {
         public delegate void NotePlayerEventHandler(int e, int n, int v);
         public event NotePlayerEventHandler NotePlayed;
 
-        private List<MidiEventDto> _recordedNotes;
-        private Queue<MidiEventDto> _playQueue;
+        public const int TicksPerQuarterNote = 480;
+        public const int TicksPerSecond = TicksPerQuarterNote * 2;
+
+        private List<MidiEventDto> _recordedNotes = new List<MidiEventDto>();
+        private Queue<MidiEventDto> _playQueue = new Queue<MidiEventDto>();
         private bool _isRecording;
         private bool _isPlaying;
 
         private double _startTime;
         private double _endTime;
 
-        private System.Timers.Timer _playTimer;
+        private NSTimer _playTimer;
 
         /// <summary>
         /// The getter is private, so outside code can set the callback but never read or invoke it.
         /// </summary>
         public Action<bool> StateChanged { private get; set; }
 
+        /// <summary>
+        /// Starts a new take: earlier notes are dropped and times count from now.
+        /// </summary>
         public void StartRecording()
         {
+            StopPreview();
+            _recordedNotes.Clear();
+            _startTime = Util.Time();
+            _isRecording = true;
         }
 
         public void StopRecording()
         {
+            _isRecording = false;
         }
 
         public void ClearNotes()
         {
+            _recordedNotes.Clear();
         }
 
         public void PlayPreview()
         {
+            StopRecording();
+            StopPreview();
+            _playQueue = new Queue<MidiEventDto>(OrderedNotes);
+            _startTime = Util.Time();
+            _isPlaying = true;
+            PlayTimerTick(null);
         }
 
         public void StopPreview()
         {
+            DisposeTimer();
+            _playQueue.Clear();
+            _isPlaying = false;
         }
+
+        /// <summary>
+        /// Keeps a channel message while recording, at the ticks elapsed since the start.
+        /// </summary>
+        public void Note(byte code, byte note, byte velocity)
+        {
+            if (_isRecording)
+                _recordedNotes.Add(new MidiEventDto { Code = code, Note = note, Velocity = velocity, Time = Ticks });
+        }
+
+        private int Ticks { get { return (int)Math.Round(CurrentTime * TicksPerSecond); } }
 
         public bool IsRecording
         {
@@ -91,22 +126,39 @@ namespace PianoCompanion.Engine
 
         private void DisposeTimer()
         {
+            _playTimer?.Invalidate();
+            _playTimer = null;
         }
 
-        private void PlayTimerTick(object sender, System.Timers.ElapsedEventArgs e)
+        /// <summary>
+        /// Plays the notes that are due, then waits for the next one; the preview ends with the last.
+        /// </summary>
+        private void PlayTimerTick(NSTimer timer)
         {
+            while (_playQueue.Count > 0 && _playQueue.Peek().Time <= Ticks)
+            {
+                var n = _playQueue.Dequeue();
+                NotePlayed?.Invoke(n.Code, n.Note, n.Velocity ?? 0);
+            }
+            if (_playQueue.Count == 0)
+                StopPreview();
+            else
+                _playTimer = NSTimer.CreateScheduledTimer(TimeSpan.FromSeconds((double)_playQueue.Peek().Time / TicksPerSecond - CurrentTime), PlayTimerTick);
         }
 
         public void NoteOn(int n)
         {
+            Note(0x90, (byte)n, 100);
         }
 
         public void NoteOff(int n)
         {
+            Note(0x80, (byte)n, 0);
         }
 
         public void Dispose()
         {
+            StopPreview();
         }
     }
 }

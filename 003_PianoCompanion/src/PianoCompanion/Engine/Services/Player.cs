@@ -73,6 +73,19 @@ namespace PianoCompanion.Engine.Services
 
     public abstract void NoteOn (Int32 pitch, Int32 velocity);
 
+    /// <summary>
+    /// A raw channel message: note-on (0x9n with a velocity) goes to NoteOn, note-off (0x8n, or
+    /// 0x9n with velocity 0) to NoteOff; other messages are dropped.
+    /// </summary>
+    public void SendMidiMessage (byte status, byte data1, byte data2)
+    {
+      int command = status & 0xF0;
+      if (command == 0x90 && data2 > 0)
+        NoteOn (data1, data2);
+      else if (command == 0x80 || command == 0x90)
+        NoteOff (data1);
+    }
+
     public abstract void NoteOff (int pitch);
 
     public abstract void Stop ();
