@@ -74,6 +74,7 @@ namespace PianoCompanion.Tests
 			Assert.Equal(Enumerable.Range(21, 88), keys.Select(k => k.KeyID));
 			var black = new[] { 1, 3, 6, 8, 10 };
 			Assert.All(keys, k => Assert.Equal(black.Contains(k.KeyID % 12), k.Frame.Height < roll.PianoView.Frame.Height));
+			Assert.All(keys, k => Assert.Equal(1, (double)k.Alpha));
 			foreach (var key in keys)
 			{
 				Player.Notes.Clear();

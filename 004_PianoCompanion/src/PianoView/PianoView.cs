@@ -317,9 +317,8 @@ namespace PianoView
                 reference: this,
                 resultsSelector: vw => vw.CenterX);
 			
-			// Because KeysOnScreen never exceeds 20, this is always _keysOnScreen. The 52 bound
-			// only matters if that limit changes.
-			int whiteKeyCount = _keysOnScreen < _numberOfWhiteKeys ? _keysOnScreen : _numberOfWhiteKeys;
+			// Every white key is shown in full: the piano slides to bring the others into view.
+			int whiteKeyCount = _numberOfWhiteKeys;
 			
 			for (nint key = 0; key < _whiteKeys.LongLength; ++key)
             {
