@@ -29,6 +29,12 @@ namespace Foundation
 	{
 	}
 
+	[AttributeUsage (AttributeTargets.Method | AttributeTargets.Property)]
+	public sealed class ExportAttribute : Attribute
+	{
+		public ExportAttribute (string selector) { }
+	}
+
 	public class NSObject : IDisposable
 	{
 		public void BeginInvokeOnMainThread (Action action) => TextHost.Post (action);
@@ -89,6 +95,13 @@ namespace Foundation
 		public static NSIndexPath FromRowSection (nint row, nint section) => new NSIndexPath { Row = row, Section = section };
 		public override bool Equals (object o) => o is NSIndexPath p && p.Row == Row && p.Section == Section;
 		public override int GetHashCode () => (int)(Row * 1000 + Section);
+	}
+
+	public class NSString : NSObject
+	{
+		public NSString (string text) { Text = text; }
+		public string Text { get; }
+		public override string ToString () => Text;
 	}
 
 	public struct NSRange

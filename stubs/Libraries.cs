@@ -30,8 +30,14 @@ namespace Cirrious.MvvmCross.Binding.BindingContext
 
 namespace MTSplitViewLib
 {
+	public interface ISplitViewControllerDelegate
+	{
+	}
+
 	public class MTSplitViewController : UIViewController
 	{
+		public ISplitViewControllerDelegate Delegate { get; set; }
+		public Action<MTSplitViewController, float> DidMoveSplitToPositionHandler { get; set; }
 		UIViewController _left, _right;
 		const int SplitWidth = 320;
 		public UIViewController LeftViewController { get => _left; set => Replace (ref _left, value); }

@@ -30,8 +30,9 @@ namespace MonoTouch.Dialog
 		protected virtual void Dispose (bool disposing) { }
 	}
 
-	public class Section : Element
+	public class Section : Element, System.Collections.IEnumerable
 	{
+		System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator () => Elements.GetEnumerator ();
 		public Section () { }
 		public Section (string caption) : base (caption) { }
 		public List<Element> Elements { get; } = new List<Element> ();
@@ -43,8 +44,9 @@ namespace MonoTouch.Dialog
 		}
 	}
 
-	public class RootElement : Element
+	public class RootElement : Element, System.Collections.IEnumerable
 	{
+		System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator () => Sections.GetEnumerator ();
 		public RootElement (string caption) : base (caption) { }
 		public List<Section> Sections { get; } = new List<Section> ();
 		public int Count => Sections.Count;
@@ -57,6 +59,40 @@ namespace MonoTouch.Dialog
 
 		public override void Selected (DialogViewController dvc, UITableView tableView, NSIndexPath path)
 			=> dvc.NavigationController?.PushViewController (new DialogViewController (this), true);
+	}
+
+	public class MultilineElement : Element
+	{
+		public MultilineElement (string caption) : base (caption) { }
+	}
+
+	// The row shows the text typed (or the placeholder); typing raises Changed.
+	public class EntryElement : Element
+	{
+		public EntryElement (string caption, string placeholder, string value) : base (caption) { Placeholder = placeholder; Value = value; }
+		public string Placeholder { get; }
+		public string Value { get; set; }
+		public UIReturnKeyType ReturnKeyType { get; set; }
+		public UIKeyboardType KeyboardType { get; set; }
+		public event EventHandler Changed;
+		public Func<bool> ShouldReturn;
+		public override UITableViewCell GetCell (UITableView tv)
+		{
+			var cell = new Field (this);
+			cell.TextLabel.Text = string.IsNullOrEmpty (Value) ? Placeholder : Value;
+			return cell;
+		}
+		sealed class Field : UITableViewCell
+		{
+			readonly EntryElement _owner;
+			public Field (EntryElement owner) { _owner = owner; }
+			internal override bool CanEnterText => true;
+			internal override void EnterText (string text)
+			{
+				_owner.Value = text;
+				_owner.Changed?.Invoke (_owner, EventArgs.Empty);
+			}
+		}
 	}
 
 	public class DialogViewController : UITableViewController

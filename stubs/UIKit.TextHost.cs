@@ -185,7 +185,7 @@ namespace UIKit
 			} catch (Exception e) {
 				while (e is TargetInvocationException && e.InnerException != null)
 					e = e.InnerException;
-				Print ($"! {e.GetType ().Name}: {e.Message}");
+				Print ($"! {e.GetType ().Name}: {e.Message}"); if (Environment.GetEnvironmentVariable ("E_TRACE") != null) Console.Error.WriteLine (e);
 			}
 		}
 
@@ -433,7 +433,7 @@ namespace UIKit
 					_touchView = null;
 				return;
 			case "type":
-				var field = _lines.Select (l => l.Target).OfType<UIView> ().FirstOrDefault (v => v.CanEnterText);
+				var field = _lines.Select (l => l.Target is ValueTuple<UITableView, NSIndexPath> r ? r.Item1.Source.GetCell (r.Item1, r.Item2) : l.Target).OfType<UIView> ().FirstOrDefault (v => v.CanEnterText);
 				if (field == null)
 					throw new InvalidOperationException ("no text field shows");
 				field.EnterText (rest);

@@ -29,6 +29,15 @@ namespace UIKit
 	public enum UITableViewCellStyle { Default, Value1, Value2, Subtitle }
 	public enum UITableViewCellEditingStyle { None, Delete, Insert }
 	public enum UITableViewStyle { Plain, Grouped }
+	public enum UIReturnKeyType { Default, Go, Google, Join, Next, Route, Search, Send, Yahoo, Done }
+	public enum UIKeyboardType { Default, ASCIICapable, NumbersAndPunctuation, Url, NumberPad, PhonePad, NamePhonePad, EmailAddress }
+	public enum UITableViewScrollPosition { None, Top, Middle, Bottom }
+	public struct UIEdgeInsets
+	{
+		public nfloat Top, Left, Bottom, Right;
+		public UIEdgeInsets (nfloat top, nfloat left, nfloat bottom, nfloat right) { Top = top; Left = left; Bottom = bottom; Right = right; }
+	}
+	public enum UITableViewCellAccessory { None, DisclosureIndicator, DetailDisclosureButton, Checkmark }
 	public enum UIWebViewNavigationType { LinkClicked, FormSubmitted, BackForward, Reload, FormResubmitted, Other }
 
 	public static class UIDeviceOrientationExtensions
@@ -132,6 +141,7 @@ namespace UIKit
 		public static UIImage FromBundle (string name) => new UIImage (name);
 		public static UIImage FromFile (string filename) => new UIImage (filename);
 		public CGImage CGImage => new CGImage { Name = Name };
+		public UIImage CreateResizableImage (UIEdgeInsets capInsets) => this;
 	}
 
 	public static class UIGraphics
@@ -197,6 +207,7 @@ namespace UIKit
 		public UIViewContentMode ContentMode { get; set; }
 		public CALayer Layer => _layer ??= new CALayer ();
 		public virtual string AccessibilityLabel { get; set; }
+		public virtual string AccessibilityValue { get; set; }
 		public virtual UIAccessibilityTrait AccessibilityTraits { get; set; }
 		public UIWindow Window {
 			get {
@@ -215,6 +226,9 @@ namespace UIKit
 			SetNeedsLayout ();
 		}
 
+		public void Add (UIView view) => AddSubview (view);
+		public bool EndEditing (bool force) => true;
+
 		public void BringSubviewToFront (UIView view)
 		{
 			if (_subviews.Remove (view))
@@ -230,6 +244,7 @@ namespace UIKit
 		public void SetNeedsLayout () { NeedsLayout = true; }
 		public void SetNeedsDisplay () { NeedsDisplay = true; }
 		public virtual void LayoutSubviews () { }
+		public virtual void MovedToSuperview () { }
 		public virtual void Draw (CGRect rect) { }
 		public virtual void TouchesBegan (NSSet touches, UIEvent evt) { }
 		public virtual void TouchesMoved (NSSet touches, UIEvent evt) { }
@@ -319,6 +334,7 @@ namespace UIKit
 		public nint Lines { get; set; } = 1;
 		public bool AdjustsFontSizeToFitWidth { get; set; }
 		public nfloat MinimumFontSize { get; set; }
+		public virtual void DrawText (CGRect rect) { }
 		internal override string PrintText => Text ?? "";
 	}
 
@@ -391,11 +407,53 @@ namespace UIKit
 		public UILabel TitleLabel { get; } = new UILabel ();
 		public void SetTitle (string title, UIControlState forState) => _titles[forState] = title;
 		public void SetImage (UIImage image, UIControlState forState) => _images[forState] = image;
+		public void SetBackgroundImage (UIImage image, UIControlState forState) { }
+		public UIFont Font { get; set; }
 		public void SetTitleColor (UIColor color, UIControlState forState) { }
 		public string Title (UIControlState state) => _titles.TryGetValue (state, out var t) ? t : null;
 		public string CurrentTitle => Title (State) ?? Title (UIControlState.Normal);
 		public UIImage CurrentImage => (_images.TryGetValue (State, out var i) ? i : null) ?? (_images.TryGetValue (UIControlState.Normal, out var n) ? n : null);
-		internal override string PrintText => CurrentTitle ?? CurrentImage?.Name ?? "";
+		internal override string PrintText => (CurrentTitle ?? CurrentImage?.Name ?? "") + (Selected ? " (selected)" : "");
+	}
+
+	// Each segment is a child view showing its title: tapping it selects it and raises ValueChanged.
+	public class UISegmentedControl : UIControl
+	{
+		public UISegmentedControl (params string[] items) { foreach (var t in items) AddSubview (new Segment { Text = t }); }
+		public UISegmentedControl (CGRect frame) : base (frame) { }
+		public nint SelectedSegment { get; set; } = -1;
+		public UIColor TintColor { get; set; }
+		public event EventHandler ValueChanged;
+		internal override string PrintText => string.Join (" ", Subviews.OfType<Segment> ().Select ((s, i) => i == SelectedSegment ? "[" + s.Text + "]" : s.Text));
+		sealed class Segment : UILabel
+		{
+			public Segment () { UserInteractionEnabled = true; }
+			public override void TouchesEnded (NSSet touches, UIEvent evt)
+			{
+				var owner = (UISegmentedControl)Superview;
+				owner.SelectedSegment = Array.IndexOf (owner.Subviews, this);
+				owner.ValueChanged?.Invoke (owner, EventArgs.Empty);
+			}
+		}
+	}
+
+	public class UISwitch : UIControl
+	{
+		public bool On { get; set; }
+		internal override string PrintText => On ? "on" : "off";
+	}
+
+	public class UIPickerView : UIView
+	{
+	}
+
+	public class UIPickerViewModel : NSObject
+	{
+		public virtual void Selected (UIPickerView pickerView, nint row, nint component) { }
+	}
+
+	public class UIMenuController : NSObject
+	{
 	}
 
 	public class UISearchBar : UIView
@@ -453,7 +511,8 @@ namespace UIKit
 	public class UINavigationItem : NSObject
 	{
 		public string Title { get; set; }
-		public UIBarButtonItem[] RightBarButtonItems { get; private set; }
+		public UIBarButtonItem[] RightBarButtonItems { get; set; }
+		public UIBarButtonItem RightBarButtonItem { get => RightBarButtonItems?.FirstOrDefault (); set => RightBarButtonItems = value == null ? null : new[] { value }; }
 		public void SetRightBarButtonItems (UIBarButtonItem[] items, bool animated) => RightBarButtonItems = items;
 	}
 
@@ -490,10 +549,27 @@ namespace UIKit
 		public void Show () => Open ();
 	}
 
+	public enum UIActionSheetStyle { Automatic = -1, Default, BlackTranslucent, BlackOpaque }
+
+	// Other buttons come first, then the cancel button, as on iOS.
 	public class UIActionSheet : UIModalSheet
 	{
+		public UIActionSheet () { }
 		public UIActionSheet (string title) { Title = title; }
+		public UIActionSheet (string title, object sheetDelegate, string cancelTitle, string destroy, params string[] otherTitles)
+		{
+			Title = title;
+			foreach (var t in otherTitles)
+				AddButton (t);
+			if (cancelTitle != null)
+				CancelButtonIndex = AddButton (cancelTitle);
+		}
+		public nint DestructiveButtonIndex { get; set; } = -1;
+		public nint ButtonCount => Buttons.Count;
+		public UIActionSheetStyle Style { get; set; }
 		public void ShowInView (UIView view) => Open ();
+		public void ShowFrom (UIBarButtonItem item, bool animated) => Open ();
+		public void ShowFromRect (CGRect rect, UIView inView, bool animated) => Open ();
 	}
 
 	public class UIActivityViewController : UIViewController
@@ -541,7 +617,7 @@ namespace UIKit
 		public UIViewController[] ChildViewControllers => _children.ToArray ();
 		public UIViewController PresentedViewController { get; private set; }
 		public UIViewController PresentingViewController { get; private set; }
-		public UINavigationController NavigationController {
+		public virtual UINavigationController NavigationController {
 			get {
 				for (var p = _parent; p != null; p = p._parent)
 					if (p is UINavigationController n)
@@ -629,6 +705,7 @@ namespace UIKit
 		public UINavigationBar NavigationBar => _bar ??= new UINavigationBar (new CGRect (0, 20, 1024, 44)) { Owner = this };
 		public bool NavigationBarHidden { get; set; }
 		public UIViewController TopViewController => _children.LastOrDefault ();
+		public UIViewController[] ViewControllers => _children.ToArray ();
 		internal override IEnumerable<UIViewController> ShownChildren => _children.Skip (_children.Count - 1);
 		bool InWindow => IsViewLoaded && View.Window != null;
 
@@ -714,6 +791,7 @@ namespace UIKit
 		public virtual void AccessoryButtonTapped (UITableView tableView, NSIndexPath indexPath) { }
 		public virtual void CommitEditingStyle (UITableView tableView, UITableViewCellEditingStyle editingStyle, NSIndexPath indexPath) { }
 		public virtual void MoveRow (UITableView tableView, NSIndexPath sourceIndexPath, NSIndexPath destinationIndexPath) { }
+		public virtual void PerformAction (UITableView tableView, ObjCRuntime.Selector action, NSIndexPath indexPath, NSObject sender) { }
 	}
 
 	// Rows are asked of the source when the screen is printed.
@@ -724,7 +802,13 @@ namespace UIKit
 		public UITableView (CGRect frame, UITableViewStyle style) : base (frame) { }
 		public UITableViewSource Source { get; set; }
 		public UIView BackgroundView { get; set; }
+		public UIColor SeparatorColor { get; set; }
 		public void ReloadData () => SetNeedsLayout ();
+		public void RegisterClassForCellReuse (Type cellType, NSString reuseIdentifier) { }
+		public NSIndexPath IndexPathForSelectedRow { get; private set; }
+		public void SelectRow (NSIndexPath indexPath, bool animated, UITableViewScrollPosition scrollPosition) => IndexPathForSelectedRow = indexPath;
+		public void DeselectRow (NSIndexPath indexPath, bool animated) => IndexPathForSelectedRow = null;
+		public void ScrollToRow (NSIndexPath indexPath, UITableViewScrollPosition atScrollPosition, bool animated) { }
 	}
 
 	public class UICollectionReusableView : UIView
@@ -736,6 +820,10 @@ namespace UIKit
 	}
 
 	public class UICollectionView : UIScrollView
+	{
+	}
+
+	public class UICollectionViewController : UIViewController
 	{
 	}
 }

@@ -57,6 +57,10 @@ namespace PianoCompanion
 			container.Register(serviceClient);
 			container.Register(workspace.ChordService);
 			container.Register(workspace.ScaleService);
+			container.Register(new StaffScripts(workspace.ChordService, workspace.ScaleService, serializer));
+			var player = new IOS5PlusPlayer(null, settings);
+			container.Register<Player>(player);
+			PianoCompanion.Controls.PianoSounds.Player = player;
 			container.Register<IZendelixManager>(new ZendelixManager());
 			var ads = new NoAdProvider();
 			container.Register<IAdProvider>(ads);

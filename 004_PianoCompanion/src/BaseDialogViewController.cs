@@ -92,6 +92,10 @@ namespace PianoCompanion
 			}
 		}
 
+        public BaseDialogViewController() : base(null)
+        {
+        }
+
         public BaseDialogViewController(RootElement root) : base(root)
         {
         }

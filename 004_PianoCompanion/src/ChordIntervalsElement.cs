@@ -2,7 +2,6 @@ using Foundation;
 using MonoTouch.Dialog;
 using Zendelix.Controls;
 using UIKit;
-using Zendelix.Library;
 using PianoCompanion.Engine.Services;
 
 namespace PianoCompanion

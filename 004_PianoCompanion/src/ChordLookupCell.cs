@@ -9,8 +9,6 @@ using PianoCompanion.Engine.Sequencer;
 namespace PianoCompanion
 {
 	using System.Runtime.CompilerServices;
-	using PianoCompanion.Converters;
-	using Screens.Main;
 
 	public sealed partial class ChordLookupCell : UITableViewCell
     {

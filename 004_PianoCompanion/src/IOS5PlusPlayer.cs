@@ -5,7 +5,6 @@ using PianoCompanion.Engine.Sequencer;
 using UIKit;
 using Foundation;
 using Zendelix.Services;
-using Zendelix.iOS.Helper.Extensions;
 using PianoCompanion.Engine;
 using PianoCompanion.Helper;
 
@@ -25,7 +24,7 @@ namespace PianoCompanion
                 _midiKeyboardService = value;
             }
         }
-        public Settings Settings
+        public Engine.Services.Settings Settings
         {
             set
             {
@@ -33,22 +32,36 @@ namespace PianoCompanion
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public IOS5PlusPlayer(MidiKeyboardService keyboardService, Settings settings) {
+        public IOS5PlusPlayer(MidiKeyboardService keyboardService, Engine.Services.Settings settings) {
+            _midiKeyboardService = keyboardService;
+            _syncObject = new object();
+            sequencer = new Sequencer(this);
+            sequencer.InitSession();
         }
 
         public sealed override void NoteOn(int noteId, int volume)
         {
+            sequencer.NoteOn(noteId, volume);
         }
 
         public sealed override void NoteOff(int noteId)
         {
+            sequencer.NoteOff(noteId);
         }
         public sealed override void PlayArpeggio(int[] chordNotes, int? samePitch = null, int arpeggioSpan = 4)
         {
         }
 
-        public sealed override void PlayChordForFormula(int[] formula, int arpeggioSpan = 4)
+        /// <summary>Sounds the notes (MIDI note numbers) together, and releases them a second later.</summary>
+        public sealed override async void PlayChordForFormula(int[] formula, int arpeggioSpan = 4)
         {
+            OnPlaying(EventArgs.Empty);
+            foreach (var note in formula)
+                NoteOn(note, 100);
+            await System.Threading.Tasks.Task.Delay(1000);
+            foreach (var note in formula)
+                NoteOff(note);
+            OnStopped(EventArgs.Empty);
         }
 
         public sealed override void PlayTrack(Track track, double tempoBPM)

@@ -12,11 +12,8 @@ using PianoCompanion.Engine.Services;
 using PianoCompanion.Controls;
 using PianoCompanion.Helper;
 
-using PianoView;
 
-using PianoCompanion.Screens.KeyboardMode;
 
-using Zendelix.Mvc;
 
 using System.Runtime.CompilerServices;
 

@@ -3,10 +3,8 @@ using Foundation;
 using MonoTouch.Dialog;
 using Zendelix.Controls;
 using UIKit;
-using Zendelix.Library;
 using PianoCompanion.Engine.Services;
 using PianoCompanion.Engine.Sequencer;
-using Zendelix.Views;
 using PianoCompanion.Screens;
 
 namespace PianoCompanion

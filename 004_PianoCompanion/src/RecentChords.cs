@@ -2,12 +2,9 @@ using System;
 using UIKit;
 using PianoCompanion.Engine.Services;
 using CoreGraphics;
-using PianoCompanion.Converters;
-using PianoCompanion.Screens.Main;
 using Zendelix;
 using Foundation;
 using PianoCompanion.Screens.ChordProgression;
-using PianoCompanion.Screens.SpecialChords;
 using Zendelix.Controls;
 #pragma warning disable 1591
 

@@ -57,18 +57,24 @@ namespace PianoCompanion
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public Sequencer(IOS5PlusPlayer player)
         {
+            _player = player;
+            SyncObj = new object();
         }
 
         public void Init(byte instrument)
         {
         }
 
-        public void NoteOn(int channel, int note)
+        public void NoteOn(int note, int velocity)
         {
+            lock (SyncObj)
+                samplerUnit.MusicDeviceMIDIEvent(0x90, (uint)note, (uint)velocity, 0);
         }
 
-        public void NoteOff(int channel)
+        public void NoteOff(int note)
         {
+            lock (SyncObj)
+                samplerUnit.MusicDeviceMIDIEvent(0x80, (uint)note, 0, 0);
         }
 
         public bool IsPlaying
@@ -84,7 +90,7 @@ namespace PianoCompanion
         public void PlayTrack(Track track, double tempoBPM) {
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private unsafe void PlayMidi(string midiPath, double tempoBPM, bool withTimerEvents = false)
+        private void PlayMidi(string midiPath, double tempoBPM, bool withTimerEvents = false)
         {
         }
 
@@ -107,17 +113,26 @@ namespace PianoCompanion
         }
          private void InitAUGraph()
         {
+            auGraph = new AUGraph();
+            samplerNode = auGraph.AddNode(AudioComponentDescription.CreateMusicDevice(AudioTypeMusicDevice.Sampler));
+            auGraph.Open();
+            samplerUnit = auGraph.GetNodeInfo(samplerNode);
+            auGraph.Initialize();
+            auGraph.Start();
         }
 
 
         public void InitSession()
         {
+            if (auGraph == null)
+                InitAUGraph();
         }
         
         
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void SetInstrument(byte instrumentId) {
+            samplerUnit.MusicDeviceMIDIEvent(0xC0, instrumentId, 0, 0);
         }
         
         [System.Runtime.InteropServices.DllImport("/System/Library/Frameworks/AudioToolbox.framework/AudioToolbox", EntryPoint = "AudioUnitSetProperty")]

@@ -2,12 +2,9 @@ using System;
 using Foundation;
 using MonoTouch.Dialog;
 using Zendelix.Controls;
-using Zendelix.Library;
 using PianoCompanion.Engine.Services;
-using PianoCompanion.Screens.Main;
 using Zendelix.Sequencer;
 using PianoCompanion.Engine.Sequencer;
-using Zendelix.Settings;
 using UIKit;
 using PianoCompanion.Helper;
 

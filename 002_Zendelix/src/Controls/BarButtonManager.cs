@@ -8,7 +8,7 @@ namespace Zendelix.Controls
     ///<summary>
     /// Provides automatic overflow button when the number of actions is more than space available in the navigation bar
     /// </summary>
-    public sealed class BarButtonManager
+    public sealed partial class BarButtonManager
     {
         private List<MenuItem> _items;
         private UINavigationItem _navigationItem;

@@ -73,6 +73,8 @@ namespace Zendelix.Services
 
         public string NameShort { get; }
 
+        public override string ToString() => Name;
+
         public static readonly Semitone None = null;
 
         public int CompareTo(object obj)

@@ -10,7 +10,6 @@ using CoreGraphics;
 using Foundation;
 using PianoCompanion.Engine;
 using PianoCompanion.Engine.Services;
-using PianoCompanion.Engine.Providers.RuntimeDictionary;
 using Zendelix.Services;
 
 namespace PianoCompanion.Controls

@@ -1,7 +1,7 @@
 /*
  * Wraps a segmented control that picks a chord filter mode, saves the choice to the settings and
- * calls a refresh callback supplied by the owner. Segment index i stands for mode value i + 1, and
- * the control is laid out with 15-point side margins.
+ * calls a refresh callback supplied by the owner. Segment index i stands for the i-th mode of
+ * RuntimeStringDictionary.CHORDS_FILTER_MODES, and the control is laid out with 15-point side margins.
  */
 using System;
 using CoreGraphics;
@@ -9,11 +9,10 @@ using Foundation;
 using UIKit;
 using PianoCompanion.Engine;
 using PianoCompanion.Engine.Services;
-using PianoCompanion.Engine.Providers.RuntimeDictionary;
 
 namespace PianoCompanion.Controls
 {
-	public sealed class ChordsFilter : UIView
+	public sealed partial class ChordsFilter : UIView
 	{
 		private UISegmentedControl _chordsFilter;
 		/// <summary>
@@ -41,12 +40,11 @@ namespace PianoCompanion.Controls
 		/// <param name="refreshNeeded">Refresh needed.</param>
 		public ChordsFilter (CGRect frameRect, Action refreshNeeded) : base(frameRect)
 		{
-			this._filterMode = ChordsFilterMode.ALL;
+			this._filterMode = ChordsFilterMode.All;
 			this._refreshNeeded = refreshNeeded;
 
 			_chordsFilter = new UISegmentedControl (RuntimeStringDictionary.UI_CHORDS_FILTER);
-			// Starts on ALL, using the mode's numeric value as the segment index.
-			_chordsFilter.SelectedSegment = (int)_filterMode;
+			_chordsFilter.SelectedSegment = Array.IndexOf (RuntimeStringDictionary.CHORDS_FILTER_MODES, _filterMode);
 			_chordsFilter.ValueChanged += ValueChangedHandler;
 			_chordsFilter.TintColor = PianoCompanion.Engine.MainServices.mainServices.Theme.THEME_PRIMARY_COLOR;
 
@@ -60,12 +58,10 @@ namespace PianoCompanion.Controls
 		/// <param name="e">E.</param>
 		private void ValueChangedHandler(object sender, EventArgs e)
 		{
-			// Segment 0 gives mode 1. Picking the current mode again skips both saving and the
-			// refresh.
-			if (Convert.ToInt32 (_chordsFilter.SelectedSegment) + 1 != (int)_filterMode) {
-				// Enum.ToObject does not check the value, so a segment with no matching mode still
-				// yields a ChordsFilterMode holding that number.
-				_filterMode = (ChordsFilterMode)Enum.ToObject (typeof(ChordsFilterMode), Convert.ToInt32 (_chordsFilter.SelectedSegment) + 1);
+			// Picking the current mode again skips both saving and the refresh.
+			var mode = RuntimeStringDictionary.CHORDS_FILTER_MODES [Convert.ToInt32 (_chordsFilter.SelectedSegment)];
+			if (mode != _filterMode) {
+				_filterMode = mode;
 
 				// The settings are saved before the refresh callback runs.
 				MainServices.mainServices.Settings.ChordsFilterMode = (int)_filterMode;

@@ -7,12 +7,8 @@ using Zendelix.Services;
 using ObjCRuntime;
 using Foundation;
 using MonoTouch.Dialog;
-using PianoCompanion.Screens.Main;
-using PianoCompanion.Screens.SpecialChords;
-using PianoCompanion.Screens.Scales;
 using CoreGraphics;
 using PianoCompanion.Engine.Services;
-using PianoView;
 using System.Runtime.CompilerServices;
 #pragma warning disable 1591
 
@@ -37,6 +33,7 @@ namespace PianoCompanion.Controls
 		UIActionSheet _inversionActionSheet;
 		ILocalization _localization;
 		SelectorMode _defaultMode;
+		Action<Semitone> _rootChanged;
 
 		public Semitone Root
 		{
@@ -122,6 +119,17 @@ namespace PianoCompanion.Controls
             _btnFavourite.TouchDown += btnFavourites_TouchDown;
 			if (_mode == SelectorMode.RootAndFavourites)
 				AddSubview (_btnFavourite);
+		}
+
+        /// <summary>A root button in the owner's layout: the chosen root goes to <paramref name="rootChanged"/> and the button's title.</summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+		public RootSelector (UIButton btnRoot, UITableView table, UILabel lblClear, Action<Semitone> rootChanged, UIViewController parent)
+		{
+			_localization = TinyIoCContainer.Current.Resolve<ILocalization>();
+			_parent = parent;
+			_rootChanged = rootChanged;
+			_btnRoot = btnRoot;
+			_btnRoot.TouchUpInside += btnRoot_TouchUpInside;
 		}
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -275,6 +283,9 @@ namespace PianoCompanion.Controls
 		{
 			if (_mode == SelectorMode.RootAndFavourites)
 				_btnFavourite.Selected = TinyIoCContainer.Current.Resolve<StatisticsService>().IsRootAddedToFavourites(c);
+			Root = c;
+			_parent.DismissViewController(true, null);
+			_rootChanged?.Invoke(c);
 		}
 
         static UIImage _buttonHighlightedBackground;

@@ -23,6 +23,9 @@ namespace PianoCompanion.Controls {
 
         private List<ViewItemGroup<object>> pickerItems;
 
+        public PickerViewModel() {
+        }
+
         public PickerViewModel(List<ViewItemGroup<object>> pickerItems) {
             this.pickerItems = pickerItems;
         }

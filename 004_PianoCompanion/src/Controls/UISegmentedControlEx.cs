@@ -8,7 +8,6 @@ using UIKit;
 using Foundation;
 using PianoCompanion.Engine;
 using PianoCompanion.Engine.Services;
-using PianoCompanion.Engine.Providers.RuntimeDictionary;
 
 namespace PianoCompanion.Controls
 {

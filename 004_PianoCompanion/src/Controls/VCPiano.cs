@@ -400,7 +400,11 @@ namespace PianoCompanion.Controls
         {
             base.LayoutSubviews();
             this.loadView();
+            if (this._shownChord != null) this.ShowChord(this._shownChord);
         }
+
+        // The chord last shown, lit again on the keys each layout builds anew.
+        private Chord _shownChord;
         private void KeyTouchdDownHndler(object sender, EventArgs e)
         {
             PianoKey pianoKey = (PianoKey)sender;
@@ -428,6 +432,8 @@ namespace PianoCompanion.Controls
 
         public void ShowChord(Chord chord = null, string[] notes = null)
         {
+            this._shownChord = notes == null ? chord : null;
+            if (this.keys == null) return;
             this.ClearFingers();
 
             if (this._lastFormula != null)

@@ -1,23 +1,16 @@
 using System;
 using CoreGraphics;
 using Foundation;
-using Zendelix.Library;
 using PianoCompanion.Engine.Services;
-using PianoCompanion.Engine.Staff;
 using Zendelix.Controls;
-using Zendelix.Screens.Scales;
 using UIKit;
 using MonoTouch.Dialog;
-using Zendelix.Settings;
-using PianoCompanion.Screens.Main;
 using PianoCompanion.Engine.Sequencer;
 using PianoCompanion.Helper;
 using Zendelix.Sequencer;
-using Zendelix.Views;
 
 namespace PianoCompanion.Screens
 {
-    [Register("Chords")]
     public sealed partial class Chords : BaseUIViewController, IChordsList, IReloadableData
     {        
         public sealed partial class ChordsDialog : BaseDialogViewController
@@ -190,9 +183,9 @@ namespace PianoCompanion.Screens
     public sealed partial class ChordInfo : BaseDialogViewController
     {
         private Chords ChordsContainer { set; get; }
-        private ScaleChordsSplitView SplitViewContainer { set; get; }
-        private BaseUIViewController TopContainer { set; get; }
-        private ReverseScales ReverseScales { set; get; }
+        private ChordsSplitView SplitViewContainer { set; get; }
+        private UIViewController TopContainer { set; get; }
+        private BaseUIViewController ReverseScales { set; get; }
         private Action<Chord> m_onSelected;
 
         public bool SelectMode { set => m_browserItem.SelectMode = value; }
@@ -218,7 +211,7 @@ namespace PianoCompanion.Screens
         public ChordInfo()
         {
             ChordPlayer.IsChordLookup = true;
-            var controllers = NavigationController.ViewControllers;
+            var controllers = Zendelix.Services.Workspace.Instance.InAppNavigationController.ViewControllers;
 
             ChordsContainer = (Chords)controllers[controllers.Length - 1];
             TopContainer = ChordsContainer;
@@ -226,30 +219,6 @@ namespace PianoCompanion.Screens
             ChordLibrary = ChordsContainer.Library;
             LibraryItem = ChordsContainer.LibraryItem;
 
-            PlayChordNotes.IsSelectedPlay = Setting.ChordPlayWhenSelected;
-        }
-
-        public ChordInfo(UserLibrariesChordsSplitView.UserLibrariesChordsDetails viewController)
-        {
-            ChordPlayer.IsChordLookup = true;
-
-            SplitViewContainer = viewController;
-            TopContainer = SplitViewContainer;
-            ChordItem = viewController.Chord;
-            ChordLibrary = viewController.Library;
-            LibraryItem = viewController.LibraryItem;
-            PlayChordNotes.IsSelectedPlay = Setting.ChordPlayWhenSelected;
-        }
-
-        public ChordInfo(ScaleChordsSplitView viewController)
-        {
-            ChordPlayer.IsChordLookup = true;
-
-            SplitViewContainer = viewController;
-            TopContainer = SplitViewContainer;
-            ChordItem = viewController.Chord;
-            ChordLibrary = viewController.Library;
-            LibraryItem = viewController.LibraryItem;
             PlayChordNotes.IsSelectedPlay = Setting.ChordPlayWhenSelected;
         }
 
@@ -503,6 +472,8 @@ namespace PianoCompanion.Screens
                     new ChordIntervalsElement(),
                     new MultilineElement(lName.Text),                   
                     new MultilineElement(lNotes.Text),
+                    new MultilineElement(lDegrees.Text),
+                    new MultilineElement(lGroup.Text),
                     playChordCell
                 },
                 new Section("")
@@ -513,7 +484,7 @@ namespace PianoCompanion.Screens
                 new Section("")
                 {
                     new KeyboardElement { View = vKeyboard },
-                    new StaffElement { View = vStaff }
+                    new KeyboardElement { View = vStaff }
                 }
             };
         }

@@ -3,9 +3,7 @@ using Foundation;
 using System;
 using PianoCompanion.Engine.Services;
 using PianoCompanion.Engine;
-using PianoCompanion.Engine.Economy;
 using PianoCompanion.Helper;
-using PianoCompanion.Engine.Data.Interfaces;
 using PianoCompanion.Controls;
 
 namespace PianoCompanion.Screens
@@ -47,6 +45,9 @@ namespace PianoCompanion.Screens
 
 		public void ShowChordInfo(Chord chord, bool isSelected)
 		{
+			(this._container?.RightViewController as ChordInfo)?.ShowChordInfo(chord, false);
+			ChordService.AddRecentChord(chord);
+			this._recentChords?.Refresh();
 			this.OnChordChanged();
 		}
 
@@ -55,7 +56,7 @@ namespace PianoCompanion.Screens
 		public sealed class PickerViewModelEx : PickerViewModel
 		{
 			private Chords _chords;
-			public override void Selected(UIPickerView picker, System.nint row, System.nint component)
+			public override void Selected(UIPickerView picker, nint row, nint component)
 			{
 			}
 
@@ -175,6 +176,7 @@ namespace PianoCompanion.Screens
 		if (ChordService.HasOrCanBuy(c))
 		{
 			this._chordsFilter.OpenChordDetails(c);
+			this.ShowChordInfo(c, true);
 		}
 		else
 		{
@@ -202,6 +204,7 @@ namespace PianoCompanion.Screens
 			                             () =>
 			                             {
 				                             this.OnChordChanged();
+				                             this.OpenChordDetails(this.SelectedChord);
 				                             this.ChordChooser.SetHasChord(this.SelectedChord != null);
 				                             this.ChordChooser.SetCanCompare(true);
 			                             });

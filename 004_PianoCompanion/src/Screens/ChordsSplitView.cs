@@ -1,10 +1,9 @@
 using UIKit;
-using PianoCompanion.Engine.Mt;
 using PianoCompanion.Engine.Services;
 using PianoCompanion.Helper;
-using PianoCompanion.Engine.Data.Interfaces;
 using Zendelix.Services;
 using System;
+using MTSplitViewLib;
 
 namespace PianoCompanion.Screens
 {
@@ -37,6 +36,15 @@ namespace PianoCompanion.Screens
         }
 
         public Chord SelectedChord { get { return null; } }
+
+        public Chord Chord { get; set; }
+        public Library Library { get; set; }
+        public LibraryItem LibraryItem { get; set; }
+        public void UpdateLibraries(Library library) { Library = library; }
+        public void UpdateChord(Chord chord) { Chord = chord; }
+        public void ReloadLayoutConstraints() { }
+        BaseSplitViewController SplitController { get { return this; } }
+        void DidMoveSplitToPosition(MTSplitViewController controller, float position) { }
 
 		protected override void Dispose(bool disposing)
 		{

@@ -180,6 +180,7 @@ namespace PianoCompanion.Screens
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public sealed override async void ViewDidLoad()
 		{
+			_controllers = new Dictionary<MenuItemType, UIViewController> { { MenuItemType.ChordLookup, new Chords() } };
 
 
 			SE.Instance.UserPreferences.AddedWordsCount = 0;
@@ -444,6 +445,7 @@ namespace PianoCompanion.Screens
 			{
 				return;
 			}
+			NavigationController.PushViewController(screen, true);
 
 		}
 

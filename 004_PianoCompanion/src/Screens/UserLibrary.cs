@@ -3,16 +3,12 @@ using System.Collections.Generic;
 using System.Linq;
 using Foundation;
 using MonoTouch.Dialog;
-using Zendelix.Lexis;
 using Zendelix.Controls;
 using PianoCompanion.Engine.Services;
 using UIKit;
 using PianoCompanion.Engine.Sequencer;
-using PianoCompanion.Screens.Main;
 using ObjCRuntime;
-using Zendelix.Extensions;
 using Zendelix.Helper;
-using Zendelix.Views;
 using PianoCompanion.Helper;
 using Library = PianoCompanion.Engine.Services.Library;
 

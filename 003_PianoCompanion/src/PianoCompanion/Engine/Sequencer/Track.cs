@@ -47,6 +47,12 @@ namespace PianoCompanion.Engine.Sequencer
         private int _beatsPerMeasure;
         public int BeatsPerMeasure { set { _beatsPerMeasure = value; } }
 
+        public static Track Instance { get; } = new Track();
+
+        public TrackItem TrackItem { get; set; }
+
+        public PianoCompanion.Engine.Services.Scale Scale { get; set; }
+
         public Track() { }
 
         public Track(int tempo, int beatsPerMeasure) { }

@@ -22,6 +22,8 @@ namespace PianoCompanion.Engine.Services {
 
 		public static readonly ChordGroup Other = new ChordGroup ("OTHER", 0);
 
+		public static readonly ChordGroup Custom = Other;
+
 		string name;
 
 		int shiftLastNotes;

@@ -57,6 +57,8 @@ namespace PianoCompanion.Engine.Services
 
     public void Add (LibraryItem item) { }
 
+    public void UpdateItem (LibraryItem item, Chord chord) { }
+
     public void RemoveAt (int index) { }
 
     public void MoveUp (int index) { }

@@ -75,6 +75,8 @@ namespace PianoCompanion.Engine.Services
 
     public Chord Chord { get; }
 
+    public bool MultiLineValue { get; set; }
+
     public Scale Scale { get; }
 
     public LibraryItemType Type

@@ -147,10 +147,20 @@ namespace PianoCompanion.Engine.Services
 
     public Semitone LastRootSemitoneForChords
     {
+      get { return (Semitone)int.Parse (_manager.GetString ("LastRootSemitoneForChords", "0")); }
       set
       {
+        _manager.SetString ("LastRootSemitoneForChords", ((int)value).ToString ());
       }
     }
+
+    public int ChordsFilterMode
+    {
+      get { return int.Parse (_manager.GetString ("ChordsFilterMode", ((int)PianoCompanion.Engine.Services.ChordsFilterMode.All).ToString ())); }
+      set { _manager.SetString ("ChordsFilterMode", value.ToString ()); }
+    }
+
+    internal bool HasChordsPro { get { return _chordsPro; } }
 
     public Semitone LastRootSemitoneForScales
     {

@@ -1,0 +1,88 @@
+using System;
+using System.Linq;
+using UIKit;
+
+namespace Zendelix.Controls
+{
+	/// <summary>The edit actions of a details screen: image buttons on the right of the navigation bar, and on the left.</summary>
+	public sealed partial class BarButtonManager
+	{
+		UIBarButtonItem[] _leftItems;
+
+		public Action Staff { get; set; }
+
+		public void SetRightEditActions (params RightEditAction[] actions)
+		{
+			_navigationItem.RightBarButtonItems = actions.Select (a => new UIBarButtonItem (a.Image, UIBarButtonItemStyle.Plain, a.Handler)).ToArray ();
+		}
+
+		public void SetLeftActions (params LeftEditAction[] actions)
+		{
+			_leftItems = actions.Select (a => new UIBarButtonItem (a.Image, UIBarButtonItemStyle.Plain, a.Handler)).ToArray ();
+		}
+
+		public void OnDoneTrigger ()
+		{
+			Staff = null;
+		}
+	}
+
+	public class RightEditAction
+	{
+		public RightEditAction (EventHandler handler, UIImage image)
+		{
+			Handler = handler;
+			Image = image;
+		}
+
+		public EventHandler Handler { get; }
+
+		public UIImage Image { get; }
+	}
+
+	public sealed class LeftEditAction : RightEditAction
+	{
+		public LeftEditAction (EventHandler handler, UIImage image) : base (handler, image)
+		{
+		}
+	}
+
+	public interface IStaffViewer
+	{
+		Action ShowStaff { get; }
+	}
+
+	/// <summary>A short notice over a screen, closed with OK.</summary>
+	public sealed class InfoAlert
+	{
+		public string Title { get; set; }
+
+		public void Show (UIViewController owner)
+		{
+			var alert = new UIAlertView { Title = Title };
+			alert.AddButton ("OK");
+			alert.Show ();
+		}
+	}
+}
+
+namespace Zendelix.MidiUtility
+{
+	public static class ConstantsMidi
+	{
+		public const int MARK_UNSET_CHECK_TAG = 0;
+		public const int MARK_LAST_CHECKED = 1;
+	}
+}
+
+namespace Zendelix.Lexis
+{
+	/// <summary>Texts of the library screens.</summary>
+	public static class Library
+	{
+		public const string Keyboard = "Keyboard";
+		public const string CutStaff = "Staff";
+		public const string Saved = "Saved";
+		public const string ChordSaved = "Chord saved";
+	}
+}

@@ -1,0 +1,43 @@
+using System;
+using UIKit;
+using PianoCompanion.Engine.Services;
+
+namespace PianoCompanion.Screens
+{
+    // The chord details open these screens; their own jobs come with later issues, which replace these
+    // stand-ins (UserLibrary.cs, the chord editors, the accidental dialog, the custom chords screen).
+
+    public sealed class UserLibrary : UIViewController
+    {
+        public UserLibrary(bool forSelect) { }
+        public event LibrarySelectedHandler Selected;
+        public void OnSelected(Library library) { Selected?.Invoke(library); }
+        public void Refresh() { }
+    }
+
+    public sealed class EditChordTitle : UIViewController
+    {
+        public Chord ChordItem { get; set; }
+        public event Action<Chord> Saved;
+    }
+
+    public sealed class EditChord : UIViewController
+    {
+        public EditChord(Library library) { }
+        public Chord ChordItem { get; set; }
+        public event Action<Chord> Saved;
+        public event Action Deleted;
+    }
+
+    public sealed class PreferAccidentalDialog : UIViewController
+    {
+        public Chord ChordItem { get; set; }
+        public event Action<Chord> OnChanged;
+    }
+
+    public sealed class CustomChordsViewController : UIViewController
+    {
+        public Action<CustomChordsViewController> Closed { get; set; }
+        public void ShowFor(UINavigationController navigation) { navigation.PushViewController(this, true); }
+    }
+}
