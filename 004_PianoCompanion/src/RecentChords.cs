@@ -22,6 +22,11 @@ namespace PianoCompanion
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void Bind(Chord chord, System.Action<Chord> chordSelected, bool isSelected)
 			{
+                var button = new UIButton(new CGRect(0, 0, 60, 30));
+                button.SetTitle(chord.Name, UIControlState.Normal);
+                button.Selected = isSelected;
+                button.TouchUpInside += (s, e) => chordSelected?.Invoke(chord);
+                AddSubview(button);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
@@ -55,6 +60,15 @@ set
         [MethodImpl(MethodImplOptions.NoInlining)]
 public void Refresh()
 		{
+			foreach (var cell in View.Subviews)
+				cell.RemoveFromSuperview();
+			// Newest first: the service keeps the chords oldest first.
+			foreach (var chord in System.Linq.Enumerable.Reverse(Zendelix.Services.Container.Instance.Get<ChordService>().RecentChords))
+			{
+				var cell = new RecentCell();
+				cell.Bind(chord, chordSelected, false);
+				View.AddSubview(cell);
+			}
 			View.SetNeedsLayout();
 		}
 
@@ -62,6 +76,7 @@ public void Refresh()
 public sealed override void ViewDidLoad ()
 		{
             base.ViewDidLoad();
+            Refresh();
 		}
 
         [MethodImpl(MethodImplOptions.NoInlining)]
