@@ -70,7 +70,7 @@ namespace PianoCompanion.Tests
 			for (int k = 0; k < keys.Count; k++)
 				Assert.Equal(new[] { 0, 3, 7, 10 }.Contains(k % 12), keys[k].EndsWith("(selected)"));
 			Assert.Equal(4, keys.Count(l => l.Contains("Root") && l.EndsWith("(selected)")));
-			Assert.Contains("[StaffWebView] var chordNotes", screen);
+			Assert.Contains("[StaffWebView] var chordNotes = {\"C/4\": 1, \"Eb/4\": 1, \"G/4\": 1, \"Bb/4\": 0, };", screen);
 		}
 
 		[Fact]

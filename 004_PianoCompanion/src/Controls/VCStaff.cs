@@ -157,25 +157,13 @@ namespace PianoCompanion.Controls
                 return;
             }
 
-            string[] chordNotes = chord.Name.Split('/')[0].Trim().Split(' ');
+            // One entry per chord note, spelled as the chord spells it, in its octave (C4 = 60); the last is 0.
+            string[] chordNotes = chord.NotesString.Replace("♭", "b").Replace("♯", "#").Replace("𝄫", "bb").Replace("𝄪", "##").Split(' ');
+            int[] midi = chord.GetFormulaUsingOctave(root ?? 4);
             string hehe = "var chordNotes = {";
-            int oct = (12 - ((int)90 % 12));
-            foreach (string n in chordNotes)
+            for (int i = 0; i < chordNotes.Length && i < midi.Length; i++)
             {
-                var no = new Chord { Notes = chord.GetFormulaUsingOctave((root ?? 4) % 12) };
-                string addedNote = NoteResolver.ResolveNote(((int)no.Notes[chordNotes.Count() - 1 - Array.IndexOf(chordNotes, n)] - oct + 28) % 12 - 1 == 6 ? ((int)no.Notes[chordNotes.Count() - 1 - Array.IndexOf(chordNotes, n)] - oct + 28) % 12 - 1 : ((int)no.Notes[chordNotes.Count() - 1 - Array.IndexOf(chordNotes, n)] - oct + 28) % 12, MainApp.Instance.Settings.LowDifferentiate, false, 0);
-
-                if (n != chordNotes.Last())
-                {
-                    hehe += ((int)no.Notes[chordNotes.Count() - 1 - Array.IndexOf(chordNotes, n)] - oct + 28) % 12 >= 14 ? "B" : "";
-                    hehe += "\"" + addedNote[0] + "/" + addedNote[1] + "\": 1 ";
-                    hehe += ",";
-                }
-                else
-                {
-                    hehe += ((int)no.Notes[chordNotes.Count() - 1 - Array.IndexOf(chordNotes, n)] - oct + 28) % 12 >= 11 && addedNote.Last() != 'b' ? "B" : "";
-                    hehe += "\"" + addedNote[0] + "/" + addedNote[1] + "\": " + 0 + ", ";
-                }
+                hehe += "\"" + chordNotes[i] + "/" + (midi[i] / 12 - 1) + "\": " + (i == chordNotes.Length - 1 ? 0 : 1) + ", ";
             }
             hehe += "};";
 
