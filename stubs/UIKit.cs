@@ -778,6 +778,7 @@ namespace UIKit
 		public UILabel TextLabel { get; } = new UILabel ();
 		public UILabel DetailTextLabel { get; } = new UILabel ();
 		public UIView ContentView => this;
+		public UIView BackgroundView { get; set; }
 		internal override string PrintText => string.Join (" | ", new[] { TextLabel.Text, DetailTextLabel.Text }.Where (s => !string.IsNullOrEmpty (s)));
 	}
 

@@ -40,6 +40,16 @@ namespace PianoCompanion
 
 		public bool Loop { get; }
 
+		public int OctaveMax { get; set; }
+
+		public int OctaveMin { get; set; }
+
+		public nfloat Octave { get; set; }
+
+		public Action OctaveChanged { set { _octaveChanged = value; } }
+
+		public void NeedStopPlayer () => StopPlayer ();
+
 
 		//
 		// PLAY/SETUP/SWITCH
