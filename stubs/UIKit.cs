@@ -106,15 +106,17 @@ namespace UIKit
 
 	public class UIColor : NSObject
 	{
-		public readonly nfloat Red, Green, Blue, Alpha;
-		public UIColor (nfloat red, nfloat green, nfloat blue, nfloat alpha) { Red = red; Green = green; Blue = blue; Alpha = alpha; }
+		readonly nfloat R, G, B, A;
+		public UIColor (nfloat red, nfloat green, nfloat blue, nfloat alpha) { R = red; G = green; B = blue; A = alpha; }
 		public static UIColor FromRGB (int red, int green, int blue) => FromRGBA (red, green, blue, 255);
 		public static UIColor FromRGBA (int red, int green, int blue, int alpha) => new UIColor (red / 255f, green / 255f, blue / 255f, alpha / 255f);
 		public static UIColor FromRGBA (nfloat red, nfloat green, nfloat blue, nfloat alpha) => new UIColor (red, green, blue, alpha);
 		public static UIColor White => new UIColor (1, 1, 1, 1);
 		public static UIColor Black => new UIColor (0, 0, 0, 1);
 		public static UIColor Clear => new UIColor (0, 0, 0, 0);
-		public CGColor CGColor => new CGColor (Red, Green, Blue, Alpha);
+		public static UIColor Red => new UIColor (1, 0, 0, 1);
+		public static UIColor LightGray => new UIColor (2 / 3f, 2 / 3f, 2 / 3f, 1);
+		public CGColor CGColor => new CGColor (R, G, B, A);
 	}
 
 	public static class UIStringAttributeKey

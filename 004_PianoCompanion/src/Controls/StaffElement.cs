@@ -36,6 +36,21 @@ namespace PianoCompanion.Controls
 			private get;
 		}
 
+		/// <summary>A staff view shown in the row in place of the drawn lines (the chord details' notation).</summary>
+		public UIView View { get; set; }
+
+		public override UITableViewCell GetCell(UITableView tv)
+		{
+			var cell = new StaffCell { Mode = Mode };
+			if (View != null)
+				cell.ContentView.AddSubview(View);
+			else if (Chord != null)
+				cell.Bind(Chord);
+			else if (Scale != null)
+				cell.Bind(Scale, Octave, ScaleIndex);
+			return cell;
+		}
+
 		public static void RegisterClassForCellReuse(UITableView table)
 		{
 			table.RegisterClassForCellReuse(typeof(StaffCell), StaffCell.CellKey);

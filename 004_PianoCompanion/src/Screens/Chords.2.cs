@@ -7,6 +7,7 @@ using UIKit;
 using MonoTouch.Dialog;
 using PianoCompanion.Engine.Sequencer;
 using PianoCompanion.Helper;
+using PianoCompanion.Controls;
 using Zendelix.Sequencer;
 
 namespace PianoCompanion.Screens
@@ -484,7 +485,7 @@ namespace PianoCompanion.Screens
                 new Section("")
                 {
                     new KeyboardElement { View = vKeyboard },
-                    new KeyboardElement { View = vStaff }
+                    new StaffElement { View = vStaff }
                 }
             };
         }
