@@ -185,7 +185,7 @@ namespace UIKit
 			} catch (Exception e) {
 				while (e is TargetInvocationException && e.InnerException != null)
 					e = e.InnerException;
-				Print ($"! {e.GetType ().Name}: {e.Message}"); if (Environment.GetEnvironmentVariable ("E_TRACE") != null) Console.Error.WriteLine (e);
+				Print ($"! {e.GetType ().Name}: {e.Message}");
 			}
 		}
 
