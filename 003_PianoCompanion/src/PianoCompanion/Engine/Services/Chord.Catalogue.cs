@@ -21,6 +21,8 @@ namespace PianoCompanion.Engine.Services {
 			get { return note + ":" + TypeIndex; }
 			set {
 				var parts = value.Split (':');
+				if (parts.Length != 2 || int.Parse (parts [1]) < 0)
+					return;
 				var built = ChordService.Build (int.Parse (parts [0]), int.Parse (parts [1]));
 				foreach (var f in typeof (Chord).GetFields (System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic))
 					f.SetValue (this, f.GetValue (built));
