@@ -108,6 +108,20 @@ namespace PianoCompanion.Tests
 		}
 
 		[Fact]
+		public void RecentKeepsTheTenNewestAndMovesAReopenedChordFirst()
+		{
+			Open();
+			foreach (var name in new[] { "Cm", "Cdim", "Caug", "C7", "Cmaj7", "Cm7", "Cm(maj7)", "Cm7♭5", "Cdim7", "Caug7" })
+				TextHost.Execute("tap " + name + " |");
+			var screen = TextHost.Execute("tap Cm |");
+
+			var recent = screen.Substring(screen.IndexOf("[RecentCell]")).Split('\n').Where(l => l.Contains("[UIButton]")).ToList();
+			Assert.Equal(10, recent.Count);
+			Assert.EndsWith("] Cm", recent[0]);
+			Assert.DoesNotContain(recent, l => l.EndsWith("] C"));
+		}
+
+		[Fact]
 		public void LockedChordStaysLockedWithoutAVideo()
 		{
 			Open();

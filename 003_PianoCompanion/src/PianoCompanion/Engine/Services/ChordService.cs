@@ -90,8 +90,10 @@ namespace PianoCompanion.Engine.Services {
 
 		public void AddRecentChord (Chord chord)
 		{
-			if (_recentChords.Any (i => i.Name == chord.Name))
-				return;
+			// A chord opened again moves to the newest place.
+			var others = _recentChords.Where (i => i.Name != chord.Name).ToList ();
+			_recentChords.Clear ();
+			others.ForEach (_recentChords.AddItem);
 			_recentChords.AddItem (chord);
 			localStorage.SetObject ("recentChords", _recentChords.Select (i => JSONService.Serialize (i)).ToArray ());
 		}
