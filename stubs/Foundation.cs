@@ -104,6 +104,13 @@ namespace Foundation
 		public override int GetHashCode () => (int)(Row * 1000 + Section);
 	}
 
+	public class NSString : NSObject
+	{
+		public NSString (string text) { Text = text; }
+		public string Text { get; }
+		public override string ToString () => Text;
+	}
+
 	public struct NSRange
 	{
 		public nint Location, Length;

@@ -435,7 +435,7 @@ namespace UIKit
 					_touchView = null;
 				return;
 			case "type":
-				var field = _lines.Select (l => l.Target).OfType<UIView> ().FirstOrDefault (v => v.CanEnterText);
+				var field = _lines.Select (l => l.Target is ValueTuple<UITableView, NSIndexPath> r ? r.Item1.Source.GetCell (r.Item1, r.Item2) : l.Target).OfType<UIView> ().FirstOrDefault (v => v.CanEnterText);
 				if (field == null)
 					throw new InvalidOperationException ("no text field shows");
 				field.EnterText (rest);

@@ -29,6 +29,15 @@ namespace UIKit
 	public enum UITableViewCellStyle { Default, Value1, Value2, Subtitle }
 	public enum UITableViewCellEditingStyle { None, Delete, Insert }
 	public enum UITableViewStyle { Plain, Grouped }
+	public enum UIReturnKeyType { Default, Go, Google, Join, Next, Route, Search, Send, Yahoo, Done }
+	public enum UIKeyboardType { Default, ASCIICapable, NumbersAndPunctuation, Url, NumberPad, PhonePad, NamePhonePad, EmailAddress }
+	public enum UITableViewScrollPosition { None, Top, Middle, Bottom }
+	public struct UIEdgeInsets
+	{
+		public nfloat Top, Left, Bottom, Right;
+		public UIEdgeInsets (nfloat top, nfloat left, nfloat bottom, nfloat right) { Top = top; Left = left; Bottom = bottom; Right = right; }
+	}
+	public enum UITableViewCellAccessory { None, DisclosureIndicator, DetailDisclosureButton, Checkmark }
 	public enum UIWebViewNavigationType { LinkClicked, FormSubmitted, BackForward, Reload, FormResubmitted, Other }
 
 	public static class UIDeviceOrientationExtensions
@@ -97,15 +106,17 @@ namespace UIKit
 
 	public class UIColor : NSObject
 	{
-		public readonly nfloat Red, Green, Blue, Alpha;
-		public UIColor (nfloat red, nfloat green, nfloat blue, nfloat alpha) { Red = red; Green = green; Blue = blue; Alpha = alpha; }
+		readonly nfloat R, G, B, A;
+		public UIColor (nfloat red, nfloat green, nfloat blue, nfloat alpha) { R = red; G = green; B = blue; A = alpha; }
 		public static UIColor FromRGB (int red, int green, int blue) => FromRGBA (red, green, blue, 255);
 		public static UIColor FromRGBA (int red, int green, int blue, int alpha) => new UIColor (red / 255f, green / 255f, blue / 255f, alpha / 255f);
 		public static UIColor FromRGBA (nfloat red, nfloat green, nfloat blue, nfloat alpha) => new UIColor (red, green, blue, alpha);
 		public static UIColor White => new UIColor (1, 1, 1, 1);
 		public static UIColor Black => new UIColor (0, 0, 0, 1);
 		public static UIColor Clear => new UIColor (0, 0, 0, 0);
-		public CGColor CGColor => new CGColor (Red, Green, Blue, Alpha);
+		public static UIColor Red => new UIColor (1, 0, 0, 1);
+		public static UIColor LightGray => new UIColor (2 / 3f, 2 / 3f, 2 / 3f, 1);
+		public CGColor CGColor => new CGColor (R, G, B, A);
 	}
 
 	public static class UIStringAttributeKey
@@ -132,6 +143,7 @@ namespace UIKit
 		public static UIImage FromBundle (string name) => new UIImage (name);
 		public static UIImage FromFile (string filename) => new UIImage (filename);
 		public CGImage CGImage => new CGImage { Name = Name };
+		public UIImage CreateResizableImage (UIEdgeInsets capInsets) => this;
 	}
 
 	public static class UIGraphics
@@ -201,6 +213,7 @@ namespace UIKit
 		public UIViewContentMode ContentMode { get; set; }
 		public CALayer Layer => _layer ??= new CALayer ();
 		public virtual string AccessibilityLabel { get; set; }
+		public virtual string AccessibilityValue { get; set; }
 		public virtual UIAccessibilityTrait AccessibilityTraits { get; set; }
 		public UIWindow Window {
 			get {
@@ -223,6 +236,7 @@ namespace UIKit
 
 		// Constraints are kept by no one: views here are placed by their frames.
 		public void AddConstraints (NSLayoutConstraint[] constraints) { }
+		public bool EndEditing (bool force) => true;
 
 		public void BringSubviewToFront (UIView view)
 		{
@@ -246,6 +260,7 @@ namespace UIKit
 			}
 		}
 		public virtual void LayoutSubviews () { }
+		public virtual void MovedToSuperview () { }
 		public virtual void Draw (CGRect rect) { }
 		public virtual void TouchesBegan (NSSet touches, UIEvent evt) { }
 		public virtual void TouchesMoved (NSSet touches, UIEvent evt) { }
@@ -336,6 +351,7 @@ namespace UIKit
 		public nint Lines { get; set; } = 1;
 		public bool AdjustsFontSizeToFitWidth { get; set; }
 		public nfloat MinimumFontSize { get; set; }
+		public virtual void DrawText (CGRect rect) { }
 		internal override string PrintText => Text ?? "";
 	}
 
@@ -408,11 +424,53 @@ namespace UIKit
 		public UILabel TitleLabel { get; } = new UILabel ();
 		public void SetTitle (string title, UIControlState forState) => _titles[forState] = title;
 		public void SetImage (UIImage image, UIControlState forState) => _images[forState] = image;
+		public void SetBackgroundImage (UIImage image, UIControlState forState) { }
+		public UIFont Font { get; set; }
 		public void SetTitleColor (UIColor color, UIControlState forState) { }
 		public string Title (UIControlState state) => _titles.TryGetValue (state, out var t) ? t : null;
 		public string CurrentTitle => Title (State) ?? Title (UIControlState.Normal);
 		public UIImage CurrentImage => (_images.TryGetValue (State, out var i) ? i : null) ?? (_images.TryGetValue (UIControlState.Normal, out var n) ? n : null);
-		internal override string PrintText => CurrentTitle ?? CurrentImage?.Name ?? "";
+		internal override string PrintText => (CurrentTitle ?? CurrentImage?.Name ?? "") + (Selected ? " (selected)" : "");
+	}
+
+	// Each segment is a child view showing its title: tapping it selects it and raises ValueChanged.
+	public class UISegmentedControl : UIControl
+	{
+		public UISegmentedControl (params string[] items) { foreach (var t in items) AddSubview (new Segment { Text = t }); }
+		public UISegmentedControl (CGRect frame) : base (frame) { }
+		public nint SelectedSegment { get; set; } = -1;
+		public UIColor TintColor { get; set; }
+		public event EventHandler ValueChanged;
+		internal override string PrintText => string.Join (" ", Subviews.OfType<Segment> ().Select ((s, i) => i == SelectedSegment ? "[" + s.Text + "]" : s.Text));
+		sealed class Segment : UILabel
+		{
+			public Segment () { UserInteractionEnabled = true; }
+			public override void TouchesEnded (NSSet touches, UIEvent evt)
+			{
+				var owner = (UISegmentedControl)Superview;
+				owner.SelectedSegment = Array.IndexOf (owner.Subviews, this);
+				owner.ValueChanged?.Invoke (owner, EventArgs.Empty);
+			}
+		}
+	}
+
+	public class UISwitch : UIControl
+	{
+		public bool On { get; set; }
+		internal override string PrintText => On ? "on" : "off";
+	}
+
+	public class UIPickerView : UIView
+	{
+	}
+
+	public class UIPickerViewModel : NSObject
+	{
+		public virtual void Selected (UIPickerView pickerView, nint row, nint component) { }
+	}
+
+	public class UIMenuController : NSObject
+	{
 	}
 
 	public class UISearchBar : UIView
@@ -470,7 +528,8 @@ namespace UIKit
 	public class UINavigationItem : NSObject
 	{
 		public string Title { get; set; }
-		public UIBarButtonItem[] RightBarButtonItems { get; private set; }
+		public UIBarButtonItem[] RightBarButtonItems { get; set; }
+		public UIBarButtonItem RightBarButtonItem { get => RightBarButtonItems?.FirstOrDefault (); set => RightBarButtonItems = value == null ? null : new[] { value }; }
 		public void SetRightBarButtonItems (UIBarButtonItem[] items, bool animated) => RightBarButtonItems = items;
 	}
 
@@ -507,10 +566,27 @@ namespace UIKit
 		public void Show () => Open ();
 	}
 
+	public enum UIActionSheetStyle { Automatic = -1, Default, BlackTranslucent, BlackOpaque }
+
+	// Other buttons come first, then the cancel button, as on iOS.
 	public class UIActionSheet : UIModalSheet
 	{
+		public UIActionSheet () { }
 		public UIActionSheet (string title) { Title = title; }
+		public UIActionSheet (string title, object sheetDelegate, string cancelTitle, string destroy, params string[] otherTitles)
+		{
+			Title = title;
+			foreach (var t in otherTitles)
+				AddButton (t);
+			if (cancelTitle != null)
+				CancelButtonIndex = AddButton (cancelTitle);
+		}
+		public nint DestructiveButtonIndex { get; set; } = -1;
+		public nint ButtonCount => Buttons.Count;
+		public UIActionSheetStyle Style { get; set; }
 		public void ShowInView (UIView view) => Open ();
+		public void ShowFrom (UIBarButtonItem item, bool animated) => Open ();
+		public void ShowFromRect (CGRect rect, UIView inView, bool animated) => Open ();
 	}
 
 	// The share sheet: the host prints it as a label listing the items it offers.
@@ -585,7 +661,7 @@ namespace UIKit
 		public UIViewController[] ChildViewControllers => _children.ToArray ();
 		public UIViewController PresentedViewController { get; private set; }
 		public UIViewController PresentingViewController { get; private set; }
-		public UINavigationController NavigationController {
+		public virtual UINavigationController NavigationController {
 			get {
 				for (var p = _parent; p != null; p = p._parent)
 					if (p is UINavigationController n)
@@ -673,6 +749,7 @@ namespace UIKit
 		public UINavigationBar NavigationBar => _bar ??= new UINavigationBar (new CGRect (0, 20, 1024, 44)) { Owner = this };
 		public bool NavigationBarHidden { get; set; }
 		public UIViewController TopViewController => _children.LastOrDefault ();
+		public UIViewController[] ViewControllers => _children.ToArray ();
 		internal override IEnumerable<UIViewController> ShownChildren => _children.Skip (_children.Count - 1);
 		bool InWindow => IsViewLoaded && View.Window != null;
 
@@ -745,6 +822,7 @@ namespace UIKit
 		public UILabel TextLabel { get; } = new UILabel ();
 		public UILabel DetailTextLabel { get; } = new UILabel ();
 		public UIView ContentView => this;
+		public UIView BackgroundView { get; set; }
 		internal override string PrintText => string.Join (" | ", new[] { TextLabel.Text, DetailTextLabel.Text }.Where (s => !string.IsNullOrEmpty (s)));
 	}
 
@@ -758,6 +836,7 @@ namespace UIKit
 		public virtual void AccessoryButtonTapped (UITableView tableView, NSIndexPath indexPath) { }
 		public virtual void CommitEditingStyle (UITableView tableView, UITableViewCellEditingStyle editingStyle, NSIndexPath indexPath) { }
 		public virtual void MoveRow (UITableView tableView, NSIndexPath sourceIndexPath, NSIndexPath destinationIndexPath) { }
+		public virtual void PerformAction (UITableView tableView, ObjCRuntime.Selector action, NSIndexPath indexPath, NSObject sender) { }
 	}
 
 	// Rows are asked of the source when the screen is printed.
@@ -768,7 +847,13 @@ namespace UIKit
 		public UITableView (CGRect frame, UITableViewStyle style) : base (frame) { }
 		public UITableViewSource Source { get; set; }
 		public UIView BackgroundView { get; set; }
+		public UIColor SeparatorColor { get; set; }
 		public void ReloadData () => SetNeedsLayout ();
+		public void RegisterClassForCellReuse (Type cellType, NSString reuseIdentifier) { }
+		public NSIndexPath IndexPathForSelectedRow { get; private set; }
+		public void SelectRow (NSIndexPath indexPath, bool animated, UITableViewScrollPosition scrollPosition) => IndexPathForSelectedRow = indexPath;
+		public void DeselectRow (NSIndexPath indexPath, bool animated) => IndexPathForSelectedRow = null;
+		public void ScrollToRow (NSIndexPath indexPath, UITableViewScrollPosition atScrollPosition, bool animated) { }
 	}
 
 	public class UICollectionReusableView : UIView
@@ -780,6 +865,10 @@ namespace UIKit
 	}
 
 	public class UICollectionView : UIScrollView
+	{
+	}
+
+	public class UICollectionViewController : UIViewController
 	{
 	}
 }

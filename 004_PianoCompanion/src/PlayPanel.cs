@@ -12,11 +12,8 @@ using PianoCompanion.Engine.Services;
 using PianoCompanion.Controls;
 using PianoCompanion.Helper;
 
-using PianoView;
 
-using PianoCompanion.Screens.KeyboardMode;
 
-using Zendelix.Mvc;
 
 using System.Runtime.CompilerServices;
 
@@ -42,6 +39,16 @@ namespace PianoCompanion
 		//
 
 		public bool Loop { get; }
+
+		public int OctaveMax { get; set; }
+
+		public int OctaveMin { get; set; }
+
+		public nfloat Octave { get; set; }
+
+		public Action OctaveChanged { set { _octaveChanged = value; } }
+
+		public void NeedStopPlayer () => StopPlayer ();
 
 
 		//

@@ -2,12 +2,9 @@ using System;
 using UIKit;
 using PianoCompanion.Engine.Services;
 using CoreGraphics;
-using PianoCompanion.Converters;
-using PianoCompanion.Screens.Main;
 using Zendelix;
 using Foundation;
 using PianoCompanion.Screens.ChordProgression;
-using PianoCompanion.Screens.SpecialChords;
 using Zendelix.Controls;
 #pragma warning disable 1591
 
@@ -25,6 +22,11 @@ namespace PianoCompanion
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void Bind(Chord chord, System.Action<Chord> chordSelected, bool isSelected)
 			{
+                var button = new UIButton(new CGRect(0, 0, 60, 30));
+                button.SetTitle(chord.Name, UIControlState.Normal);
+                button.Selected = isSelected;
+                button.TouchUpInside += (s, e) => chordSelected?.Invoke(chord);
+                AddSubview(button);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
@@ -58,6 +60,15 @@ set
         [MethodImpl(MethodImplOptions.NoInlining)]
 public void Refresh()
 		{
+			foreach (var cell in View.Subviews)
+				cell.RemoveFromSuperview();
+			// Newest first: the service keeps the chords oldest first.
+			foreach (var chord in System.Linq.Enumerable.Reverse(Zendelix.Services.Container.Instance.Get<ChordService>().RecentChords))
+			{
+				var cell = new RecentCell();
+				cell.Bind(chord, chordSelected, false);
+				View.AddSubview(cell);
+			}
 			View.SetNeedsLayout();
 		}
 
@@ -65,6 +76,7 @@ public void Refresh()
 public sealed override void ViewDidLoad ()
 		{
             base.ViewDidLoad();
+            Refresh();
 		}
 
         [MethodImpl(MethodImplOptions.NoInlining)]
