@@ -177,4 +177,11 @@ namespace Foundation
 		public bool BoolForKey (string key) => StringForKey (key) == "True";
 		public void RemoveObject (string key) => Set (key, null);
 	}
+
+	public class NSString : NSObject
+	{
+		readonly string _value;
+		public NSString (string value) { _value = value; }
+		public override string ToString () => _value;
+	}
 }

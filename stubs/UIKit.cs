@@ -470,7 +470,8 @@ namespace UIKit
 	public class UINavigationItem : NSObject
 	{
 		public string Title { get; set; }
-		public UIBarButtonItem[] RightBarButtonItems { get; private set; }
+		public UIBarButtonItem[] RightBarButtonItems { get; set; }
+		public UIBarButtonItem RightBarButtonItem => RightBarButtonItems?[0];
 		public void SetRightBarButtonItems (UIBarButtonItem[] items, bool animated) => RightBarButtonItems = items;
 	}
 
@@ -510,6 +511,14 @@ namespace UIKit
 	public class UIActionSheet : UIModalSheet
 	{
 		public UIActionSheet (string title) { Title = title; }
+		public UIActionSheet (string title, object del, string cancel, string destructive, params string[] others) : this (title)
+		{
+			foreach (var o in others)
+				AddButton (o);
+			if (cancel != null)
+				CancelButtonIndex = AddButton (cancel);
+		}
+		public void ShowFrom (UIBarButtonItem item, bool animated) => Open ();
 		public void ShowInView (UIView view) => Open ();
 	}
 
@@ -766,6 +775,8 @@ namespace UIKit
 		public UITableView () { }
 		public UITableView (CGRect frame) : base (frame) { }
 		public UITableView (CGRect frame, UITableViewStyle style) : base (frame) { }
+		public void RegisterClassForCellReuse (Type cellType, string reuseIdentifier) { }
+		public void RegisterClassForCellReuse (Type cellType, Foundation.NSString reuseIdentifier) { }
 		public UITableViewSource Source { get; set; }
 		public UIView BackgroundView { get; set; }
 		public void ReloadData () => SetNeedsLayout ();
@@ -782,4 +793,13 @@ namespace UIKit
 	public class UICollectionView : UIScrollView
 	{
 	}
+
+	public class UISwitch : UIControl
+	{
+		public bool On { get; set; }
+		public event EventHandler ValueChanged;
+		internal override string PrintText => On ? "on" : "off";
+	}
+
+	public interface IUICollectionViewDataSource { }
 }

@@ -71,7 +71,7 @@ namespace PianoCompanion
 		private UIView _border;
 
 		private Action _tapped;
-		private ScaleService _scaleService;
+		private Engine.Services.ScaleService _scaleService;
 		private ILocalization _localization;
 	}
 }

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using ObjCRuntime;
 using Foundation;
 using UIKit;
-using UIKit.Util;
 using CoreGraphics;
 
 using PianoCompanion.Controls;
@@ -41,6 +40,11 @@ namespace PianoCompanion
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public void Update (Scale scale, List<Chord> chords, WeakReference<System.Action<Chord>> selectCallback, WeakReference<System.Action> unlockHandler, bool isLocked)
 		{
+			this._scale = scale;
+			foreach (var view in this.Subviews)
+				view.RemoveFromSuperview ();
+			foreach (var triad in scale.Triads)
+				this.AddSubview (new UILabel { Text = triad });
 		}
 
 
@@ -135,7 +139,7 @@ namespace PianoCompanion
 
 			private Chord _chord;
 			private UILabel _name;
-			private UILabelEx _notes;
+			private UILabel _notes;
 			private PianoCompanion.Controls.VCPianoSmall _piano;
 
 			private UIImageView _leftPanel;

@@ -42,6 +42,19 @@ namespace PianoCompanion
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public void ShowScale (PianoCompanion.Engine.Services.Scale scale)
 		{
+			this._scale = scale;
+			this._notes = scale.NoteNames;
+			this._intervals = scale.GetScaleFormula (0, 0);
+			foreach (var view in this.Subviews)
+				view.RemoveFromSuperview ();
+			for (int i = 0; i < this._notes.Length; i++) {
+				var note = new NoteItem ();
+				note.Bind (this._notes [i], scale.GetInterval (i));
+				this.AddSubview (note);
+				var step = new IntervalItem ();
+				step.Bind (this._intervals [i + 1] - this._intervals [i]);
+				this.AddSubview (step);
+			}
 		}
 
 
@@ -100,6 +113,8 @@ namespace PianoCompanion
 			[MethodImpl (MethodImplOptions.NoInlining)]
 			public void Bind (string note, string degree)
 			{
+				this.AddSubview (this._note = new UILabel { Text = note });
+				this.AddSubview (this._degree = new UILabel { Text = degree });
 			}
 
 
@@ -136,6 +151,7 @@ namespace PianoCompanion
 			[MethodImpl (MethodImplOptions.NoInlining)]
 			public void Bind (int semitones)
 			{
+				this.AddSubview (this._semitones = new UILabel { Text = "+" + semitones });
 			}
 
 

@@ -4,7 +4,6 @@ using CoreGraphics;
 using MonoTouch.Dialog;
 
 using PianoCompanion.Engine.Services;
-using PianoCompanion.Styles;
 using PianoCompanion.Controls;
 using Foundation;
 using System.Runtime.CompilerServices;
@@ -15,7 +14,7 @@ namespace PianoCompanion
 	public sealed partial class ScaleIntervalsElement : Element, IElementSizing
 	{
 
-		public sealed class UITableViewCellEx : UITableViewCell
+		public sealed partial class UITableViewCellEx : UITableViewCell
 		{
 
 
@@ -34,6 +33,9 @@ namespace PianoCompanion
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void Bind(Scale e)
 			{
+				if (_intervals == null)
+					ContentView.AddSubview(_intervals = new ScaleIntervals());
+				_intervals.ShowScale(e);
 			}
 
             [MethodImpl(MethodImplOptions.NoInlining)]
@@ -50,7 +52,7 @@ namespace PianoCompanion
         [MethodImpl(MethodImplOptions.NoInlining)]
 public static void RegisterClassForCellReuse(UITableView tableView)
         {
-            Zendelix.UITableViewExtensions.register(tableView, typeof(BaseScaleElement.UITableViewCellEx), new NSString("CellScaleIntervals"));
+            tableView.RegisterClassForCellReuse(typeof(UITableViewCellEx), new NSString("CellScaleIntervals"));
 		}
 	}
 }

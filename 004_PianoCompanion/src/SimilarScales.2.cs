@@ -6,10 +6,6 @@ using System.Timers;
 using MonoTouch.Dialog;
 using PianoCompanion.Controls;
 using PianoCompanion.Engine;
-using PianoCompanion.Placeholders;
-using PianoCompanion.Screens.Main;
-using PianoCompanion.Services;
-using PianoCompanion.Converters;
 using Foundation;
 using System.Runtime.CompilerServices;
 using Zendelix.Controls;
@@ -20,7 +16,7 @@ using PianoCompanion.Helper;
 namespace PianoCompanion
 {
     [Preserve(AllMembers = true)]
-    public sealed class SimilarScales : BaseUICollectionView
+    public sealed partial class SimilarScales : BaseUICollectionView
     {
         [Preserve(AllMembers = true)]
         public sealed class UICollectionViewCellEx : UICollectionViewCell

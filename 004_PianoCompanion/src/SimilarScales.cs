@@ -11,7 +11,6 @@ using PianoCompanion.Engine.Services;
 using PianoCompanion.Controls;
 
 using Zendelix;
-using Zendelix.Mvc;
 
 using System.Runtime.CompilerServices;
 
@@ -33,7 +32,7 @@ namespace PianoCompanion
 		public sealed override CGRect Frame {
 			[MethodImpl (MethodImplOptions.NoInlining)]
 			set {
-				this.CellSize = new CGSize (value.Width, Settings.OptionSize);
+				this.CellSize = new CGSize (value.Width, 44);
 				base.Frame = value;
 			}
 		}
@@ -62,6 +61,13 @@ namespace PianoCompanion
 			[MethodImpl (MethodImplOptions.NoInlining)]
 			public PercentComparer (Scale scale)
 			{
+			}
+
+
+			/// <summary>The scale sharing more of this scale's notes first.</summary>
+			public int Compare (Scale x, Scale y)
+			{
+				return _scale.SharedPercent (y).CompareTo (_scale.SharedPercent (x));
 			}
 
 

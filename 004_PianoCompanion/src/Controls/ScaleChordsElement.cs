@@ -39,6 +39,9 @@ namespace PianoCompanion.Controls {
             }
 
             public void Update (Scale scale, WeakReference<Action<Chord>> callback, WeakReference<Action> callbackChanged, bool seventh, ChordsFilterMode? chordsFilterMode = null, bool silent = false) {
+                var chords = new ScaleChords (null);
+                chords.Update (scale, null, callback, callbackChanged, false);
+                CommonChords = chords;
             }
 
             void OnSeventhChanged (object sender, EventArgs e) {

@@ -4,6 +4,7 @@ using MonoTouch.Dialog;
 using PianoCompanion.Engine.Services;
 using Zendelix.Services;
 using UIKit;
+using PianoCompanion.Helper;
 
 namespace PianoCompanion.Controls {
     public sealed partial class SimilarScalesElement : Element, IElementSizing {
@@ -19,6 +20,12 @@ namespace PianoCompanion.Controls {
 
         public sealed class UITableViewCellEx : UITableViewCell {
             public void Update (Scale scale, Action<Scale> callback) {
+                foreach (var similar in DataSource.ScaleService.GetSimilarScales (scale)) {
+                    var button = new UIButton ();
+                    button.SetTitle (similar.Key.Name + " " + similar.Value + "%", UIControlState.Normal);
+                    button.TouchUpInside += (sender, e) => callback (similar.Key);
+                    ContentView.AddSubview (button);
+                }
             }
 
             public sealed override void LayoutSubviews () {

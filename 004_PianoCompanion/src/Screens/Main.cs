@@ -293,6 +293,7 @@ namespace PianoCompanion.Screens
 			View.AddSubview(_container);
 			_controllers = new Dictionary<MenuItemType, UIViewController>();
 			_controllers[MenuItemType.Piano] = new PianoRoll();
+			_controllers[MenuItemType.ScaleLookup] = new Scales();
 
 			// Must run after _container exists, because the cells are added to it as subviews.
 			InitButtons();

@@ -1,9 +1,6 @@
 using UIKit;
-using PianoCompanion.Engine.Mt;
 using PianoCompanion.Engine.Services;
-using PianoCompanion.Engine.Song;
 using Zendelix.Services;
-using PianoCompanion.Engine.Data.Interfaces;
 using System;
 using Zendelix.Engine;
 using Foundation;
@@ -12,10 +9,9 @@ namespace PianoCompanion.Screens
 {
 	public sealed class ScaleChordsSplitView : BaseSplitViewController
 	{
-		public ChordInfo DetailsViewController{
+		public UIViewController DetailsViewController{
 			set { 
 				RightViewController = value; 
-				SplitController.Delegate = value as ISplitViewControllerDelegate;
 			}
 		}
 
@@ -31,19 +27,17 @@ namespace PianoCompanion.Screens
 
 	public sealed class ScalesSplitView : BaseSplitViewController, IScalesList, IDisposable
     {
-        ReverseScales reverseScales;
+        UIViewController reverseScales;
 		Scales _scales;
 
 		public ScaleInfo DetailsViewController {
 			set {
 				RightViewController = value;
-				value.Delegate = reverseScales as ISplitViewControllerDelegate;
-				SplitController.Delegate = value as ISplitViewControllerDelegate;
-				SplitController.DidMoveSplitToPositionHandler = DidMoveSplitToPosition;
+				value.Delegate = reverseScales;
 			}
 		}
 
-		public ReverseScales ReverseScales { 
+		public UIViewController ReverseScales { 
 			set {
 				reverseScales = value;
 			}
@@ -71,6 +65,12 @@ namespace PianoCompanion.Screens
 
         public ScalesSplitView(bool isPhone, bool infrastructure = false)
 		{
+		}
+
+		/// <summary>Shows the scale's details on the right.</summary>
+		void SetScale(Scale scale)
+		{
+			((ScaleInfo)RightViewController).Scale = scale;
 		}
 
 		protected override void Dispose(bool disposing)

@@ -62,8 +62,11 @@ namespace PianoCompanion.Engine.Services
 			_settings = settings;
 
 			_settingsManager.SetSerializer<List<int>>();
-			_favouriteScales = new List<Scale>();
+			if (!_localStorage.HasScales)
+				_localStorage.AddScales(ScaleTable.Scales);
 			LoadScales();
+			var favourites = _settingsManager.GetObject<List<int>>("UserFavouriteScalesIds") ?? new List<int>();
+			_favouriteScales = favourites.Where(Scales.ContainsKey).Select(o => Scales[o]).ToList();
 		}
 
 		void LoadScales()
@@ -74,8 +77,7 @@ namespace PianoCompanion.Engine.Services
 
 			for (int i = 0; i < allScales.Count; i++)
 			{
-				allScales[i].IsCustom = allScales[i].Id > 0;
-				allScales[i].Id = i + 1;
+				allScales[i].IsCustom = allScales[i].Id > ScaleTable.Rows.Length;
 				Scales.Add(allScales[i].Id, allScales[i]);
 				if (allScales[i].Id == 1)
 				{
@@ -163,6 +165,13 @@ namespace PianoCompanion.Engine.Services
 				}
 			}
 			ps.Sort(new ScaleComparer(neededScales, this));
+		}
+
+		/// <summary>The other scales placed on the scale's root that share most of its notes, with their share, most alike first.</summary>
+		public List<KeyValuePair<Scale, int>> GetSimilarScales(Scale scale, int count = 10)
+		{
+			return Scales.Values.Where(o => o.Id != scale.Id && !o.IsRemoved).Select(o => new KeyValuePair<Scale, int>(o.At(scale.Root), scale.SharedPercent(o)))
+				.OrderByDescending(o => o.Value).ThenBy(o => o.Key.Id).Take(count).ToList();
 		}
 
 		public async Task<FingeringShortDto> GetScaleFingering(int scaleId)

@@ -1,0 +1,78 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Zendelix.Services;
+
+namespace PianoCompanion.Engine.Services {
+	/// <summary>A scale placed on a root: its spelled notes, the triads on its degrees, its likeness to another scale.</summary>
+	public sealed partial class Scale
+	{
+		static readonly int[] naturals = { 0, 2, 4, 5, 7, 9, 11 };
+
+		Semitone rootName;
+
+		/// <summary>This scale (same id, name and steps) placed on the given root.</summary>
+		public Scale At (Semitone root)
+		{
+			var scale = new Scale (0, name, OpenIntervals, accidentals, characteristics) { Id = id, IsCustom = IsCustom };
+			scale.root = (int)root;
+			scale.rootName = root;
+			return scale;
+		}
+
+		public Semitone Root {
+			get {
+				return rootName ?? (Semitone)root;
+			}
+		}
+
+		/// <summary>Pitch classes (0-11) of the notes from the root up.</summary>
+		public int[] PitchClasses {
+			get {
+				return offsets ().Select (o => (root + o) % 12).ToArray ();
+			}
+		}
+
+		/// <summary>Note names: a seven-note scale takes each letter once from the root's letter; others follow the root's accidental.</summary>
+		public string[] NoteNames {
+			get {
+				var pcs = PitchClasses;
+				var flats = Root.Accidental == AccidentalType.Flat || Root.Name == "F" || (pcs.Contains ((root + 3) % 12) && !pcs.Contains ((root + 4) % 12));
+				return pcs.Select ((pc, i) => {
+					if (pcs.Length == 7) {
+						int letter = (Root.Value + i) % 7, shift = (pc - naturals [letter] + 18) % 12 - 6;
+						if (Math.Abs (shift) <= 1)
+							return "CDEFGAB" [letter] + new string (shift > 0 ? '♯' : '♭', Math.Abs (shift));
+					}
+					return (flats ? Zendelix.Services.Semitone.NotesWithFlats : Zendelix.Services.Semitone.NotesWithSharps) [pc].Name.Replace ("#", "♯").Replace ("b", "♭");
+				}).ToArray ();
+			}
+		}
+
+		/// <summary>The triad on each degree (the third and fifth above it in the scale), named by its quality: C, Dm, B°, E♭+.</summary>
+		public string[] Triads {
+			get {
+				var pcs = PitchClasses;
+				var names = NoteNames;
+				return pcs.Select ((pc, i) => {
+					int third = (pcs [(i + 2) % pcs.Length] - pc + 12) % 12, fifth = (pcs [(i + 4) % pcs.Length] - pc + 12) % 12;
+					string quality = third == 4 && fifth == 7 ? "" : third == 3 && fifth == 7 ? "m" : third == 3 && fifth == 6 ? "°" : third == 4 && fifth == 8 ? "+" : "(" + third + "," + fifth + ")";
+					return names [i] + quality;
+				}).ToArray ();
+			}
+		}
+
+		/// <summary>Share (0-100) of notes two scales on the same root have in common, out of the larger scale's notes.</summary>
+		public int SharedPercent (Scale other)
+		{
+			var mine = offsets ();
+			var theirs = other.offsets ();
+			return 100 * mine.Intersect (theirs).Count () / Math.Max (mine.Length, theirs.Length);
+		}
+
+		public override string ToString ()
+		{
+			return Root.Name + " " + name;
+		}
+	}
+}

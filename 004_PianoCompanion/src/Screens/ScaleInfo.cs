@@ -1,0 +1,98 @@
+using System;
+using System.Linq;
+using MonoTouch.Dialog;
+using UIKit;
+using Foundation;
+using Zendelix.Services;
+using PianoCompanion.Controls;
+using PianoCompanion.Engine.Services;
+
+namespace PianoCompanion.Screens
+{
+	/// <summary>
+	/// The details of a scale: its notes, intervals, keyboard, the chords on its degrees and similar scales; play and favourite.
+	/// </summary>
+	public class ScaleInfo : BaseDialogViewController
+	{
+		Scale _scale;
+
+		public bool ShowSelector { get; set; }
+
+		public object Delegate { get; set; }
+
+		public ScaleInfo() : base(new RootElement(String.Empty))
+		{
+		}
+
+		public ScaleInfo(Scale scale) : this()
+		{
+			Scale = scale;
+		}
+
+		public Scale Scale
+		{
+			get { return _scale; }
+			set { _scale = value; Refresh(); }
+		}
+
+		static PianoCompanion.Engine.Services.ScaleService ScaleService
+		{
+			get { return Container.Instance.Get<PianoCompanion.Engine.Services.ScaleService>(); }
+		}
+
+		void Refresh()
+		{
+			var favourite = ScaleService.FavouriteScales.Any(o => o.Id == _scale.Id);
+			Title = _scale.ToString();
+			var root = new RootElement(Title);
+			root.Add(Section(Title, new ActionElement(string.Join(" ", _scale.NoteNames), null)));
+			root.Add(Section("Intervals", new ScaleIntervalsElement(_scale)));
+			//KEYBOARD
+			root.Add(Section("Chords", new ScaleChordsElement(_scale)));
+			root.Add(Section("Similar scales", new SimilarScalesElement(_scale, s => Scale = s)));
+			root.Add(Section(String.Empty, new ActionElement("Play", Play), new ActionElement(favourite ? "Remove from favourites" : "Add to favourites", () => {
+				ScaleService.AddRemoveFavouriteScale(_scale.Id, favourite);
+				Refresh();
+			})));
+			Root = root;
+			ReloadData();
+		}
+
+		static Section Section(string caption, params Element[] elements)
+		{
+			var section = new Section(caption);
+			foreach (var element in elements)
+				section.Add(element);
+			return section;
+		}
+
+		/// <summary>Plays the notes of the scale from the root up to the root above.</summary>
+		void Play()
+		{
+			var player = PianoSounds.Player;
+			if (player == null)
+				return;
+			foreach (var note in _scale.GetScaleFormula(5, 5))
+			{
+				player.NoteOn(note, 100);
+				player.NoteOff(note);
+			}
+		}
+
+		sealed class ActionElement : Element
+		{
+			readonly Action _action;
+
+			public ActionElement(string caption, Action action) : base(caption)
+			{
+				_action = action;
+			}
+
+			public override void Selected(DialogViewController dvc, UITableView tableView, NSIndexPath path)
+			{
+				if (_action != null)
+					_action();
+			}
+		}
+	}
+}
