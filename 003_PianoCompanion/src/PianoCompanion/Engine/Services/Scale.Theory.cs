@@ -49,16 +49,23 @@ namespace PianoCompanion.Engine.Services {
 			}
 		}
 
-		/// <summary>The triad on each degree (the third and fifth above it in the scale), named by its quality: C, Dm, B°, E♭+.</summary>
+		static readonly string[] qualities = { "", "m", "°", "+" };
+		static readonly int[][] shapes = { new[] { 4, 7 }, new[] { 3, 7 }, new[] { 3, 6 }, new[] { 4, 8 } };
+
+		/// <summary>
+		/// The triads on the degrees, named by quality (C, Dm, B°, E♭+): on a seven-note scale the third and fifth above
+		/// each degree in the scale; on others the first major, minor, diminished or augmented triad the scale holds there.
+		/// </summary>
 		public string[] Triads {
 			get {
 				var pcs = PitchClasses;
 				var names = NoteNames;
 				return pcs.Select ((pc, i) => {
-					int third = (pcs [(i + 2) % pcs.Length] - pc + 12) % 12, fifth = (pcs [(i + 4) % pcs.Length] - pc + 12) % 12;
-					string quality = third == 4 && fifth == 7 ? "" : third == 3 && fifth == 7 ? "m" : third == 3 && fifth == 6 ? "°" : third == 4 && fifth == 8 ? "+" : "(" + third + "," + fifth + ")";
-					return names [i] + quality;
-				}).ToArray ();
+					int kind = pcs.Length == 7
+						? Array.FindIndex (shapes, t => t [0] == (pcs [(i + 2) % 7] - pc + 12) % 12 && t [1] == (pcs [(i + 4) % 7] - pc + 12) % 12)
+						: Array.FindIndex (shapes, t => pcs.Contains ((pc + t [0]) % 12) && pcs.Contains ((pc + t [1]) % 12));
+					return kind < 0 ? null : names [i] + qualities [kind];
+				}).Where (o => o != null).ToArray ();
 			}
 		}
 

@@ -1,0 +1,116 @@
+using System;
+using System.IO;
+using System.Linq;
+using PianoCompanion.Controls;
+using PianoCompanion.Engine.Services;
+using UIKit;
+using Xunit;
+using Semitone = Zendelix.Services.Semitone;
+
+namespace PianoCompanion.Tests
+{
+	public class ScalesTests
+	{
+		static string Folder() => Path.Combine(Path.GetTempPath(), "pianocompanion-scales-" + Guid.NewGuid().ToString("N"));
+
+		static string Open(string folder = null)
+		{
+			AppHost.Start(folder ?? Folder());
+			return TextHost.Execute("tap Scales Dictionary");
+		}
+
+		static Scale Table(int id, Semitone root) => ScaleTable.Scales.ElementAt(id - 1).At(root);
+
+		[Fact]
+		public void TheScalesOfTheRootComePopularFirst()
+		{
+			var screen = Open();
+
+			Assert.Contains("[UIButton] Root: C\n", screen);
+			var rows = screen.Split('\n').Where(l => l.Contains("[UITableViewCell]") && l.Contains(" | ")).Select(l => l.Trim()).ToArray();
+			Assert.Equal(130, rows.Length);
+			Assert.Equal(new[] { "Major | C D E F G A B", "Major Pentatonic | C D E G A", "Bebop Dominant | C D E F G A A♯ B" }, rows.Take(3).Select(r => r.Substring(18)));
+			Assert.Contains("[UITableViewCell] Harmonic Minor | C D E♭ F G A♭ B\n", screen);
+		}
+
+		[Fact]
+		public void AnotherRootChangesTheListAndIsRemembered()
+		{
+			var folder = Folder();
+			Open(folder);
+			TextHost.Execute("tap Root: C");
+			var screen = TextHost.Execute("tap D");
+
+			Assert.Contains("[UITableViewCell] Major | D E F♯ G A B C♯\n", screen);
+			screen = Open(folder);
+			Assert.Contains("[UIButton] Root: D\n", screen);
+			Assert.Contains("[UITableViewCell] Natural Minor | D E F G A B♭ C\n", screen);
+		}
+
+		[Fact]
+		public void SelectingAScaleShowsItsDetailsAndPlaysIt()
+		{
+			Open();
+			var player = new RecordingPlayer();
+			PianoSounds.Player = player;
+			var screen = TextHost.Execute("tap Major | C D E F G A B");
+
+			Assert.Contains("[Section] C Major\n", screen);
+			Assert.Contains("[UITableViewCell] C D E F G A B\n", screen);
+			Assert.Matches(@"\[NoteItem\]\s+\[UILabel\] E\s+\[UILabel\] 3\s+\[IntervalItem\]\s+\[UILabel\] \+1", screen);
+			Assert.Matches(@"\[ScaleChords\]\s+\[UILabel\] C\s+\[UILabel\] Dm\s+\[UILabel\] Em\s+\[UILabel\] F\s+\[UILabel\] G\s+\[UILabel\] Am\s+\[UILabel\] B°", screen);
+			Assert.Contains("[UIButton] Lydian 85%\n", screen);
+			TextHost.Execute("tap Play");
+			Assert.Equal(new[] { 60, 62, 64, 65, 67, 69, 71, 72 }, player.Notes.Where(n => n.Kind == "on").Select(n => n.Note));
+			screen = TextHost.Execute("tap Lydian 85%");
+			Assert.Contains("[UITableViewCell] C D E F♯ G A B\n", screen);
+			PianoSounds.Player = null;
+		}
+
+		[Fact]
+		public void FavouritesAreListedFirstAndKeptAfterARestart()
+		{
+			var folder = Folder();
+			Open(folder);
+			TextHost.Execute("tap Dorian | C D E♭ F G A B♭");
+			var screen = TextHost.Execute("tap Add to favourites");
+
+			Assert.Matches(@"\[Section\] Favourites\s+\[UITableViewCell\] Dorian \| C D E♭ F G A B♭\s+\[Section\] All scales", screen);
+			Assert.Contains("[UITableViewCell] Remove from favourites\n", screen);
+			screen = Open(folder);
+			Assert.Contains("[Section] Favourites\n", screen);
+			TextHost.Execute("tap Dorian | C D E♭ F G A B♭");
+			screen = TextHost.Execute("tap Remove from favourites");
+			Assert.DoesNotContain("[Section] Favourites", screen);
+			Assert.DoesNotContain("[Section] Favourites", Open(folder));
+		}
+
+		[Fact]
+		public void NotesAreSpelledFromTheIntervals()
+		{
+			Assert.Equal("C D E F G A B", string.Join(" ", Table(1, Semitone.C).NoteNames));
+			Assert.Equal("A B C D E F G", string.Join(" ", Table(2, Semitone.A).NoteNames));
+			Assert.Equal("C D E♭ F G A♭ B", string.Join(" ", Table(22, Semitone.C).NoteNames));
+			Assert.Equal("E♭ F G A♭ B♭ C D", string.Join(" ", Table(1, Semitone.EFlat).NoteNames));
+			Assert.Equal("C E♭ F G B♭", string.Join(" ", Table(15, Semitone.C).NoteNames));
+		}
+
+		[Fact]
+		public void ChordsOfAScaleAreTheTriadsOnItsDegrees()
+		{
+			Assert.Equal(new[] { "C", "Dm", "Em", "F", "G", "Am", "B°" }, Table(1, Semitone.C).Triads);
+			Assert.Equal(new[] { "A", "B", "C♯m", "D♯°", "E", "F♯m", "G♯m" }, Table(5, Semitone.A).Triads.Take(7));
+			Assert.Equal(new[] { "Am", "B°", "C+", "Dm", "E", "F", "G♯°" }, Table(22, Semitone.A).Triads);
+			Assert.Equal(new[] { "C", "D", "E", "F♯", "G♯", "A♯" }.Select(n => n + "+"), Table(20, Semitone.C).Triads);
+		}
+
+		[Fact]
+		public void SimilarityIsTheShareOfNotesOutOfTheLargerScale()
+		{
+			var major = Table(1, Semitone.C);
+			Assert.Equal(85, major.SharedPercent(Table(5, Semitone.C)));
+			Assert.Equal(71, major.SharedPercent(Table(19, Semitone.C)));
+			Assert.Equal(100, major.SharedPercent(major));
+		}
+	}
+}
