@@ -2,6 +2,7 @@
 // Elements; the host prints each element's cell (caption and value) as a table row.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Foundation;
 using UIKit;
 
@@ -30,21 +31,90 @@ namespace MonoTouch.Dialog
 		protected virtual void Dispose (bool disposing) { }
 	}
 
-	public class Section : Element
+	public class Section : Element, System.Collections.IEnumerable
 	{
 		public Section () { }
 		public Section (string caption) : base (caption) { }
 		public List<Element> Elements { get; } = new List<Element> ();
 		public int Count => Elements.Count;
+		public bool SelectSections { get; set; }
+		public bool AllowEmptySectionsAfterDeletion { get; set; }
 		public void Add (Element element)
 		{
 			element.Parent = this;
 			Elements.Add (element);
 		}
+		public void Insert (int index, Element element) { element.Parent = this; Elements.Insert (index, element); }
+		public void AddAll (IEnumerable<Element> elements) { foreach (var e in elements) Add (e); }
+		public void AddAll (Element element) => Add (element);
+		System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator () => Elements.GetEnumerator ();
 	}
 
-	public class RootElement : Element
+	public class StringElement : Element
 	{
+		public StringElement (string caption) : base (caption) { }
+	}
+
+	// A text field row: `type` enters its text.
+	public class EntryElement : Element
+	{
+		readonly Field _field;
+		public EntryElement (string caption, string placeholder, string value, bool isPassword, bool becomeFirstResponder) : base (caption) { _field = new Field (this) { Text = value }; }
+		public string Value { get => _field.Text; set => _field.Text = value; }
+		public string ForceSetText { set => Value = value; }
+		public event EventHandler Changed;
+		public void SetFocus (bool focus) { }
+		public override UITableViewCell GetCell (UITableView tv)
+		{
+			var cell = base.GetCell (tv);
+			cell.AddSubview (_field);
+			return cell;
+		}
+		sealed class Field : UIView
+		{
+			readonly EntryElement _owner;
+			public Field (EntryElement owner) { _owner = owner; }
+			public string Text { get; set; }
+			internal override string PrintText => Text ?? "";
+			internal override bool CanEnterText => true;
+			internal override void EnterText (string text) { Text = text; _owner.Changed?.Invoke (_owner, EventArgs.Empty); }
+		}
+	}
+
+	// A choice among the rows of its section: a tap selects it.
+	public class RadioElement : RadioRow
+	{
+		public RadioElement (string caption, string group) : base (caption) { }
+		public int Value { get; set; }
+		public new bool Selected { get; set; }
+		public event EventHandler Tapped;
+		public override UITableViewCell GetCell (UITableView tv)
+		{
+			var cell = base.GetCell (tv);
+			cell.DetailTextLabel.Text = Selected ? "✓" : null;
+			return cell;
+		}
+		internal void Select ()
+		{
+			foreach (var radio in ((Section)Parent).Elements.OfType<RadioElement> ())
+				radio.Selected = radio == this;
+			Tapped?.Invoke (this, EventArgs.Empty);
+		}
+	}
+
+	public abstract class RadioRow : Element
+	{
+		protected RadioRow (string caption) : base (caption) { }
+		public override void Selected (DialogViewController dvc, UITableView tableView, NSIndexPath path) { ((RadioElement)this).Select (); tableView.ReloadData (); }
+	}
+
+	public class RootElement : Element, IEnumerable<Section>
+	{
+		public void Add (IEnumerable<Section> sections) { foreach (var s in sections) Add (s); }
+		public void Insert (int index, Section section) { section.Parent = this; Sections.Insert (index, section); }
+		public void Clear () => Sections.Clear ();
+		public IEnumerator<Section> GetEnumerator () => Sections.GetEnumerator ();
+		System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator () => GetEnumerator ();
 		public RootElement (string caption) : base (caption) { }
 		public List<Section> Sections { get; } = new List<Section> ();
 		public int Count => Sections.Count;
@@ -80,6 +150,8 @@ namespace MonoTouch.Dialog
 		}
 
 		public DialogViewController (RootElement root) { Root = root; }
+		public DialogViewController (UITableViewStyle style, RootElement root, bool pushing) { Root = root; }
+		public UITableViewStyle Style { get; set; }
 		public RootElement Root { get; set; }
 
 		public virtual Source CreateSizingSource (bool unevenRows) => unevenRows ? new SizingSource (this) : new Source (this);

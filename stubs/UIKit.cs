@@ -211,6 +211,7 @@ namespace UIKit
 			}
 		}
 
+		public void AddSubviews (params UIView[] views) { foreach (var v in views) AddSubview (v); }
 		public void AddSubview (UIView view)
 		{
 			view.RemoveFromSuperview ();
@@ -519,6 +520,7 @@ namespace UIKit
 				CancelButtonIndex = AddButton (cancel);
 		}
 		public void ShowFrom (UIBarButtonItem item, bool animated) => Open ();
+		public nint ButtonCount => Buttons.Count;
 		public void ShowInView (UIView view) => Open ();
 	}
 
@@ -588,6 +590,7 @@ namespace UIKit
 			}
 		}
 		public bool IsViewLoaded => _view != null;
+		public UIView ViewIfLoaded => _view;
 		public virtual string Title { get; set; }
 		public UINavigationItem NavigationItem => _navigationItem ??= new UINavigationItem ();
 		public UIViewController ParentViewController => _parent;
@@ -753,6 +756,7 @@ namespace UIKit
 		public string ReuseIdentifier { get; }
 		public UILabel TextLabel { get; } = new UILabel ();
 		public UILabel DetailTextLabel { get; } = new UILabel ();
+		public void SetHighlighted (bool highlighted, bool animated) { }
 		public UIView ContentView => this;
 		internal override string PrintText => string.Join (" | ", new[] { TextLabel.Text, DetailTextLabel.Text }.Where (s => !string.IsNullOrEmpty (s)));
 	}
@@ -776,6 +780,7 @@ namespace UIKit
 		public UITableView (CGRect frame) : base (frame) { }
 		public UITableView (CGRect frame, UITableViewStyle style) : base (frame) { }
 		public void RegisterClassForCellReuse (Type cellType, string reuseIdentifier) { }
+		public UITableViewCell CellAt (NSIndexPath path) => Source?.GetCell (this, path);
 		public void RegisterClassForCellReuse (Type cellType, Foundation.NSString reuseIdentifier) { }
 		public UITableViewSource Source { get; set; }
 		public UIView BackgroundView { get; set; }

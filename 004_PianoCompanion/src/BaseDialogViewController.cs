@@ -96,6 +96,27 @@ namespace PianoCompanion
         {
         }
 
+        public BaseDialogViewController(UITableViewStyle style, RootElement root, bool pushing) : base(style, root, pushing)
+        {
+        }
+
+        protected UINavigationItem navItem
+        {
+            get { return NavigationItem; }
+        }
+
+        public bool EnableSearch { get; set; }
+
+        /// <summary>Shows a short message to the user.</summary>
+        public void ShowWarning(string text, Warning.StringLength length)
+        {
+            UIKit.TextHost.Print(text);
+        }
+
+        public void CancelOperation(bool animated)
+        {
+        }
+
         public bool IsEmbedded
         {
             get;

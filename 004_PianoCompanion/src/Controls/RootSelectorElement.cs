@@ -2,7 +2,6 @@ using System;
 using Foundation;
 using MonoTouch.Dialog;
 using PianoCompanion.Engine.Services;
-using PianoCompanion.Engine.Strings;
 using Zendelix.Services;
 using UIKit;
 
@@ -15,12 +14,27 @@ namespace PianoCompanion.Controls {
         }
     }
 
-    public sealed class RootSelectorElement : Element {
+    public sealed class RootSelectorElement : Element, IBadgable {
         public bool IsNullable { get; set; }
+
+        public RootSelectorElement (Semitone root) : base ("Root") {
+            Root = root;
+        }
+
+        public Semitone Root { get; set; }
+
+        public event EventHandler Changed;
 
         public Semitone Value {
             set {
+                Root = value;
             }
+        }
+
+        public override UITableViewCell GetCell (UITableView tv) {
+            var cell = base.GetCell (tv);
+            cell.DetailTextLabel.Text = Root == null ? null : Root.Name;
+            return cell;
         }
 
         public event EventHandler<RootSelectorElementEventArgs> ValueChanged;
@@ -28,16 +42,15 @@ namespace PianoCompanion.Controls {
         public sealed override void Selected (DialogViewController dc, UITableView tableView, NSIndexPath path) {
             tableView.CellAt (path).SetHighlighted (false, true);
 
-            var s = new UIActionSheet (LocalizedStrings.RootNote);
-            s.Tag = path.Row;
-
-            foreach (var i in Engine.Extensions.AllSemitones) {
-                s.AddButton (i.TextualDescription ().Slice (0, 1).ToUpper ());
+            var s = new UIActionSheet ("Root note");
+            
+            foreach (var i in Semitone.NotesWithSharps) {
+                s.AddButton (i.Name);
             }
             if (IsNullable) {
-                s.AddButton (LocalizedStrings.None.Slice (0, 1).ToUpper ());
+                s.AddButton ("None");
             }
-            s.AddButton (LocalizedStrings.Cancel);
+            s.AddButton ("Cancel");
             s.CancelButtonIndex = s.ButtonCount - 1;
 
             s.Clicked += (dummy, args) => {
@@ -45,13 +58,16 @@ namespace PianoCompanion.Controls {
                     return;
                 }
 
-                UpdateSemitone (null, (Semitone)args.ButtonIndex);
+                UpdateSemitone (null, (Semitone)(int)args.ButtonIndex);
+                tableView.ReloadData ();
             };
-            s.Layer.CornerRadius = 0;
             s.ShowInView (dc.View.Window);
         }
 
         void UpdateSemitone (UITableViewCell cell, Semitone semitone) {
+            Root = semitone;
+            ValueChanged?.Invoke (this, new RootSelectorElementEventArgs (semitone));
+            Changed?.Invoke (this, EventArgs.Empty);
         }
 
         protected sealed override void Dispose (bool disposing) {

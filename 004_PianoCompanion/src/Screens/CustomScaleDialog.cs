@@ -2,10 +2,8 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using MonoTouch.Dialog;
-using Sonorous;
 using PianoCompanion.Engine.Services;
 using UIKit;
-using PianoCompanion.Modules.iOS;
 using PianoCompanion.Controls;
 using PianoCompanion.Engine;
 
@@ -58,6 +56,7 @@ namespace PianoCompanion.Screens
 			} }
 		public CustomScaleDialog(Scale currentScale = null, string name = null): base(UITableViewStyle.Grouped, null, false) {
 			_scale = currentScale ?? new Scale(1, Sonorous.Theory.ScaleType.Major);
+			_scaleIndex = currentScale == null ? -1 : currentScale.Id;
 		}
 
 		private void InitNavBarButtons() {
@@ -69,7 +68,7 @@ namespace PianoCompanion.Screens
 		}
 
 		private void RemoveTouched(object sender, EventArgs e) {
-			TryShowWarning(Textes.ConfirmRemoving);
+			Remove();
 		}
 
 		private void Add(Scale scale) {
@@ -94,28 +93,14 @@ namespace PianoCompanion.Screens
 
 		private void OnScaleSaved(Scale scale) {
 			ScaleSaved(scale);
-			if (scale.SectionName != null || scale.OctaveInc != 0 || _scale.SectionName != null || _scale.OctaveInc != 0 || this.ViewIfLoaded == null ||
-				string.IsNullOrEmpty(SearchBox.Text))
-				return;
-			var isFilterCovered = FilterPredicate(_scale.Name, true);
-			if (!isFilterCovered)
-				return;
-			((MainMenu)MainDialog.ViewController).PerformFilter(FilterPredicate, null);
 		}
 
 		private void OnScaleRemoved(){
             ScaleRemoved();
-			if (this.ViewIfLoaded == null || string.IsNullOrEmpty(SearchBox.Text))
-				return;
-			var isFilterCovered = FilterPredicate(_scale.Name, true);
-			if (!isFilterCovered)
-				return;
-			((MainMenu)MainDialog.ViewController).PerformFilter(FilterPredicate, null);
 		}
 
 		public override void ViewDidLoad() {
 			base.ViewDidLoad();
-			ScaleChange (this, new EventArgs ());
 			navItem.Title = "Scales";
 			EnableSearch = false;
 			_rootSelector = new RootSelectorElement(_scale.Root) {
@@ -149,10 +134,12 @@ namespace PianoCompanion.Screens
 					_typeSelector
 				}
 			};
-			Root.Add(_root);
+			Root = _root;
 			_bladeName.SetFocus (true);
 			this.Style = UITableViewStyle.Grouped;
 			RefreshBladeName();
+			View.AddSubviews(_addBtn, _saveBtn, _removeBtn);
+			ScaleChange (this, new EventArgs ());
 		}
 
 		private void ScaleChange(object sender, EventArgs e) {

@@ -54,8 +54,22 @@ namespace PianoCompanion.Screens
 				ScaleService.AddRemoveFavouriteScale(_scale.Id, favourite);
 				Refresh();
 			})));
+			if (_scale.IsCustom)
+				root[root.Count - 1].Add(new ActionElement("Edit custom scale", Edit));
 			Root = root;
 			ReloadData();
+		}
+
+		/// <summary>Opens the scale in the custom scale dialog; the scales list shows what it keeps.</summary>
+		void Edit()
+		{
+			var scales = ParentViewController == null ? null : ParentViewController.ParentViewController as Scales;
+			new CustomScaleViewController { Scale = _scale, Closed = () => {
+				Root = new RootElement(String.Empty);
+				ReloadData();
+				if (scales != null)
+					scales.RefreshScales();
+			} }.ShowFor(NavigationController);
 		}
 
 		static Section Section(string caption, params Element[] elements)

@@ -14,7 +14,7 @@ namespace PianoCompanion.Engine.Services {
 		/// <summary>This scale (same id, name and steps) placed on the given root.</summary>
 		public Scale At (Semitone root)
 		{
-			var scale = new Scale (0, name, OpenIntervals, accidentals, characteristics) { Id = id, IsCustom = IsCustom };
+			var scale = new Scale (0, name, OpenIntervals, accidentals, characteristics) { Id = id, IsCustom = IsCustom, Type = TypeOf () };
 			scale.root = (int)root;
 			scale.rootName = root;
 			return scale;

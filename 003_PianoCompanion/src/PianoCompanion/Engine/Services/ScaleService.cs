@@ -130,7 +130,7 @@ namespace PianoCompanion.Engine.Services
 
 		public void AddCustomScale(Scale scale)
 		{
-			scale.Id = Scales.Count + 1;
+			scale.Id = Scales.Keys.Max() + 1;
 			scale.IsCustom = true;
 			_localStorage.SaveScale(scale);
 			Scales.Add(scale.Id, scale);
@@ -139,12 +139,14 @@ namespace PianoCompanion.Engine.Services
 		public void UpdateCustomScale(Scale scale)
 		{
 			_localStorage.SaveScale(scale);
+			Scales[scale.Id] = scale;
 		}
 
 		public void RemoveCustomScale(Scale scale)
 		{
 			scale.IsRemoved = true;
 			_localStorage.SaveScale(scale);
+			Scales.Remove(scale.Id);
 		}
 
 		public IEnumerable<Scale> FavouriteScales

@@ -1,0 +1,39 @@
+using System;
+using System.Linq;
+using Foundation;
+using MonoTouch.Dialog;
+using Sonorous.Theory;
+using UIKit;
+using PianoCompanion.Helper;
+
+namespace PianoCompanion.Controls {
+    /// <summary>A row choosing the type of a scale among the built-in scales, in an action sheet.</summary>
+    public sealed class ScaleTypeSelectorElement : Element, IBadgable {
+        public ScaleTypeSelectorElement (ScaleType type) : base ("Type") {
+            Root = type;
+        }
+
+        public ScaleType Root { get; set; }
+
+        public event EventHandler Changed;
+
+        public override UITableViewCell GetCell (UITableView tv) {
+            var cell = base.GetCell (tv);
+            cell.DetailTextLabel.Text = DataSource.ScaleService.Scales [(int)Root].Name;
+            return cell;
+        }
+
+        public override void Selected (DialogViewController dc, UITableView tableView, NSIndexPath path) {
+            var scales = DataSource.ScaleService.Scales.Values.Where (o => !o.IsCustom).ToArray ();
+            var sheet = new UIActionSheet ("Type");
+            foreach (var scale in scales)
+                sheet.AddButton (scale.Name);
+            sheet.Clicked += (sender, args) => {
+                Root = (ScaleType)scales [(int)args.ButtonIndex].Id;
+                Changed?.Invoke (this, EventArgs.Empty);
+                tableView.ReloadData ();
+            };
+            sheet.ShowInView (dc.View);
+        }
+    }
+}

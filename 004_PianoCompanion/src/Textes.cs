@@ -1,0 +1,41 @@
+using System;
+using System.Collections.Generic;
+
+namespace PianoCompanion
+{
+	/// <summary>The texts of the custom scale dialog.</summary>
+	public static class Textes
+	{
+		public const string OctaveNumber = "Octave";
+		public const string Category = "Name";
+		public const string Tonality = "Tonality";
+		public const string Type = "Type";
+		public const string NotSpecified = "";
+		public const string None = "None";
+		public const string SuccessfullyAdded = "Scale added";
+		public const string SuccessfullyUpdated = "Scale updated";
+		public const string SuccessfullyRemoved = "Scale removed";
+
+		public static string F(this string format, params object[] args)
+		{
+			return string.Format(format, args);
+		}
+
+		public static void DoIfNotNull<T>(this T value, Action<T> action) where T : class
+		{
+			if (value != null)
+				action(value);
+		}
+
+		public static void ForEach<T>(this IEnumerable<T> items, Action<T> action)
+		{
+			foreach (var item in items)
+				action(item);
+		}
+	}
+
+	public static class Warning
+	{
+		public enum StringLength { Short, Long }
+	}
+}
