@@ -86,6 +86,34 @@ namespace PianoCompanion.Tests
 		}
 
 		[Fact]
+		public void CustomScalesAreAddedEditedAndRemovedAndKept()
+		{
+			var folder = Folder();
+			Open(folder);
+			TextHost.Execute("tap Action");
+			TextHost.Execute("tap Add custom scale");
+			Assert.Contains("A scale needs a name\n", TextHost.Execute("tap Add"));
+			TextHost.Execute("type My Scale");
+			TextHost.Execute("tap Type | Major");
+			TextHost.Execute("tap Dorian");
+			var screen = TextHost.Execute("tap Add");
+
+			Assert.Contains("Scale added\n", screen);
+			Assert.Contains("[UITableViewCell] My Scale | C D E♭ F G A B♭\n", screen);
+			Open(folder);
+			TextHost.Execute("tap My Scale");
+			TextHost.Execute("tap Edit custom scale");
+			TextHost.Execute("type My Dorian");
+			screen = TextHost.Execute("tap Save");
+			Assert.Contains("[UITableViewCell] My Dorian | C D E♭ F G A B♭\n", screen);
+			Assert.DoesNotContain("My Scale", screen);
+			TextHost.Execute("tap My Dorian");
+			TextHost.Execute("tap Edit custom scale");
+			Assert.Contains("Scale removed\n", TextHost.Execute("tap Remove"));
+			Assert.DoesNotContain("My Dorian", Open(folder));
+		}
+
+		[Fact]
 		public void NotesAreSpelledFromTheIntervals()
 		{
 			Assert.Equal("C D E F G A B", string.Join(" ", Table(1, Semitone.C).NoteNames));
