@@ -65,6 +65,7 @@ namespace PianoCompanion
 
 
 			/// <summary>The scale sharing more of this scale's notes first.</summary>
+			[MethodImpl (MethodImplOptions.NoInlining)]
 			public int Compare (Scale x, Scale y)
 			{
 				return _scale.SharedPercent (y).CompareTo (_scale.SharedPercent (x));

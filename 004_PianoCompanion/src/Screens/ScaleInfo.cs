@@ -47,7 +47,6 @@ namespace PianoCompanion.Screens
 			var root = new RootElement(Title);
 			root.Add(Section(Title, new ActionElement(string.Join(" ", _scale.NoteNames), null)));
 			root.Add(Section("Intervals", new ScaleIntervalsElement(_scale)));
-			//KEYBOARD
 			root.Add(Section("Chords", new ScaleChordsElement(_scale)));
 			root.Add(Section("Similar scales", new SimilarScalesElement(_scale, s => Scale = s)));
 			root.Add(Section(String.Empty, new ActionElement("Play", Play), new ActionElement(favourite ? "Remove from favourites" : "Add to favourites", () => {
