@@ -2,6 +2,7 @@
 // Elements; the host prints each element's cell (caption and value) as a table row.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Foundation;
 using UIKit;
 
@@ -37,16 +38,57 @@ namespace MonoTouch.Dialog
 		public Section (string caption) : base (caption) { }
 		public List<Element> Elements { get; } = new List<Element> ();
 		public int Count => Elements.Count;
+		public bool SelectSections { get; set; }
+		public bool AllowEmptySectionsAfterDeletion { get; set; }
 		public void Add (Element element)
 		{
 			element.Parent = this;
 			Elements.Add (element);
 		}
+		public void Insert (int index, Element element) { element.Parent = this; Elements.Insert (index, element); }
+		public void AddAll (IEnumerable<Element> elements) { foreach (var e in elements) Add (e); }
+		public void AddAll (Element element) => Add (element);
 	}
 
-	public class RootElement : Element, System.Collections.IEnumerable
+	public class StringElement : Element
 	{
-		System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator () => Sections.GetEnumerator ();
+		public StringElement (string caption) : base (caption) { }
+	}
+
+	// A choice among the rows of its section: a tap selects it.
+	public class RadioElement : RadioRow
+	{
+		public RadioElement (string caption, string group) : base (caption) { }
+		public int Value { get; set; }
+		public new bool Selected { get; set; }
+		public event EventHandler Tapped;
+		public override UITableViewCell GetCell (UITableView tv)
+		{
+			var cell = base.GetCell (tv);
+			cell.DetailTextLabel.Text = Selected ? "✓" : null;
+			return cell;
+		}
+		internal void Select ()
+		{
+			foreach (var radio in ((Section)Parent).Elements.OfType<RadioElement> ())
+				radio.Selected = radio == this;
+			Tapped?.Invoke (this, EventArgs.Empty);
+		}
+	}
+
+	public abstract class RadioRow : Element
+	{
+		protected RadioRow (string caption) : base (caption) { }
+		public override void Selected (DialogViewController dvc, UITableView tableView, NSIndexPath path) { ((RadioElement)this).Select (); tableView.ReloadData (); }
+	}
+
+	public class RootElement : Element, IEnumerable<Section>
+	{
+		public void Add (IEnumerable<Section> sections) { foreach (var s in sections) Add (s); }
+		public void Insert (int index, Section section) { section.Parent = this; Sections.Insert (index, section); }
+		public void Clear () => Sections.Clear ();
+		public IEnumerator<Section> GetEnumerator () => Sections.GetEnumerator ();
+		System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator () => GetEnumerator ();
 		public RootElement (string caption) : base (caption) { }
 		public List<Section> Sections { get; } = new List<Section> ();
 		public int Count => Sections.Count;
@@ -70,6 +112,9 @@ namespace MonoTouch.Dialog
 	public class EntryElement : Element
 	{
 		public EntryElement (string caption, string placeholder, string value) : base (caption) { Placeholder = placeholder; Value = value; }
+		public EntryElement (string caption, string placeholder, string value, bool isPassword, bool becomeFirstResponder) : this (caption, placeholder, value) { }
+		public string ForceSetText { set => Value = value; }
+		public void SetFocus (bool focus) { }
 		public string Placeholder { get; }
 		public string Value { get; set; }
 		public UIReturnKeyType ReturnKeyType { get; set; }
@@ -116,6 +161,8 @@ namespace MonoTouch.Dialog
 		}
 
 		public DialogViewController (RootElement root) { Root = root; }
+		public DialogViewController (UITableViewStyle style, RootElement root, bool pushing) { Root = root; }
+		public UITableViewStyle Style { get; set; }
 		public RootElement Root { get; set; }
 
 		public virtual Source CreateSizingSource (bool unevenRows) => unevenRows ? new SizingSource (this) : new Source (this);

@@ -224,6 +224,7 @@ namespace UIKit
 			}
 		}
 
+		public void AddSubviews (params UIView[] views) { foreach (var v in views) AddSubview (v); }
 		public void AddSubview (UIView view)
 		{
 			view.RemoveFromSuperview ();
@@ -454,12 +455,6 @@ namespace UIKit
 		}
 	}
 
-	public class UISwitch : UIControl
-	{
-		public bool On { get; set; }
-		internal override string PrintText => On ? "on" : "off";
-	}
-
 	public class UIPickerView : UIView
 	{
 	}
@@ -655,6 +650,7 @@ namespace UIKit
 			}
 		}
 		public bool IsViewLoaded => _view != null;
+		public UIView ViewIfLoaded => _view;
 		public virtual string Title { get; set; }
 		public UINavigationItem NavigationItem => _navigationItem ??= new UINavigationItem ();
 		public UIViewController ParentViewController => _parent;
@@ -821,6 +817,7 @@ namespace UIKit
 		public string ReuseIdentifier { get; }
 		public UILabel TextLabel { get; } = new UILabel ();
 		public UILabel DetailTextLabel { get; } = new UILabel ();
+		public void SetHighlighted (bool highlighted, bool animated) { }
 		public UIView ContentView => this;
 		public UIView BackgroundView { get; set; }
 		internal override string PrintText => string.Join (" | ", new[] { TextLabel.Text, DetailTextLabel.Text }.Where (s => !string.IsNullOrEmpty (s)));
@@ -845,11 +842,13 @@ namespace UIKit
 		public UITableView () { }
 		public UITableView (CGRect frame) : base (frame) { }
 		public UITableView (CGRect frame, UITableViewStyle style) : base (frame) { }
+		public void RegisterClassForCellReuse (Type cellType, string reuseIdentifier) { }
+		public UITableViewCell CellAt (NSIndexPath path) => Source?.GetCell (this, path);
+		public void RegisterClassForCellReuse (Type cellType, Foundation.NSString reuseIdentifier) { }
 		public UITableViewSource Source { get; set; }
 		public UIView BackgroundView { get; set; }
 		public UIColor SeparatorColor { get; set; }
 		public void ReloadData () => SetNeedsLayout ();
-		public void RegisterClassForCellReuse (Type cellType, NSString reuseIdentifier) { }
 		public NSIndexPath IndexPathForSelectedRow { get; private set; }
 		public void SelectRow (NSIndexPath indexPath, bool animated, UITableViewScrollPosition scrollPosition) => IndexPathForSelectedRow = indexPath;
 		public void DeselectRow (NSIndexPath indexPath, bool animated) => IndexPathForSelectedRow = null;
@@ -871,4 +870,12 @@ namespace UIKit
 	public class UICollectionViewController : UIViewController
 	{
 	}
+	public class UISwitch : UIControl
+	{
+		public bool On { get; set; }
+		public event EventHandler ValueChanged;
+		internal override string PrintText => On ? "on" : "off";
+	}
+
+	public interface IUICollectionViewDataSource { }
 }

@@ -294,6 +294,7 @@ namespace PianoCompanion.Screens
 			_controllers = new Dictionary<MenuItemType, UIViewController>();
 			_controllers[MenuItemType.Piano] = new PianoRoll();
 			_controllers[MenuItemType.ChordLookup] = new Chords();
+			_controllers[MenuItemType.ScaleLookup] = new Scales();
 
 			// Must run after _container exists, because the cells are added to it as subviews.
 			InitButtons();
