@@ -58,7 +58,7 @@ namespace PianoCompanion.Controls {
                     return;
                 }
 
-                UpdateSemitone (null, (Semitone)(int)args.ButtonIndex);
+                UpdateSemitone (null, args.ButtonIndex == 12 ? null : (Semitone)(int)args.ButtonIndex);
                 tableView.ReloadData ();
             };
             s.ShowInView (dc.View.Window);

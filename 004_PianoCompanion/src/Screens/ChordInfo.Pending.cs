@@ -5,7 +5,7 @@ using PianoCompanion.Engine.Services;
 namespace PianoCompanion.Screens
 {
     // The chord details open these screens; their own jobs come with later issues, which replace these
-    // stand-ins (UserLibrary.cs, the chord editors, the accidental dialog, the custom chords screen).
+    // stand-ins (UserLibrary.cs, the chord editors, the accidental dialog).
 
     public sealed class UserLibrary : UIViewController
     {
@@ -33,11 +33,5 @@ namespace PianoCompanion.Screens
     {
         public Chord ChordItem { get; set; }
         public event Action<Chord> OnChanged;
-    }
-
-    public sealed class CustomChordsViewController : UIViewController
-    {
-        public Action<CustomChordsViewController> Closed { get; set; }
-        public void ShowFor(UINavigationController navigation) { navigation.PushViewController(this, true); }
     }
 }

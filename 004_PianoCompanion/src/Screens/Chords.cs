@@ -13,7 +13,7 @@ namespace PianoCompanion.Screens
     {
         private ChordsFilter _chordsFilter;
 		private ChordChooser _chordChooser;
-		private bool _openDetails;
+		private bool _openDetails = true;
 		private ChordsSplitView _container;
 
 		public bool SelectMode { set { this._chordsFilter.SelectMode = value; } }
@@ -115,7 +115,8 @@ namespace PianoCompanion.Screens
 				                             null,
 				                             LocalizationService.GetMessage("Cancel"),
 				                             null,
-				                             LocalizationService.GetMessage("Add custom chord")
+				                             LocalizationService.GetMessage("Add custom chord"),
+				                             LocalizationService.GetMessage("Edit custom chord")
 				                            ); 
 				this.optionsSheet.Clicked += this.AddCustomChordsDialogHandler;
 				UIBarButtonItem uIBarButtonItem = null;
@@ -146,11 +147,15 @@ namespace PianoCompanion.Screens
 			{
 				this.ShowCustomChordsDialog();
 			}
+			else if (args != null && args.ButtonIndex == 1 && this.SelectedChord != null && this.SelectedChord.IsCustom)
+			{
+				this.ShowCustomChordsDialog(this.SelectedChord);
+			}
 		}
 
-		private void ShowCustomChordsDialog()
+		private void ShowCustomChordsDialog(Chord chord = null)
 		{
-			CustomChordsViewController customChordsViewController = new CustomChordsViewController();
+			CustomChordsViewController customChordsViewController = new CustomChordsViewController { Chord = chord };
 			customChordsViewController.Closed = delegate(CustomChordsViewController controller)
 			{
 				this._chordsFilter.RefreshAndNotify();

@@ -50,10 +50,10 @@ namespace PianoCompanion.Screens
 			Library = library;
 		}
 
-		/// <summary>The recent chords over the list, and "Find chord" in the navigation bar.</summary>
+		/// <summary>The recent chords over the list, and "Find chord" added to the navigation bar.</summary>
 		void ConfigNavBarButtons ()
 		{
-			NavigationItem.RightBarButtonItems = new[] { new UIBarButtonItem ("Find chord".LocalizedString (), UIBarButtonItemStyle.Plain, (s, e) => NavigationController.PushViewController (new ChordsDialog (this), true)) };
+			NavigationItem.RightBarButtonItems = System.Linq.Enumerable.ToArray (System.Linq.Enumerable.Append (NavigationItem.RightBarButtonItems ?? new UIBarButtonItem[0], new UIBarButtonItem ("Find chord".LocalizedString (), UIBarButtonItemStyle.Plain, (s, e) => NavigationController.PushViewController (new ChordsDialog (this), true))));
 			_recentChords = new RecentChords { ChordSelected = OpenChordDetails };
 			AddChildViewController (_recentChords);
 			_recentChords.View.Frame = new CGRect (170, 0, 150, 32);

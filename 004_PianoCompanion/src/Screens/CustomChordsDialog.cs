@@ -1,10 +1,8 @@
 using System;
 using System.Threading.Tasks;
 using MonoTouch.Dialog;
-using Sonorous;
 using PianoCompanion.Engine.Services;
 using UIKit;
-using PianoCompanion.Modules.iOS;
 using PianoCompanion.Controls;
 using PianoCompanion.Engine;
 
@@ -21,15 +19,15 @@ namespace PianoCompanion.Screens
 					_wasChanged = false;
 					return;
 				}
-				_rootSelector.Root = _chord.Root;
-				_typeSelector.Root = _chord.Type;
+				_rootSelector.Root = (Zendelix.Services.Semitone)_chord.Root;
+				_typeSelector.Root = _chord.TypeIndex;
 				RefreshBladeName();
 				InitNavBarButtons();
 				_wasChanged = false;
 			} }
 		public CustomChordsDialog(Chord currentChord = null, string name = null, int index = 0) : base(UITableViewStyle.Grouped, null, false) {
-			_chord = currentChord ?? new Chord(1, Sonorous.Theory.ChordType.Major);
-			_chordIndex = index;
+			_chord = currentChord ?? ChordService.Build(0, 0);
+			_chordIndex = currentChord == null ? -1 : index;
 		}
 
 		private void InitNavBarButtons() {
@@ -41,27 +39,27 @@ namespace PianoCompanion.Screens
 		}
 
 		private void RemoveTouched(object sender, EventArgs e) {
-			TryShowWarning(Textes.ConfirmRemoving);
+			Remove();
 		}
 
 		private void Add(Chord chord) {
 			var count = _root.Count;
 			OnChordSaved(chord);
 			OnChordChanged();
-			TryShowWarning(Textes.SuccessfullyAdded);
+			TryShowWarning("Chord added");
 			var str = new StringElement(String.Empty);
 			Task.Delay(50).ContinueWith((t) => this.BeginInvokeOnMainThread(() => {
-				_root[0].Elements.Insert(count - 1, str);
+				_root[0].Elements.Insert(Math.Min(count - 1, _root[0].Elements.Count), str);
 			}));
 		}
 		private void Update(Chord chord) {
 			OnChordSaved(chord);
 			OnChordChanged();
-			TryShowWarning(Textes.SuccessfullyUpdated);
+			TryShowWarning("Chord updated");
 		}
 		private void Remove() {
 			OnChordRemoved();
-			TryShowWarning(Textes.SuccessfullyRemoved);
+			TryShowWarning("Chord removed");
 		}
 
 		private void OnChordSaved(Chord chord) {
@@ -74,15 +72,14 @@ namespace PianoCompanion.Screens
 
 		public override void ViewDidLoad() {
 			base.ViewDidLoad();
-			ChordChanged (this, new EventArgs ());
 			navItem.Title = "Chords";
 			EnableSearch = false;
-			_rootSelector = new RootSelectorElement () {
-				Root = _chord.Root,
+			_rootSelector = new RootSelectorElement ((Zendelix.Services.Semitone)_chord.Root) {
+				IsNullable = true,
 			};
 			_rootSelector.Changed += ChordChanged;
 			_typeSelector = new ChordTypeSelectorElement () {
-				Root = _chord.Type,
+				Root = _chord.TypeIndex,
 			};
 			_typeSelector.Changed += ChordChanged;
 			_root = new RootElement(String.Empty) {
@@ -98,16 +95,18 @@ namespace PianoCompanion.Screens
 					_typeSelector
 				}
 			};
-			Root.Add (_root);
+			Root = _root;
 			this.Style = UITableViewStyle.Grouped;
-			_bladeName.ForceFocus();
+			_bladeName.SetFocus(true);
 			RefreshBladeName();
+			View.AddSubviews(_addBtn, _saveBtn, _removeBtn);
+			ChordChanged (this, new EventArgs ());
 		}
 
 		private void ChordChanged(object sender, EventArgs e) {
 			var isValid = ActivateSaveBtn(sender as IBadgable);
 			if (isValid) {
-				_chord = new Chord (_rootSelector.Root, _typeSelector.Root);
+				_chord = ChordService.Build ((int)_rootSelector.Root, _typeSelector.Root);
 				_wasChanged = true;
 			}
 			OnChordChanged();

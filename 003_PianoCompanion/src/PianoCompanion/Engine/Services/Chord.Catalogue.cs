@@ -16,7 +16,7 @@ namespace PianoCompanion.Engine.Services {
 		}
 
 		/// <summary>Root and chord type, as stored for the recent chords.</summary>
-		[DataMember]
+		[DataMember (Order = 0)]
 		public string Key {
 			get { return note + ":" + TypeIndex; }
 			set {

@@ -7,9 +7,15 @@ namespace PianoCompanion.Engine.Services {
 	{
 		static readonly string[] noteNames = { "C", "C#", "D", "Eb", "E", "F", "F#", "G", "Ab", "A", "Bb", "B" };
 
-		internal bool IsCustom {
+		/// <summary>A chord of the user's own (group Other); stored after its Key, which resets the group.</summary>
+		[System.Runtime.Serialization.DataMember (Order = 2)]
+		public bool IsCustom {
 			get {
 				return group == ChordGroup.Other;
+			}
+			set {
+				if (value)
+					group = ChordGroup.Other;
 			}
 		}
 

@@ -53,9 +53,13 @@ namespace PianoCompanion.Engine.Services {
 			}
 		}
 
+		[System.Runtime.Serialization.DataMember (Order = 1)]
 		public string Name {
 			get {
 				return shortName;
+			}
+			set {
+				shortName = value;
 			}
 		}
 

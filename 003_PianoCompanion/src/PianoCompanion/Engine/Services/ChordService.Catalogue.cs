@@ -55,7 +55,8 @@ namespace PianoCompanion.Engine.Services {
 		/// <summary>The chords on a root whose type the filter mode takes in.</summary>
 		public List<Chord> GetChords (int root, ChordsFilterMode mode)
 		{
-			return Enumerable.Range (0, Catalogue.Length).Where (i => (Catalogue [i].Mode & mode) != 0).Select (i => Build (root, i)).ToList ();
+			return Enumerable.Range (0, Catalogue.Length).Where (i => (Catalogue [i].Mode & mode) != 0).Select (i => Build (root, i))
+				.Concat (allChords.Where (c => c.IsCustom && c.Root == root)).ToList ();
 		}
 
 		/// <summary>Chords on every root whose name contains the text.</summary>

@@ -11,6 +11,14 @@ namespace PianoCompanion.Engine.Services {
 			return JSONService.Serialize (stored.Skip (stored.Length - 10).ToArray ());
 		}
 
+		/// <summary>Puts the chord in place of the recent chords of that name (takes them out when null), keeping the order.</summary>
+		void ReplaceRecent (string name, Chord chord)
+		{
+			var kept = _recentChords.Select (c => c.Name == name ? chord : c).Where (c => c != null).ToList ();
+			_recentChords.Clear ();
+			kept.ForEach (_recentChords.AddItem);
+		}
+
 		public Chord CreateMajor (Note note)
 		{
 			return CreateTriad ("Major", "Major", new[] { 0, 4, 7 }, note);

@@ -115,6 +115,8 @@ namespace PianoCompanion.Engine.Services {
 				}
 				localStorage.SetObject ("customChords", updated);
 			}
+			allChords = allChords.Select (c => c.IsCustom && c.Name == chord.Name ? chord : c).ToList ();
+			ReplaceRecent (chord.Name, chord);
 			if (localStorage.HasKey ("recentChords")) {
 				stored = localStorage.getStringArray ("recentChords");
 				updated = new string[stored.Length];
@@ -131,6 +133,8 @@ namespace PianoCompanion.Engine.Services {
 
 		public void RemoveCustomChord (Chord chord)
 		{
+			allChords.RemoveAll (c => c.IsCustom && c.Name == chord.Name);
+			ReplaceRecent (chord.Name, null);
 			if (localStorage.HasKey ("recentChords")) {
 				string[] stored = localStorage.getStringArray ("recentChords");
 				bool found = false;
