@@ -1,0 +1,140 @@
+using System;
+using System.IO;
+using System.Linq;
+using PianoCompanion.Engine.Services;
+using UIKit;
+using Xunit;
+using Container = Zendelix.Services.Container;
+
+namespace PianoCompanion.Tests
+{
+	public class CustomChordsTests
+	{
+		static string Folder() => Path.Combine(Path.GetTempPath(), "pianocompanion-custom-" + Guid.NewGuid().ToString("N"));
+
+		static string Open(string folder)
+		{
+			AppHost.Start(folder);
+			return TextHost.Execute("tap Chords Dictionary");
+		}
+
+		static string Add(string name, string type = "minor seventh", string root = "E")
+		{
+			TextHost.Execute("tap Action");
+			TextHost.Execute("tap Add custom chord");
+			if (name != null)
+				TextHost.Execute("type " + name);
+			TextHost.Execute("tap Type");
+			TextHost.Execute("tap " + type);
+			TextHost.Execute("tap Root");
+			TextHost.Execute("tap " + root);
+			return TextHost.Execute("tap Add");
+		}
+
+		static string ShowRootE()
+		{
+			TextHost.Execute("tap C");
+			return TextHost.Execute("tap E");
+		}
+
+		static ChordService Service => Container.Instance.Get<ChordService>();
+
+		[Fact]
+		public void AddedChordShowsInTheListOfItsRoot()
+		{
+			Open(Folder());
+			Assert.Contains("Chord added\n", Add("My Chord"));
+			Assert.Contains("[UITableViewCell] My Chord | E G B D\n", ShowRootE());
+			Assert.Equal(ChordGroup.Other, Service.FindChords("My Chord").Single().ChordGroup);
+		}
+
+		[Fact]
+		public void EditedChordChangesInPlaceAndInTheRecentChords()
+		{
+			var folder = Folder();
+			Open(folder);
+			Add("My Chord");
+			ShowRootE();
+			TextHost.Execute("tap My Chord |");
+			TextHost.Execute("tap Action");
+			TextHost.Execute("tap Edit custom chord");
+			TextHost.Execute("tap Type");
+			TextHost.Execute("tap major seventh");
+			var screen = TextHost.Execute("tap Save");
+
+			Assert.Contains("Chord updated\n", screen);
+			Assert.Contains("[UITableViewCell] My Chord ✓ | E G♯ B D♯\n", screen);
+			Assert.Single(screen.Split('\n'), l => l.Contains("[UITableViewCell] My Chord"));
+			Open(folder);
+			Assert.Equal("E G♯ B D♯", Service.RecentChords.Single(c => c.Name == "My Chord").NotesString);
+		}
+
+		[Fact]
+		public void RemovedChordLeavesTheListAndTheRecentChords()
+		{
+			Open(Folder());
+			Add("My Chord");
+			ShowRootE();
+			TextHost.Execute("tap My Chord |");
+			TextHost.Execute("tap Action");
+			TextHost.Execute("tap Edit custom chord");
+			var screen = TextHost.Execute("tap Remove");
+
+			Assert.Contains("Chord removed\n", screen);
+			Assert.DoesNotContain("My Chord", screen);
+		}
+
+		[Fact]
+		public void CustomChordsAreKeptAfterARestart()
+		{
+			var folder = Folder();
+			Open(folder);
+			Add("My Chord");
+			Open(folder);
+			Assert.Contains("[UITableViewCell] My Chord | E G B D\n", ShowRootE());
+		}
+
+		[Fact]
+		public void ChordWithoutNameOrRootIsRefusedAndNotStored()
+		{
+			var folder = Folder();
+			Open(folder);
+			var screen = Add(null);
+			Assert.Contains("A chord needs a name\n", screen);
+			TextHost.Execute("type My Chord");
+			TextHost.Execute("tap Root");
+			screen = TextHost.Execute("tap None");
+			Assert.Contains("[UITableViewCell] Root\n", screen);
+			Assert.Contains("A chord needs a root\n", TextHost.Execute("tap Add"));
+
+			Open(folder);
+			Assert.Empty(Service.FindChords("My Chord"));
+		}
+
+		[Fact]
+		public void TheStoreKeepsTheTenNewestCustomChords()
+		{
+			var folder = Folder();
+			Open(folder);
+			for (int i = 1; i <= 11; i++)
+				Add("Mine " + i);
+			Open(folder);
+			var names = Service.FindChords("Mine ").Select(c => c.Name).ToList();
+			Assert.Equal(Enumerable.Range(2, 10).Select(i => "Mine " + i), names);
+		}
+
+		[Fact]
+		public void StoredChordNamesItselfWithoutSpaces()
+		{
+			AppHost.Start(Folder());
+			var chord = Service.GetChords(4, ChordsFilterMode.Sevenths)[2];
+			chord.setShortName("My Chord");
+			chord.IsCustom = true;
+			var json = JSONService.Serialize(chord);
+
+			Assert.Contains("\"Name\":\"My Chord\"", json);
+			var read = JSONService.Deserialize<Chord>(json);
+			Assert.Equal(new object[] { "My Chord", "E G B D", true }, new object[] { read.Name, read.NotesString, read.IsCustom });
+		}
+	}
+}
