@@ -64,6 +64,7 @@ namespace PianoCompanion.Tests
 
 			Assert.Contains("Chord updated\n", screen);
 			Assert.Contains("[UITableViewCell] My Chord ✓ | E G♯ B D♯\n", screen);
+			Assert.Contains("[UITableViewCell] Name: My Chord (E major seventh)\n", screen);
 			Assert.Single(screen.Split('\n'), l => l.Contains("[UITableViewCell] My Chord"));
 			Open(folder);
 			Assert.Equal("E G♯ B D♯", Service.RecentChords.Single(c => c.Name == "My Chord").NotesString);

@@ -70,8 +70,7 @@ namespace PianoCompanion.Controls
 		public void RefreshAndNotify ()
 		{
 			Refresh ();
-			if (_selected < 0)
-				SelectFirstRow ();
+			Select (_selected < 0 && _chords.Count > 0 ? 0 : _selected);
 		}
 
 		public Chord GetSelectedChord ()
