@@ -65,5 +65,22 @@ namespace CoreGraphics
 		public void FillRect (CGRect rect) { }
 		public void DrawImage (CGRect rect, CGImage image) { }
 		public void DrawString (string text, CGRect rect, UIFont font) { if (!string.IsNullOrEmpty (text)) Texts.Add (text); }
+		public void SetLineWidth (nfloat width) { }
+		public void BeginPath () { }
+		public void AddPath (CGPath path) { }
+		public void ClosePath () { }
+		public void SetBlendMode (CGBlendMode mode) { }
+		public void DrawPath (CGPathDrawingMode mode) { }
 	}
+
+	public class CGPath
+	{
+		public void MoveToPoint (CGPoint point) { }
+		public void AddLineToPoint (CGPoint point) { }
+		public void CloseSubpath () { }
+	}
+
+	public enum CGBlendMode { Normal, SourceAtop }
+
+	public enum CGPathDrawingMode { Fill, Stroke }
 }

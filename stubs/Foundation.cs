@@ -184,4 +184,10 @@ namespace Foundation
 		public bool BoolForKey (string key) => StringForKey (key) == "True";
 		public void RemoveObject (string key) => Set (key, null);
 	}
+
+	public class NSValue : NSObject
+	{
+		public CoreGraphics.CGPoint CGPointValue { get; private set; }
+		public static NSValue FromCGPoint (CoreGraphics.CGPoint point) => new NSValue { CGPointValue = point };
+	}
 }

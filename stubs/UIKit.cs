@@ -47,6 +47,11 @@ namespace UIKit
 		public static bool IsLandscape (this UIInterfaceOrientation o) => o == UIInterfaceOrientation.LandscapeLeft || o == UIInterfaceOrientation.LandscapeRight;
 	}
 
+	public static class UIStringDrawing
+	{
+		public static CGSize StringSize (this string text, UIFont font) => new CGSize (text.Length * font.PointSize * 0.6, font.PointSize * 1.2);
+	}
+
 	public class UIApplication : NSObject
 	{
 		static nint _lastTask;
@@ -169,6 +174,7 @@ namespace UIKit
 		public UIView View { get; internal set; }
 		public CGPoint LocationInView (UIView view) => view == null ? WindowPoint : view.ConvertPointFromWindow (WindowPoint);
 		public CGPoint PreviousLocationInView (UIView view) => view == null ? PreviousWindowPoint : view.ConvertPointFromWindow (PreviousWindowPoint);
+		public int TapCount => 1;
 	}
 
 	public class UIView : NSObject

@@ -12,12 +12,9 @@ using CoreGraphics;
 using Foundation;
 using UIKit;
 using PianoCompanion.Engine;
-using PianoCompanion.Engine.Model;
 using PianoCompanion.Engine.Services;
-using PianoCompanion.Engine.Providers.RuntimeDictionary;
 
 using ObjCRuntime;
-using CoreFoundation;
 using Zendelix.Services;
 using MonoTouch.Dialog;
 
@@ -39,10 +36,6 @@ namespace PianoCompanion.Controls
 			MINOR,
 			SHIFT
 		}
-		/// <summary>
-		/// Picks the label table in Draw: UP and MAJOR use the major labels, and any other state
-		/// uses the minor ones.
-		/// </summary>
 		private State currentState = State.UP;
 
 		private bool mouseDown = false;
@@ -68,11 +61,6 @@ namespace PianoCompanion.Controls
 		
 		private CGImage wheel;
 
-		/// <summary>
-		/// Per-label angle offsets in twelfths of a turn. Label i is drawn at (shifts[i] + 7 -
-		/// root) * π/6, so with root 1, label 0 lands at 6 * π/6 = π and label 1 at -π/6.
-		/// </summary>
-		private static int[] shifts = new []{ 0, -7, 5, -2, -9, 3, -4, -11, 1, -6, 6, -1 };
 
 		/// <summary>
 		/// Occurs when selected.
@@ -118,84 +106,55 @@ namespace PianoCompanion.Controls
     			
 			#region circalDrawCommond
 
-			// Labels are drawn only on a pass that finds no cached image, that is the first Draw
-			// or the first one after Dispose. Later passes reuse the image alone.
 			if(wheel == null)
-			{
-				// Works out to Frame.Width / 2, so a width of 320 gives 160. The same value is
-				// used for both x and y.
-				nfloat center = (Frame.Width - 20.0f) / 2.0f + 10.0f;
-				drawLabel(g, center, center, 0, Engine.MainServices.mainServices.StringProvider.CFLabel, 1.0f, true);
-				
-				for (int i = 0; i < 12; ++i) {
-					string s;
-					if (currentState == State.UP || currentState == State.MAJOR) {
-						// The label index runs from root - 1 to root + 10, so the tables must
-						// cover that range for every root value.
-						s = RuntimeStringDictionary.UI_CIRCEL_FIFTH_LABELS_MAJOR [MainServices.mainServices.Settings.RootSemitone.AsInt () + i - 1].ToUpperInvariant ();
-					} else {
-						s = RuntimeStringDictionary.UI_CIRCEL_FIFTH_LABELS_MINOR [MainServices.mainServices.Settings.RootSemitone.AsInt () + i - 1].ToUpperInvariant ();
-					}
-					
-					drawLabel(g, center, center, (shifts[i] + 7 - MainServices.mainServices.Settings.RootSemitone.AsInt()) * (float) Math.PI / 6, s, (i == 0)? 1.25f : 1f, (i == 0));
-				}
-				
 				wheel = UIImage.FromBundle ("Images/wheel4.png").CGImage;
-			}
 
 			CGRect bounds = Frame;
 			CGRect iRect = new CGRect(10.0f, 10.0f, bounds.Size.Width - 20.0f, bounds.Size.Height - 20.0f);
 			g.DrawImage (iRect, wheel);
 
+			// The key labels are drawn over the wheel on every pass: the majors on the outer ring and
+			// the minors on the inner one, C and Am at the top, then clockwise by fifths.
+			{
+				nfloat center = (Frame.Width - 20.0f) / 2.0f + 10.0f;
+				drawLabel(g, center, Frame.Height / 2, 0, Engine.MainServices.mainServices.StringProvider.CFLabel, 1.0f, true);
+				
+				for (int i = 0; i < 12; ++i) {
+					int n = i + (doubleNotation ? 12 : 0);
+					drawLabel(g, center, Frame.Height / 2, i * (float) Math.PI / 6, RuntimeStringDictionary.UI_CIRCEL_FIFTH_LABELS_MAJOR [n], (i == 0)? 1.25f : 1f, (i == 0));
+					drawLabel(g, center, Frame.Height / 2, i * (float) Math.PI / 6, RuntimeStringDictionary.UI_CIRCEL_FIFTH_LABELS_MINOR [n], 1f);
+				}
+			}
+
 			if(mouseDown)
 			{
 				// The asin of the vertical offset over the distance from the centre gives an angle
-				// in [-π/2, π/2], positive above the centre. Left-half touches then get +π and
+				// in [-π/2, π/2], positive above the centre. Left-half touches take π minus it and
 				// lower-right touches +2π, so alpha ends up in [0, 2π). A touch exactly at the
-				// centre divides zero by zero and gives NaN.
-				float alpha = (float) Math.Asin((bounds.Height / 2 - yCenter) / Math.Sqrt(Math.Pow(xCenter - bounds.Width / 2, 2.0f) + Math.Pow(yCenter - bounds.Height / 2, 2.0f)));
-				double R;
+				// centre divides zero by zero and gives NaN, but lies on no ring.
+				double R = Math.Sqrt(Math.Pow(xCenter - bounds.Width / 2, 2.0f) + Math.Pow(yCenter - bounds.Height / 2, 2.0f));
+				float alpha = (float) Math.Asin((bounds.Height / 2 - yCenter) / R);
 				if(xCenter < bounds.Width / 2)
 				{
-					alpha += (float) Math.PI;
-					// R is not the touch distance. It only marks the half (R0 for left, R3 for
-					// right) and so picks the hit test and the segment range.
-					R = R0;
+					alpha = (float) Math.PI - alpha;
 				}
        				else
        				{
        					if(yCenter > bounds.Height / 2)
        						alpha += (float) (2 * Math.PI);
-       					R = R3;
        				}
 
-				// Builds a 6-degree window from the current segment, with k = 30 *
-				// ((selectedSegment - 1) % 12). For segment 5, k = 120, so the window runs from 23
-				// to 29. The initial -1 gives (-2) % 12 = -2 and k = -60, so the start is -157,
-				// which wraps to 203, and the end is 209.
-				int k = 2 * ((selectedSegment - 1) % 12) * 15;
-				int start_angle = ((k > 180? k - 360 : k) - 97);
-				int end_angle = start_angle + 6;
-				start_angle = (start_angle < 0) ? (360 + start_angle) : start_angle;
-				end_angle = (end_angle < 0) ? (360 + end_angle) : end_angle;
-
-				bool isInSegment = start_angle > end_angle
-					? alpha / Math.PI * 180 + 90 >= start_angle || alpha / Math.PI * 180 + 90 <= end_angle
-					:(alpha / Math.PI * 180 + 90 >= start_angle && alpha / Math.PI * 180 + 90 <= end_angle);
 					float X, Y;
 				int newSelectedSegment;
-				// Left-half touches always pass because R equals R0. Right-half touches pass only
-				// inside the window, since R3 > R3 - 15 always holds.
-				if(R > R3 - 15 && isInSegment
-					|| R < R0 + 8 && R > R0 - 8)
+				// Only a touch on a ring selects: the inner ring (R0 to R2) a minor key, the outer (R2 to R3) a major one.
+				if(R >= R0 && R <= R3)
 				{
-					if(R == R0)
+					if(R < R2)
 					{
 						X = (float) (bounds.Width / 2 - Math.Cos(alpha) * (R2 - R0 - 2 * LINE_WIDTH) / 2);
 						Y = (float) (bounds.Height / 2 - Math.Sin(alpha) * (R2 - R0 - 2 * LINE_WIDTH) / 2);
-						// The segment is 36 + ((degrees + 90) % 360 / 15 + 10) % 24, truncated. A
-						// touch straight left of centre has alpha π, which gives (270 / 15 + 10) %
-						// 24 = 4 and so segment 40. Right-half touches drop the 36.
+						// The segment is ((degrees + 90) % 360 / 15 + 10) % 24, truncated, plus 36 on the
+						// inner ring: the top is 21 (right of it) and 22 (left of it), and numbers fall clockwise.
 						newSelectedSegment = 36 + (int)(((alpha / Math.PI * 180 + 90) % 360 / 15 + (150 / 15)) % 24);
 					}
 					else
@@ -252,13 +211,12 @@ namespace PianoCompanion.Controls
 		    	int fontSize = (int)(Frame.Width / 23) + 1;
 			
 			string temp;
-			// Only the string measured for size is shortened; the drawn image uses the whole word.
-			// Words ending in m or M keep one character and others keep two, so a one-character
-			// word not ending in m makes Substring throw.
+			// Only the string measured for size is shortened; the drawn text is the whole word.
+			// Words ending in m or M keep one character and others at most two.
 			if(word.EndsWith("OM", StringComparison.OrdinalIgnoreCase) || word.EndsWith("MM", StringComparison.OrdinalIgnoreCase) || word.EndsWith("M", StringComparison.OrdinalIgnoreCase) || word.EndsWith("m", StringComparison.Ordinal))
 				temp = word.Substring(0, 1);
 			else
-				temp = word.Substring(0, 2);
+				temp = word.Substring(0, Math.Min(2, word.Length));
 			
 			CGSize size = temp.StringSize (UIFont.SystemFontOfSize (fontSize));
 			
@@ -271,13 +229,22 @@ namespace PianoCompanion.Controls
 			nfloat OFFSET_H = 0f;
 		    	nfloat OFFSET_W = tonic ? 2.0f : 1.0f;
 
-			CGRect textFrame = new CGRect (X + (float) (f(X,Y,A,R1)[0] * R0) - WORD_W - OFFSET_W , Y + (float) (f(X,Y,A,R1)[1] * R0) - WORD_H - OFFSET_H, sizemod * size.Width, sizemod * size.Height);
-			// The label is drawn as a themed image file named from the prefix and the word, not as
-			// text.
-			c.DrawImage(textFrame, UIImage.FromFile ("Images/" + MainServices.mainServices.Theme.THEME_CIRCLE_FIFTHS_IMAGE_PREFIX + word + ".png").CGImage);
+			CGRect textFrame = new CGRect (X + (float) (f(A, word == MainServices.mainServices.StringProvider.CFLabel ? 0 : word.EndsWith("m") ? (R0 + R2) / 2 : (R2 + R3) / 2)[0] * R0) - WORD_W - OFFSET_W , Y + (float) (f(A, word == MainServices.mainServices.StringProvider.CFLabel ? 0 : word.EndsWith("m") ? (R0 + R2) / 2 : (R2 + R3) / 2)[1] * R0) - WORD_H - OFFSET_H, sizemod * size.Width, sizemod * size.Height);
+			c.DrawString(word, textFrame, UIFont.SystemFontOfSize (fontSize));
 			#endregion
     		}
 		
+		/// <summary>The direction of angle A (clockwise from the top), scaled to a label's distance R over R0.</summary>
+		static double[] f(float A, float R)
+		{
+			return new[] { Math.Sin(A) * R / R0, -Math.Cos(A) * R / R0 };
+		}
+
+		static nfloat Clamp(nfloat v, nfloat min, nfloat max)
+		{
+			return v < min ? min : v > max ? max : v;
+		}
+
 		public void InitLabels(){
 			SetNeedsDisplay ();
 		}
@@ -330,32 +297,18 @@ namespace PianoCompanion.Controls
 
 			// TouchMoved event only fires if the finger moves. "Touched" event is therefore manual.
 			{
-				double alpha = (Math.Asin ((Bounds.Height / 2 - yCenter) / Math.Sqrt (Math.Pow (xCenter - Bounds.Width / 2, 2f) + 
-					Math.Pow (yCenter - Bounds.Height / 2, 2f))));
-				double R;
+				double R = Math.Sqrt (Math.Pow (xCenter - Bounds.Width / 2, 2f) + Math.Pow (yCenter - Bounds.Height / 2, 2f));
+				double alpha = Math.Asin ((Bounds.Height / 2 - yCenter) / R);
 				if (xCenter < Bounds.Width / 2) {
-					alpha += Math.PI;
-					R = R0;
+					alpha = Math.PI - alpha;
 				} else {
 					if (yCenter > Bounds.Height / 2)
 						alpha += 2 * Math.PI;
-					R = R3;
 				}
 
-				int k = 2 * ((selectedSegment - 1)%12) * 15;
-				int start_angle = (k > 180 ? k - 360 : k) - 97;
-				int end_angle = start_angle + 6;
-				start_angle = (start_angle < 0) ? 360 + start_angle: start_angle;
-				end_angle = (end_angle < 0) ? 360 + end_angle : end_angle;
-
-				bool isInSegment = start_angle > end_angle
-					                   ? alpha / Math.PI * 180 + 90 >= start_angle || alpha / Math.PI * 180 + 90 <= end_angle
-					                   : (alpha / Math.PI * 180 + 90 >= start_angle && alpha / Math.PI * 180 + 90 <= end_angle);
-
-				if (R > R3 - 15 && isInSegment || 
-					R < R0 + 8 && R > R0 - 8) {
+				if (R >= R0 && R <= R3) {
 					int newSelectedSegment;
-					if (R == R0)
+					if (R < R2)
 						newSelectedSegment = 36 + (int)(((alpha / Math.PI * 180 + 90) % 360 / 15 + (150 / 15)) % 24);
 					else
 						newSelectedSegment = (int)(((alpha / Math.PI * 180 + 90) % 360 / 15 + (150 / 15)) % 24);

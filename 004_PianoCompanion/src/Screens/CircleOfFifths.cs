@@ -5,6 +5,7 @@ using PianoCompanion;
 using PianoCompanion.Controls;
 using PianoCompanion.Engine;
 using PianoCompanion.Engine.Services;
+using PianoCompanion.Helper;
 using Zendelix.Engine;
 using Zendelix.Services;
 using Zendelix.Controls;
@@ -16,12 +17,18 @@ namespace PianoCompanion.Screens
 	public sealed partial class CircleOfFifths : BaseUIViewController
     {
 		CircleOfFifhtsView circleView;
-		ScaleService _scaleService;
+		Engine.Services.ScaleService _scaleService;
+		UISwitch preferDoubleSharpAndFlat;
+		ScalesSplitView _container;
+
+		public override BaseSplitViewController SplitContainer
+		{
+			get { return _container; }
+		}
         
 		#region Navigation Bar
 		private void CreateNavBarRightButtons()
 		{
-			ConfigNavBarButtons();
 			preferDoubleSharpAndFlat = new UISwitch();
 			(preferDoubleSharpAndFlat).ValueChanged += PreferAccidentalHandler;
 			var opt = new UIActionSheet(
@@ -29,15 +36,14 @@ namespace PianoCompanion.Screens
 				                    null,
 				                    LocalizationService.GetMessage("Cancel"),
 				                    null,
-				                    LocalizationService.GetMessage("Circle_I_Prefer"),
-				                    LocalizationService.GetMessage("Circle_II_Prefer")
+				                    LocalizationService.GetMessage("Single accidentals"),
+				                    LocalizationService.GetMessage("Double accidentals")
 				                   );
 
 			opt.Clicked += PreferAccidentalHandler;
 			UIBarButtonItem uIBarButtonItem = null;
 			uIBarButtonItem = new UIBarButtonItem("Help".LocalizedString(), UIBarButtonItemStyle.Plain, delegate(object sender, EventArgs e)
 			{
-				PInvoke.ShowHelp(Sections.circleHelp);
 			});
 			UIBarButtonItem uIBarButtonItem1 = uIBarButtonItem;
 			uIBarButtonItem = new UIBarButtonItem(UIBarButtonSystemItem.Action, delegate(object sender, EventArgs e)
@@ -81,47 +87,32 @@ namespace PianoCompanion.Screens
 			base.ViewDidLoad();
 			CreateNavBarRightButtons();
 
-			_scaleService = new ScaleService();
+			NavigationItem.Title = "Circle of Fifths & Fourths";
+			_scaleService = Container.Instance.Get<Engine.Services.ScaleService>();
+			_container = new ScalesSplitView(UserInterfaceIdiomIsPhone) { DetailsViewController = new ScaleInfo() };
+			_container.LeftViewController = new UIViewController();
+			AddChildViewController(_container);
+			View.AddSubview(_container.View);
 			circleView = new CircleOfFifhtsView();
 			circleView.Selected += CircleViewSelected;
-			circleView.ScaleName = _scaleService.GetSchema(preferDoubleSharpAndFlat.On, SchemaAlias.Major.ToString());
-			View.AddSubview(circleView);
-			(new PianoCompanion.Operation(() => 
-                PInvoke.ShowMessageForCircleOfFifths(Sections.circleHelp, NSBundle.MainBundle.BundlePath)
-            )).Execute();
-            
-			this.View.SetCommonBackgroundColor();
-		    this.View.MakeGeneralBackgroudGradient();
-		    this.circleView.InvalidateRegions();
+			_container.LeftViewController.View.AddSubview(circleView);
         }
 
         void CircleViewSelected (object sender, CircleOfFifhtsView.SelectedEventArgs e)
         {
-            var semiTones =
-                DataSource.SchemaLibrary.Where(x => x.Alias == e.Alias && x.Order == 0)
-                    .Select(x => x.SemitoneChange)
-                    .ToList();
-            foreach (var semiTone in semiTones)
-			{
-				ShowScale(ScaleService.ChromaticSchema.GetScale(Zendelix.Services.Semitone.C.NoteWithSemitones(semiTone), e.IsMinor));
-			}
+			if (e.Root != null)
+				ShowScale((e.IsMajor ? _scaleService.Major : _scaleService.NaturalMinor).At(e.Root));
 		}
 
 		private void ShowScale(Scale c)
 		{
-		    c.IsOnCircle = true;
-			SplitContainer.Deployer.ShowScale(c);
+			_container.AutoSelectedScale = c;
 		}
 
 		public override void ViewWillAppear(bool isAnimated)
 		{
-			(new PianoCompanion.Operation(() => {
-				this.UpdateLayout();
-				this.BeginInvokeOnMainThread(delegate {
-                    PInvoke.Scrollcontrol_setContentSize((float)circleView.ContentSizeSquare(), (float)circleView.ContentSizeSquare());
-				});
-			})
-			).Execute();
+			base.ViewWillAppear(isAnimated);
+			this.UpdateLayout();
 		}
 
 		#endregion
@@ -139,8 +130,8 @@ namespace PianoCompanion.Screens
 
 		private void UpdateLayout()
 		{
-			nfloat topPadding = GetTopContentPadding();
-			circleView.Frame = new CGRect(0f, topPadding + this.CurrentNavBarAdjustment, this.View.Bounds.Width, this.View.Bounds.Height - topPadding - this.CurrentNavBarAdjustment);
+			_container.View.Frame = View.Bounds;
+			circleView.Frame = _container.LeftViewController.View.Bounds;
 		}
 
         #region Memory Management
