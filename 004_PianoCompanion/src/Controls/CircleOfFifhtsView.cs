@@ -229,7 +229,9 @@ namespace PianoCompanion.Controls
 			nfloat OFFSET_H = 0f;
 		    	nfloat OFFSET_W = tonic ? 2.0f : 1.0f;
 
-			CGRect textFrame = new CGRect (X + (float) (f(A, word == MainServices.mainServices.StringProvider.CFLabel ? 0 : word.EndsWith("m") ? (R0 + R2) / 2 : (R2 + R3) / 2)[0] * R0) - WORD_W - OFFSET_W , Y + (float) (f(A, word == MainServices.mainServices.StringProvider.CFLabel ? 0 : word.EndsWith("m") ? (R0 + R2) / 2 : (R2 + R3) / 2)[1] * R0) - WORD_H - OFFSET_H, sizemod * size.Width, sizemod * size.Height);
+			// The centre label sits at the centre, minor keys (ending in m) on the inner ring, major keys on the outer.
+			double[] d = f(A, word == MainServices.mainServices.StringProvider.CFLabel ? 0 : word.EndsWith("m") ? (R0 + R2) / 2 : (R2 + R3) / 2);
+			CGRect textFrame = new CGRect (X + (float) (d[0] * R0) - WORD_W - OFFSET_W , Y + (float) (d[1] * R0) - WORD_H - OFFSET_H, sizemod * size.Width, sizemod * size.Height);
 			c.DrawString(word, textFrame, UIFont.SystemFontOfSize (fontSize));
 			#endregion
     		}

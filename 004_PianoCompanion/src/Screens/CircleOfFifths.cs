@@ -44,6 +44,7 @@ namespace PianoCompanion.Screens
 			UIBarButtonItem uIBarButtonItem = null;
 			uIBarButtonItem = new UIBarButtonItem("Help".LocalizedString(), UIBarButtonItemStyle.Plain, delegate(object sender, EventArgs e)
 			{
+				Alert("Help".LocalizedString(), "Tap a key on the outer ring for its major scale, on the inner ring for its minor scale.");
 			});
 			UIBarButtonItem uIBarButtonItem1 = uIBarButtonItem;
 			uIBarButtonItem = new UIBarButtonItem(UIBarButtonSystemItem.Action, delegate(object sender, EventArgs e)
