@@ -142,6 +142,7 @@ namespace MonoTouch.Dialog
 
 	public class DialogViewController : UITableViewController
 	{
+		public void DeselectRow (NSIndexPath indexPath, bool animated) => TableView.DeselectRow (indexPath, animated);
 		public class Source : UITableViewSource
 		{
 			public Source (DialogViewController container) { Container = container; }

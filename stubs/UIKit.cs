@@ -370,6 +370,14 @@ namespace UIKit
 		public void StartAnimating () { }
 	}
 
+	// A text field: its text and colour, and the change/editing events its owner raises.
+	public class UITextField : UIControl
+	{
+		public string Text { get; set; }
+		public UIColor TextColor { get; set; }
+		public event EventHandler Changed, EditingDidBegin, EditingDidEnd;
+	}
+
 	public class UIControl : UIView
 	{
 		readonly List<(EventHandler handler, UIControlEvent events)> _targets = new List<(EventHandler, UIControlEvent)> ();
@@ -523,6 +531,7 @@ namespace UIKit
 	public class UINavigationItem : NSObject
 	{
 		public string Title { get; set; }
+		public bool HidesBackButton { get; set; }
 		public UIBarButtonItem[] RightBarButtonItems { get; set; }
 		public UIBarButtonItem RightBarButtonItem { get => RightBarButtonItems?.FirstOrDefault (); set => RightBarButtonItems = value == null ? null : new[] { value }; }
 		public void SetRightBarButtonItems (UIBarButtonItem[] items, bool animated) => RightBarButtonItems = items;

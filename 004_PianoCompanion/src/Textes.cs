@@ -6,6 +6,7 @@ namespace PianoCompanion
 	/// <summary>The texts of the custom scale dialog.</summary>
 	public static class Textes
 	{
+		public const string FilterRootSelectorElement = "Filter";
 		public const string OctaveNumber = "Octave";
 		public const string Category = "Name";
 		public const string Tonality = "Tonality";

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using PianoCompanion.Engine.Services;
 
 namespace PianoCompanion.Helper
@@ -16,10 +17,26 @@ namespace PianoCompanion.Helper
 
 		public static bool IsFavouuterScaleListValid { get; set; }
 
+		public static ScalesSortOrder ScalesSortOrder { get; set; }
+
+		public static string ScalesGroupedLang { get; set; }
+
+		public static void AddScaleToFavourites(Scale scale) { ScaleService.AddRemoveFavouriteScale(scale.Id, false); }
+
+		public static void RemoveScaleToFavourites(Scale scale) { ScaleService.AddRemoveFavouriteScale(scale.Id, true); }
+
+		/// <summary>Orders the listed scales by name, or by type and then name.</summary>
+		public static void SortFavouriteScales()
+		{
+			Scales = (ScalesSortOrder == ScalesSortOrder.Alpha ? Scales.OrderBy(o => o.ToString()) : Scales.OrderBy(o => o.Name).ThenBy(o => o.ToString())).ToList();
+		}
+
 		public static event EventHandler<EventArgs> FavouriteScalesChanged
 		{
 			add { ScaleService.FavouriteScalesChanged += value; }
 			remove { ScaleService.FavouriteScalesChanged -= value; }
 		}
 	}
+
+	public enum ScalesSortOrder { Alpha, GroupAlpha }
 }

@@ -4,18 +4,19 @@ using UIKit;
 using
 
  MonoTouch.Dialog;
-using PianoCompanion.Modules.iOS;
 using Zendelix.Dto;
 using PianoCompanion.Engine.Services;
 using PianoCompanion.Controls;
 using PianoCompanion.Screens;
+using PianoCompanion.Helper;
+using System.Linq;
 
 namespace PianoCompanion.Screens
 {
-	public sealed class ReverseScales : BaseUIViewController
+	public sealed partial class ReverseScales : BaseUIViewController
 	{
 
-        public sealed class ReverseScalesDialog: BaseDialogViewController
+        public sealed partial class ReverseScalesDialog: BaseDialogViewController
         {
             public string LastSearch { 
 				set
@@ -26,8 +27,9 @@ namespace PianoCompanion.Screens
 				}
 			}
 			
-			public ReverseScalesDialog(ReverseScales c): base(UITableViewStyle.Plain, null)
+			public ReverseScalesDialog(ReverseScales c): base(UITableViewStyle.Plain, null, false)
 			{
+				_owner = c;
 
 			}
 			
@@ -41,14 +43,14 @@ namespace PianoCompanion.Screens
 				{
 					if (SearchBox.Text == Textes.FilterRootSelectorElement) {
 						SearchBox.Text = String.Empty;
-						SearchBox.TextColor = OwnerTheme.Current.CommonTextColor;
+						SearchBox.TextColor = UIColor.Black;
 					}
 				};
 				SearchBox.EditingDidEnd += (sender, e) => 
 				{
 					if (string.IsNullOrEmpty(SearchBox.Text)) {
 						SearchBox.Text = Textes.FilterRootSelectorElement;
-						SearchBox.TextColor = OwnerTheme.Current.CommonTextColorLight;
+						SearchBox.TextColor = UIColor.FromRGB(128, 128, 128);
 						
 					}
 				};
@@ -61,15 +63,14 @@ namespace PianoCompanion.Screens
 			
 			public void RefreshScales(Scale newlyAdded = null)
 			{
-				Root.Clear();
-				Root.Add(new Section("Reverse Scales"));
-				Root.Add(new Section());
-				if (Root.Count > 0)
+				Root = new RootElement("Reverse Scales");
+				foreach (var grouped in DataSource.Scales.GroupBy(o => DataSource.ScalesSortOrder == ScalesSortOrder.Alpha ? "Reverse Scales" : o.Name))
 				{
-					Root[1].AddAll(new[] { new UIElement("Refresh", null, UIColor.Clear, UITextAlignment.Center, UIColor.Blue, 
-						UIColor.FromRGBA(0x84, 0x99, 0xcc, 0.7f)) { Alignment = UITextAlignment.Center } });
+					var section = new Section(grouped.Key);
+					foreach (var scale in grouped)
+						section.Add(new ScaleItemElement(scale, _owner));
+					Root.Add(section);
 				}
-				if (this.ViewIfLoaded != null && this.ViewIfLoaded.Window != null)
 				{
 					this.ReloadData();
 				}
@@ -84,6 +85,14 @@ namespace PianoCompanion.Screens
             public sealed class ScaleItemElement: Element
             {
                 private static readonly NSString CellKey = new NSString("IndentSelectorElement");
+                readonly Scale _scale;
+                readonly ReverseScales _owner;
+
+                public ScaleItemElement(Scale scale, ReverseScales owner) : base(scale + " | " + string.Join(" ", scale.NoteNames))
+                {
+                    _scale = scale;
+                    _owner = owner;
+                }
 
                 public static void RegisterClassForCellReuse (UITableView tv)
                 {
@@ -97,6 +106,7 @@ namespace PianoCompanion.Screens
                 public override void Selected (DialogViewController dvc, UITableView tableView, NSIndexPath indexPath)
                 {
                     dvc.DeselectRow (indexPath, true);
+                    _owner.ShowDetails (_scale);
                 }
 
                 protected override void Dispose (bool disposing)

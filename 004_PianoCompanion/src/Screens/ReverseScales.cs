@@ -8,8 +8,6 @@ using Zendelix.Controls;
 using PianoCompanion.Controls;
 using PianoCompanion.Helper;
 using PianoCompanion.Engine;
-using PianoCompanion.Engine.Economy;
-using Zendelix.Analytics;
 
 namespace PianoCompanion.Screens
 {
@@ -20,7 +18,7 @@ namespace PianoCompanion.Screens
         UIButton btnFavourites;
         UIButton btnSortAlpha;
         BarButtonManager _barButtonManager;
-        Throttle<Scale> _refreshScalesThrottle;
+        Throttle<Chord> _refreshScalesThrottle;
         VCPiano _vcPiano;
         Chord _delayedChord;
 
@@ -50,8 +48,9 @@ namespace PianoCompanion.Screens
 		public override void ViewDidLoad()
 		{
 			base.ViewDidLoad();
+			CreateViews();
             
-			this._vcPiano = new VCPiano(viewPiano);
+			this._vcPiano = new VCPiano(0, 0, viewPiano);
 			VCPiano.NoteChanged += HandleNoteChanged;
 			VCPiano.PianoKeyPressed += HandlePianoKeyPressed;
             
@@ -61,30 +60,25 @@ namespace PianoCompanion.Screens
 			this.AddChildViewController(this._container);
 			this._container.View.Frame = this.View.Bounds;
 			this.View.AddSubview(this._container.View);
+			this._container.LeftViewController = _dialog = new ReverseScalesDialog(this);
 
 		    favouritesContainer = (UIView)btnFavourites.GetSuperView(2);
 
 			UpdateLayout();
 			ConfigNavBarButtons();
 			ConfigActions();
-			OnUseLibraryHandler = delegate(ChordTypeContainer.ChordTypeScale scale) {
-				VCPiano.UpdateScale(this.NoteToIdx(scale.Note.Semitone), scale as Scale);
-				RefreshScales();
-			};
-
-            _barButtonManager = this.SetObjectForObservationId(
-                ObservationIds.BarButtons, 
-                new BarButtonManager(_container.ToArray(), NavigationItem) 
-            );
+			RefreshScales();
 		}
 
 		void HandleNoteChanged(object sender, NoteChangedEventArgs e)
 		{
-		    ShowChords(VCPiano.GetSelectedScale(), VCPiano.SelectedNote());
+		    _chord = null;
+		    RefreshScales();
 		}
 
 	    void HandlePianoKeyPressed(int key)
 	    {
+	        VCPiano.ToggleNote(key);
 	    }
 
         public void ShowChordScales(Chord c)
@@ -107,12 +101,10 @@ namespace PianoCompanion.Screens
 
 		void UpdateLayout()
 		{
-            viewPiano.SetCommonBackgroundColor();
-            View.SetCommonBackgroundColor();
 			this.viewPiano.Frame = new CGRect(this.View.Bounds.Width / 2 - this.viewPiano.Bounds.Width / 2, this.View.Bounds.Bottom - this.viewPiano.Bounds.Height, this.viewPiano.Bounds.Width, this.viewPiano.Bounds.Height);
 
 		  	nfloat num = GetTopContentPadding();
-            this._container.View.Frame = new CGRect(0f, num, DPadSplitContainer.SplitSize.Width, this.View.Bounds.Height - num);
+            this._container.View.Frame = new CGRect(0f, num, this.View.Bounds.Width, this.View.Bounds.Height - num);
 		}
 
 		public override void ViewDidLayoutSubviews()
@@ -137,22 +129,14 @@ namespace PianoCompanion.Screens
 				if (favouritesControl != null)
 				{
 					favouritesControl.TouchDown += PromoScalesAction;
-					favouritesControl.TouchDown += BtnSortAlpha_TouchDown;
 				}
 			}
 		}
 
         void BtnFavourites_TouchDown (object sender, EventArgs e)
         {
-			if (this.btnFavourites.Selected)
-			{
-				DataSource.RemoveScaleToFavourites(this.VCPiano.GetSelectedScale());
-			}
-			else
-			{
-				DataSource.AddScaleToFavourites(this.VCPiano.GetSelectedScale());
-			}
-			DataSource.SortFavouriteScales();
+			this.btnFavourites.Selected = !this.btnFavourites.Selected;
+			this.RefreshScales();
 		}
 
         void BtnSortAlpha_TouchDown (object sender, EventArgs e)
@@ -170,14 +154,13 @@ namespace PianoCompanion.Screens
 				Statistics.TSetEvent("Scales Type", "Alpha");
 			}
 			DataSource.ScalesGroupedLang = Localizator.CurrentLanguage;
-			DataSource.SortFavouriteScales();
+			this.RefreshScales();
         }
 
         #region Memory Management
 		protected override void Dispose(bool disposing)
 		{
 			this._container.Dispose();
-            this._barButtonManager.Dispose();
 			this.ReleaseDesignerOutlets();
 	        this._vcPiano.Dispose();
             this._vcPiano = null;

@@ -1,7 +1,6 @@
 /*
- * Throttle pairs an Action<T> with a System.Timers timer, a handler for its Elapsed event and a
- * ManualResetEvent flag. The constructor takes the action and a timeout that defaults to 300, and
- * Start and Dispose drive the timer.
+ * Throttle runs an Action<T> with the latest Parameter once the timeout (ms, default 300) has passed
+ * since the parameter was last set: earlier values within that time are dropped. Dispose stops it.
  */
 using System;
 using PianoCompanion.Engine.Services;
@@ -9,6 +8,7 @@ using Zendelix.Services;
 using Zendelix.Dto;
 using Zendelix.Engine;
 using System.Threading;
+using System.Threading.Tasks;
 using Zendelix.Util;
 
 namespace PianoCompanion.Engine
@@ -19,20 +19,33 @@ namespace PianoCompanion.Engine
         private Action<T> _action;
         private ManualResetEvent _flag;
 
+        private readonly double _timeout;
+        private T _parameter;
+        private int _calls;
+
         public Throttle(Action<T> action, double timeout = 300)
         {
+            _action = action;
+            _timeout = timeout;
         }
+
+        public T Parameter { set { _parameter = value; Start(); } }
 
         private void HandleElapsed(object sender, System.Timers.ElapsedEventArgs e)
         {
         }
 
-        public void Start()
+        public async void Start()
         {
+            var call = Interlocked.Increment(ref _calls);
+            await Task.Delay(TimeSpan.FromMilliseconds(_timeout));
+            if (call == _calls && _action != null)
+                _action(_parameter);
         }
 
         public void Dispose()
         {
+            _action = null;
         }
     }
 }

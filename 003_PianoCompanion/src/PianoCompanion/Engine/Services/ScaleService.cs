@@ -149,6 +149,14 @@ namespace PianoCompanion.Engine.Services
 			Scales.Remove(scale.Id);
 		}
 
+		/// <summary>The table's scales on every root whose notes hold all the given pitch classes; none when none are given.</summary>
+		public List<Scale> FindScales(IEnumerable<int> pitchClasses)
+		{
+			var wanted = pitchClasses.Select(o => o % 12).Distinct().ToArray();
+			return wanted.Length == 0 ? new List<Scale>() : Scales.Values.Where(o => !o.IsRemoved).SelectMany(o => Semitone.NotesWithSharps.Select(r => o.At(r)))
+				.Where(o => wanted.All(o.PitchClasses.Contains)).ToList();
+		}
+
 		public IEnumerable<Scale> FavouriteScales
 		{
 			get

@@ -161,6 +161,7 @@ namespace PianoCompanion.Engine.Services
     }
 
     internal bool HasChordsPro { get { return _chordsPro; } }
+    internal bool HasScalesPro { get { return _scalesPro; } }
 
     public Semitone LastRootSemitoneForScales
     {
