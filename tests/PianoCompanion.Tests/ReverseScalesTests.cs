@@ -1,0 +1,119 @@
+using System;
+using System.Linq;
+using System.Threading;
+using PianoCompanion.Engine;
+using PianoCompanion.Engine.Services;
+using UIKit;
+using Xunit;
+
+namespace PianoCompanion.Tests
+{
+	public class ReverseScalesTests
+	{
+		const string White = "tap assets/Key_White_0.png#", Black = "tap assets/Key_Black_0.png#";
+
+		static string Open(bool pro = false)
+		{
+			AppHost.Start();
+			Zendelix.Services.Container.Instance.Get<Settings>().ScalesPro = pro;
+			return TextHost.Execute("tap Reverse Scale Lookup");
+		}
+
+		// C, E, G of the second octave (the lowest key answers a press twice).
+		static string PressCEG()
+		{
+			TextHost.Execute(White + 8);
+			TextHost.Execute(White + 10);
+			return TextHost.Execute(White + 12);
+		}
+
+		static string[] Rows(string screen) => screen.Split('\n').Where(l => l.Contains("[UITableViewCell]") && l.Contains(" | ")).Select(l => l.Trim().Substring(18)).ToArray();
+
+		[Fact]
+		public void PressedKeysListTheScalesHoldingThemAndAnotherKeyNarrowsIt()
+		{
+			Open();
+			var rows = Rows(PressCEG());
+			Assert.Contains("C Major | C D E F G A B", rows);
+			Assert.Contains("G Major | G A B C D E F♯", rows);
+			Assert.Contains("F Major | F G A B♭ C D E", rows);
+			Assert.Contains("A Natural Minor | A B C D E F G", rows);
+			Assert.DoesNotContain("D Major | D E F♯ G A B C♯", rows);
+			rows = Rows(TextHost.Execute(Black + 8));
+			Assert.Contains("G Major | G A B C D E F♯", rows);
+			Assert.DoesNotContain("C Major | C D E F G A B", rows);
+		}
+
+		[Fact]
+		public void NoKeysNoScalesAndAChosenChordListsTheScalesOfItsNotes()
+		{
+			Assert.Empty(Rows(Open()));
+			TextHost.Execute("tap Chord");
+			var rows = Rows(TextHost.Execute("tap Cm"));
+			Assert.Contains("C Natural Minor | C D E♭ F G A♭ B♭", rows);
+			Assert.Contains("E♭ Major | E♭ F G A♭ B♭ C D", rows);
+			Assert.DoesNotContain("C Major | C D E F G A B", rows);
+		}
+
+		[Fact]
+		public void SelectingAFoundScaleShowsItsDetails()
+		{
+			Open();
+			PressCEG();
+			var screen = TextHost.Execute("tap A Natural Minor | A B C D E F G");
+			Assert.Contains("[Section] A Natural Minor\n", screen);
+			Assert.Contains("Add to favourites", screen);
+		}
+
+		[Fact]
+		public void FavouritesButtonShowsOnlyFavouritesAndFollowsMarking()
+		{
+			Assert.Contains("[UIButton] Favourites", Open(pro: true));
+			PressCEG();
+			Assert.Empty(Rows(TextHost.Execute("tap Favourites")));
+			TextHost.Execute("tap Favourites");
+			TextHost.Execute("tap C Major | C D E F G A B");
+			TextHost.Execute("tap Add to favourites");
+			var rows = Rows(TextHost.Execute("tap Favourites"));
+			Assert.Equal(new[] { "C Major | C D E F G A B", "F Major | F G A B♭ C D E", "G Major | G A B C D E F♯" }, rows);
+			Assert.Empty(Rows(TextHost.Execute("tap Remove from favourites")));
+		}
+
+		[Fact]
+		public void SortTogglesAlphabeticalAndGroupedAndNeedsScalesPro()
+		{
+			Assert.DoesNotContain("[UIButton] Sort", Open());
+			Open(pro: true);
+			var screen = PressCEG();
+			Assert.Matches(@"\[Section\] Reverse Scales\s+\[UITableViewCell\] A Aeolian", screen);
+			screen = TextHost.Execute("tap Sort");
+			Assert.Matches(@"\[Section\] Major\s+\[UITableViewCell\] C Major \|[^\n]*\s+\[UITableViewCell\] F Major \|[^\n]*\s+\[UITableViewCell\] G Major \|[^\n]*\s+\[Section\]", screen);
+			Assert.Contains("[Section] Reverse Scales", TextHost.Execute("tap Sort (selected)"));
+		}
+
+		[Fact]
+		public void FindScalesKeepsTheScalesOnEveryRootHoldingAllPitchClasses()
+		{
+			AppHost.Start();
+			var service = Zendelix.Services.Container.Instance.Get<ScaleService>();
+			Assert.Empty(service.FindScales(new int[0]));
+			var found = service.FindScales(new[] { 0, 4, 7, 18 }).Select(o => o.ToString()).ToList();
+			Assert.Contains("G Major", found);
+			Assert.Contains("C Lydian", found);
+			Assert.DoesNotContain("C Major", found);
+			Assert.All(service.FindScales(new[] { 1, 6 }), o => Assert.True(o.PitchClasses.Contains(1) && o.PitchClasses.Contains(6)));
+		}
+
+		[Fact]
+		public void ThrottleRunsOnceWithTheLatestValueAfterTheDelay()
+		{
+			var runs = new System.Collections.Concurrent.ConcurrentQueue<int>();
+			var throttle = new Throttle<int>(runs.Enqueue, 100);
+			throttle.Parameter = 1;
+			throttle.Parameter = 2;
+			Assert.Empty(runs);
+			Thread.Sleep(400);
+			Assert.Equal(new[] { 2 }, runs);
+		}
+	}
+}
