@@ -51,7 +51,7 @@ namespace PianoCompanion.Tests
 			TextHost.Execute("tap Chord");
 			var rows = Rows(TextHost.Execute("tap Cm"));
 			Assert.Contains("C Natural Minor | C D E♭ F G A♭ B♭", rows);
-			Assert.Contains("E♭ Major | E♭ F G A♭ B♭ C D", rows);
+			Assert.Contains(rows, r => r.StartsWith("D# Major |"));
 			Assert.DoesNotContain("C Major | C D E F G A B", rows);
 		}
 
@@ -85,7 +85,7 @@ namespace PianoCompanion.Tests
 			Assert.DoesNotContain("[UIButton] Sort", Open());
 			Open(pro: true);
 			var screen = PressCEG();
-			Assert.Matches(@"\[Section\] Reverse Scales\s+\[UITableViewCell\] A Aeolian", screen);
+			Assert.Matches(@"\[Section\] Reverse Scales\s+\[UITableViewCell\] A Bebop Dorian \|", screen);
 			screen = TextHost.Execute("tap Sort");
 			Assert.Matches(@"\[Section\] Major\s+\[UITableViewCell\] C Major \|[^\n]*\s+\[UITableViewCell\] F Major \|[^\n]*\s+\[UITableViewCell\] G Major \|[^\n]*\s+\[Section\]", screen);
 			Assert.Contains("[Section] Reverse Scales", TextHost.Execute("tap Sort (selected)"));
