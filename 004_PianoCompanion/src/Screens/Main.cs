@@ -296,6 +296,7 @@ namespace PianoCompanion.Screens
 			_controllers[MenuItemType.ChordLookup] = new Chords();
 			_controllers[MenuItemType.ScaleLookup] = new Scales();
 			_controllers[MenuItemType.CircleOfFifths] = new CircleOfFifths();
+			_controllers[MenuItemType.ReverseScaleLookup] = new ReverseScales();
 
 			// Must run after _container exists, because the cells are added to it as subviews.
 			InitButtons();
