@@ -77,6 +77,8 @@ namespace UIKit
 		internal static void Run (string delegateClassName)
 		{
 			Console.OutputEncoding = Encoding.UTF8;
+			if (Environment.GetEnvironmentVariable ("PIANOCOMPANION_SERVER") == "stand-in")
+				Environment.SetEnvironmentVariable ("PIANOCOMPANION_SERVER", ServiceStandIn.FingeringService.Start (TimeSpan.FromHours (4)).Url);
 			Console.Write (Start (delegateClassName));
 			string command;
 			while ((command = Console.ReadLine ()) != null && command.Trim () != "quit")

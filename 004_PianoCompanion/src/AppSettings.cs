@@ -24,7 +24,7 @@ namespace PianoCompanion
 
 		public string ZendelixItunesAppAddress { get; } = "itms-apps://itunes.apple.com/developer/";
 
-		public string MasterServerURL { get; } = Environment.GetEnvironmentVariable("PIANOCOMPANION_SERVER") ?? "http://localhost:5080/";
+		public string MasterServerURL => Environment.GetEnvironmentVariable("PIANOCOMPANION_SERVER") ?? "http://localhost:5080/";
 	}
 
 	/// <summary>
