@@ -1,6 +1,8 @@
 // Stands in for iOS AudioToolbox and AudioUnit: an audio graph whose sampler unit renders nothing;
 // each MIDI event reaching the sampler is printed by the host as "♪ on NOTE VEL", "♪ off NOTE" or
-// "♪ program N".
+// "♪ program N"; a sequence played prints its notes with their times.
+using System.Collections.Generic;
+using System.Linq;
 using UIKit;
 
 namespace AudioUnit
@@ -43,7 +45,40 @@ namespace AudioUnit
 
 namespace AudioToolbox
 {
+	// Playing a sequence prints its note events in time order, each with its time in seconds from the beats and the tempo.
 	public class MusicPlayer
 	{
+		public MusicSequence MusicSequence { get; set; }
+		public int Start ()
+		{
+			var spb = 60 / MusicSequence.GetTempoTrack ().Tempo;
+			foreach (var e in MusicSequence.Tracks.SelectMany (t => t.Notes).SelectMany (n => new[] { (n.Beat, n.Message.Velocity, n.Message.Note), (n.Beat + n.Message.Duration, (byte)0, n.Message.Note) }).OrderBy (e => e.Item1).ThenBy (e => e.Item2))
+				TextHost.Print (e.Item2 > 0 ? $"♪ on {e.Item3} {e.Item2} at {e.Item1 * spb:0.000}s" : $"♪ off {e.Item3} at {e.Item1 * spb:0.000}s");
+			return 0;
+		}
+		public int Stop () => 0;
+	}
+
+	public class MusicSequence
+	{
+		internal readonly List<MusicTrack> Tracks = new List<MusicTrack> ();
+		readonly MusicTrack _tempo = new MusicTrack ();
+		public MusicTrack CreateTrack () { Tracks.Add (new MusicTrack ()); return Tracks[Tracks.Count - 1]; }
+		public MusicTrack GetTempoTrack () => _tempo;
+	}
+
+	public class MusicTrack
+	{
+		internal readonly List<(double Beat, MidiNoteMessage Message)> Notes = new List<(double, MidiNoteMessage)> ();
+		internal double Tempo = 120;
+		public int AddMidiNoteEvent (double timeStamp, MidiNoteMessage message) { Notes.Add ((timeStamp, message)); return 0; }
+		public int AddNewExtendedTempoEvent (double timeStamp, double bpm) { Tempo = bpm; return 0; }
+	}
+
+	public struct MidiNoteMessage
+	{
+		public MidiNoteMessage (byte channel, byte note, byte velocity, byte releaseVelocity, float duration) { Channel = channel; Note = note; Velocity = velocity; ReleaseVelocity = releaseVelocity; Duration = duration; }
+		public byte Channel, Note, Velocity, ReleaseVelocity;
+		public float Duration;
 	}
 }

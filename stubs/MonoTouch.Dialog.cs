@@ -53,6 +53,10 @@ namespace MonoTouch.Dialog
 	public class StringElement : Element
 	{
 		public StringElement (string caption) : base (caption) { }
+		public StringElement (string caption, Action tapped) : base (caption) { _tapped = tapped; }
+		readonly Action _tapped;
+		public UITableViewCellAccessory Accessory { get; set; }
+		public override void Selected (DialogViewController dvc, UITableView tableView, NSIndexPath path) => _tapped?.Invoke ();
 	}
 
 	// A choice among the rows of its section: a tap selects it.
@@ -101,6 +105,26 @@ namespace MonoTouch.Dialog
 
 		public override void Selected (DialogViewController dvc, UITableView tableView, NSIndexPath path)
 			=> dvc.NavigationController?.PushViewController (new DialogViewController (this), true);
+	}
+
+	// A switch row: shows on/off; a tap turns it over and raises Tapped.
+	public class CheckboxElement : Element
+	{
+		public CheckboxElement (string caption) : base (caption) { }
+		public bool Value { get; set; }
+		public event EventHandler Tapped;
+		public override UITableViewCell GetCell (UITableView tv)
+		{
+			var cell = base.GetCell (tv);
+			cell.DetailTextLabel.Text = Value ? "on" : "off";
+			return cell;
+		}
+		public override void Selected (DialogViewController dvc, UITableView tableView, NSIndexPath path)
+		{
+			Value = !Value;
+			Tapped?.Invoke (this, EventArgs.Empty);
+			tableView.ReloadData ();
+		}
 	}
 
 	public class MultilineElement : Element

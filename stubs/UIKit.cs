@@ -632,6 +632,7 @@ namespace UIKit
 
 		public UIViewController () { }
 		public UIViewController (string nibName, NSBundle bundle) { }
+		public bool HidesBottomBarWhenPushed { get; set; }
 
 		public UIView View {
 			get {

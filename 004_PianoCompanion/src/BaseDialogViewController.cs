@@ -111,6 +111,9 @@ namespace PianoCompanion
 
         public bool EnableSearch { get; set; }
 
+        /// <summary>The scale being practised, shared by the practice screens.</summary>
+        protected static ScalePractice Song { get; } = new ScalePractice();
+
         /// <summary>Shows a short message to the user.</summary>
         public void ShowWarning(string text, Warning.StringLength length)
         {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace PianoCompanion
 {
-	/// <summary>The texts of the custom scale dialog.</summary>
+	/// <summary>The texts of the custom scale dialog and the practice settings.</summary>
 	public static class Textes
 	{
 		public const string OctaveNumber = "Octave";
@@ -15,6 +15,15 @@ namespace PianoCompanion
 		public const string SuccessfullyAdded = "Scale added";
 		public const string SuccessfullyUpdated = "Scale updated";
 		public const string SuccessfullyRemoved = "Scale removed";
+		public const string Tempo = "Tempo";
+		public const string OctaveUp = "Octave";
+		public const string MeasureCount = "Measures";
+		public const string WholeNoteMultiplier = "Whole note length";
+		public const string WavPlayerSettings = "Volumes";
+		public const string Scale = "Scale";
+		public const string Whole_note = "Whole note";
+		public const string Echo_oldnote = "Echo";
+		public const string Metronome = "Metronome";
 
 		public static string F(this string format, params object[] args)
 		{

@@ -3,7 +3,6 @@ using CoreGraphics;
 using Foundation;
 using MonoTouch.Dialog;
 using PianoCompanion.Engine.Services;
-using PianoCompanion.Engine.Strings;
 using UIKit;
 
 namespace PianoCompanion.Controls {
@@ -62,6 +61,7 @@ namespace PianoCompanion.Controls {
         }
 
         void OnStepperValueChanged (object sender, EventArgs e) {
+            UpdateValueText ();
         }
 
         protected void UpdateValueText () {

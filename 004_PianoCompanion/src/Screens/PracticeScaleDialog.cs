@@ -1,10 +1,10 @@
 using System;
+using System.Linq;
 using MonoTouch.Dialog;
 using PianoCompanion.Controls;
 using PianoCompanion.Engine;
 using PianoCompanion.Engine.Services;
 using UIKit;
-using PianoCompanion.Modules.iOS;
 
 namespace PianoCompanion.Screens {
     public sealed class PracticeScaleDialog : BaseDialogViewController {
@@ -17,6 +17,8 @@ namespace PianoCompanion.Screens {
 			} }
 		
 		public PracticeScaleDialog(Scale scale) : base(UITableViewStyle.Grouped, null, false) {
+			Title = "Practice settings";
+			Scale = scale;
 		}
 
 		public override void ViewDidLoad() {
@@ -24,7 +26,7 @@ namespace PianoCompanion.Screens {
 			EnableSearch = false;
 
 			var srch = new Action(delegate {
-				new ScaleDialogEx(Song.Scale, (c) => { Scale = c; });
+				NavigationController.PushViewController(new ScaleDialogEx(Song.Scale, (c) => { Scale = c; }), true);
 			});
 			if (Root == null) {
 				Style = UITableViewStyle.Grouped;
@@ -52,6 +54,19 @@ namespace PianoCompanion.Screens {
 				};
 
 				this.HidesBottomBarWhenPushed = false;
+				var save = new Action<int>[] { v => Song.Scale.Info.Tempo = v, v => Song.Scale.Info.OctaveInc = v, v => Song.Scale.Info.MeasureCount = v, v => Song.Scale.Info.WholeNoteMultiplyer = v,
+					v => Song.Scale.Info.VolumeSynthesizer = v, v => Song.Scale.Info.VolumeWholeNote = v, v => Song.Scale.Info.VolumeOneFromEcho = v, v => Song.Scale.Info.VolumeMetronome = v };
+				var numbers = Root.SelectMany(s => s.Elements).OfType<NumericElement>().ToArray();
+				for (int i = 0; i < numbers.Length; i++) {
+					var set = save[i];
+					numbers[i].ValueChanged += (s, e) => set(e.Value);
+				}
+				var switches = new Action<bool>[] { v => Song.Scale.Info.IsEchoOn = v, v => Song.Scale.Info.IsGlissandoOn = v, v => Song.Scale.Info.IsLegatoOn = v };
+				var checks = Root[2].Elements.OfType<CheckboxElement>().ToArray();
+				for (int i = 0; i < checks.Length; i++) {
+					var set = switches[i];
+					checks[i].Tapped += (s, e) => set(((CheckboxElement)s).Value);
+				}
 			}
 		}
 
@@ -59,10 +74,6 @@ namespace PianoCompanion.Screens {
 			if (Song == null)
 				return;
 			Song.EnsurePlayerStopped();
-		}
-
-		private void _player_TrackItemChanged(object sender, TrackItemChangedEventArgs e) {
-			((MainMenu)MainDialog.ViewController).Refresh(Song.Scale.Fingerings[0]);
 		}
 
 		private void Refresh()

@@ -53,6 +53,8 @@ namespace PianoCompanion.Screens
 				ScaleService.AddRemoveFavouriteScale(_scale.Id, favourite);
 				Refresh();
 			})));
+			root.Add(Section("Practice", new ActionElement("Practice", () => { Song.Scale = _scale; Song.Play(); }),
+				new ActionElement("Practice settings", () => NavigationController.PushViewController(new PracticeScaleDialog(_scale), true))));
 			if (_scale.IsCustom)
 				root[root.Count - 1].Add(new ActionElement("Edit custom scale", Edit));
 			Root = root;

@@ -1,0 +1,41 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using UIKit;
+using Xunit;
+
+namespace PianoCompanion.Tests
+{
+	public class PracticeTests
+	{
+		static string Open()
+		{
+			AppHost.Start(Path.Combine(Path.GetTempPath(), "pianocompanion-practice-" + Guid.NewGuid().ToString("N")));
+			TextHost.Execute("tap Scales Dictionary");
+			TextHost.Execute("tap Major | C D E F G A B");
+			return TextHost.Execute("tap Practice");
+		}
+
+		[Fact]
+		public void PracticeSettingsAreKeptWithinBoundsAndPlayed()
+		{
+			var sound = Open();
+			Assert.StartsWith("♪ on 60 127 at 0.000s\n♪ off 60 at 0.250s\n♪ on 62 127 at 0.500s\n", sound);
+
+			var screen = TextHost.Execute("tap Practice settings");
+			Assert.Matches(@"\] Tempo\s+\[UILabel\] 120\s[\s\S]*\] Octave\s+\[UILabel\] 5\s[\s\S]*\] Measures\s+\[UILabel\] 1\s[\s\S]*Legato \| off", screen);
+			TextHost.Execute("tap +");
+			TextHost.Execute("tap + #2");
+			foreach (var i in Enumerable.Range(0, 4))
+				screen = TextHost.Execute("tap + #3");
+			screen = TextHost.Execute("tap Legato");
+			Assert.Matches(@"\] Tempo\s+\[UILabel\] 121\s[\s\S]*\] Octave\s+\[UILabel\] 6\s[\s\S]*\] Measures\s+\[UILabel\] 4\s[\s\S]*Legato \| on", screen);
+
+			TextHost.Execute("back");
+			sound = TextHost.Execute("tap Practice");
+			Assert.StartsWith("♪ on 72 127 at 0.000s\n♪ off 72 at 0.496s\n♪ on 74 127 at 0.496s\n", sound);
+			Assert.Equal(4 * 14 + 1, Regex.Matches(sound, "♪ on").Count);
+		}
+	}
+}
