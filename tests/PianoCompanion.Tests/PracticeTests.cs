@@ -32,9 +32,11 @@ namespace PianoCompanion.Tests
 			screen = TextHost.Execute("tap Legato");
 			Assert.Matches(@"\] Tempo\s+\[UILabel\] 121\s[\s\S]*\] Octave\s+\[UILabel\] 6\s[\s\S]*\] Measures\s+\[UILabel\] 4\s[\s\S]*Legato \| on", screen);
 
+			TextHost.Execute("tap Scale: Major");
+			Assert.Contains("[UITableViewCell] Scale: Dorian\n", TextHost.Execute("tap C Dorian"));
 			TextHost.Execute("back");
 			sound = TextHost.Execute("tap Practice");
-			Assert.StartsWith("♪ on 72 127 at 0.000s\n♪ off 72 at 0.496s\n♪ on 74 127 at 0.496s\n", sound);
+			Assert.StartsWith("♪ on 72 127 at 0.000s\n♪ off 72 at 0.496s\n♪ on 74 127 at 0.496s\n♪ off 74 at 0.992s\n♪ on 76 127", sound);
 			Assert.Equal(4 * 14 + 1, Regex.Matches(sound, "♪ on").Count);
 		}
 	}

@@ -78,6 +78,8 @@ namespace PianoCompanion.Screens {
 
 		private void Refresh()
 		{
+			if (Root != null)
+				Root[3].Elements[0].Caption = "Scale: " + Song.Scale.Name;
 			ReloadData();
 		}
 
