@@ -303,7 +303,7 @@ namespace UIKit
 					return;
 				var item = bar.Owner.TopViewController?.NavigationItem;
 				Add (depth, v.GetType ().Name, bar.Owner.TopViewController?.Title ?? item?.Title, v);
-				foreach (var b in item?.RightBarButtonItems ?? new UIBarButtonItem[0])
+				foreach (var b in (item?.LeftBarButtonItems ?? new UIBarButtonItem[0]).Concat (item?.RightBarButtonItems ?? new UIBarButtonItem[0]))
 					Add (depth + 1, b.GetType ().Name, b.PrintText, b);
 				return;
 			}

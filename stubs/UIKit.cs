@@ -11,6 +11,7 @@ using Foundation;
 namespace UIKit
 {
 	public enum UIApplicationState { Active, Inactive, Background }
+	public enum UIImageRenderingMode { Automatic, AlwaysOriginal, AlwaysTemplate }
 	public enum UIUserInterfaceIdiom { Unspecified = -1, Phone, Pad }
 	public enum UIInterfaceOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeRight, LandscapeLeft }
 	public enum UIDeviceOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, FaceUp, FaceDown }
@@ -142,6 +143,7 @@ namespace UIKit
 		internal UIImage (string name, CGSize size) { Name = name; Size = size; }
 		public static UIImage FromBundle (string name) => new UIImage (name);
 		public static UIImage FromFile (string filename) => new UIImage (filename);
+		public UIImage ImageWithRenderingMode (UIImageRenderingMode mode) => this;
 		public CGImage CGImage => new CGImage { Name = Name };
 		public UIImage CreateResizableImage (UIEdgeInsets capInsets) => this;
 	}
@@ -508,6 +510,7 @@ namespace UIKit
 
 	public class UIBarButtonItem : NSObject
 	{
+		public UIBarButtonItem () { }
 		public UIBarButtonItem (UIImage image, UIBarButtonItemStyle style, EventHandler handler) { Image = image; Clicked += handler; }
 		public UIBarButtonItem (string title, UIBarButtonItemStyle style, EventHandler handler) { Title = title; Clicked += handler; }
 		public UIBarButtonItem (UIBarButtonSystemItem systemItem, EventHandler handler) { SystemItem = systemItem; Clicked += handler; }
@@ -524,6 +527,7 @@ namespace UIKit
 	{
 		public string Title { get; set; }
 		public UIBarButtonItem[] RightBarButtonItems { get; set; }
+		public UIBarButtonItem[] LeftBarButtonItems { get; set; }
 		public UIBarButtonItem RightBarButtonItem { get => RightBarButtonItems?.FirstOrDefault (); set => RightBarButtonItems = value == null ? null : new[] { value }; }
 		public void SetRightBarButtonItems (UIBarButtonItem[] items, bool animated) => RightBarButtonItems = items;
 	}
@@ -632,6 +636,7 @@ namespace UIKit
 
 		public UIViewController () { }
 		public UIViewController (string nibName, NSBundle bundle) { }
+		public NSObject TransitioningDelegate { get; set; }
 
 		public UIView View {
 			get {

@@ -58,7 +58,9 @@ namespace PianoCompanion
 			container.Register(workspace.ChordService);
 			container.Register(workspace.ScaleService);
 			container.Register(new StaffScripts(workspace.ChordService, workspace.ScaleService, serializer));
-			var player = new IOS5PlusPlayer(null, settings);
+			var midiKeyboard = new MidiKeyboardService(localization, workspace);
+			container.Register(midiKeyboard);
+			var player = new IOS5PlusPlayer(midiKeyboard, settings);
 			container.Register<Player>(player);
 			PianoCompanion.Controls.PianoSounds.Player = player;
 			container.Register<IZendelixManager>(new ZendelixManager());

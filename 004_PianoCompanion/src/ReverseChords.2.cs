@@ -1,6 +1,5 @@
 using UIKit;
 using MonoTouch.Dialog;
-using PianoCompanion.Converters;
 using PianoCompanion.Engine.Services;
 using Zendelix;
 using System.Timers;
@@ -33,7 +32,7 @@ namespace PianoCompanion
                 [MethodImpl(MethodImplOptions.NoInlining)]
                 public static void RegisterClassForCellReuse(UITableView tableView)
 				{
-					tableView.RegisterClassForCellReuse( typeof(ChordLookupCell), new NSString ("CellReverseChord"));
+					tableView.RegisterClassForCellReuse( typeof(UITableViewCell), new NSString ("CellReverseChord"));
 				}
 
                 [MethodImpl(MethodImplOptions.NoInlining)]

@@ -1,12 +1,13 @@
 using CoreGraphics;
 using Foundation;
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using PianoCompanion.Controls;
 using PianoCompanion.Engine.Services;
 using PianoCompanion.Screens;
 using UIKit;
 using Zendelix.Controls;
-using PianoCompanion.Services;
 using PianoCompanion.Helper;
 using Zendelix.Services;
 using Zendelix.Engine;
@@ -27,13 +28,14 @@ namespace PianoCompanion
         private UIActionSheet optionsSheet;
         private bool _selectMode;
         private Action<Chord> _chordSelected;
-        private Throttle<Chord> _refreshChordsThrottle;
+        private readonly SortedSet<int> _keysDown = new SortedSet<int>();
 
         public Action<Chord> ChordSelected
         {
             set
             {
                 _chordSelected = value;
+                _selectMode = value != null;
             }
         }
         private static bool UserInterfaceIdiomIsPhone
@@ -98,6 +100,8 @@ namespace PianoCompanion
         }
         private void UndoButtonHandler(object sender, EventArgs e)
         {
+            _keysDown.Clear();
+            RefreshChords();
         }
         private void AddCustomChordsDialogHandler(object sender, EventArgs e)
         {
@@ -133,29 +137,39 @@ namespace PianoCompanion
                         Image = UIImage.FromFile("ic_undo.png").ImageWithRenderingMode(UIImageRenderingMode.AlwaysOriginal)
                     }
                 };
+                NavigationItem.LeftBarButtonItems[0].Clicked += UndoButtonHandler;
             }
 
-            _refreshChordsThrottle = new Throttle<Chord>(TimeSpan.FromMilliseconds(500));
-            _refreshChordsThrottle.Execute += (chord) =>
-            {
-                RefreshChords(chord);
-            };
-
-            _container = SplitContainer as ChordsSplitView;
+            _container = new ChordsSplitView(IsIphone);
 
             _chordsFilter = new ChordsFilter();
-            _vcPiano = new VCPiano(Workspace.Instance.AppSettings);
-            _vcPiano.PianoKeyPressed += PianoKeyPressedHandler;
+            _vcPiano = new VCPiano();
+            _vcPiano.KeyPressed += PianoKeyPressedHandler;
 
             _chordChooser = new ChordChooser(_chordsFilter, _vcPiano);
             _chordChooser.SelectionChanged += HandleNoteChanged;
 
             if (InSplitController)
             {
-                _container.PianoViewController = this._vcPiano;
-                _container.FilterControl = _chordsFilter;
-                _container.ControlsRows = 4;
-                _container.MiddlePanelNavController.BaseViewList.Add(_chordChooser);
+                _container.Chord = new Chord();
+                _container.LibraryItem = new LibraryItem(null, null);
+                _container.DetailsViewController = new ChordInfo(_container);
+                AddChildViewController(_container);
+                _container.View.Frame = View.Bounds;
+                View.AddSubviews(_container.View, _chordChooser.View);
+                _container.View.Hidden = true;
+                _btnStrictSearch = new UIButton(new CGRect(0, 680, 320, 20));
+                _btnStrictSearch.SetTitle("Search options".LocalizedString(), UIControlState.Normal);
+                _btnStrictSearch.TouchDown += StrictSearchTouchDownHandler;
+                _chordChooser.View.AddSubview(_btnStrictSearch);
+                optionsSheet = new UIActionSheet(null, null, "Cancel".LocalizedString(), null, "Strict search".LocalizedString(), "Partial search".LocalizedString());
+                optionsSheet.Clicked += (s, e) =>
+                {
+                    if (e.ButtonIndex > 1) return;
+                    MainServices.mainServices.Settings.IsStrictSearch = e.ButtonIndex == 0;
+                    RefreshChords();
+                };
+                Container.Instance.Get<MidiKeyboardService>().NoteChanged += MidiNoteChanged;
             }
             else
             {
@@ -167,7 +181,7 @@ namespace PianoCompanion
         }
         private void StrictSearchTouchDownHandler(object sender, EventArgs e)
         {
-            optionsSheet.ShowFromRect(new CGRect((nfloat)(Workspace.Instance.Context.MetricUtils.ScreenWidth - 150), 5, 150, 30), View, true);
+            optionsSheet.ShowFromRect(new CGRect(View.Bounds.Width - 150, 5, 150, 30), View, true);
         }
         public sealed override void ViewDidLayoutSubviews()
         {
@@ -177,8 +191,22 @@ namespace PianoCompanion
         {
         }
 
+        /// <summary>A key touched is pressed, or released when it was down.</summary>
         private void PianoKeyPressedHandler(int noteId)
         {
+            if (!_keysDown.Remove(noteId))
+                _keysDown.Add(noteId);
+            RefreshChords();
+        }
+
+        /// <summary>A MIDI keyboard's key: MIDI note 48 is the keyboard's first key.</summary>
+        private void MidiNoteChanged(object sender, NoteChangedEventArgs e)
+        {
+            if (e.IsOn)
+                _keysDown.Add(e.MidiCode - 48);
+            else
+                _keysDown.Remove(e.MidiCode - 48);
+            RefreshChords();
         }
 
         private void HandleNoteChanged(object sender, NoteChangedEventArgs e)
@@ -186,10 +214,9 @@ namespace PianoCompanion
             Chord chordToSelect = e.Chord;
             if (!_selectMode || _chordSelected == null)
             {
-                PianoCompanion.Helper.Test.MeasureTime(nameof(ChordNoteSelectedDictionary), delegate
-                {
-                    NotifyPropertyChanged(nameof(ChordNoteSelectedDictionary));
-                });
+                _container.View.Hidden = !ChordService.HasOrCanBuy(chordToSelect);
+                if (!_container.View.Hidden)
+                    (_container.RightViewController as ChordInfo)?.ShowChordInfo(chordToSelect, false);
                 if (IsIphone && NavigationController != null && chordToSelect != null)
                 {
                     NavigationController.TransitioningDelegate = null;
@@ -204,10 +231,7 @@ namespace PianoCompanion
 
         public sealed override void UnbindEvents()
         {
-            if (_refreshChordsThrottle != null)
-            {
-                _refreshChordsThrottle.Execute = null;
-            }
+            Container.Instance.Get<MidiKeyboardService>().NoteChanged -= MidiNoteChanged;
         }
         private void UpdateLayout()
         {
@@ -223,10 +247,14 @@ namespace PianoCompanion
         private void ChordsFilterChanged()
         {
             _chordChooser.ResetChords();
+            RefreshChords();
         }
 
+        /// <summary>Shows the keys down on the keyboard and lists the chords they form, as the strict-search option says.</summary>
         public void RefreshChords(Chord chordToSelect = null)
         {
+            _vcPiano.SelectedNotes = _keysDown.ToList();
+            _chordChooser.Chords = ChordService.FindChordsByNotes(_keysDown, MainServices.mainServices.Settings.IsStrictSearch, _chordsFilter.FilterMode);
         }
 
         public void Reload()

@@ -34,6 +34,16 @@ namespace PianoCompanion.Controls
 			table.Superview?.AddSubview (this);
 		}
 
+		/// <summary>A filter alone, over a list its owner fills: a change of mode raises ChordsFilterChanged.</summary>
+		public ChordsFilter () : this (new CGRect (0, 0, 320, 32), null)
+		{
+			_refreshNeeded = () => ChordsFilterChanged?.Invoke ();
+			_filterMode = (ChordsFilterMode)MainServices.mainServices.Settings.ChordsFilterMode;
+			_chordsFilter.SelectedSegment = Array.IndexOf (RuntimeStringDictionary.CHORDS_FILTER_MODES, _filterMode);
+		}
+
+		public event Action ChordsFilterChanged;
+
 		static ChordService ChordService {
 			get { return Container.Instance.Get<ChordService> (); }
 		}

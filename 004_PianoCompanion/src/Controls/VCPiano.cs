@@ -368,8 +368,6 @@ namespace PianoCompanion.Controls
                             if (!this._clickable) return;
                             if (this._mode == PianoMode.Hide || this._mode == PianoMode.Dimmed) return;
                             PianoSounds.PlayNote((int)key.Tag);
-
-                            if (this._keyPressed != null) this._keyPressed((int)key.Tag);
                         };
                     else
                         key.TouchDown += delegate (object o, EventArgs en)

@@ -11,6 +11,12 @@ namespace PianoCompanion.Helper
             IsOn = isOn;
         }
 
+        public NoteChangedEventArgs()
+        {
+        }
+
+        /// <summary>The chord chosen, for a chord list's selection.</summary>
+        public PianoCompanion.Engine.Services.Chord Chord { set; get; }
         public int Note { set; get; }
         public int MidiCode { set; get; }
         public int Velocity { set; get; }

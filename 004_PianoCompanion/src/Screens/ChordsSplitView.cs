@@ -36,6 +36,8 @@ namespace PianoCompanion.Screens
         }
 
         public Chord SelectedChord { get { return null; } }
+        public bool InSplitViewController { get { return true; } }
+        public PianoCompanion.Controls.ChordChooser ChordChooser { get; set; }
 
         public Chord Chord { get; set; }
         public Library Library { get; set; }

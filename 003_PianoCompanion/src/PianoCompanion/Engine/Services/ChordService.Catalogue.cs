@@ -65,6 +65,17 @@ namespace PianoCompanion.Engine.Services {
 				.Where (c => c.Name.IndexOf (text ?? "", StringComparison.OrdinalIgnoreCase) >= 0 || c.ChordGroupIntervalsString.IndexOf (text ?? "", StringComparison.OrdinalIgnoreCase) >= 0).ToList ();
 		}
 
+		/// <summary>Catalogue chords of the filter mode that hold every given pitch class (strict: those and no other);
+		/// chords on the first pitch class come first, then on each semitone above it.</summary>
+		public List<Chord> FindChordsByNotes (IEnumerable<int> pitchClasses, bool strict, ChordsFilterMode mode = ChordsFilterMode.All)
+		{
+			var pcs = pitchClasses.Select (p => (p % 12 + 12) % 12).Distinct ().ToList ();
+			if (pcs.Count < 2)
+				return new List<Chord> ();
+			return Enumerable.Range (0, 12).SelectMany (r => GetChords ((pcs [0] + r) % 12, mode))
+				.Where (c => pcs.All (c.Notes.Contains) && (!strict || c.Notes.Distinct ().Count () == pcs.Count)).ToList ();
+		}
+
 		readonly HashSet<string> unlocked = new HashSet<string> ();
 
 		/// <summary>Triads and sevenths are free; the extended chords need the Chords Pro product, or an unlock for a watched video.</summary>

@@ -137,7 +137,7 @@ namespace PianoCompanion.Engine.Services
       set { _isFirstRun = value; }
     }
 
-    public bool IsStrictSearch { set { _isStrictSearch = value; } }
+    public bool IsStrictSearch { get { return _isStrictSearch; } set { _isStrictSearch = value; } }
 
     public bool IsSimplifiedDegrees { set { _isSimplifiedDegrees = value; } }
 
