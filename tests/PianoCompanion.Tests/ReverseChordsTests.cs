@@ -1,0 +1,122 @@
+using System.Collections.Generic;
+using System.Linq;
+using PianoCompanion.Engine;
+using PianoCompanion.Engine.Services;
+using PianoCompanion.Helper;
+using UIKit;
+using Xunit;
+
+namespace PianoCompanion.Tests
+{
+	public class ReverseChordsTests
+	{
+		// The reverse lookup's keyboard comes first in the print while no details show: white keys C D E F G A B C…, black C♯ D♯ F♯ G♯ B♭…
+		const string C = "tap assets/Key_White_0.png", E = "tap assets/Key_White_0.png#3", G = "tap assets/Key_White_0.png#5", Bb = "tap assets/Key_Black_0.png#5";
+
+		static string Open()
+		{
+			AppHost.Start();
+			return TextHost.Execute("tap Reverse Chord Lookup");
+		}
+
+		static List<string> Rows(string screen) => screen.Split('\n').Where(l => l.Contains("[UITableViewCell]")).Select(l => l.Trim().Substring("[UITableViewCell] ".Length)).ToList();
+
+		static List<string> Find(bool strict, ChordsFilterMode mode, params int[] notes) =>
+			Zendelix.Services.Container.Instance.Get<ChordService>().FindChordsByNotes(notes, strict, mode).Select(c => c.Name).ToList();
+
+		[Fact]
+		public void OpensWithTheKeyboardAndAnEmptyList()
+		{
+			var screen = Open();
+
+			Assert.Contains("[VCPiano]", screen);
+			Assert.Contains("[ChordsFilter]", screen);
+			Assert.Empty(Rows(screen));
+		}
+
+		[Fact]
+		public void KeysPressedListTheChordsTheyForm()
+		{
+			Open();
+			Assert.Contains("♪ on 48 100", TextHost.Execute(C));
+			Assert.Contains("♪ on 52 100", TextHost.Execute(E));
+			var screen = TextHost.Execute(G);
+			Assert.Contains("♪ on 55 100", screen);
+			Assert.Equal("C | C E G", Rows(screen)[0]);
+			Assert.Contains("Am7 | A C E G", Rows(screen));
+
+			Assert.Equal("C7 | C E G B♭", Rows(TextHost.Execute(Bb))[0]);
+			Assert.Equal("C | C E G", Rows(TextHost.Execute(Bb))[0]);
+			TextHost.Execute("tap Search options");
+			Assert.Equal(new[] { "C | C E G" }, Rows(TextHost.Execute("tap Strict search")));
+			Assert.Empty(Rows(TextHost.Execute("tap ic_undo.png")));
+		}
+
+		[Fact]
+		public void OneKeyOrKeysOfNoChordListNothing()
+		{
+			Open();
+			var screen = TextHost.Execute(C);
+			Assert.Empty(Rows(screen));
+			TextHost.Execute("tap assets/Key_Black_0.png");
+			screen = TextHost.Execute("tap assets/Key_White_0.png#2");
+			Assert.Empty(Rows(screen));
+			Assert.DoesNotContain("!", screen);
+		}
+
+		[Fact]
+		public void FoundChordShowsItsDetailsOrReturnsToTheCaller()
+		{
+			Open();
+			TextHost.Execute(C); TextHost.Execute(E); TextHost.Execute(G);
+			var screen = TextHost.Execute("tap Am7");
+			Assert.Contains("Name: Am7 (A minor seventh)", screen);
+			Assert.Contains("Notes: A C E G", screen);
+
+			var nav = (UINavigationController)UIApplication.SharedApplication.KeyWindow.RootViewController;
+			Chord chosen = null;
+			var chooser = new ReverseChords { ChordSelected = c => chosen = c };
+			nav.PushViewController(chooser, false);
+			TextHost.Execute("midi 90 3C 64"); TextHost.Execute("midi 90 40 64"); TextHost.Execute("midi 90 43 64");
+			TextHost.Execute("tap C | C E G");
+			Assert.Equal("C", chosen.Name);
+			Assert.NotSame(chooser, nav.TopViewController);
+		}
+
+		[Fact]
+		public void MidiKeyboardPressesAndReleasesKeys()
+		{
+			Open();
+			TextHost.Execute("midi 90 3C 64");
+			TextHost.Execute("midi 90 40 64");
+			Assert.Equal("C | C E G", Rows(TextHost.Execute("midi 90 43 64"))[0]);
+			Assert.Equal("Em | E G B", Rows(TextHost.Execute("midi 80 3C 00"))[0]);
+		}
+
+		[Fact]
+		public void MidiStatusByteTellsNoteOnFromNoteOff()
+		{
+			AppHost.Start();
+			var events = new List<NoteChangedEventArgs>();
+			Zendelix.Services.Container.Instance.Get<MidiKeyboardService>().NoteChanged += (s, e) => events.Add(e);
+			TextHost.Execute("midi 91 3C 64");
+			TextHost.Execute("midi 90 3C 00");
+			TextHost.Execute("midi 80 3C 40");
+
+			Assert.Equal(new[] { true, false, false }, events.Select(e => e.IsOn));
+			Assert.All(events, e => Assert.Equal(60, e.MidiCode));
+		}
+
+		[Fact]
+		public void SearchFromNotesExactOrPartial()
+		{
+			AppHost.Start();
+			Assert.Equal(new[] { "C" }, Find(true, ChordsFilterMode.All, 7, 4, 0, 12));
+			Assert.Equal(new[] { "C7" }, Find(true, ChordsFilterMode.All, 0, 4, 7, 10));
+			Assert.Equal(new[] { "C7", "C9", "C11", "C13" }, Find(false, ChordsFilterMode.All, 0, 4, 7, 10));
+			Assert.Equal(new[] { "Am7", "Am9", "Am11", "Am13" }, Find(false, ChordsFilterMode.All, 9, 0, 4, 7).Take(4));
+			Assert.Equal(new[] { "C", "Am" }, Find(false, ChordsFilterMode.Major | ChordsFilterMode.Minor, 0, 4));
+			Assert.Empty(Find(false, ChordsFilterMode.All, 0));
+		}
+	}
+}
