@@ -107,6 +107,7 @@ namespace PianoCompanion.Tests
 		[Fact]
 		public void ThrottleRunsOnceWithTheLatestValueAfterTheDelay()
 		{
+			SynchronizationContext.SetSynchronizationContext(null);
 			var runs = new System.Collections.Concurrent.ConcurrentQueue<int>();
 			var throttle = new Throttle<int>(runs.Enqueue, 100);
 			throttle.Parameter = 1;

@@ -297,6 +297,7 @@ namespace PianoCompanion.Screens
 			_controllers[MenuItemType.ScaleLookup] = new Scales();
 			_controllers[MenuItemType.CircleOfFifths] = new CircleOfFifths();
 			_controllers[MenuItemType.ReverseScaleLookup] = new ReverseScales();
+			_controllers[MenuItemType.ReverseChordLookup] = new ReverseChords();
 
 			// Must run after _container exists, because the cells are added to it as subviews.
 			InitButtons();
