@@ -95,6 +95,11 @@ namespace Foundation
 		public string Name { get; set; }
 	}
 
+	public class NSIndexSet : NSObject
+	{
+		public NSIndexSet (nuint index) { }
+	}
+
 	public class NSIndexPath : NSObject
 	{
 		public nint Section { get; private set; }

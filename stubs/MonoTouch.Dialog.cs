@@ -27,6 +27,7 @@ namespace MonoTouch.Dialog
 		}
 
 		public virtual void Selected (DialogViewController dvc, UITableView tableView, NSIndexPath path) { }
+		public virtual void OnTap (DialogViewController dvc, UITableView tableView, NSIndexPath path) { }
 		public void Dispose () { Dispose (true); }
 		protected virtual void Dispose (bool disposing) { }
 	}
@@ -46,6 +47,10 @@ namespace MonoTouch.Dialog
 			Elements.Add (element);
 		}
 		public void Insert (int index, Element element) { element.Parent = this; Elements.Insert (index, element); }
+		public void Add (IEnumerable<Element> elements) => AddAll (elements);
+		public Element this[nint index] => Elements[(int)index];
+		public void RemoveAt (nint index) => Elements.RemoveAt ((int)index);
+		public void Clear () => Elements.Clear ();
 		public void AddAll (IEnumerable<Element> elements) { foreach (var e in elements) Add (e); }
 		public void AddAll (Element element) => Add (element);
 	}
@@ -53,6 +58,9 @@ namespace MonoTouch.Dialog
 	public class StringElement : Element
 	{
 		public StringElement (string caption) : base (caption) { }
+		public StringElement (string caption, Action tapped) : base (caption) { _tapped = tapped; }
+		readonly Action _tapped;
+		public override void Selected (DialogViewController dvc, UITableView tableView, NSIndexPath path) => _tapped?.Invoke ();
 	}
 
 	// A choice among the rows of its section: a tap selects it.
@@ -92,7 +100,7 @@ namespace MonoTouch.Dialog
 		public RootElement (string caption) : base (caption) { }
 		public List<Section> Sections { get; } = new List<Section> ();
 		public int Count => Sections.Count;
-		public Section this[int index] => Sections[index];
+		public Section this[nint index] => Sections[(int)index];
 		public void Add (Section section)
 		{
 			section.Parent = this;

@@ -28,6 +28,7 @@ namespace UIKit
 	[Flags] public enum UIAccessibilityTrait : long { None = 0, Button = 1, Link = 2, Image = 4, Selected = 8, PlaysSound = 16, KeyboardKey = 32, StaticText = 64 }
 	public enum UITableViewCellStyle { Default, Value1, Value2, Subtitle }
 	public enum UITableViewCellEditingStyle { None, Delete, Insert }
+	public enum UITableViewRowAnimation { Fade, Right, Left, Top, Bottom, None, Middle, Automatic = 100 }
 	public enum UITableViewStyle { Plain, Grouped }
 	public enum UIReturnKeyType { Default, Go, Google, Join, Next, Route, Search, Send, Yahoo, Done }
 	public enum UIKeyboardType { Default, ASCIICapable, NumbersAndPunctuation, Url, NumberPad, PhonePad, NamePhonePad, EmailAddress }
@@ -204,6 +205,7 @@ namespace UIKit
 		public UIView[] Subviews => _subviews.ToArray ();
 		public UIColor BackgroundColor { get; set; }
 		public bool Hidden { get; set; }
+		public bool AccessibilityElementsHidden { get; set; }
 		public nfloat Alpha { get; set; } = 1;
 		public virtual bool UserInteractionEnabled { get; set; } = true;
 		public bool MultipleTouchEnabled { get; set; }
@@ -511,6 +513,9 @@ namespace UIKit
 		public UIBarButtonItem (UIImage image, UIBarButtonItemStyle style, EventHandler handler) { Image = image; Clicked += handler; }
 		public UIBarButtonItem (string title, UIBarButtonItemStyle style, EventHandler handler) { Title = title; Clicked += handler; }
 		public UIBarButtonItem (UIBarButtonSystemItem systemItem, EventHandler handler) { SystemItem = systemItem; Clicked += handler; }
+		public UIBarButtonItem (UIBarButtonSystemItem systemItem) { SystemItem = systemItem; }
+		public string AccessibilityValue { get; set; }
+		public UIEdgeInsets ImageInsets { get; set; }
 		public string Title { get; set; }
 		public UIImage Image { get; set; }
 		public UIBarButtonSystemItem? SystemItem { get; }
@@ -650,9 +655,10 @@ namespace UIKit
 			}
 		}
 		public bool IsViewLoaded => _view != null;
+		public void LoadViewIfNeeded () => _ = View;
 		public UIView ViewIfLoaded => _view;
 		public virtual string Title { get; set; }
-		public UINavigationItem NavigationItem => _navigationItem ??= new UINavigationItem ();
+		public virtual UINavigationItem NavigationItem => _navigationItem ??= new UINavigationItem ();
 		public UIViewController ParentViewController => _parent;
 		public UIViewController[] ChildViewControllers => _children.ToArray ();
 		public UIViewController PresentedViewController { get; private set; }
@@ -852,6 +858,9 @@ namespace UIKit
 		public NSIndexPath IndexPathForSelectedRow { get; private set; }
 		public void SelectRow (NSIndexPath indexPath, bool animated, UITableViewScrollPosition scrollPosition) => IndexPathForSelectedRow = indexPath;
 		public void DeselectRow (NSIndexPath indexPath, bool animated) => IndexPathForSelectedRow = null;
+		public bool Editing { get; set; }
+		public void SetEditing (bool editing, bool animated) => Editing = editing;
+		public void ReloadSections (NSIndexSet sections, UITableViewRowAnimation animation) => ReloadData ();
 		public void ScrollToRow (NSIndexPath indexPath, UITableViewScrollPosition atScrollPosition, bool animated) { }
 	}
 

@@ -21,6 +21,19 @@ namespace Zendelix.Controls
 			_leftItems = actions.Select (a => new UIBarButtonItem (a.Image, UIBarButtonItemStyle.Plain, a.Handler)).ToArray ();
 		}
 
+		public enum BarMode { Done, Edit }
+
+		public BarButtonManager (UINavigationItem item, UIViewController controller) : this (item, controller.View, null) { }
+
+		public bool LeftItemsSupplementBackButton { get; set; }
+		public UIBarButtonItem EditButton { get; set; }
+		public UIBarButtonItem DoneButton { get; set; }
+
+		public void Init (string name, BarMode mode, bool visible, UIBarButtonItem add, bool editing)
+		{
+			_navigationItem.RightBarButtonItems = editing ? new[] { add, mode == BarMode.Edit ? DoneButton : EditButton } : new[] { add };
+		}
+
 		public void OnDoneTrigger ()
 		{
 			Staff = null;
@@ -84,5 +97,8 @@ namespace Zendelix.Lexis
 		public const string CutStaff = "Staff";
 		public const string Saved = "Saved";
 		public const string ChordSaved = "Chord saved";
+		public const string UserTitle = "Your Song Folders";
+		public const string LibraryDeleted = "deleted";
+		public const string EmptyName = "Enter a name";
 	}
 }

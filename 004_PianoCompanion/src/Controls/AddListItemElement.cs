@@ -2,7 +2,6 @@ using System;
 using CoreGraphics;
 using Foundation;
 using MonoTouch.Dialog;
-using PianoCompanion.Engine.Strings;
 using UIKit;
 
 namespace PianoCompanion.Controls {

@@ -7,14 +7,6 @@ namespace PianoCompanion.Screens
     // The chord details open these screens; their own jobs come with later issues, which replace these
     // stand-ins (UserLibrary.cs, the chord editors, the accidental dialog, the custom chords screen).
 
-    public sealed class UserLibrary : UIViewController
-    {
-        public UserLibrary(bool forSelect) { }
-        public event LibrarySelectedHandler Selected;
-        public void OnSelected(Library library) { Selected?.Invoke(library); }
-        public void Refresh() { }
-    }
-
     public sealed class EditChordTitle : UIViewController
     {
         public Chord ChordItem { get; set; }

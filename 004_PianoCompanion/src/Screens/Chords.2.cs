@@ -331,9 +331,8 @@ namespace PianoCompanion.Screens
 
             ve.Selected += j =>
             {
-                UpdateChords(true);
-
                 Library = j;
+                UpdateChords(true);
                 LibraryItem = ChordsContainer.LibraryItem;
 
                 var alertLayout = new Zendelix.Controls.InfoAlert()

@@ -295,6 +295,7 @@ namespace PianoCompanion.Screens
 			_controllers[MenuItemType.Piano] = new PianoRoll();
 			_controllers[MenuItemType.ChordLookup] = new Chords();
 			_controllers[MenuItemType.ScaleLookup] = new Scales();
+			_controllers[MenuItemType.UserLibrary] = new UserLibrary(false);
 
 			// Must run after _container exists, because the cells are added to it as subviews.
 			InitButtons();

@@ -2,15 +2,13 @@
 
 using System;
 using UIKit;
-using PianoCompanion.Engine.Mt;
 using PianoCompanion.Engine.Services;
-using PianoCompanion.Engine.Song;
 
 #endregion
 
 namespace PianoCompanion.Screens
 {
-    public sealed class UserLibrariesChordsSplitView : BaseSplitViewController
+    public sealed partial class UserLibrariesChordsSplitView : BaseSplitViewController
     {
 		#region Public Properties
 		UserLibrariesChordsDetails _details;
@@ -38,7 +36,7 @@ namespace PianoCompanion.Screens
 
 		#region Sub Viewcontrollers
 
-		public sealed class UserLibrariesChordsDetails : BaseUIViewController
+		public sealed partial class UserLibrariesChordsDetails : BaseUIViewController
 		{
 			UserLibrariesChordsSplitView _parent;
 			LibraryItemType _type;

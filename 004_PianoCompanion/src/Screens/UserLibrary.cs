@@ -78,8 +78,8 @@ namespace PianoCompanion.Screens
 
             TableView.BackgroundView = null;
             TableView.SetEditing(false, true);
-            View.BackgroundColor = Zendelix.Settings.ZendelixTheme.BackgroundColor;
-            TableView.SeparatorColor = Zendelix.Settings.ZendelixTheme.BackgroundPanelColor;
+            View.BackgroundColor = ZendelixTheme.BackgroundColor;
+            TableView.SeparatorColor = ZendelixTheme.BackgroundPanelColor;
 
             var libraries = Library.Libraries;
 
@@ -118,6 +118,7 @@ namespace PianoCompanion.Screens
         private void AddNewRow()
         {
             var alert = new EditUserLibraryDialog(Zendelix.Lexis.Library.UserTitle, AddCompleted);
+            NavigationController.PushViewController(alert, true);
         }
 
         private void ConfigDone(DialogViewController viewController)
@@ -260,16 +261,6 @@ namespace PianoCompanion.Screens
                 public void Update(Library c, UITableView tableView)
                 {
                     Library = c;
-                    if (m_detailText != null)
-                    {
-                        var r = Controller.NavigationController.NavigationBar.Frame;
-                        var y = GetHeight(tableView);
-                        var size = y * tableView.RowsInSection(tableView.NumberOfSections()
-                            == 2 ? 1 : tableView.NumberOfSections() == 3 ? 2 : 0);
-                        var kb = new CoreGraphics.CGRect(size + (r.Height * 2) + r.Height,
-                            0, tableView.Bounds.Width - size, y);
-                        m_detailText.RelocateView(kb);
-                    }
                 }
 
                 [Export("Export:")]

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace PianoCompanion.Engine.Services
 {
-  public sealed class Library
+  public sealed partial class Library
   {
     #region Data
 
@@ -31,6 +31,7 @@ namespace PianoCompanion.Engine.Services
 
     public string Name
     {
+      get { return _name; }
       set
       {
         _name = value;
@@ -39,6 +40,7 @@ namespace PianoCompanion.Engine.Services
 
     public List<LibraryItem> Items
     {
+      get { return _items; }
       set
       {
         _items = value;
@@ -49,23 +51,23 @@ namespace PianoCompanion.Engine.Services
 
     #region Ctor
 
-    public Library (string name) { }
+    public Library (string name) { _name = name; _items = new List<LibraryItem> (); }
 
     #endregion
 
     #region Methods
 
-    public void Add (LibraryItem item) { }
+    public void Add (LibraryItem item) { _items.Add (item); Changed (); }
 
-    public void UpdateItem (LibraryItem item, Chord chord) { }
+    public void UpdateItem (LibraryItem item, Chord chord) { Add (new LibraryItem (chord.Name, chord)); }
 
-    public void RemoveAt (int index) { }
+    public void RemoveAt (int index) { _items.RemoveAt (index); Changed (); }
 
-    public void MoveUp (int index) { }
+    public void MoveUp (int index) { if (index > 0) Swap (index, index - 1); }
 
-    public void MoveDown (int index) { }
+    public void MoveDown (int index) { if (index < _items.Count - 1) Swap (index, index + 1); }
 
-    public void RemoveById (int id) { }
+    public void RemoveById (int id) { _items.RemoveAll (i => i.Id == id); Changed (); }
 
     #endregion
   }

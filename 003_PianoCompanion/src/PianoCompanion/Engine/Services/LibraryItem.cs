@@ -23,6 +23,7 @@ namespace PianoCompanion.Engine.Services
 
     public string Name
     {
+      get { return _name; }
       set
       {
         _name = value;
@@ -31,6 +32,7 @@ namespace PianoCompanion.Engine.Services
 
     public int Id
     {
+      get { return _id; }
       set
       {
         _id = value;
@@ -81,6 +83,7 @@ namespace PianoCompanion.Engine.Services
 
     public LibraryItemType Type
     {
+      get { return _type; }
       set
       {
         _type = value;
@@ -95,11 +98,14 @@ namespace PianoCompanion.Engine.Services
     {
       _name = name;
       Chord = chord;
+      _type = LibraryItemType.Chord;
     }
 
     public LibraryItem (Scale scale)
     {
       Scale = scale;
+      _name = scale.Name;
+      _type = LibraryItemType.Scale;
     }
 
     #endregion

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Xml.Serialization;
 
 using Zendelix.Services;
@@ -36,12 +37,27 @@ namespace PianoCompanion.Engine.Services
 
     #region Methods
 
+    public static string FilePath => System.IO.Path.Combine (System.Environment.GetFolderPath (System.Environment.SpecialFolder.MyDocuments), "libraries.json");
+
+    public string Path { get; private set; }
+
     public void Load ()
     {
+      Path = FilePath;
+      var stored = System.IO.File.Exists (Path) ? System.Text.Json.JsonSerializer.Deserialize<Dictionary<string, string[]>[]> (System.IO.File.ReadAllText (Path)) : new Dictionary<string, string[]>[0];
+      _libraries = new List<Library> ();
+      foreach (var d in stored) {
+        var library = new Library (d ["Name"] [0]);
+        foreach (var key in d ["Chords"])
+          library.Items.Add (new LibraryItem (null, new Chord { Key = key }));
+        _libraries.Add (library);
+      }
     }
 
     public void Save ()
     {
+      var stored = _libraries.Select (l => new Dictionary<string, string[]> { ["Name"] = new[] { l.Name }, ["Chords"] = l.Items.Where (i => i.Chord != null).Select (i => i.Chord.Key).ToArray () });
+      System.IO.File.WriteAllText (Path, System.Text.Json.JsonSerializer.Serialize (stored));
     }
 
     #endregion
