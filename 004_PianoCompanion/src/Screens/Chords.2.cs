@@ -344,7 +344,7 @@ namespace PianoCompanion.Screens
 
             };
 
-            if (NavigationController.ViewControllers.Length == 2)
+            if (NavigationController.ViewControllers.Length == 2 && NavigationController.TopViewController == this)
             {
                 SelectMode = false;
                 ChordItem.LookupRootNote = Track.Instance.Scale.RootNote;

@@ -197,7 +197,7 @@ namespace PianoCompanion.Screens
 		}
 
 		BarButtonManager m_barButtonManager {
-			get { return _barButtons ?? (_barButtons = new BarButtonManager (NavigationItem, null, "Cancel".LocalizedString ())); }
+			get { return _barButtons ?? (_barButtons = new BarButtonManager ((TopContainer ?? this).NavigationItem, null, "Cancel".LocalizedString ())); }
 			set { _barButtons = value; }
 		}
 

@@ -96,7 +96,7 @@ namespace PianoCompanion.Engine.Services
 
     public LibraryItem (string name, Chord chord)
     {
-      _name = name;
+      _name = name ?? chord?.Name;
       Chord = chord;
       _type = LibraryItemType.Chord;
     }
