@@ -68,7 +68,11 @@ namespace PianoCompanion.Screens
                 else if (screen.Editing)
                     OnTap(dvc, tableView, path);
                 else
-                    screen.NavigationController.PushViewController(new UserLibrariesChordsSplitView(Library), true);
+                {
+                    var split = new UserLibrariesChordsSplitView(Library);
+                    split.NavigationItem.RightBarButtonItem = new UIBarButtonItem("Export", UIBarButtonItemStyle.Plain, (s, e) => screen.ExportChords(Library));
+                    screen.NavigationController.PushViewController(split, true);
+                }
             }
 
             public override void OnTap(DialogViewController dvc, UITableView tableView, NSIndexPath path)
@@ -248,6 +252,7 @@ namespace PianoCompanion.Screens
         public ChordInfo(Chord chord)
         {
             ChordItem = chord;
+            LibraryItem = new LibraryItem(chord.Name, chord);
         }
     }
 }
