@@ -1,0 +1,120 @@
+using System;
+using System.IO;
+using PianoCompanion.Engine.Services;
+using UIKit;
+using Xunit;
+
+namespace PianoCompanion.Tests
+{
+	public class UserLibraryTests
+	{
+		static string Folder() => Path.Combine(Path.GetTempPath(), "pianocompanion-libraries-" + Guid.NewGuid().ToString("N"));
+
+		static string Open(string folder, params string[] names)
+		{
+			AppHost.Start(folder);
+			var screen = TextHost.Execute("tap Your Song Folders");
+			foreach (var name in names)
+			{
+				TextHost.Execute("tap Add");
+				TextHost.Execute("type " + name);
+				screen = TextHost.Execute("tap Save");
+			}
+			return screen;
+		}
+
+		static void AddCm7To(string library)
+		{
+			TextHost.Execute("back");
+			TextHost.Execute("tap Chords Dictionary");
+			TextHost.Execute("tap Cm7");
+			TextHost.Execute("tap Images/BrowserLibraries");
+			TextHost.Execute("tap " + library);
+			TextHost.Execute("tap OK");
+			TextHost.Execute("back");
+		}
+
+		[Fact]
+		public void ListsTheUsersLibraries()
+		{
+			var screen = Open(Folder(), "Jazz", "Blues");
+
+			Assert.Contains("[UITableViewCellEx] Jazz (0)\n    [UITableViewCellEx] Blues (0)", screen);
+		}
+
+		[Fact]
+		public void AddsRenamesAndDeletesALibraryAndRefusesAnEmptyName()
+		{
+			Open(Folder());
+			TextHost.Execute("tap Add");
+			Assert.Contains("[UIAlertView] Enter a name", TextHost.Execute("tap Save"));
+			TextHost.Execute("tap OK");
+			TextHost.Execute("type Jazz");
+			TextHost.Execute("tap Save");
+			TextHost.Execute("tap Edit");
+			TextHost.Execute("tap Jazz (0)");
+			TextHost.Execute("type Blues");
+			Assert.Contains("[UITableViewCellEx] Blues (0)", TextHost.Execute("tap Save"));
+
+			var screen = TextHost.Execute("delete Blues (0)");
+
+			Assert.Contains("[UIAlertView] Blues deleted", screen);
+			Assert.DoesNotContain("Blues (0)", screen);
+			Assert.Empty(Library.Libraries);
+		}
+
+		[Fact]
+		public void AChordFromItsDetailsLandsInThePickedLibrary()
+		{
+			Open(Folder(), "Jazz", "Blues");
+			AddCm7To("Blues (0)");
+
+			var screen = TextHost.Execute("tap Your Song Folders");
+
+			Assert.Contains("Jazz (0)", screen);
+			Assert.Contains("Blues (1)", screen);
+		}
+
+		[Fact]
+		public void ALibraryListsItsItemsAndShowsTheirDetails()
+		{
+			Open(Folder(), "Jazz");
+			AddCm7To("Jazz (0)");
+			TextHost.Execute("tap Your Song Folders");
+			Assert.Contains("[UITableViewCell] Cm7", TextHost.Execute("tap Jazz (1)"));
+
+			Assert.Contains("[UITableViewCell] Name: Cm7 (C minor seventh)", TextHost.Execute("tap Cm7"));
+			Assert.Contains("Share: Jazz: Cm7", TextHost.Execute("tap Export"));
+		}
+
+		[Fact]
+		public void ItemsMoveAndAreRemoved()
+		{
+			var library = new Library("Jazz");
+			foreach (var name in new[] { "C", "Cm", "C7" })
+				library.Add(new LibraryItem(name, null));
+
+			library.MoveDown(0);
+			library.MoveUp(0);
+			library.MoveUp(0);
+			library.MoveDown(2);
+			Assert.Equal(new[] { "Cm", "C", "C7" }, library.Items.ConvertAll(i => i.Name));
+
+			library.RemoveAt(1);
+			Assert.Equal(new[] { "Cm", "C7" }, library.Items.ConvertAll(i => i.Name));
+		}
+
+		[Fact]
+		public void LibrariesAndTheirChordsAreKeptAfterARestart()
+		{
+			var folder = Folder();
+			Open(folder, "Jazz");
+			AddCm7To("Jazz (0)");
+
+			var screen = Open(folder);
+
+			Assert.Contains("[UITableViewCellEx] Jazz (1)", screen);
+			Assert.Equal("Cm7", Library.Libraries[0].Items[0].Chord.Name);
+		}
+	}
+}
