@@ -7,13 +7,15 @@ namespace Zendelix.Controls
 	/// <summary>The edit actions of a details screen: image buttons on the right of the navigation bar, and on the left.</summary>
 	public sealed partial class BarButtonManager
 	{
-		UIBarButtonItem[] _leftItems;
+		UIBarButtonItem[] _leftItems, _rightItems;
 
 		public Action Staff { get; set; }
 
 		public void SetRightEditActions (params RightEditAction[] actions)
 		{
-			_navigationItem.RightBarButtonItems = actions.Select (a => new UIBarButtonItem (a.Image, UIBarButtonItemStyle.Plain, a.Handler)).ToArray ();
+			var kept = (_navigationItem.RightBarButtonItems ?? new UIBarButtonItem[0]).Where (i => !(_rightItems ?? new UIBarButtonItem[0]).Contains (i));
+			_rightItems = actions.Select (a => new UIBarButtonItem (a.Image, UIBarButtonItemStyle.Plain, a.Handler)).ToArray ();
+			_navigationItem.RightBarButtonItems = kept.Concat (_rightItems).ToArray ();
 		}
 
 		public void SetLeftActions (params LeftEditAction[] actions)
