@@ -23,11 +23,11 @@ namespace PianoCompanion.Tests
 			return screen;
 		}
 
-		static void AddCm7To(string library)
+		static void AddCm7To(string library, string chord = "Cm7")
 		{
 			TextHost.Execute("back");
 			TextHost.Execute("tap Chords Dictionary");
-			TextHost.Execute("tap Cm7");
+			TextHost.Execute("tap " + chord);
 			TextHost.Execute("tap Images/BrowserLibraries");
 			TextHost.Execute("tap " + library);
 			TextHost.Execute("tap OK");
@@ -102,6 +102,20 @@ namespace PianoCompanion.Tests
 
 			library.RemoveAt(1);
 			Assert.Equal(new[] { "Cm", "C7" }, library.Items.ConvertAll(i => i.Name));
+		}
+
+		[Fact]
+		public void ItemsAreDraggedAndRemovedOnTheLibraryScreen()
+		{
+			Open(Folder(), "Jazz");
+			AddCm7To("Jazz (0)");
+			AddCm7To("Jazz (1)", "C7");
+			TextHost.Execute("tap Your Song Folders");
+			TextHost.Execute("tap Jazz (2)");
+
+			Assert.Contains("[UITableViewCell] C7\n      [UITableViewCell] Cm7", TextHost.Execute("drag C7 Cm7"));
+			TextHost.Execute("delete C7");
+			Assert.Equal("Cm7", Assert.Single(Library.Libraries[0].Items).Name);
 		}
 
 		[Fact]
