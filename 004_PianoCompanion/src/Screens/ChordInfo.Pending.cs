@@ -5,7 +5,7 @@ using PianoCompanion.Engine.Services;
 namespace PianoCompanion.Screens
 {
     // The chord details open these screens; their own jobs come with later issues, which replace these
-    // stand-ins (UserLibrary.cs, the chord editors, the accidental dialog, the custom chords screen).
+    // stand-ins (the chord editors, the accidental dialog, the custom chords screen).
 
     public sealed class EditChordTitle : UIViewController
     {
