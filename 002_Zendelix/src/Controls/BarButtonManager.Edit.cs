@@ -7,18 +7,33 @@ namespace Zendelix.Controls
 	/// <summary>The edit actions of a details screen: image buttons on the right of the navigation bar, and on the left.</summary>
 	public sealed partial class BarButtonManager
 	{
-		UIBarButtonItem[] _leftItems;
+		UIBarButtonItem[] _leftItems, _rightItems;
 
 		public Action Staff { get; set; }
 
 		public void SetRightEditActions (params RightEditAction[] actions)
 		{
-			_navigationItem.RightBarButtonItems = actions.Select (a => new UIBarButtonItem (a.Image, UIBarButtonItemStyle.Plain, a.Handler)).ToArray ();
+			var kept = (_navigationItem.RightBarButtonItems ?? new UIBarButtonItem[0]).Where (i => !(_rightItems ?? new UIBarButtonItem[0]).Contains (i));
+			_rightItems = actions.Select (a => new UIBarButtonItem (a.Image, UIBarButtonItemStyle.Plain, a.Handler)).ToArray ();
+			_navigationItem.RightBarButtonItems = kept.Concat (_rightItems).ToArray ();
 		}
 
 		public void SetLeftActions (params LeftEditAction[] actions)
 		{
 			_leftItems = actions.Select (a => new UIBarButtonItem (a.Image, UIBarButtonItemStyle.Plain, a.Handler)).ToArray ();
+		}
+
+		public enum BarMode { Done, Edit }
+
+		public BarButtonManager (UINavigationItem item, UIViewController controller) : this (item, controller.View, null) { }
+
+		public bool LeftItemsSupplementBackButton { get; set; }
+		public UIBarButtonItem EditButton { get; set; }
+		public UIBarButtonItem DoneButton { get; set; }
+
+		public void Init (string name, BarMode mode, bool visible, UIBarButtonItem add, bool editing)
+		{
+			_navigationItem.RightBarButtonItems = editing ? new[] { add, mode == BarMode.Edit ? DoneButton : EditButton } : new[] { add };
 		}
 
 		public void OnDoneTrigger ()
@@ -84,5 +99,8 @@ namespace Zendelix.Lexis
 		public const string CutStaff = "Staff";
 		public const string Saved = "Saved";
 		public const string ChordSaved = "Chord saved";
+		public const string UserTitle = "Your Song Folders";
+		public const string LibraryDeleted = "deleted";
+		public const string EmptyName = "Enter a name";
 	}
 }

@@ -5,15 +5,7 @@ using PianoCompanion.Engine.Services;
 namespace PianoCompanion.Screens
 {
     // The chord details open these screens; their own jobs come with later issues, which replace these
-    // stand-ins (UserLibrary.cs, the chord editors, the accidental dialog).
-
-    public sealed class UserLibrary : UIViewController
-    {
-        public UserLibrary(bool forSelect) { }
-        public event LibrarySelectedHandler Selected;
-        public void OnSelected(Library library) { Selected?.Invoke(library); }
-        public void Refresh() { }
-    }
+    // stand-ins (the chord editors, the accidental dialog).
 
     public sealed class EditChordTitle : UIViewController
     {

@@ -331,9 +331,8 @@ namespace PianoCompanion.Screens
 
             ve.Selected += j =>
             {
-                UpdateChords(true);
-
                 Library = j;
+                UpdateChords(true);
                 LibraryItem = ChordsContainer.LibraryItem;
 
                 var alertLayout = new Zendelix.Controls.InfoAlert()
@@ -345,7 +344,7 @@ namespace PianoCompanion.Screens
 
             };
 
-            if (NavigationController.ViewControllers.Length == 2)
+            if (NavigationController.ViewControllers.Length == 2 && NavigationController.TopViewController == this)
             {
                 SelectMode = false;
                 ChordItem.LookupRootNote = Track.Instance.Scale.RootNote;

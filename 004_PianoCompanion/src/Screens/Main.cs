@@ -298,6 +298,7 @@ namespace PianoCompanion.Screens
 			_controllers[MenuItemType.CircleOfFifths] = new CircleOfFifths();
 			_controllers[MenuItemType.ReverseScaleLookup] = new ReverseScales();
 			_controllers[MenuItemType.ReverseChordLookup] = new ReverseChords();
+			_controllers[MenuItemType.UserLibrary] = new UserLibrary(false);
 
 			// Must run after _container exists, because the cells are added to it as subviews.
 			InitButtons();

@@ -23,6 +23,7 @@ namespace PianoCompanion.Engine.Services
 
     public string Name
     {
+      get { return _name; }
       set
       {
         _name = value;
@@ -31,6 +32,7 @@ namespace PianoCompanion.Engine.Services
 
     public int Id
     {
+      get { return _id; }
       set
       {
         _id = value;
@@ -81,6 +83,7 @@ namespace PianoCompanion.Engine.Services
 
     public LibraryItemType Type
     {
+      get { return _type; }
       set
       {
         _type = value;
@@ -93,13 +96,16 @@ namespace PianoCompanion.Engine.Services
 
     public LibraryItem (string name, Chord chord)
     {
-      _name = name;
+      _name = name ?? chord?.Name;
       Chord = chord;
+      _type = LibraryItemType.Chord;
     }
 
     public LibraryItem (Scale scale)
     {
       Scale = scale;
+      _name = scale.Name;
+      _type = LibraryItemType.Scale;
     }
 
     #endregion
