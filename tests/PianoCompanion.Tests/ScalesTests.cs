@@ -68,6 +68,19 @@ namespace PianoCompanion.Tests
 		}
 
 		[Fact]
+		public void ScaleDetailsShowTheScaleOnTheKeyboardAndStaff()
+		{
+			Open();
+			var screen = TextHost.Execute("tap Major | C D E F G A B");
+
+			var keyboard = screen.Substring(screen.IndexOf("[VCPiano]"), screen.IndexOf("[VCStaff]") - screen.IndexOf("[VCPiano]"));
+			var keys = keyboard.Split('\n').Where(l => l.Contains("[PianoKey]")).ToList();
+			var lit = Enumerable.Range(0, keys.Count).Where(k => keys[k].EndsWith("(selected)"));
+			Assert.Equal(new[] { 0, 2, 4, 5, 7, 9, 11 }, lit);
+			Assert.Contains("[StaffWebView] var scaleNotes = {\"C/4\": 1,\"D/4\": 1,\"E/4\": 1,\"F/4\": 1,\"G/4\": 1,\"A/4\": 1,\"B/4\": 1,", screen);
+		}
+
+		[Fact]
 		public void FavouritesAreListedFirstAndKeptAfterARestart()
 		{
 			var folder = Folder();

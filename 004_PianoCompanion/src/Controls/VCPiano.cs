@@ -399,10 +399,12 @@ namespace PianoCompanion.Controls
             base.LayoutSubviews();
             this.loadView();
             if (this._shownChord != null) this.ShowChord(this._shownChord);
+            if (this._shownScale != null) this.ShowScale(this._shownScale);
         }
 
-        // The chord last shown, lit again on the keys each layout builds anew.
+        // The chord or scale last shown, lit again on the keys each layout builds anew.
         private Chord _shownChord;
+        private Scale _shownScale;
         private void KeyTouchdDownHndler(object sender, EventArgs e)
         {
             PianoKey pianoKey = (PianoKey)sender;
@@ -509,6 +511,8 @@ namespace PianoCompanion.Controls
 
         public void ShowScale(Scale scale, int[] notes = null, int[] degrees = null)
         {
+            this._shownScale = notes == null ? scale : null;
+            if (this.keys == null) return;
             this.ClearFingers();
 
             if (this._lastFormula != null)

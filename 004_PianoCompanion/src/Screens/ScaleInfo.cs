@@ -3,6 +3,7 @@ using System.Linq;
 using MonoTouch.Dialog;
 using UIKit;
 using Foundation;
+using CoreGraphics;
 using Zendelix.Services;
 using PianoCompanion.Controls;
 using PianoCompanion.Engine.Services;
@@ -47,6 +48,10 @@ namespace PianoCompanion.Screens
 			var root = new RootElement(Title);
 			root.Add(Section(Title, new ActionElement(string.Join(" ", _scale.NoteNames), null)));
 			root.Add(Section("Intervals", new ScaleIntervalsElement(_scale)));
+			var piano = new VCPiano { Frame = new CGRect(0, 0, 600, 120) };
+			piano.ShowScale(_scale);
+			root.Add(Section("Keyboard and staff", new KeyboardElement { View = piano },
+				new StaffElement { View = new VCStaff(Container.Instance.Get<StaffScripts>(), null) { Frame = new CGRect(0, 0, 600, 160), Scale = _scale } }));
 			root.Add(Section("Chords", new ScaleChordsElement(_scale)));
 			root.Add(Section("Similar scales", new SimilarScalesElement(_scale, s => Scale = s)));
 			root.Add(Section(String.Empty, new ActionElement("Play", Play), new ActionElement(favourite ? "Remove from favourites" : "Add to favourites", () => {
