@@ -41,10 +41,17 @@ namespace UIKit
 			public override void Post (SendOrPostCallback d, object state) => TextHost.Post (() => d (state));
 			public override void Send (SendOrPostCallback d, object state) => TextHost.Send (() => d (state));
 			public override SynchronizationContext CreateCopy () => this;
-			public override void OperationStarted () => Interlocked.Increment (ref _pending);
+			// Work begun before the last Start (an earlier run in the same process) is not counted.
+			readonly int _generation = TextHost._generation;
+			public override void OperationStarted ()
+			{
+				if (_generation == TextHost._generation)
+					Interlocked.Increment (ref _pending);
+			}
 			public override void OperationCompleted ()
 			{
-				Interlocked.Decrement (ref _pending);
+				if (_generation == TextHost._generation)
+					Interlocked.Decrement (ref _pending);
 				_posted.Set ();
 			}
 		}
@@ -55,7 +62,7 @@ namespace UIKit
 		static readonly List<NSTimer> _timers = new List<NSTimer> ();
 		static readonly List<UIModalSheet> _sheets = new List<UIModalSheet> ();
 		static Thread _mainThread;
-		static int _pending;
+		static int _pending, _generation;
 		static DateTime _clock;
 		static List<string> _output = new List<string> ();
 		static List<Line> _lines = new List<Line> ();
@@ -88,6 +95,7 @@ namespace UIKit
 		public static string Start (string delegateClassName)
 		{
 			while (_queue.TryDequeue (out _)) { }
+			_generation++;
 			_pending = 0;
 			lock (_timers)
 				_timers.Clear ();
