@@ -113,7 +113,8 @@ namespace PianoCompanion.Tests
 			throttle.Parameter = 1;
 			throttle.Parameter = 2;
 			Assert.Empty(runs);
-			Thread.Sleep(400);
+			Assert.True(SpinWait.SpinUntil(() => !runs.IsEmpty, 5000));
+			Thread.Sleep(200);
 			Assert.Equal(new[] { 2 }, runs);
 		}
 	}
