@@ -12,9 +12,14 @@ namespace PianoCompanion.Tests
 	/// </summary>
 	public static class AppHost
 	{
+		public static string NewDataFolder()
+		{
+			return Path.Combine(Path.GetTempPath(), "pianocompanion-tests-" + Guid.NewGuid().ToString("N"));
+		}
+
 		public static string Start(string dataFolder = null)
 		{
-			dataFolder = dataFolder ?? Path.Combine(Path.GetTempPath(), "pianocompanion-tests-" + Guid.NewGuid().ToString("N"));
+			dataFolder = dataFolder ?? NewDataFolder();
 			Environment.SetEnvironmentVariable("PIANOCOMPANION_DATA", dataFolder);
 			GC.KeepAlive(typeof(AppDelegate));
 			return TextHost.Start("AppDelegate");

@@ -15,7 +15,7 @@ namespace PianoCompanion.Tests
 			return TextHost.Execute("tap Chords Dictionary");
 		}
 
-		static string NewData() => Path.Combine(Path.GetTempPath(), "pianocompanion-tests-" + Guid.NewGuid().ToString("N"));
+		static string NewData() => AppHost.NewDataFolder();
 
 		[Fact]
 		public void OpensOnTheSavedRootWithTheFirstChordShown()

@@ -10,7 +10,7 @@ namespace PianoCompanion.Tests
 {
 	public class CustomChordsTests
 	{
-		static string Folder() => Path.Combine(Path.GetTempPath(), "pianocompanion-custom-" + Guid.NewGuid().ToString("N"));
+		static string Folder() => AppHost.NewDataFolder();
 
 		static string Open(string folder)
 		{

@@ -12,7 +12,7 @@ namespace PianoCompanion.Tests
 {
 	public class LifecycleTests
 	{
-		static string NewFolder() => Path.Combine(Path.GetTempPath(), "pianocompanion-tests-" + Guid.NewGuid().ToString("N"));
+		static string NewFolder() => AppHost.NewDataFolder();
 
 		static Screens.Main MainMenu() => (Screens.Main)((UINavigationController)UIApplication.SharedApplication.KeyWindow.RootViewController).TopViewController;
 

@@ -64,7 +64,7 @@ namespace PianoCompanion.Tests
 		[Fact]
 		public void RatePromptComesAtTheTenthLaunchAndRatingRemovesTheRateCell()
 		{
-			var data = Path.Combine(Path.GetTempPath(), "pianocompanion-tests-" + Guid.NewGuid().ToString("N"));
+			var data = AppHost.NewDataFolder();
 			for (int launch = 1; launch < 10; launch++)
 				Assert.DoesNotContain("[UIAlertView] Rate", AppHost.Start(data));
 

@@ -11,7 +11,7 @@ namespace PianoCompanion.Tests
 	{
 		static string Open()
 		{
-			AppHost.Start(Path.Combine(Path.GetTempPath(), "pianocompanion-practice-" + Guid.NewGuid().ToString("N")));
+			AppHost.Start(AppHost.NewDataFolder());
 			TextHost.Execute("tap Scales Dictionary");
 			TextHost.Execute("tap Major | C D E F G A B");
 			return TextHost.Execute("tap Practice");

@@ -11,7 +11,7 @@ namespace PianoCompanion.Tests
 {
 	public class ScalesTests
 	{
-		static string Folder() => Path.Combine(Path.GetTempPath(), "pianocompanion-scales-" + Guid.NewGuid().ToString("N"));
+		static string Folder() => AppHost.NewDataFolder();
 
 		static string Open(string folder = null)
 		{

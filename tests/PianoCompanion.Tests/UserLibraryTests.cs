@@ -8,7 +8,7 @@ namespace PianoCompanion.Tests
 {
 	public class UserLibraryTests
 	{
-		static string Folder() => Path.Combine(Path.GetTempPath(), "pianocompanion-libraries-" + Guid.NewGuid().ToString("N"));
+		static string Folder() => AppHost.NewDataFolder();
 
 		static string Open(string folder, params string[] names)
 		{
