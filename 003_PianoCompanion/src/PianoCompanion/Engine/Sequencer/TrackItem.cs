@@ -1,18 +1,20 @@
 /*
  * A track item describes one chord step: a chord, an interval formula, an octave, a duration and a
  * repeat count. It also holds a type that starts as PLAY, selection and dirty flags, and a
- * StateChanged event. Its values can only be set from outside, never read back.
+ * StateChanged event; its scale, note count and accidental are what the item screen edits.
  */
 using System;
 using Zendelix.Services;
 using Zendelix.Engine;
 using Zendelix.Util;
+using PianoCompanion.Engine.Services;
 
 namespace PianoCompanion.Engine.Sequencer
 {
-    public sealed class TrackItem
+    public class TrackItem
     {
         public event EventHandler<EventArgs> StateChanged;
+        public event EventHandler<PianoCompanion.Screens.ScaleChangedEventAgrs> TrackItemTypeChanged;
 
         private bool _isDirty;
         public bool IsDirty { set { _isDirty = value; } }
@@ -21,32 +23,64 @@ namespace PianoCompanion.Engine.Sequencer
         public int[] Formula { set { _formula = value; } }
 
         private TrackItemType _type = TrackItemType.PLAY;
-        public TrackItemType Type { set { _type = value; } }
+        public TrackItemType Type { get { return _type; } set { _type = value; } }
 
         private TrackItemChord _chord;
-        public TrackItemChord Chord { get { return _chord; } set { _chord = value; } }
+        public TrackItemChord Chord { get { return _chord; } set { _chord = value; StateChanged?.Invoke(this, EventArgs.Empty); } }
+
+        public TrackItemChord Item { get { return _chord; } }
+
+        private Scale _scale;
+        /// <summary>The scale the item is read in (its staff); setting it tells TrackItemTypeChanged.</summary>
+        public Scale Scale { get { return _scale; } set { _scale = value; TrackItemTypeChanged?.Invoke(this, new PianoCompanion.Screens.ScaleChangedEventAgrs(value)); } }
+
+        public Measure Measure { get; } = new Measure();
+
+        public ChordAccidentalChangeEnum ChordAccidentalChange { get; set; }
 
         /// <summary>
         /// The field starts at 0, while the chord constructor's octave parameter defaults to 4.
         /// </summary>
         private int _octave = 0;
-        public int Octave { set { _octave = value; } }
+        public int Octave { get { return _octave; } set { _octave = value; } }
 
         private int _duration = 1;
-        public int Duration { set { _duration = value; } }
+        public int Duration { get { return _duration; } set { _duration = value; } }
 
         private int _repeats = 1;
-        public int Repeats { set { _repeats = value; } }
+        public int Repeats { get { return _repeats; } set { _repeats = value; } }
 
         private bool _isSelected = false;
         public bool IsSelected { set { _isSelected = value; } }
 
         public TrackItem() { }
 
-        public TrackItem(TrackItemChord chord, int octave = 4, int duration = 1, int repeats = 1) { }
+        public TrackItem(TrackItemChord chord, int octave = 4, int duration = 1, int repeats = 1)
+        {
+            _chord = chord;
+            _octave = octave;
+            _duration = duration;
+            _repeats = repeats;
+        }
 
         public void Reset() { }
 
         public void Dispose() { }
+    }
+
+    /// <summary>How many notes of equal length the item's measure is played in (8: eighths, 4: quarters...).</summary>
+    public sealed class Measure
+    {
+        public int NoteCount { get; set; } = 4;
+    }
+
+    /// <summary>An item that plays a scale instead of a chord (chosen in ChooseScaleDialog).</summary>
+    public sealed class TrackItemScale : TrackItem
+    {
+        public TrackItemType TrackItemType { get { return Type; } }
+
+        public int[] NoteItems { get; set; }
+
+        public bool Reverse { get; set; }
     }
 }

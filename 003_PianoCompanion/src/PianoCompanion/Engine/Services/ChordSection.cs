@@ -15,5 +15,7 @@ namespace PianoCompanion.Engine.Services
         public ChordGroup ChordGroup { set { _chordGroup = value; } }
 			
         public List<Chord> Chords { get { return _chords; } private set { _chords = value; } }
+
+        public string Title { get; set; }
     }
 }
