@@ -905,6 +905,12 @@ namespace UIKit
 		public bool On { get; set; }
 		public event EventHandler ValueChanged;
 		internal override string PrintText => On ? "on" : "off";
+		public override void TouchesEnded (NSSet touches, UIEvent evt)
+		{
+			base.TouchesEnded (touches, evt);
+			On = !On;
+			ValueChanged?.Invoke (this, EventArgs.Empty);
+		}
 	}
 
 	public interface IUICollectionViewDataSource { }

@@ -8,7 +8,6 @@ using MonoTouch.Dialog;
 using Foundation;
 using ObjCRuntime;
 using Zendelix;
-using PianoCompanion.Styles;
 using System.Runtime.CompilerServices;
 
 namespace PianoCompanion
@@ -40,6 +39,8 @@ set;
                 base.LayoutSubviews();
 
             }
+
+            internal readonly UISwitch Switch = new UISwitch();
         }
 
         EventHandler<ToggleElementEventArgs> _valueChanged;
@@ -83,6 +84,17 @@ add { _valueChanged += value; }
 
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 remove { _valueChanged -= value; }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override UITableViewCell GetCell(UITableView tv)
+        {
+            var cell = new UITableViewCellEx();
+            cell.TextLabel.Text = Caption;
+            cell.Switch.On = Value;
+            cell.Switch.ValueChanged += (s, e) => { Value = cell.Switch.On; OnSwitchValueChanged(s, e); };
+            cell.AddSubview(cell.Switch);
+            return cell;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
