@@ -31,6 +31,7 @@ namespace UIKit
 	public enum UITableViewCellEditingStyle { None, Delete, Insert }
 	public enum UITableViewRowAnimation { Fade, Right, Left, Top, Bottom, None, Middle, Automatic = 100 }
 	public enum UITableViewStyle { Plain, Grouped }
+	public enum UITableViewCellSeparatorStyle { None, SingleLine }
 	public enum UIReturnKeyType { Default, Go, Google, Join, Next, Route, Search, Send, Yahoo, Done }
 	public enum UIKeyboardType { Default, ASCIICapable, NumbersAndPunctuation, Url, NumberPad, PhonePad, NamePhonePad, EmailAddress }
 	public enum UITableViewScrollPosition { None, Top, Middle, Bottom }
@@ -213,6 +214,7 @@ namespace UIKit
 		public UIView[] Subviews => _subviews.ToArray ();
 		public UIColor BackgroundColor { get; set; }
 		public bool Hidden { get; set; }
+		public bool Opaque { get; set; }
 		public bool AccessibilityElementsHidden { get; set; }
 		public nfloat Alpha { get; set; } = 1;
 		public virtual bool UserInteractionEnabled { get; set; } = true;
@@ -875,6 +877,7 @@ namespace UIKit
 		public UITableViewSource Source { get; set; }
 		public UIView BackgroundView { get; set; }
 		public UIColor SeparatorColor { get; set; }
+		public UITableViewCellSeparatorStyle SeparatorStyle { get; set; }
 		public void ReloadData () => SetNeedsLayout ();
 		public NSIndexPath IndexPathForSelectedRow { get; private set; }
 		public void SelectRow (NSIndexPath indexPath, bool animated, UITableViewScrollPosition scrollPosition) => IndexPathForSelectedRow = indexPath;
