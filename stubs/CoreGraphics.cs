@@ -23,6 +23,12 @@ namespace CoreGraphics
 		public static readonly CGSize Empty;
 	}
 
+	public struct CGAffineTransform
+	{
+		public double Angle;
+		public static CGAffineTransform MakeRotation (nfloat angle) => new CGAffineTransform { Angle = (double)angle };
+	}
+
 	public struct CGRect
 	{
 		public CGPoint Location;
@@ -30,6 +36,7 @@ namespace CoreGraphics
 		public CGRect (nfloat x, nfloat y, nfloat width, nfloat height) { Location = new CGPoint (x, y); Size = new CGSize (width, height); }
 		public CGRect (double x, double y, double width, double height) : this ((nfloat)x, (nfloat)y, (nfloat)width, (nfloat)height) { }
 		public CGRect (CGPoint location, CGSize size) { Location = location; Size = size; }
+		public static implicit operator CGRect (System.Drawing.RectangleF r) => new CGRect (r.X, r.Y, r.Width, r.Height);
 		public static readonly CGRect Empty;
 		public nfloat X { get => Location.X; set => Location.X = value; }
 		public nfloat Y { get => Location.Y; set => Location.Y = value; }

@@ -103,8 +103,10 @@ namespace Foundation
 	public class NSIndexPath : NSObject
 	{
 		public nint Section { get; private set; }
-		public nint Row { get; private set; }
-		public static NSIndexPath FromRowSection (nint row, nint section) => new NSIndexPath { Row = row, Section = section };
+		public int Row { get; private set; }
+		public static NSIndexPath FromRowSection (nint row, nint section) => new NSIndexPath { Row = (int)row, Section = section };
+		public int Item => Row;
+		public static NSIndexPath FromItemSection (nint item, nint section) => FromRowSection (item, section);
 		public override bool Equals (object o) => o is NSIndexPath p && p.Row == Row && p.Section == Section;
 		public override int GetHashCode () => (int)(Row * 1000 + Section);
 	}

@@ -42,6 +42,7 @@ namespace MTSplitViewLib
 		const int SplitWidth = 320;
 		public UIViewController LeftViewController { get => _left; set => Replace (ref _left, value); }
 		public UIViewController RightViewController { get => _right; set => Replace (ref _right, value); }
+		public nfloat PreferredPrimaryColumnWidthFraction { get; set; }
 
 		void Replace (ref UIViewController slot, UIViewController value)
 		{

@@ -337,6 +337,21 @@ namespace UIKit
 					}
 				}
 			}
+			if (v is UICollectionView cv && cv.DataSource != null) {
+				for (nint s = 0; s < cv.DataSource.NumberOfSections (cv); s++)
+					for (nint i = 0; i < cv.DataSource.GetItemsCount (cv, s); i++) {
+						var path = NSIndexPath.FromItemSection (i, s);
+						var cell = cv.DataSource.GetCell (cv, path);
+						if (cell == null)
+							continue;
+						Render (cell);
+						int at = _lines.Count;
+						Show (cell, depth + 1);
+						// A tap or drag on what an item shows (but its controls) is one on the item.
+						foreach (var l in _lines.Skip (at).Where (l => !(l.Target is UIControl)))
+							l.Target = (cv, path);
+					}
+			}
 			foreach (var s in v.Subviews)
 				Show (s, depth + 1);
 		}
@@ -420,6 +435,9 @@ namespace UIKit
 				case ValueTuple<UITableView, NSIndexPath> row:
 					row.Item1.Source.RowSelected (row.Item1, row.Item2);
 					return;
+				case ValueTuple<UICollectionView, NSIndexPath> item:
+					item.Item1.Tap (item.Item2);
+					return;
 				case UIBarButtonItem item:
 					item.Click ();
 					return;
@@ -456,9 +474,15 @@ namespace UIKit
 				return;
 			case "drag":
 				var split = Enumerable.Range (1, Math.Max (words.Length - 2, 0)).Select (i => (string.Join (" ", words.Skip (1).Take (i)), string.Join (" ", words.Skip (1 + i))))
-					.FirstOrDefault (s => TryFind (s.Item1, out _)?.Target is ValueTuple<UITableView, NSIndexPath> && TryFind (s.Item2, out _)?.Target is ValueTuple<UITableView, NSIndexPath>);
+					.FirstOrDefault (s => TryFind (s.Item1, out _)?.Target is ValueTuple<UITableView, NSIndexPath> && TryFind (s.Item2, out _)?.Target is ValueTuple<UITableView, NSIndexPath>
+						|| TryFind (s.Item1, out _)?.Target is ValueTuple<UICollectionView, NSIndexPath> && TryFind (s.Item2, out _)?.Target is ValueTuple<UICollectionView, NSIndexPath>);
 				if (split.Item1 == null)
-					throw new ArgumentException ("drag needs two rows shown");
+					throw new ArgumentException ("drag needs two rows or items shown");
+				if (Find (split.Item1).Target is ValueTuple<UICollectionView, NSIndexPath> item1) {
+					item1.Item1.DataSource.MoveItem (item1.Item1, item1.Item2, (((UICollectionView, NSIndexPath))Find (split.Item2).Target).Item2);
+					item1.Item1.ReloadData ();
+					return;
+				}
 				var from = Row (split.Item1);
 				var to = Row (split.Item2);
 				from.Item1.Source.MoveRow (from.Item1, from.Item2, to.Item2);

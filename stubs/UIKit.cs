@@ -216,6 +216,7 @@ namespace UIKit
 		public bool AccessibilityElementsHidden { get; set; }
 		public nfloat Alpha { get; set; } = 1;
 		public virtual bool UserInteractionEnabled { get; set; } = true;
+		public CGAffineTransform Transform { get; set; }
 		public bool MultipleTouchEnabled { get; set; }
 		public bool TranslatesAutoresizingMaskIntoConstraints { get; set; } = true;
 		public nint Tag { get; set; }
@@ -704,6 +705,16 @@ namespace UIKit
 		public virtual void ViewDidLayoutSubviews () { }
 		public virtual void DidReceiveMemoryWarning () { }
 		public virtual void DidRotate (UIInterfaceOrientation fromInterfaceOrientation) { }
+		public virtual void WillAnimateRotation (UIInterfaceOrientation toInterfaceOrientation, double duration) { }
+		public UIInterfaceOrientation InterfaceOrientation => UIApplication.SharedApplication.StatusBarOrientation;
+		public UIViewController SplitViewController {
+			get {
+				for (var p = _parent; p != null; p = p._parent)
+					if (p is MTSplitViewLib.MTSplitViewController)
+						return p;
+				return null;
+			}
+		}
 		public virtual void WillMoveToParentViewController (UIViewController parent) { }
 		public virtual void DidMoveToParentViewController (UIViewController parent) { }
 
@@ -885,20 +896,101 @@ namespace UIKit
 		public void ScrollToRow (NSIndexPath indexPath, UITableViewScrollPosition atScrollPosition, bool animated) { }
 	}
 
+	[Flags] public enum UICollectionViewScrollPosition { None = 0, Top = 1, CenteredVertically = 2, Bottom = 4, Left = 8, CenteredHorizontally = 16, Right = 32 }
+	public enum UICollectionViewScrollDirection { Vertical, Horizontal }
+
 	public class UICollectionReusableView : UIView
 	{
+		public UICollectionReusableView () { }
+		public UICollectionReusableView (CGRect frame) : base (frame) { }
 	}
 
 	public class UICollectionViewCell : UICollectionReusableView
 	{
+		public UICollectionViewCell () { }
+		public UICollectionViewCell (CGRect frame) : base (frame) { }
+		public UIView ContentView => this;
+		public bool Selected { get; set; }
 	}
 
+	public class UICollectionViewLayout : NSObject { }
+
+	public class UICollectionViewFlowLayout : UICollectionViewLayout
+	{
+		public CGSize ItemSize { get; set; }
+		public nfloat MinimumLineSpacing { get; set; }
+		public nfloat MinimumInteritemSpacing { get; set; }
+		public UICollectionViewScrollDirection ScrollDirection { get; set; }
+	}
+
+	public class UICollectionViewDataSource : NSObject
+	{
+		public virtual nint NumberOfSections (UICollectionView collectionView) => 1;
+		public virtual nint GetItemsCount (UICollectionView collectionView, nint section) => 0;
+		public virtual UICollectionViewCell GetCell (UICollectionView collectionView, NSIndexPath indexPath) => null;
+		public virtual void MoveItem (UICollectionView collectionView, NSIndexPath sourceIndexPath, NSIndexPath destinationIndexPath) { }
+	}
+
+	public class UICollectionViewDelegate : NSObject
+	{
+		public virtual void ItemSelected (UICollectionView collectionView, NSIndexPath indexPath) { }
+		public virtual void ItemDeselected (UICollectionView collectionView, NSIndexPath indexPath) { }
+		public virtual void PerformAction (UICollectionView collectionView, ObjCRuntime.Selector action, NSIndexPath indexPath, NSObject sender) { }
+	}
+
+	// Data source and delegate in one.
+	public class UICollectionViewSource : UICollectionViewDataSource
+	{
+		public virtual void ItemSelected (UICollectionView collectionView, NSIndexPath indexPath) { }
+		public virtual void ItemDeselected (UICollectionView collectionView, NSIndexPath indexPath) { }
+	}
+
+	// Items are asked of the data source when the screen is printed; cells are made from the registered class.
 	public class UICollectionView : UIScrollView
 	{
+		readonly Dictionary<string, Type> _cellTypes = new Dictionary<string, Type> ();
+		public UICollectionView () { }
+		public UICollectionView (CGRect frame, UICollectionViewLayout layout) : base (frame) { CollectionViewLayout = layout; }
+		public UICollectionViewLayout CollectionViewLayout { get; set; }
+		public UICollectionViewDataSource DataSource { get; set; }
+		public UICollectionViewDelegate Delegate { get; set; }
+		public UICollectionViewSource Source { get => DataSource as UICollectionViewSource; set => DataSource = value; }
+		public UIView BackgroundView { get; set; }
+		public bool ShowsVerticalScrollIndicator { get; set; }
+		public bool ShowsHorizontalScrollIndicator { get; set; }
+		public NSIndexPath SelectedItem { get; private set; }
+		public void RegisterClassForCell (Type cellType, NSString reuseIdentifier) => _cellTypes[reuseIdentifier.Text] = cellType;
+		public UICollectionViewCell DequeueReusableCell (NSString reuseIdentifier, NSIndexPath indexPath) => (UICollectionViewCell)Activator.CreateInstance (_cellTypes[reuseIdentifier.Text]);
+		public nint NumberOfItemsInSection (nint section) => DataSource?.GetItemsCount (this, section) ?? 0;
+		public UICollectionViewCell CellForItem (NSIndexPath indexPath) => DataSource?.GetCell (this, indexPath);
+		public void ReloadData () => SetNeedsLayout ();
+		public void SelectItem (NSIndexPath indexPath, bool animated, UICollectionViewScrollPosition scrollPosition) => SelectedItem = indexPath;
+		public void DeselectItem (NSIndexPath indexPath, bool animated) => SelectedItem = null;
+
+		// A tap on an item: selected, then told to the delegate.
+		internal void Tap (NSIndexPath indexPath)
+		{
+			if (SelectedItem != null && !SelectedItem.Equals (indexPath)) {
+				Delegate?.ItemDeselected (this, SelectedItem);
+				Source?.ItemDeselected (this, SelectedItem);
+			}
+			SelectedItem = indexPath;
+			Delegate?.ItemSelected (this, indexPath);
+			Source?.ItemSelected (this, indexPath);
+		}
 	}
 
 	public class UICollectionViewController : UIViewController
 	{
+		readonly UICollectionViewLayout _layout;
+		public UICollectionViewController () : this (new UICollectionViewFlowLayout ()) { }
+		public UICollectionViewController (UICollectionViewLayout layout) { _layout = layout; }
+		public UICollectionView CollectionView { get; set; }
+		public override void LoadView ()
+		{
+			CollectionView = new UICollectionView (UIScreen.MainScreen.Bounds, _layout);
+			View = CollectionView;
+		}
 	}
 	public class UISwitch : UIControl
 	{

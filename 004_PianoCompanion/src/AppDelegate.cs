@@ -58,6 +58,8 @@ namespace PianoCompanion
 			container.Register(workspace.ChordService);
 			container.Register(workspace.ScaleService);
 			container.Register(new StaffScripts(workspace.ChordService, workspace.ScaleService, serializer));
+			container.Register(new ProgressionPatterns(workspace.ChordService));
+			PianoCompanion.Engine.Sequencer.Track.Instance = new PianoCompanion.Engine.Sequencer.Track { Scale = workspace.ScaleService.Major };
 			var midiKeyboard = new MidiKeyboardService(localization, workspace);
 			container.Register(midiKeyboard);
 			var player = new IOS5PlusPlayer(midiKeyboard, settings);

@@ -23,6 +23,11 @@ namespace PianoCompanion
 		{
 		}
 
+		[MethodImpl (MethodImplOptions.NoInlining)]
+		public BaseSplitViewController(bool c) : this()
+		{
+		}
+
 
 		// PUBLIC
 

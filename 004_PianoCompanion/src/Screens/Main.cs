@@ -299,6 +299,7 @@ namespace PianoCompanion.Screens
 			_controllers[MenuItemType.ReverseScaleLookup] = new ReverseScales();
 			_controllers[MenuItemType.ReverseChordLookup] = new ReverseChords();
 			_controllers[MenuItemType.UserLibrary] = new UserLibrary(false);
+			_controllers[MenuItemType.ChordProgression] = new PianoCompanion.Screens.ChordProgression.ChordProgressionSplitView();
 
 			// Must run after _container exists, because the cells are added to it as subviews.
 			InitButtons();

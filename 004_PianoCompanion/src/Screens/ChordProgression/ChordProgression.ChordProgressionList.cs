@@ -73,7 +73,7 @@ namespace PianoCompanion.Screens.ChordProgression
 					Track = PianoCompanion.MainController.Instance.ApplicationRootElement.Patterns.SelectedElement.Track;
 
 					this.CollectionView.ReloadData();
-					this.SafeSelectRow(Track.Position.Index - 1);
+					this.SafeSelectRow(Track.Position.Index);
 				}
 			}
 
@@ -102,11 +102,11 @@ namespace PianoCompanion.Screens.ChordProgression
 
 				this.CollectionView.BackgroundColor = StaticResources.Controls.BackgroundControlColor;
 				Track = PianoCompanion.MainController.Instance.ApplicationRootElement.Patterns.SelectedElement.Track;
-
+				this.CollectionView.Delegate = new TrackCollectionDelegate(this, this.CollectionView);
 			}
 			protected override void Dispose(bool disposing)
 			{
-				if (Variables.IsIos11)
+				if (Zendelix.Helper.Compatibility.IsOS11)
 					this.CollectionView.RemoveGradientLayers();
 				base.Dispose(disposing);
 			}
@@ -126,6 +126,18 @@ namespace PianoCompanion.Screens.ChordProgression
 				}
 				private ChordProgressionList controller;
 				private Track track;
+
+				public override nint GetItemsCount(UICollectionView collectionView, nint section)
+				{
+					return track.Count;
+				}
+
+				public override UICollectionViewCell GetCell(UICollectionView collectionView, NSIndexPath indexPath)
+				{
+					var cell = (TrackCollectionCell)collectionView.DequeueReusableCell(TrackCollectionCell.TRACK_CELL, indexPath);
+					cell.Update(track.Items[(int)indexPath.Item]);
+					return cell;
+				}
 
 				public override void MoveItem(UICollectionView collectionView, NSIndexPath sourceIndexPath, NSIndexPath destinationIndexPath)
 				{
@@ -155,6 +167,7 @@ namespace PianoCompanion.Screens.ChordProgression
 				public override void ItemSelected(UICollectionView collectionView, NSIndexPath indexPath)
 				{
 					controller.Manager.Track.MoveTo(indexPath.Row);
+					controller._owner.ItemTapped((int)indexPath.Row);
 				}
 
 				public override void ItemDeselected(UICollectionView collectionView, NSIndexPath indexPath)

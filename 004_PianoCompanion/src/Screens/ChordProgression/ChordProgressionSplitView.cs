@@ -6,7 +6,6 @@ using CoreGraphics;
 
 using PianoCompanion.Engine;
 using PianoCompanion.Engine.Sequencer;
-using PianoCompanion.Pages;
 using PianoCompanion.Controls;
 using PianoCompanion.Engine.Services;
 using System.Collections.Generic;
@@ -21,10 +20,18 @@ namespace PianoCompanion.Screens.ChordProgression
             set
             {
                 _rightSide = value;
+                RightViewController = value;
             }
         }
 
         public ChordProgressionSplitView() : base(false) {}
+
+        public override void ViewDidLoad()
+        {
+            base.ViewDidLoad();
+            Title = "Chord Progressions";
+            LeftViewController = new ChordProgression();
+        }
 
         public override void WillAnimateRotation (UIInterfaceOrientation toInterfaceOrientation, double duration)
         {

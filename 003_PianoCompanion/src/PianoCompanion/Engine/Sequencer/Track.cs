@@ -1,19 +1,25 @@
 /*
  * A track holds an ordered list of track items together with tempo, beats per measure, scale
  * settings, a dirty flag and a play-once flag. It exposes events for added, removed and reloaded
- * items and for state changes. Every property is write-only except Size, which reads the item
- * count directly from the current list.
+ * items and for state changes, and the play position: the item the player is at.
  */
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Zendelix.Engine;
 using Zendelix.Util;
 using Zendelix.Services;
 
 namespace PianoCompanion.Engine.Sequencer
 {
+    /// <summary>The item a track is at; OnChord while the player sounds it.</summary>
+    public readonly record struct TrackPosition(int Index, bool OnChord);
+
     public sealed class Track
     {
+        public const int MIN_TEMPO = 40;
+        public const int MAX_TEMPO = 240;
+
         public event EventHandler<EventArgs> ItemAdded;
         public event EventHandler<EventArgs> ItemRemoved;
         public event EventHandler<EventArgs> StateChanged;
@@ -31,8 +37,8 @@ namespace PianoCompanion.Engine.Sequencer
         private int? _scaleRootId;
         public int? ScaleRoot { set { _scaleRootId = value; } }
 
-        private List<TrackItem> _items;
-        public List<TrackItem> Items { set { _items = value; } }
+        private List<TrackItem> _items = new List<TrackItem>();
+        public List<TrackItem> Items { get { return _items; } set { _items = value; } }
 
         private bool _isDirty;
         public bool IsDirty { set { _isDirty = value; } }
@@ -40,45 +46,99 @@ namespace PianoCompanion.Engine.Sequencer
         private bool _playOnce;
         public bool PlayOnce { set { _playOnce = value; } }
 
-        private int _tempo
+        private int _tempo = 120
             ;
-        public int Tempo { set { _tempo = value; } }
+        public int Tempo { get { return _tempo; } set { _tempo = Math.Max(MIN_TEMPO, Math.Min(MAX_TEMPO, value)); StateChanged?.Invoke(this, EventArgs.Empty); } }
 
         private int _beatsPerMeasure;
         public int BeatsPerMeasure { set { _beatsPerMeasure = value; } }
 
-        public static Track Instance { get; } = new Track();
+        public static Track Instance { get; set; } = new Track();
 
         public TrackItem TrackItem { get; set; }
 
         public PianoCompanion.Engine.Services.Scale Scale { get; set; }
 
+        public PianoCompanion.Engine.Services.Instrument Instrument { get; set; }
+
+        public int Octave { get; set; } = 4;
+
+        public TrackPosition Position { get; private set; }
+
+        public TrackPosition Last { get { return new TrackPosition(Math.Max(Count - 1, 0), false); } }
+
+        public int Count { get { return _items.Count; } }
+
         public Track() { }
 
-        public Track(int tempo, int beatsPerMeasure) { }
+        public Track(int tempo, int beatsPerMeasure) { _tempo = tempo; _beatsPerMeasure = beatsPerMeasure; }
 
-        public void AddItem(TrackItem item, int position = -1) { }
+        public void AddItem(TrackItem item, int position = -1)
+        {
+            _items.Insert(position < 0 || position > Count ? Count : position, item);
+            ItemAdded?.Invoke(this, EventArgs.Empty);
+        }
 
-        public void MoveUp(int position) { }
+        public void MoveUp(int position) { Move(-1, position); }
 
-        public void Move(int offset, int position) { }
+        public void Move(int offset, int position)
+        {
+            MoveChordProgressionItem(position, Math.Max(0, Math.Min(Count - 1, position + offset)));
+        }
 
-        public void MoveDown(int position) { }
+        public void MoveDown(int position) { Move(1, position); }
 
-        public void removeItem(int position) { }
+        public void MoveChordProgressionItem(int from, int to)
+        {
+            var item = _items[from];
+            _items.RemoveAt(from);
+            _items.Insert(to, item);
+            ItemsReloaded?.Invoke(this, EventArgs.Empty);
+        }
 
-        public void Update(Track song) { }
+        /// <summary>Moves the play position to the item at index.</summary>
+        public void MoveTo(int index)
+        {
+            Position = new TrackPosition(index, false);
+            TrackItem = index >= 0 && index < Count ? _items[index] : null;
+        }
 
-        public void RemoveAll(bool silent = false) { }
+        public void removeItem(int position)
+        {
+            _items.RemoveAt(position);
+            if (Position.Index >= Count)
+                MoveTo(Math.Max(Count - 1, 0));
+            ItemRemoved?.Invoke(this, EventArgs.Empty);
+        }
 
-        /// <summary>
-        /// Reads _items directly, so it reflects whatever list was last assigned through Items.
-        /// </summary>
+        public void Update(Track song)
+        {
+            _items = new List<TrackItem>(song._items);
+            _tempo = song._tempo;
+            Scale = song.Scale;
+            Instrument = song.Instrument;
+            MoveTo(0);
+            ItemsReloaded?.Invoke(this, EventArgs.Empty);
+        }
+
+        public void RemoveAll(bool silent = false)
+        {
+            _items.Clear();
+            MoveTo(0);
+            if (!silent)
+                ItemsReloaded?.Invoke(this, EventArgs.Empty);
+        }
+
         public int Size { get { return _items.Count; } }
 
-        public void Reset() { }
+        public void Reset() { MoveTo(0); }
 
-        public void CopyRange(int start, int length, int offset) { }
+        /// <summary>Inserts at offset a copy of the length items from start.</summary>
+        public void CopyRange(int start, int length, int offset)
+        {
+            _items.InsertRange(offset, _items.GetRange(start, length).Select(i => new TrackItem(i.Chord)).ToList());
+            ItemsReloaded?.Invoke(this, EventArgs.Empty);
+        }
 
         public void Dispose() { }
     }

@@ -43,7 +43,13 @@ namespace PianoCompanion.Engine.Sequencer
 
         public TrackItem() { }
 
-        public TrackItem(TrackItemChord chord, int octave = 4, int duration = 1, int repeats = 1) { }
+        public TrackItem(TrackItemChord chord, int octave = 4, int duration = 1, int repeats = 1)
+        {
+            _chord = chord;
+            _octave = octave;
+            _duration = duration;
+            _repeats = repeats;
+        }
 
         public void Reset() { }
 

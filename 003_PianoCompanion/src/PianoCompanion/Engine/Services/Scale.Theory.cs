@@ -77,6 +77,12 @@ namespace PianoCompanion.Engine.Services {
 			return 100 * mine.Intersect (theirs).Count () / Math.Max (mine.Length, theirs.Length);
 		}
 
+		/// <summary>The pitch class of the root: a progression's key.</summary>
+		public static explicit operator int (Scale scale)
+		{
+			return scale.root;
+		}
+
 		public override string ToString ()
 		{
 			return Root.Name + " " + name;
