@@ -31,8 +31,8 @@ namespace PianoCompanion.Engine.Sequencer {
 
 		#endregion
 
-		/// <summary>The chord the item was made from.</summary>
-		public Chord Chord { get; }
+		/// <summary>The chord this item sounds.</summary>
+		public Chord Chord { get; private set; }
 
 		public int ChordId {
 			set {
