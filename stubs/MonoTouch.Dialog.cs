@@ -47,6 +47,7 @@ namespace MonoTouch.Dialog
 			Elements.Add (element);
 		}
 		public void Insert (int index, Element element) { element.Parent = this; Elements.Insert (index, element); }
+		public void Remove (Element element) => Elements.Remove (element);
 		public void Add (IEnumerable<Element> elements) => AddAll (elements);
 		public Element this[nint index] => Elements[(int)index];
 		public void RemoveAt (nint index) => Elements.RemoveAt ((int)index);
@@ -96,6 +97,7 @@ namespace MonoTouch.Dialog
 		public void Add (IEnumerable<Section> sections) { foreach (var s in sections) Add (s); }
 		public void Insert (int index, Section section) { section.Parent = this; Sections.Insert (index, section); }
 		public void Clear () => Sections.Clear ();
+		public void Reload (Element element, UITableViewRowAnimation animation) { }
 		public IEnumerator<Section> GetEnumerator () => Sections.GetEnumerator ();
 		System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator () => GetEnumerator ();
 		public RootElement (string caption) : base (caption) { }

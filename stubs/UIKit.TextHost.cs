@@ -338,7 +338,13 @@ namespace UIKit
 				}
 			}
 			if (v is UICollectionView cv && cv.DataSource != null) {
-				for (nint s = 0; s < cv.DataSource.NumberOfSections (cv); s++)
+				for (nint s = 0; s < cv.DataSource.NumberOfSections (cv); s++) {
+					// A section's header shows above its items.
+					var header = cv.DataSource.GetViewForSupplementaryElement (cv, new NSString ("UICollectionElementKindSectionHeader"), NSIndexPath.FromItemSection (0, s));
+					if (header != null) {
+						Render (header);
+						Show (header, depth + 1);
+					}
 					for (nint i = 0; i < cv.DataSource.GetItemsCount (cv, s); i++) {
 						var path = NSIndexPath.FromItemSection (i, s);
 						var cell = cv.DataSource.GetCell (cv, path);
@@ -351,6 +357,7 @@ namespace UIKit
 						foreach (var l in _lines.Skip (at).Where (l => !(l.Target is UIControl)))
 							l.Target = (cv, path);
 					}
+				}
 			}
 			foreach (var s in v.Subviews)
 				Show (s, depth + 1);

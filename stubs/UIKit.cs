@@ -117,6 +117,7 @@ namespace UIKit
 		readonly nfloat R, G, B, A;
 		public UIColor (nfloat red, nfloat green, nfloat blue, nfloat alpha) { R = red; G = green; B = blue; A = alpha; }
 		public static UIColor FromRGB (int red, int green, int blue) => FromRGBA (red, green, blue, 255);
+		public static UIColor FromPatternImage (UIImage image) => new UIColor (1, 1, 1, 1);
 		public static UIColor FromRGBA (int red, int green, int blue, int alpha) => new UIColor (red / 255f, green / 255f, blue / 255f, alpha / 255f);
 		public static UIColor FromRGBA (nfloat red, nfloat green, nfloat blue, nfloat alpha) => new UIColor (red, green, blue, alpha);
 		public static UIColor White => new UIColor (1, 1, 1, 1);
@@ -349,6 +350,9 @@ namespace UIKit
 		public UIScrollView () { }
 		public UIScrollView (CGRect frame) : base (frame) { }
 		public UIScrollView (IntPtr handle) : base (handle) { }
+		public nfloat MaximumZoomScale { get; set; } = 1;
+		public nfloat MinimumZoomScale { get; set; } = 1;
+		public nfloat ZoomScale { get; set; } = 1;
 		public CGSize ContentSize { get; set; }
 		public CGPoint ContentOffset { get; set; }
 		internal override CGPoint ContentOrigin => ContentOffset;
@@ -464,6 +468,8 @@ namespace UIKit
 		public UIColor TintColor { get; set; }
 		public event EventHandler ValueChanged;
 		internal override string PrintText => string.Join (" ", Subviews.OfType<Segment> ().Select ((s, i) => i == SelectedSegment ? "[" + s.Text + "]" : s.Text));
+		public void RemoveAllSegments () { foreach (var s in Subviews.OfType<Segment> ().ToArray ()) s.RemoveFromSuperview (); }
+		public void InsertSegment (string title, nint pos, bool animated) => AddSubview (new Segment { Text = title });
 		sealed class Segment : UILabel
 		{
 			public Segment () { UserInteractionEnabled = true; }
@@ -525,6 +531,7 @@ namespace UIKit
 	{
 		internal UINavigationController Owner;
 		public UINavigationBar (CGRect frame) : base (frame) { }
+		public UIColor TintColor { get; set; }
 	}
 
 	public class UIBarButtonItem : NSObject
@@ -633,6 +640,7 @@ namespace UIKit
 	{
 		readonly UIViewController _content;
 		public UIPopoverController (UIViewController content) { _content = content; }
+		public void Dismiss (bool animated) => _content.DismissViewController (animated, null);
 		public void PresentFromRect (CGRect rect, UIView view, UIPopoverArrowDirection arrowDirections, bool animated)
 		{
 			var root = UIApplication.SharedApplication.KeyWindow.RootViewController;
@@ -762,6 +770,10 @@ namespace UIKit
 			controller.Appear ();
 			completion?.Invoke ();
 		}
+
+		public void PresentModalViewController (UIViewController controller, bool animated) => PresentViewController (controller, animated, null);
+		public void DismissModalViewController (bool animated) => DismissViewController (animated, null);
+		public void DismissModalViewControllerAnimated (bool animated) => DismissViewController (animated, null);
 
 		public void DismissViewController (bool animated, Action completion)
 		{
@@ -897,6 +909,8 @@ namespace UIKit
 		public void SetEditing (bool editing, bool animated) => Editing = editing;
 		public void ReloadSections (NSIndexSet sections, UITableViewRowAnimation animation) => ReloadData ();
 		public void ScrollToRow (NSIndexPath indexPath, UITableViewScrollPosition atScrollPosition, bool animated) { }
+		public void ReloadRows (NSIndexPath[] atIndexPaths, UITableViewRowAnimation withRowAnimation) => ReloadData ();
+		public nint NumberOfRowsInSection (nint section) => Source?.RowsInSection (this, section) ?? 0;
 	}
 
 	[Flags] public enum UICollectionViewScrollPosition { None = 0, Top = 1, CenteredVertically = 2, Bottom = 4, Left = 8, CenteredHorizontally = 16, Right = 32 }
@@ -932,6 +946,7 @@ namespace UIKit
 		public virtual nint GetItemsCount (UICollectionView collectionView, nint section) => 0;
 		public virtual UICollectionViewCell GetCell (UICollectionView collectionView, NSIndexPath indexPath) => null;
 		public virtual void MoveItem (UICollectionView collectionView, NSIndexPath sourceIndexPath, NSIndexPath destinationIndexPath) { }
+		public virtual UICollectionReusableView GetViewForSupplementaryElement (UICollectionView collectionView, NSString elementKind, NSIndexPath indexPath) => null;
 	}
 
 	public class UICollectionViewDelegate : NSObject

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using PianoCompanion.Engine.Sequencer;
 using PianoCompanion.Engine.Services;
 using UIKit;
 using Xunit;
@@ -13,6 +14,74 @@ namespace PianoCompanion.Tests
 
 		static string Suggested(string chord, Scale key, int section = 0, Scale from = null) =>
 			string.Join(" ", ChordService.Suggest(ChordService.KeyChords(from ?? key).First(c => c.Name == chord), key)[section].Chords.Select(c => c.Name));
+
+		// The editor on a track of C F G C (I IV V I in C).
+		static string Open()
+		{
+			AppHost.Start();
+			var chords = ChordService.KeyChords(Key(1, Semitone.C));
+			foreach (var degree in new[] { 0, 3, 4, 0 })
+				TrackManager.Track.AddItem(new TrackItem(new TrackItemChord(chords[degree])));
+			return TextHost.Execute("tap Chord Progressions");
+		}
+
+		static string Track() => string.Join(" ", TrackManager.Track.Items.Select(i => i.Item.Chord.Name));
+
+		[Fact]
+		public void ItemScreenSuggestsChordsThatReplaceTheItemsChordAndEditChordRemovesIt()
+		{
+			Open();
+			var screen = TextHost.Execute("tap F");
+			Assert.Contains("[UILabel] After F\n", screen);
+			Assert.Contains("[StaffView] F A C\n", screen);
+			Assert.Matches("After F\n(.*\n){2}.*G\n(.*\n){2}.*C\n(.*\n){2}.*Dm\n(.*\n){2}.*Bdim\n", screen);
+			Assert.Contains("After Dm", TextHost.Execute("tap Dm"));
+			Assert.Equal("C Dm G C", Track());
+
+			TextHost.Execute("tap G#2");
+			screen = TextHost.Execute("tap View Suggestions");
+			Assert.Contains("[UILabel] G chords\n", screen);
+			Assert.Contains("G7\n", screen);
+			Assert.DoesNotContain("G9\n", screen);
+			TextHost.Execute("tap G7");
+			Assert.Equal("C Dm G7 C", Track());
+
+			TextHost.Execute("tap G7#2");
+			screen = TextHost.Execute("tap Remove from Track");
+			Assert.Equal("C Dm C", Track());
+			Assert.DoesNotContain("ChordSuggester", screen);
+		}
+
+		[Fact]
+		public void DetailsSetNoteLengthAndCountAndTheAccidental()
+		{
+			Open();
+			TextHost.Execute("tap G");
+			var screen = TextHost.Execute("tap +");
+			Assert.Matches("Note length .*\n *.UILabel. 3\n(.*\n){3}.*Note count\n *.UILabel. 2\n", screen);
+			Assert.Equal(2, TrackManager.Track.Items[2].Measure.NoteCount);
+			screen = TextHost.Execute("tap +#2");
+			Assert.Matches("Note length .*\n *.UILabel. 2\n(.*\n){3}.*Note count\n *.UILabel. 3\n", screen);
+			Assert.Equal(3, TrackManager.Track.Items[2].Measure.NoteCount);
+			screen = TextHost.Execute("tap ♯");
+			Assert.Contains("[Section] ♯\n", screen);
+			Assert.Equal(ChordAccidentalChangeEnum.Sharp, TrackManager.Track.Items[2].ChordAccidentalChange);
+		}
+
+		[Fact]
+		public void RemovingTheLastChordLeavesAnEmptyTrack()
+		{
+			Open();
+			while (TrackManager.Track.Items.Count > 0)
+			{
+				var chord = TrackManager.Track.Items[0].Item.Chord.Name;
+				TextHost.Execute("tap " + chord);
+				var strip = "#" + (TrackManager.Track.Items.Count(i => i.Item.Chord.Name == chord) + 1);
+				Assert.DoesNotContain("! ", TextHost.Execute("tap " + chord + strip) + TextHost.Execute("tap Remove from Track"));
+			}
+			Assert.Empty(TrackManager.Track.Items);
+			Assert.DoesNotContain("TrackCollectionCell", TextHost.Execute("show"));
+		}
 
 		[Fact]
 		public void SuggestionsFollowTheDegreeOfTheChordInTheKey()

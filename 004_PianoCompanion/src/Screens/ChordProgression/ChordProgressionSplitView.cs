@@ -75,6 +75,24 @@ namespace PianoCompanion.Screens.ChordProgression
                 _viewTapped = viewTapped;
             }
 
+            public override nint NumberOfSections(UICollectionView collectionView) => _chords.Count;
+
+            public override nint GetItemsCount(UICollectionView collectionView, nint section) => _chords[(int)section].Chords.Count;
+
+            public override UICollectionViewCell GetCell(UICollectionView collectionView, NSIndexPath indexPath)
+            {
+                var cell = (UICollectionViewCellEx)collectionView.DequeueReusableCell(UICollectionViewCellEx.CHORD_SUGGESTER_CELL, indexPath);
+                cell.Update(_parent.GetChordForPath(indexPath), _viewTapped);
+                return cell;
+            }
+
+            public override UICollectionReusableView GetViewForSupplementaryElement(UICollectionView collectionView, NSString elementKind, NSIndexPath indexPath)
+            {
+                var header = new UICollectionViewHeader();
+                header.Update(_chords[(int)indexPath.Section]);
+                return header;
+            }
+
             public override void ItemSelected (UICollectionView collectionView, NSIndexPath indexPath)
             {
                 var chord = _parent.GetChordForPath(indexPath);

@@ -13,16 +13,21 @@ using PianoCompanion.Controls;
 
 namespace PianoCompanion.Screens.ChordProgression
 {
+	/// <summary>
+	/// The item screen: the track's chords (a tap on one opens "Edit Chord": remove it from the track), the chords that fit after the
+	/// item's chord (a tap puts the picked one in the item's place), and the item's details.
+	/// </summary>
 	public sealed partial class TrackItemInfo : BaseUIViewController 
     {
         private ChordProgression _progression;
         public bool IsAddMode { set; private get; }
-        public Track CurrentTrack { set; private get; }
+        public Track CurrentTrack { set; get; }
 
         private bool _editMenuShown;
 
         private ChordSuggester _chordSuggester;
-        public TrackItem TrackItem { private get; set; }
+        public TrackItem TrackItem { get; set; }
+        private TrackItemInfoDetails _details;
 
         public override UINavigationController NavigationController
         {
@@ -82,20 +87,45 @@ namespace PianoCompanion.Screens.ChordProgression
             this._progression.Initialize(false, true);
             this._progression.Action = this.ChordTapped;
             this._progression.Configure(Utils.RetinaSchm(110, 200), 0, 0);            
-            scrollview.AddSubview(this._progression);
+            this.AddChildViewController(this._progression);
+            scrollview.AddSubview(this._progression.View);
 
             this._chordSuggester = new ChordSuggester();
             this._chordSuggester.BackgroundColor = UIColor.Clear;
             this._chordSuggester.Frame = new CGRect(0, Utils.RetinaSchm(80, 150), this.View.Frame.Width, 200);
             this.View.AddSubview(this._chordSuggester);            
+            this._chordSuggester.ChordSelected = this.ReplaceChord;
  
             this._chordSuggester.ChordTrackItems(this.TrackItem.Item.Chord, true, this.CurrentTrack);
+
+            this._details = new TrackItemInfoDetails(this) { TrackItem = this.TrackItem };
+            this.AddChildViewController(this._details);
+            this.View.AddSubview(this._details.View);
 		}
+
+        private void ReplaceChord(UICollectionViewCell cell, Chord chord)
+        {
+            this.TrackItem.Chord = new TrackItemChord(chord);
+            MainController.Instance.ChordProgression?.Refresh();
+            this._progression.Refresh();
+            this._details.UpdateItem();
+            this._chordSuggester.ChordTrackItems(chord, true, this.CurrentTrack);
+        }
+
+        /// <summary>Takes the item out of the track and closes its screen.</summary>
+        internal void FilterChord()
+        {
+            int index = this.CurrentTrack.Items.IndexOf(this.TrackItem);
+            if (index >= 0) this.CurrentTrack.removeItem(index);
+            MainController.Instance.ChordProgression?.Refresh();
+            this.container.DetailsViewController = null;
+        }
 
         private void ChordTapped(UICollectionViewCell forCell, Chord forChord)
         {
             if (this._editMenuShown) return;
             this._editMenuShown = true;
+            this.TrackItem = this.CurrentTrack.Items.FirstOrDefault(i => i.Item?.Chord == forChord) ?? this.TrackItem;
 
             List<UITableSource.Factory.Section> sections = new List<UITableSource.Factory.Section>();
 
@@ -103,17 +133,17 @@ namespace PianoCompanion.Screens.ChordProgression
             cell1.selected = FilterChord;
             cell1.iconFile = "assets/songs.png";
 
-            string[] code = forChord.CDE.Name.Split(TrackItemExtensions.Separator);
+            string[] code = forChord.Name.Split(' ');
 
             for (int i = 0; i < code.Length; i++)
                 code[i] = code[i].Split('/')[0];
             
             var cell2 = UITableSource.Factory.CreateStringElement("View Suggestions", false, true);
 
-            string type = System.Text.RegularExpressions.Regex.Replace(forChord.CDE.Name, @"[^A-Za-z#]", "");
+            string type = System.Text.RegularExpressions.Regex.Replace(forChord.Name, @"[^A-Za-z#]", "");
             if (type == "") type = "Maj";
 
-            cell2.selected = delegate { this._chordSuggester.SuggestSpecificChord(type, false); };
+            cell2.selected = delegate { this._chordSuggester.SuggestSpecificChord(type, false, forChord.Root); };
             cell2.iconFile = "assets/picker.png";
             
             string[] suggs;

@@ -16,11 +16,32 @@ using PianoCompanion.Screens.MusicSheet;
 
 namespace PianoCompanion.Screens.ChordProgression
 {
+	/// <summary>An item's details: its staff, note length and count, how its chord is spelled, its scale and the common chords of a scale.</summary>
 	public sealed partial class TrackItemInfoDetails : BaseDialogViewController
 	{
 		#region Nested Types
+		/// <summary>The accidental the item's chord is spelled with, as segments; the section's caption says the chosen one.</summary>
 		public sealed partial class SegmentedElement : Element
 		{
+			readonly Section section;
+			readonly UISegmentedControl segment = new UISegmentedControl();
+
+			public SegmentedElement(Section section, TrackItem trackItem) : base(null)
+			{
+				this.section = section;
+				TrackItem = trackItem;
+				UpdateSegments();
+				segment.ValueChanged += SegmentChanged;
+			}
+
+			public override UITableViewCell GetCell(UITableView tv)
+			{
+				segment.SelectedSegment = (int)TrackItem.ChordAccidentalChange;
+				var cell = new UITableViewCellEx { owner = this };
+				cell.AddSubview(segment);
+				return cell;
+			}
+
 			public TrackItem TrackItem
 			{
 				set;
@@ -32,7 +53,8 @@ namespace PianoCompanion.Screens.ChordProgression
 			}
 			void SegmentChanged(object sender, EventArgs e)
 			{
-				TrackItem.ChordAccidentalChange = (ChordAccidentalChangeEnum)segment.SelectedSegment;
+				TrackItem.ChordAccidentalChange = (ChordAccidentalChangeEnum)(int)segment.SelectedSegment;
+				section.Caption = TrackItem.ChordAccidentalChange.ToText();
 			}
 			void UpdateSegments()
 			{
@@ -74,7 +96,7 @@ namespace PianoCompanion.Screens.ChordProgression
 			#endregion
 			protected override void Dispose(bool disposing)
 			{
-				segment.Clicked -= SegmentChanged;
+				segment.ValueChanged -= SegmentChanged;
 				if (disposing)
 				{
 					this.InitializeSection();
@@ -83,6 +105,16 @@ namespace PianoCompanion.Screens.ChordProgression
 			}
 		}
 		#endregion
+
+		readonly TrackItemInfo trackItemInfo;
+		TrackItem trackItem;
+		UIView touchedShape;
+		Section section = new Section(), section1;
+		readonly NumericElement mrgFirst = new NumericElement { Caption = "Note length (1 eighth … 4 whole)", Minimum = 1, Maximum = 4 };
+		readonly NumericElement mrgNoteCount = new NumericElement { Caption = "Note count", Minimum = 1, Maximum = 8 };
+		NumericElement boxListRequiredTimes => mrgFirst;
+		NumericElement boxListChordStartTime => mrgNoteCount;
+		readonly UIButton removeButton = new UIButton(), ChooseMembers = new UIButton(), ChartMusic = new UIButton();
 
 		UIPopoverController PopupController
 		{
@@ -127,17 +159,21 @@ namespace PianoCompanion.Screens.ChordProgression
 		}
 		void OnChordListChordChanged(object sender, ChordChangedEventAgrs e)
 		{
-
+			TrackItem.Chord = new TrackItemChord(e.Chord);
+			MainController.Instance.ChordProgression?.Refresh();
+			UpdateItem();
 		}
-		void UpdateItem()
+		void OnSelectChord(object sender, ChordChangedEventAgrs e) => OnChordListChordChanged(sender, e);
+
+		internal void UpdateItem()
 		{
 			if (!Root[0].OfType<StaffElement>().Any())
 			{
 				Root[0].Insert(0, new StaffElement()
 				{
 					Scale = TrackItem.Scale,
-					Chord = TrackItem.Chord,
-					Mode = StaffElementMode.Preference
+					Chord = TrackItem.Item.Chord,
+					Mode = StaffElementMode.Both
 				});
 			}
 			else
@@ -145,11 +181,11 @@ namespace PianoCompanion.Screens.ChordProgression
 				Root[0].OfType<StaffElement>().First().With(stafflemenet =>
 				{
 					stafflemenet.Scale = TrackItem.Scale;
-					stafflemenet.Chord = TrackItem.Chord;
-					stafflemenet.Mode = StaffElementMode.Preference;
+					stafflemenet.Chord = TrackItem.Item.Chord;
+					stafflemenet.Mode = StaffElementMode.Both;
 				});
 			}
-			mrgFirst.Value = (TrackItem.Measure.NoteCount == 0) ? 3 : (float)(1 + (float)Math.Log(8.00 / TrackItem.Measure.NoteCount, 2.0));
+			mrgFirst.Value = (TrackItem.Measure.NoteCount == 0) ? 3 : (int)(1 + (float)Math.Log(8.00 / TrackItem.Measure.NoteCount, 2.0));
 			mrgNoteCount.Value = TrackItem.Measure.NoteCount;
 
 			Root.Reload(this.mrgFirst, UITableViewRowAnimation.None);
@@ -178,32 +214,29 @@ namespace PianoCompanion.Screens.ChordProgression
 		{
 			base.ViewDidLoad();
 
-			section.Add(new StaffElement() { Scale = Chord.Default.Scale, Chord = Chord.Default, Mode = StaffElementMode.Preference });
+			section.Add(new SegmentedElement(section, TrackItem));
 
 			this.section1 = new Section(string.Empty)
 			{
 				mrgFirst,
-				mrgNoteCount,
-				boxListChordStartTime,
-				boxListRequiredTimes
+				mrgNoteCount
 			};
-			this.Root = new RootElement("Track Item") { this.section, this.section1 };
+			this.Root = new RootElement("Track Item") { this.section, this.section1, new Section()
+			{
+				new StringElement("Scale: " + (TrackItem.Scale?.ToString() ?? "none"), () => this.NavigationController.PushViewController(new ChooseScaleDialog(trackItemInfo.CurrentTrack, () => MainController.Instance.ChordProgression?.Refresh()), true)),
+			} };
 
 			this.removeButton.TouchUpInside += (sender, e) =>
 			{
-				this.DismissModalViewController(true);
+				this.trackItemInfo.FilterChord();
 			};
-
-			this.rules.TouchUpInside += (sender, e) =>
-			{
-				MainController.Instance.ApplicationRootElement.NavigateToBillingRules();
-			};
-
+			this.removeButton.SetTitle("Remove", UIControlState.Normal);
+			this.ChooseMembers.SetTitle("Music sheet", UIControlState.Normal);
+			this.ChartMusic.SetTitle("Chart", UIControlState.Normal);
+			this.View.AddSubviews(this.removeButton, this.ChooseMembers, this.ChartMusic);
 
 			this.ChooseMembers.TouchUpInside += (sender, e) =>
 			{
-				MainController.Instance.ApplicationRootElement.Gestures.Activated = false;
-
 				this.DismissModalViewController(true);
 				MusicSheetDialog musicSheetDialog = new MusicSheetDialog(this.trackItemInfo);
 				this.NavigationController.PushViewController(musicSheetDialog, true);
@@ -211,7 +244,6 @@ namespace PianoCompanion.Screens.ChordProgression
 
 			this.ChartMusic.TouchUpInside += (sender, e) =>
 			{
-				MainController.Instance.ApplicationRootElement.Gestures.Activated = false;
 				this.DismissModalViewController(true);
 
 				MusicSheetDialog musicSheetDialog = new MusicSheetDialog(this.trackItemInfo);
@@ -223,13 +255,15 @@ namespace PianoCompanion.Screens.ChordProgression
 
 			this.boxListRequiredTimes.ValueChanged += (sender, e) =>
 			{
-				mrgNoteCount.Value = (int)mrgFirst.Value;
+				mrgNoteCount.Value = TrackItem.Measure.NoteCount = 8 >> (mrgFirst.Value - 1);
 			};
 
 			this.boxListChordStartTime.ValueChanged += (sender, e) =>
 			{
-				mrgFirst.Value = (float)(1 + (float)Math.Log(8.00 / mrgNoteCount.Value, 2.0));
+				TrackItem.Measure.NoteCount = mrgNoteCount.Value;
+				mrgFirst.Value = (int)(1 + (float)Math.Log(8.00 / mrgNoteCount.Value, 2.0));
 			};
+			UpdateItem();
 		}
 		protected override void Dispose(bool disposing)
 		{
@@ -237,4 +271,13 @@ namespace PianoCompanion.Screens.ChordProgression
 			base.Dispose(disposing);
 		}
 	} 
+
+	static class WithExtensions
+	{
+		/// <summary>Runs the action on the value (for setting several members of one).</summary>
+		public static void With<T>(this T value, Action<T> action)
+		{
+			action(value);
+		}
+	}
 }
