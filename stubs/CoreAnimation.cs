@@ -17,5 +17,6 @@ namespace CoreAnimation
 		public CGColor BackgroundColor { get; set; }
 		public CGRect Frame { get; set; }
 		public bool MasksToBounds { get; set; }
+		public bool DoubleSided { get; set; } = true;
 	}
 }

@@ -67,6 +67,7 @@ namespace MonoTouch.Dialog
 	// A choice among the rows of its section: a tap selects it.
 	public class RadioElement : RadioRow
 	{
+		public UIColor HighlightColor { get; set; }
 		public RadioElement (string caption, string group) : base (caption) { }
 		public int Value { get; set; }
 		public new bool Selected { get; set; }
@@ -88,8 +89,12 @@ namespace MonoTouch.Dialog
 	public abstract class RadioRow : Element
 	{
 		protected RadioRow (string caption) : base (caption) { }
-		public override void Selected (DialogViewController dvc, UITableView tableView, NSIndexPath path) { ((RadioElement)this).Select (); tableView.ReloadData (); }
+		public override void Selected (DialogViewController dvc, UITableView tableView, NSIndexPath path) => RowSelected (dvc, tableView, path);
+		// RadioElement's Selected is its state, so a subclass takes the tap here.
+		public virtual void RowSelected (DialogViewController dvc, UITableView tableView, NSIndexPath path) { ((RadioElement)this).Select (); tableView.ReloadData (); }
 	}
+
+	public class StyledSection : Section { }
 
 	public class RootElement : Element, IEnumerable<Section>
 	{

@@ -122,6 +122,7 @@ namespace UIKit
 		public static UIColor Black => new UIColor (0, 0, 0, 1);
 		public static UIColor Clear => new UIColor (0, 0, 0, 0);
 		public static UIColor Red => new UIColor (1, 0, 0, 1);
+		public static UIColor Orange => new UIColor (1, 0.5f, 0, 1);
 		public static UIColor LightGray => new UIColor (2 / 3f, 2 / 3f, 2 / 3f, 1);
 		public CGColor CGColor => new CGColor (R, G, B, A);
 	}
@@ -893,6 +894,7 @@ namespace UIKit
 		public bool Editing { get; set; }
 		public void SetEditing (bool editing, bool animated) => Editing = editing;
 		public void ReloadSections (NSIndexSet sections, UITableViewRowAnimation animation) => ReloadData ();
+		public void ReloadRows (NSIndexPath[] atIndexPaths, UITableViewRowAnimation withRowAnimation) => ReloadData ();
 		public void ScrollToRow (NSIndexPath indexPath, UITableViewScrollPosition atScrollPosition, bool animated) { }
 	}
 

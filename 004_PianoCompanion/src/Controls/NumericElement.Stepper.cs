@@ -30,6 +30,9 @@ namespace PianoCompanion.Controls {
 
         public int Maximum { get => Stepper.Maximum - Offset; set => Stepper.Maximum = value + Offset; }
 
+        /// <summary>Whether the − and + buttons take touches.</summary>
+        public bool IsEnabled { get => Stepper.UserInteractionEnabled; set => Stepper.UserInteractionEnabled = value; }
+
         public override UITableViewCell GetCell (UITableView tv) {
             var cell = new UITableViewCellEx { Parent = this };
             cell.TextLabel.Text = Caption;
@@ -48,13 +51,14 @@ namespace PianoCompanion.Controls {
             public NumericStepper () : base (new CGRect (0, 0, 94, 29)) {
                 _minus.SetTitle ("−", UIControlState.Normal);
                 _plus.SetTitle ("+", UIControlState.Normal);
-                _minus.TouchUpInside += (s, e) => Step (-1);
-                _plus.TouchUpInside += (s, e) => Step (1);
+                _minus.TouchUpInside += (s, e) => Step (-Increment);
+                _plus.TouchUpInside += (s, e) => Step (Increment);
                 AddSubviews (_minus, _plus);
             }
 
             public int Minimum { get; set; }
             public int Maximum { get; set; } = int.MaxValue;
+            public int Increment { get; set; } = 1;
             public int Value { get => _value; set => _value = Math.Max (Minimum, Math.Min (Maximum, value)); }
             public event EventHandler<NumericElementEventArgs> ValueChanged;
 

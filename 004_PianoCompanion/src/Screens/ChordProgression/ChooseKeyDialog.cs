@@ -10,9 +10,28 @@ namespace PianoCompanion.Screens.ChordProgression
 {
 	public sealed class ChooseKeyDialog : BaseDialogViewController
 	{
+		private readonly Action _okAction;
+
 		public ChooseKeyDialog(Action okAction)
 			: base(UITableViewStyle.Grouped, null, false)
 		{
+			_okAction = okAction;
+			Title = "Key";
+			Root = new RootElement("") { new Section() };
+			for (int pc = 0; pc < 12; pc++)
+			{
+				var key = pc;
+				var radio = new RadioElementEx(PianoCompanion.Engine.Services.Chord.RootName(pc)) { Tag = pc };
+				radio.Tapped += (sender, e) => KeyChosen(key);
+				Root[0].Add(radio);
+			}
+		}
+
+		// The track's chords move to the chosen key with it.
+		private void KeyChosen(int key)
+		{
+			Track.ChangeKey(Track.Scale.At((Zendelix.Services.Semitone)key));
+			_okAction?.Invoke();
 		}
 		public Track Track
 		{

@@ -15,6 +15,7 @@ namespace PianoCompanion.Screens.ChordProgression
 	public sealed partial class ChordProgression : BaseUIViewController
 	{
 		ChordProgressionList _list;
+		UILabel _info;
 		bool _withTools = true, _inItemScreen;
 
 		public Action<UICollectionViewCell, Chord> Action { get; set; }
@@ -41,11 +42,45 @@ namespace PianoCompanion.Screens.ChordProgression
 			if (!_withTools)
 				return;
 			MainController.Instance.ChordProgression = this;
+			View.AddSubview (_info = new UILabel ());
+			AddTool ("Patterns", () => Show (new PatternsDialog (this), d => d.PatternSelected += track => Done ()));
+			AddTool ("Key", () => Show (new ChooseKeyDialog (Done) { Track = TrackManager.Track }));
+			AddTool ("Tempo", () => Show (new TempoDialog (this)));
+			AddTool ("Copy", () => Show (new CopyDialog (Done) { Track = TrackManager.Track }));
+			Refresh ();
+		}
+
+		void AddTool (string title, System.Action tapped)
+		{
+			var button = new UIButton ();
+			button.SetTitle (title, UIControlState.Normal);
+			button.TouchUpInside += (sender, e) => tapped ();
+			View.AddSubview (button);
+		}
+
+		void Show<T> (T dialog, Action<T> prepare = null) where T : UIViewController
+		{
+			prepare?.Invoke (dialog);
+			NavigationController.PushViewController (dialog, true);
+		}
+
+		void Done ()
+		{
+			NavigationController.PopViewController (true);
+			Refresh ();
+		}
+
+		public override void ViewWillAppear (bool animated)
+		{
+			base.ViewWillAppear (animated);
+			Refresh ();
 		}
 
 		public void Refresh ()
 		{
 			_list?.Refresh ();
+			if (_info != null)
+				_info.Text = "Key: " + TrackManager.Track.Scale + " · Tempo: " + TrackManager.Track.Tempo;
 		}
 
 		internal void ItemTapped (int index)

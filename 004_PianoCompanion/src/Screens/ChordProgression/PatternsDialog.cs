@@ -1,7 +1,9 @@
+using System.Linq;
 using Foundation;
 using UIKit;
 using MonoTouch.Dialog;
 using PianoCompanion.Engine.Sequencer;
+using PianoCompanion.Engine.Services;
 using PianoCompanion.Controls;
 using PianoCompanion.Screens.ChordProgression;
 namespace PianoCompanion.Screens.ChordProgression
@@ -11,6 +13,9 @@ namespace PianoCompanion.Screens.ChordProgression
 		#region Nested Types
 		public sealed class PopoverElementEx : RootElement
 		{
+			public PopoverElementEx(string caption) : base(caption)
+			{
+			}
 			public override void Selected(DialogViewController dvc, UITableView tableView, NSIndexPath path)
 			{
 				base.Selected(dvc, tableView, path);
@@ -24,6 +29,7 @@ namespace PianoCompanion.Screens.ChordProgression
 		}
 		#endregion
 
+		UICollectionView MemberCollectionView { get; } = new UICollectionView();
 		UIPopoverController ElementPopover
 		{
 			set;
@@ -43,6 +49,8 @@ namespace PianoCompanion.Screens.ChordProgression
 			: base(UITableViewStyle.Grouped, null, false)
 		{
 			ChordProgression = chordProgression;
+			Title = "Patterns";
+			Refresh();
 		}
 		public void OnPatternSelected(Track track)
 		{
@@ -54,10 +62,25 @@ namespace PianoCompanion.Screens.ChordProgression
 		public event PatternSelectedHandler PatternSelected;
 		private void Refresh()
 		{
+			Root = new RootElement("Patterns");
+			RefreshPatterns();
 		}
 
+		// Each pattern once, spelled in the current key; choosing one fills the current track with it.
 		private void RefreshPatterns()
 		{
+			var track = TrackManager.Track;
+			var patterns = Zendelix.Services.Container.Instance.Get<ProgressionPatterns>();
+			var section = new Section("In " + track.Scale);
+			foreach (var pattern in patterns.Patterns.GroupBy(p => patterns.Numerals(p, track.Scale)).Select(g => g.First()))
+			{
+				section.Add(new StringElement(patterns.Numerals(pattern, track.Scale) + ": " + string.Join(" ", patterns.ChordsIn(pattern, track.Scale).Select(c => c.Name)), () =>
+				{
+					patterns.FillTrack(track, pattern);
+					OnPatternSelected(track);
+				}));
+			}
+			Root.Add(section);
 		}
 
 

@@ -1,3 +1,4 @@
+using System.Linq;
 using Foundation;
 using UIKit;
 using MonoTouch.Dialog;
@@ -8,12 +9,23 @@ namespace PianoCompanion.Screens.ChordProgression
 {
 	public sealed class RadioElementEx : RadioElement
 	{
+		public RadioElementEx(string caption) : base(caption, null)
+		{
+		}
+
+		/// <summary>Checks this row of its section (and no other) without telling anyone.</summary>
+		public void CheckedElement()
+		{
+			foreach (var radio in ((Section)Parent).Elements.OfType<RadioElement>())
+				radio.Selected = radio == this;
+		}
+
 		internal object Tag
 		{
 			set;
 			get;
 		}
-		public sealed override void Selected(DialogViewController dvc, UITableView tableView, NSIndexPath path)
+		public sealed override void RowSelected(DialogViewController dvc, UITableView tableView, NSIndexPath path)
 		{
 			if (Tag is bool && (bool)Tag)
 			{
@@ -23,7 +35,7 @@ namespace PianoCompanion.Screens.ChordProgression
 			{
 				HighlightColor = UIColor.Clear;
 			}
-			base.Selected(dvc, tableView, path);
+			base.RowSelected(dvc, tableView, path);
 			tableView.ReloadRows(new [] { path }, UITableViewRowAnimation.None);
 		}
 		protected override void Dispose(bool disposing)

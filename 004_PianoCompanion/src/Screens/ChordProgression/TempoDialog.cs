@@ -12,6 +12,28 @@ namespace PianoCompanion.Screens.ChordProgression
 		#region Nested Types
 		public sealed class TempoElement : NumericElement
 		{
+			private readonly UIButton button1 = new UIButton();
+			private readonly UILabel label1 = new UILabel();
+
+			public TempoElement()
+			{
+				this.EditedValue += (sender, e) =>
+				{
+					button1.SetTitle("Tempo [" + e.Value.ToString() + "]", UIControlState.Normal);
+				};
+			}
+
+			public string Title { set { Caption = value; } }
+			public int Min { set { Minimum = value; } }
+			public int Max { set { Maximum = value; } }
+			public int Step { set { Stepper.Increment = value; } }
+
+			public event System.EventHandler<NumericElementEventArgs> EditedValue
+			{
+				add { ValueChanged += value; }
+				remove { ValueChanged -= value; }
+			}
+
 			public override void LayoutSubviews(UIView view)
 			{
 				var rect = button1.Frame;
@@ -21,32 +43,28 @@ namespace PianoCompanion.Screens.ChordProgression
 			}
 			protected override void Dispose(bool disposing)
 			{
-				if (disposing)
-				{
-					this.EditedValue += (sender, e) =>
-					{
-						button1.SetTitle("Tempo [" + e.Value.ToString() + "]", UIControlState.Normal);
-					};
-				}
 				base.Dispose(disposing);
 			}
 		}
 		#endregion
+		private Track _track = TrackManager.Track;
 		void Refresh()
 		{
-
+			((TempoElement)Root[0][0]).Value = _track.Tempo;
 		}
 		public Track Track
 		{
 			set
 			{
+				_track = value;
 				this.Refresh();
 			}
 		}
 		public TempoDialog(UIViewController presenter)
 			: base(UITableViewStyle.Grouped, null, false)
 		{
-			Root = new RootElement("Patterns")
+			Title = "Tempo";
+			Root = new RootElement("Tempo")
 			{
 				new StyledSection()
 				{
@@ -60,6 +78,8 @@ namespace PianoCompanion.Screens.ChordProgression
 					}
 				}
 			};
+			// Each step is kept on the track.
+			((TempoElement)Root[0][0]).EditedValue += (sender, e) => _track.Tempo = e.Value;
 		}
 
 		protected override void Dispose(bool disposing)

@@ -12,8 +12,8 @@ using Zendelix.Services;
 
 namespace PianoCompanion.Engine.Sequencer
 {
-    /// <summary>The item a track is at; OnChord while the player sounds it.</summary>
-    public readonly record struct TrackPosition(int Index, bool OnChord);
+    /// <summary>The item a track is at.</summary>
+    public readonly record struct TrackPosition(int Index);
 
     public sealed class Track
     {
@@ -65,8 +65,6 @@ namespace PianoCompanion.Engine.Sequencer
 
         public TrackPosition Position { get; private set; }
 
-        public TrackPosition Last { get { return new TrackPosition(Math.Max(Count - 1, 0), false); } }
-
         public int Count { get { return _items.Count; } }
 
         public Track() { }
@@ -99,7 +97,7 @@ namespace PianoCompanion.Engine.Sequencer
         /// <summary>Moves the play position to the item at index.</summary>
         public void MoveTo(int index)
         {
-            Position = new TrackPosition(index, false);
+            Position = new TrackPosition(index);
             TrackItem = index >= 0 && index < Count ? _items[index] : null;
         }
 
@@ -127,6 +125,17 @@ namespace PianoCompanion.Engine.Sequencer
             MoveTo(0);
             if (!silent)
                 ItemsReloaded?.Invoke(this, EventArgs.Empty);
+        }
+
+        /// <summary>Sets the key and moves each catalogue chord by the same interval, so the chords keep their degrees.</summary>
+        public void ChangeKey(PianoCompanion.Engine.Services.Scale key)
+        {
+            int shift = (int)key - (int)Scale;
+            foreach (var item in _items)
+                if (item.Chord.Chord.TypeIndex >= 0)
+                    item.Chord = new TrackItemChord(PianoCompanion.Engine.Services.ChordService.Build(((item.Chord.Chord.Root + shift) % 12 + 12) % 12, item.Chord.Chord.TypeIndex));
+            Scale = key;
+            ItemsReloaded?.Invoke(this, EventArgs.Empty);
         }
 
         public int Size { get { return _items.Count; } }

@@ -83,5 +83,36 @@ namespace PianoCompanion.Engine.Services
 			ps.Add(new ProgressionPattern(ModeType.Lydian, 1, 2, 5, 1));
 			ps.Add(new ProgressionPattern(ModeType.Lydian, 1, 2, 1, 4));
 		}
+
+		/// <summary>The pattern's chords in a key: the triad on each of its degrees in the key's scale.</summary>
+		public List<Chord> ChordsIn(ProgressionPattern pp, Scale key)
+		{
+			var pcs = key.PitchClasses;
+			return pp.Chords.Select(d => {
+				int pc = pcs[(d - 1) % pcs.Length], third = (pcs[(d + 1) % pcs.Length] - pc + 12) % 12, fifth = (pcs[(d + 3) % pcs.Length] - pc + 12) % 12;
+				return ChordService.Build(pc, third == 3 ? (fifth == 6 ? 2 : 1) : (fifth == 8 ? 3 : 0));
+			}).ToList();
+		}
+
+		/// <summary>The pattern's degrees in a key as roman numerals: upper case major, lower case minor (ii–V–I).</summary>
+		public string Numerals(ProgressionPattern pp, Scale key)
+		{
+			var chords = ChordsIn(pp, key);
+			return string.Join("–", pp.Chords.Select((d, i) => {
+				var n = new[] { "I", "II", "III", "IV", "V", "VI", "VII" }[d - 1];
+				int type = chords[i].TypeIndex;
+				return type == 1 || type == 2 ? n.ToLower() + (type == 2 ? "°" : "") : n + (type == 3 ? "+" : "");
+			}));
+		}
+
+		/// <summary>Fills the track with the pattern's chords in the track's key, count times over.</summary>
+		public void FillTrack(Track t, ProgressionPattern pp, int count = 1)
+		{
+			t.RemoveAll(true);
+			for (int i = 0; i < count; i++)
+				foreach (var chord in ChordsIn(pp, t.Scale))
+					t.AddItem(new TrackItem(new TrackItemChord(chord)));
+			t.MoveTo(0);
+		}
 	}
 }
