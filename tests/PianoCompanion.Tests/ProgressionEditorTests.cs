@@ -1,0 +1,152 @@
+using System.Linq;
+using System.Text.RegularExpressions;
+using PianoCompanion.Engine.Sequencer;
+using PianoCompanion.Engine.Services;
+using PianoCompanion.Screens.ChordProgression;
+using UIKit;
+using Xunit;
+
+namespace PianoCompanion.Tests
+{
+	public class ProgressionEditorTests
+	{
+		static string Open()
+		{
+			AppHost.Start();
+			return TextHost.Execute("tap Chord Progressions");
+		}
+
+		static string Fill(string pattern)
+		{
+			TextHost.Execute("tap Patterns");
+			return TextHost.Execute("tap " + pattern);
+		}
+
+		// The track's chords as the editor shows them, in order.
+		static string Chords(string screen) =>
+			string.Join(" ", Regex.Matches(screen, @"\[TrackCollectionCell\]\n\s+\[UILabel\] (\S+)").Select(m => m.Groups[1].Value));
+
+		[Fact]
+		public void EditorOpensEmptyWithItsToolsAndAChordOpensItsItemScreen()
+		{
+			var screen = Open();
+			Assert.Contains("[UILabel] Key: C Major · Tempo: 120", screen);
+			Assert.Matches(@"\[UIButton\] Patterns\s+\[UIButton\] Key\s+\[UIButton\] Tempo\s+\[UIButton\] Copy", screen);
+			Assert.Equal("", Chords(screen));
+
+			Fill("I–IV–V–I");
+			TextHost.Execute("tap F");
+			var split = (ChordProgressionSplitView)((UINavigationController)UIApplication.SharedApplication.KeyWindow.RootViewController).TopViewController;
+			Assert.IsType<TrackItemInfo>(split.RightViewController);
+			Assert.Equal(1, TrackManager.Track.Position.Index);
+		}
+
+		[Fact]
+		public void PatternsFillTheTrackInTheCurrentKey()
+		{
+			Open();
+			var patterns = TextHost.Execute("tap Patterns");
+			Assert.Contains("[Section] In C Major", patterns);
+			Assert.Single(Regex.Matches(patterns, "I–IV–V–I:"));
+			Assert.Equal("C F G C", Chords(TextHost.Execute("tap I–IV–V–I")));
+			Assert.Equal("Dm G C", Chords(Fill("ii–V–I: Dm G C")));
+
+			TextHost.Execute("tap Key");
+			TextHost.Execute("tap A");
+			Assert.Equal("A D E A", Chords(Fill("I–IV–V–I")));
+		}
+
+		[Fact]
+		public void KeyReSpellsTheChords()
+		{
+			Open();
+			Fill("I–IV–V–I");
+			Assert.Contains("[UITableViewCell] C | ✓", TextHost.Execute("tap Key"));
+			var screen = TextHost.Execute("tap G");
+			Assert.Equal("G C D G", Chords(screen));
+			Assert.Contains("Key: G Major", screen);
+		}
+
+		[Fact]
+		public void DraggingAChordReordersTheTrack()
+		{
+			Open();
+			Fill("I–IV–V–I");
+			Assert.Equal("G C F C", Chords(TextHost.Execute("drag G C")));
+			Assert.Equal("G C F C", string.Join(" ", TrackManager.Track.Items.Select(i => i.Chord.FullName)));
+		}
+
+		[Fact]
+		public void TempoStepsByFourWithinTheTrackBoundsAndIsKept()
+		{
+			Open();
+			TextHost.Execute("tap Tempo");
+			Assert.Contains("[UILabel] 124", TextHost.Execute("tap +"));
+			for (int i = 0; i < 31; i++)
+				TextHost.Execute("tap +");
+			Assert.Contains("[UILabel] " + Track.MAX_TEMPO, TextHost.Execute("show"));
+			Assert.Contains("Tempo: " + Track.MAX_TEMPO, TextHost.Execute("back"));
+			Assert.Equal(Track.MIN_TEMPO, new Track { Tempo = 1 }.Tempo);
+		}
+
+		[Fact]
+		public void CopyRepeatsTheFirstOrLastChords()
+		{
+			Open();
+			Fill("I–IV–V–I");
+			TextHost.Execute("tap Copy");
+			TextHost.Execute("tap From last");
+			TextHost.Execute("tap + #1");
+			var screen = TextHost.Execute("tap + #2");
+			Assert.Contains("[UILabel] 100% (last 2 × 2)", screen);
+			Assert.Equal("C F G C G C G C", Chords(TextHost.Execute("tap Copy chords")));
+
+			TextHost.Execute("tap Copy");
+			TextHost.Execute("tap + #1");
+			Assert.Equal("C F G C G C G C C F", Chords(TextHost.Execute("tap Copy chords")));
+		}
+
+		[Fact]
+		public void OneChordCopiesWholeAndTheLastRemovedLeavesAnEmptyTrack()
+		{
+			Open();
+			Fill("I–IV–V–I");
+			foreach (var i in Enumerable.Range(0, 3))
+				TrackManager.Track.removeItem(0);
+			var screen = TextHost.Execute("tap Copy");
+			Assert.Contains("[UILabel] 100% (first 1 × 1)", screen);
+			Assert.Contains("! InvalidOperationException", TextHost.Execute("tap + #1"));
+			Assert.Equal("C C", Chords(TextHost.Execute("tap Copy chords")));
+
+			TrackManager.Track.removeItem(1);
+			TrackManager.Track.removeItem(0);
+			screen = TextHost.Execute("show");
+			Assert.DoesNotContain("!", screen);
+			Assert.Equal("", Chords(screen));
+			Assert.Equal((0, null), (TrackManager.Track.Count, TrackManager.Track.TrackItem));
+		}
+
+		[Fact]
+		public void TrackMovesAndCopiesKeepTheOrder()
+		{
+			AppHost.Start();
+			var chords = Zendelix.Services.Container.Instance.Get<ChordService>();
+			var track = new Track();
+			foreach (var root in new[] { 0, 2, 4 })
+				track.AddItem(new TrackItem(new TrackItemChord(chords.GetChords(root, ChordsFilterMode.All)[0])));
+			string names() => string.Join(" ", track.Items.Select(i => i.Chord.FullName));
+
+			track.MoveUp(2);
+			Assert.Equal("C E D", names());
+			track.MoveDown(0);
+			track.Move(5, 0);
+			Assert.Equal("C D E", names());
+			track.AddItem(new TrackItem(new TrackItemChord(chords.GetChords(7, ChordsFilterMode.All)[1])), 1);
+			track.CopyRange(2, 2, 0);
+			Assert.Equal("D E C Gm D E", names());
+			track.MoveTo(5);
+			track.removeItem(5);
+			Assert.Equal((4, "D"), (track.Position.Index, track.TrackItem.Chord.FullName));
+		}
+	}
+}
