@@ -19,10 +19,9 @@ namespace PianoCompanion.Tests
 		static string Open()
 		{
 			AppHost.Start();
-			var chords = ChordService.KeyChords(Key(1, Semitone.C));
-			foreach (var degree in new[] { 0, 3, 4, 0 })
-				TrackManager.Track.AddItem(new TrackItem(new TrackItemChord(chords[degree])));
-			return TextHost.Execute("tap Chord Progressions");
+			TextHost.Execute("tap Chord Progressions");
+			TextHost.Execute("tap Patterns");
+			return TextHost.Execute("tap I–IV–V–I");
 		}
 
 		static string Track() => string.Join(" ", TrackManager.Track.Items.Select(i => i.Item.Chord.Name));
