@@ -81,6 +81,7 @@ namespace PianoCompanion
             foreach (var other in Zendelix.Services.Container.Instance.Get<ScaleService>().PopularScales.Select(o => o.At(root)))
                 scales.Add(new StringElement(other.ToString(), () => { m_track.TrackItem.Scale = other; ScaleSelectedHandler(this, EventArgs.Empty); DoneDelegate(); }));
             Root = new RootElement("Scale of " + m_track.TrackItem.Item.Chord.Name) { new Section() { m_reverseItem, m_octaveItem }, scales };
+            Title = Root.Caption;
             TableView.BackgroundView = null;
             View.BackgroundColor = PianoCompanion.Helper.ZendelixTheme.BackgroundColor;
             View.Opaque = true;

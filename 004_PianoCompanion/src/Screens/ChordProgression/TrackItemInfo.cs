@@ -112,6 +112,13 @@ namespace PianoCompanion.Screens.ChordProgression
             this._chordSuggester.ChordTrackItems(chord, true, this.CurrentTrack);
         }
 
+        /// <summary>Shows the item now at the track's position (one put in the place of this one).</summary>
+        internal void ShowCurrentItem()
+        {
+            MainController.Instance.ChordProgression?.Refresh();
+            this.container.DetailsViewController = new TrackItemInfo { TrackItem = this.CurrentTrack.TrackItem, CurrentTrack = this.CurrentTrack };
+        }
+
         /// <summary>Takes the item out of the track and closes its screen.</summary>
         internal void FilterChord()
         {

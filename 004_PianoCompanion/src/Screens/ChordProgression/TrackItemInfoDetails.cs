@@ -223,7 +223,7 @@ namespace PianoCompanion.Screens.ChordProgression
 			};
 			this.Root = new RootElement("Track Item") { this.section, this.section1, new Section()
 			{
-				new StringElement("Scale: " + (TrackItem.Scale?.ToString() ?? "none"), () => this.NavigationController.PushViewController(new ChooseScaleDialog(trackItemInfo.CurrentTrack, () => MainController.Instance.ChordProgression?.Refresh()), true)),
+				new StringElement("Scale: " + (TrackItem.Scale?.ToString() ?? "none"), () => this.NavigationController.PushViewController(new ChooseScaleDialog(trackItemInfo.CurrentTrack, trackItemInfo.ShowCurrentItem), true)),
 			} };
 
 			this.removeButton.TouchUpInside += (sender, e) =>

@@ -55,7 +55,9 @@ namespace PianoCompanion.Engine.Sequencer
 
         public static Track Instance { get; set; } = new Track();
 
-        public TrackItem TrackItem { get; set; }
+        private TrackItem _trackItem;
+        /// <summary>The item at the play position; setting another puts it in that item's place.</summary>
+        public TrackItem TrackItem { get { return _trackItem; } set { if (value != null && Position.Index < Count && _items[Position.Index] != value) _items[Position.Index] = value; _trackItem = value; } }
 
         public PianoCompanion.Engine.Services.Scale Scale { get; set; }
 

@@ -4,6 +4,7 @@
  * StateChanged event; its scale, note count and accidental are what the item screen edits.
  */
 using System;
+using System.Linq;
 using Zendelix.Services;
 using Zendelix.Engine;
 using Zendelix.Util;
@@ -77,6 +78,20 @@ namespace PianoCompanion.Engine.Sequencer
     /// <summary>An item that plays a scale instead of a chord (chosen in ChooseScaleDialog).</summary>
     public sealed class TrackItemScale : TrackItem
     {
+        /// <summary>The scale played; the item's chord holds its notes and is named after it.</summary>
+        public new Scale Scale
+        {
+            get { return base.Scale; }
+            set
+            {
+                base.Scale = value;
+                int root = (int)value.Root;
+                var chord = new Chord(value.ToString(), "", value.PitchClasses.Select(p => (p - root + 12) % 12).ToArray(), ChordGroup.Other).Transformed(root, default(ChordService.Alts));
+                chord.setShortName(value.ToString());
+                Chord = new TrackItemChord(chord);
+            }
+        }
+
         public TrackItemType TrackItemType { get { return Type; } }
 
         public int[] NoteItems { get; set; }
