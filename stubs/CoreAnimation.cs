@@ -17,5 +17,9 @@ namespace CoreAnimation
 		public CGColor BackgroundColor { get; set; }
 		public CGRect Frame { get; set; }
 		public bool MasksToBounds { get; set; }
+		public CGPoint AnchorPoint { get; set; }
+		public CGAffineTransform AffineTransform { get; set; }
+		public string CompositingFilter { get; set; }
+		public void AddSublayer (CALayer layer) { }
 	}
 }

@@ -123,6 +123,7 @@ namespace UIKit
 		public static UIColor Clear => new UIColor (0, 0, 0, 0);
 		public static UIColor Red => new UIColor (1, 0, 0, 1);
 		public static UIColor LightGray => new UIColor (2 / 3f, 2 / 3f, 2 / 3f, 1);
+		public static UIColor DarkGray => new UIColor (1 / 3f, 1 / 3f, 1 / 3f, 1);
 		public CGColor CGColor => new CGColor (R, G, B, A);
 	}
 
@@ -363,6 +364,8 @@ namespace UIKit
 		public bool AdjustsFontSizeToFitWidth { get; set; }
 		public nfloat MinimumFontSize { get; set; }
 		public virtual void DrawText (CGRect rect) { }
+		// A line of 20 points, 8 points a character.
+		public CGSize SizeThatFits (CGSize size) => new CGSize ((Text ?? "").Length * 8, 20);
 		internal override string PrintText => Text ?? "";
 	}
 

@@ -30,6 +30,7 @@ namespace Zendelix.Dto
         public bool IsUserFavourite { set; get; }
         public string LeftHand { set; get; }
         public string RightHand { set; get; }
+        public string Name { set; get; }
         public int Favourites { set; get; }
         public DateTime CreatedAt { set; get; }
     }

@@ -1,3 +1,6 @@
+using System;
+using System.Linq;
+
 namespace Zendelix.Dto
 {
     /// <summary>
@@ -11,5 +14,12 @@ namespace Zendelix.Dto
         public string RightHand { set; get; }
         public int InstrumentId { set; get; }
         public string Identity { set; get; }
+        public string Name { set; get; }
+
+        /// <summary>The right hand's finger numbers, each with the position in the scale of the note it plays (0 = the root).</summary>
+        public (int Finger, int Note)[] Fingers
+        {
+            get { return (RightHand ?? "").Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select((f, i) => (int.Parse(f), i)).ToArray(); }
+        }
     }
 }

@@ -17,11 +17,35 @@ namespace PianoCompanion.Controls {
         Scale _scale;
         Chord _chord;
 
-        protected Scale Scale {
+        public Scale Scale {
             set {
                 _scale = value;
                 _chord = null;
             }
+        }
+
+        public int InvisibleNoteCount { get; set; }
+        public int MaxNote { get; set; }
+        public int MinNote { get; set; }
+        public int Transposition { get; set; }
+
+        PianoCell _cell;
+
+        /// <summary>The row's cell, made once: the keyboard and staff of the scale or chord.</summary>
+        public override UITableViewCell GetCell (UITableView tv) {
+            if (_cell == null) {
+                _cell = new PianoCell { Frame = new CGRect (0, 0, 640, 200) };
+                _cell.LayoutSubviews ();
+                if (_scale != null)
+                    _cell.Bind (_scale, null, null);
+                else if (_chord != null)
+                    _cell.Bind (_chord, null);
+            }
+            return _cell;
+        }
+
+        protected UITableViewCell GetActiveCell () {
+            return GetCell (null);
         }
 
         public Chord Chord {
@@ -121,6 +145,10 @@ namespace PianoCompanion.Controls {
             piano.RightHandFingers = new int[0];
         }
 
+        static bool IsSpecial (Scale scale) {
+            return scale.IsCustom;
+        }
+
         public void Bind (Chord chord, string[] inversion) {
             piano.Chord = chord;
             staff.Chord = chord;
@@ -134,6 +162,18 @@ namespace PianoCompanion.Controls {
                 }
             }
             base.Dispose (disposing);
+        }
+    }
+
+    static class TaskEx {
+        public static void AddTaskToUI (Action action) {
+            new NSObject ().BeginInvokeOnMainThread (action);
+        }
+    }
+
+    static class StringArrayEx {
+        public static string Join (this string[] items, string separator) {
+            return string.Join (separator, items);
         }
     }
 }

@@ -17,4 +17,11 @@ namespace PianoCompanion.Controls
 		Scale
 	}
 
+	/// <summary>The hand whose fingering a piano cell shows.</summary>
+	public enum PianoType
+	{
+		Left,
+		Right
+	}
+
 }

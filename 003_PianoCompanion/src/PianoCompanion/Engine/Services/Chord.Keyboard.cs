@@ -55,6 +55,9 @@ namespace PianoCompanion.Engine.Services {
 		/// <summary>Known fingerings, one finger number per note; empty while none are known.</summary>
 		public List<int[]> Fingerings { get; } = new List<int[]> ();
 
+		/// <summary>The chord's name as a keyboard cell titles it.</summary>
+		public string Symbol { get { return Name; } }
+
 		/// <summary>Notes as note numbers rising from <paramref name="bass"/>: each one the next note of its pitch class above the previous.</summary>
 		public static int[] GetFormulaUsingOctave (int bass, IEnumerable<int> pitchClasses)
 		{

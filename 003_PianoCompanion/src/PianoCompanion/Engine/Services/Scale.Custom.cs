@@ -39,7 +39,5 @@ namespace PianoCompanion.Engine.Services {
 		public string SectionName { get; set; }
 
 		public int OctaveInc { get; set; }
-
-		public FingeringShortDto[] Fingerings { get; set; }
 	}
 }
