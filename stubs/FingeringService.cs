@@ -62,6 +62,7 @@ namespace ServiceStandIn
 								["Semitone"] = (int?)dto? ["Semitone"] ?? 0,
 								["LeftHand"] = (string)dto? ["LeftHand"],
 								["RightHand"] = (string)dto? ["RightHand"],
+								["Name"] = (string)dto? ["Name"],
 								["InstrumentId"] = 34,
 								["Identity"] = context.Request.QueryString ["identity"]
 							};

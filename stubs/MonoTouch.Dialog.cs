@@ -71,16 +71,21 @@ namespace MonoTouch.Dialog
 		public int Value { get; set; }
 		public new bool Selected { get; set; }
 		public event EventHandler Tapped;
+		// Under a root with a radio group, the group's Selected (an index among the section's radio rows) tells the chosen row.
+		RadioGroup RootGroup => (Parent?.Parent as RootElement)?.Group as RadioGroup;
+		int Index => ((Section)Parent).Elements.OfType<RadioElement> ().ToList ().IndexOf (this);
 		public override UITableViewCell GetCell (UITableView tv)
 		{
 			var cell = base.GetCell (tv);
-			cell.DetailTextLabel.Text = Selected ? "✓" : null;
+			cell.DetailTextLabel.Text = (RootGroup == null ? Selected : RootGroup.Selected == Index) ? "✓" : null;
 			return cell;
 		}
 		internal void Select ()
 		{
 			foreach (var radio in ((Section)Parent).Elements.OfType<RadioElement> ())
 				radio.Selected = radio == this;
+			if (RootGroup != null)
+				RootGroup.Selected = Index;
 			Tapped?.Invoke (this, EventArgs.Empty);
 		}
 	}
@@ -91,8 +96,22 @@ namespace MonoTouch.Dialog
 		public override void Selected (DialogViewController dvc, UITableView tableView, NSIndexPath path) { ((RadioElement)this).Select (); tableView.ReloadData (); }
 	}
 
+	public class Group
+	{
+	}
+
+	public class RadioGroup : Group
+	{
+		public RadioGroup (int selected) { Selected = selected; }
+		public int Selected { get; set; }
+	}
+
 	public class RootElement : Element, IEnumerable<Section>
 	{
+		public RootElement (string caption, Group group) : base (caption) { Group = group; }
+		public Group Group { get; }
+		// The caption of the chosen radio row, when the root has a radio group.
+		public string Summary () => Group is RadioGroup g ? Sections.SelectMany (s => s.Elements.OfType<RadioElement> ()).ElementAtOrDefault (g.Selected)?.Caption : null;
 		public void Add (IEnumerable<Section> sections) { foreach (var s in sections) Add (s); }
 		public void Insert (int index, Section section) { section.Parent = this; Sections.Insert (index, section); }
 		public void Clear () => Sections.Clear ();

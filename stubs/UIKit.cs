@@ -448,6 +448,7 @@ namespace UIKit
 		public void SetImage (UIImage image, UIControlState forState) => _images[forState] = image;
 		public void SetBackgroundImage (UIImage image, UIControlState forState) { }
 		public UIFont Font { get; set; }
+		public UIEdgeInsets ImageEdgeInsets { get; set; }
 		public void SetTitleColor (UIColor color, UIControlState forState) { }
 		public string Title (UIControlState state) => _titles.TryGetValue (state, out var t) ? t : null;
 		public string CurrentTitle => Title (State) ?? Title (UIControlState.Normal);
@@ -534,6 +535,8 @@ namespace UIKit
 		public UIBarButtonItem (string title, UIBarButtonItemStyle style, EventHandler handler) { Title = title; Clicked += handler; }
 		public UIBarButtonItem (UIBarButtonSystemItem systemItem, EventHandler handler) { SystemItem = systemItem; Clicked += handler; }
 		public UIBarButtonItem (UIBarButtonSystemItem systemItem) { SystemItem = systemItem; }
+		public UIBarButtonItem (UIView customView) { CustomView = customView; }
+		public UIView CustomView { get; }
 		public string AccessibilityValue { get; set; }
 		public UIEdgeInsets ImageInsets { get; set; }
 		public string Title { get; set; }
@@ -850,6 +853,7 @@ namespace UIKit
 		public void SetHighlighted (bool highlighted, bool animated) { }
 		public UIView ContentView => this;
 		public UIView BackgroundView { get; set; }
+		public UITableViewCellAccessory Accessory { get; set; }
 		internal override string PrintText => string.Join (" | ", new[] { TextLabel.Text, DetailTextLabel.Text }.Where (s => !string.IsNullOrEmpty (s)));
 	}
 

@@ -124,6 +124,38 @@ namespace PianoCompanion
         {
         }
 
+        /// <summary>The rows a search looks through.</summary>
+        protected System.Collections.Generic.List<object> thisSearchSource { get; set; }
+
+        public bool CancelButtonEnabled { get; set; }
+
+        /// <summary>The section shown under the dialog's own rows when it was attached.</summary>
+        protected Section AttachedSection { get; private set; }
+
+        /// <summary>Shows this dialog over the current screen, once the caller has filled it, with the section under its rows.</summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public System.Threading.Tasks.Task AttachDialog(Section section)
+        {
+            AttachedSection = section;
+            if (CancelButtonEnabled)
+                NavigationItem.RightBarButtonItem = new UIBarButtonItem(UIBarButtonSystemItem.Cancel, (s, e) => Home(true));
+            BeginInvokeOnMainThread(() => (Zendelix.Services.Workspace.Instance.InAppNavigationController).PushViewController(this, true));
+            return System.Threading.Tasks.Task.CompletedTask;
+        }
+
+        /// <summary>Closes this screen, back to the one under it.</summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Home(bool animated = true)
+        {
+            if (NavigationController != null)
+                NavigationController.PopViewController(animated);
+        }
+
+        protected UIFont FromTargetFontSize(float size)
+        {
+            return UIFont.SystemFontOfSize(size);
+        }
+
         public bool IsEmbedded
         {
             get;

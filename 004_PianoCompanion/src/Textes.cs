@@ -25,6 +25,7 @@ namespace PianoCompanion
 		public const string Whole_note = "Whole note";
 		public const string Echo_oldnote = "Echo";
 		public const string Metronome = "Metronome";
+		public const string ChooseFingering = "Choose fingering";
 
 		public static string F(this string format, params object[] args)
 		{

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using PianoCompanion.Engine.Services;
 using ServiceStandIn;
@@ -28,6 +29,69 @@ namespace PianoCompanion.Tests
 			Assert.Empty(await client.ScaleFingerings.ShortList(new Scale("Other") { Id = 2 }, "me"));
 			service.Dispose();
 			await Assert.ThrowsAnyAsync<Exception>(() => client.ScaleFingerings.ShortList(scale, "me"));
+		}
+
+		/// <summary>The app started on the service, on C major's fingering screen.</summary>
+		static string OpenFingering(FingeringService service)
+		{
+			Environment.SetEnvironmentVariable("PIANOCOMPANION_SERVER", service.Url);
+			try {
+				AppHost.Start(AppHost.NewDataFolder());
+			} finally {
+				Environment.SetEnvironmentVariable("PIANOCOMPANION_SERVER", null);
+			}
+			TextHost.Execute("tap Scales Dictionary");
+			TextHost.Execute("tap Major | C D E F G A B");
+			return TextHost.Execute("tap Fingering");
+		}
+
+		static string Fingers(string screen) => string.Join(" ", Regex.Matches(screen, @"\[UIButton\] ([1-5])\n").Select(m => m.Groups[1].Value));
+
+		[Fact]
+		public async Task TheFingeringShowsTheScalesFingersAndTheOneChosenFromTheService()
+		{
+			using var service = FingeringService.Start(TimeSpan.FromMinutes(1));
+			var scale = new Scale("Major") { Id = 1 };
+			await new ServiceClient(service.Url, new ServiceStackSerializer(), null).ScaleFingerings.Save(new FingeringDto { Name = "Wide", RightHand = "1 2 3 4 1 2 3 4", Semitone = 0 }, scale, "someone");
+
+			var screen = OpenFingering(service);
+			Assert.Contains("[UILabel] C Major\n", screen);
+			Assert.Equal("1 2 3 1 2 3 4 5", Fingers(screen));
+
+			screen = TextHost.Execute("tap Fingerings");
+			Assert.Matches(@"Choose fingering[\s\S]*\[UITableViewCell\] Standard \| ✓\n\s*\[UITableViewCell\] Wide\n", screen);
+			screen = TextHost.Execute("tap Wide");
+			Assert.StartsWith("Fingering\n", screen);
+			Assert.Equal("1 2 3 4 1 2 3 4", Fingers(screen));
+			Assert.Matches(@"Standard\n\s*\[UITableViewCell\] Wide \| ✓", TextHost.Execute("tap Fingerings"));
+		}
+
+		[Fact]
+		public void AFingeringSavedBySignedInUserIsListedNextTimeAndAServiceDownIsReported()
+		{
+			using var service = FingeringService.Start(TimeSpan.FromMinutes(1));
+			OpenFingering(service);
+			TextHost.Execute("type 1 2 3 9");
+			Assert.StartsWith("Type the fingers 1 to 5", TextHost.Execute("tap Save fingering"));
+			TextHost.Execute("type 1 2 3 4 1 2 3 4");
+			Assert.StartsWith("Sign in to save your fingering\n", TextHost.Execute("tap Save fingering"));
+
+			Container.Instance.Get<PianoCompanion.Engine.Services.Settings>().UserProfile.Identity = "me";
+			var screen = TextHost.Execute("tap Save fingering");
+			Assert.StartsWith("Fingering saved\n", screen);
+			Assert.Equal("1 2 3 4 1 2 3 4", Fingers(screen));
+
+			OpenFingering(service);
+			Container.Instance.Get<PianoCompanion.Engine.Services.Settings>().UserProfile.Identity = "me";
+			Assert.Contains("[UITableViewCell] Yours: 1 2 3 4 1 2 3 4\n", TextHost.Execute("tap Fingerings"));
+
+			service.Dispose();
+			TextHost.Execute("back");
+			TextHost.Execute("type 1 2 3 1 2 3 4 5");
+			Assert.StartsWith("The fingering could not be saved: ", TextHost.Execute("tap Save fingering"));
+			screen = TextHost.Execute("tap Fingerings");
+			Assert.StartsWith("The fingerings could not be fetched: ", screen);
+			Assert.Contains("[UITableViewCell] Standard | ✓\n", screen);
 		}
 	}
 }

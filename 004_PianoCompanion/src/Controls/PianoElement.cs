@@ -84,7 +84,7 @@ namespace PianoCompanion.Controls {
         }
     }
 
-    public sealed partial class PianoCell : UITableViewCell {
+    public partial class PianoCell : UITableViewCell {
         PianoCompanion.Engine.Controls.Piano piano;
         PianoCompanion.Engine.Controls.Staff staff;
         UILabel title;

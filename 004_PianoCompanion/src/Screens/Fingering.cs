@@ -9,8 +9,6 @@ using Zendelix.Dto;
 using PianoCompanion.Engine.Services;
 using PianoCompanion.Controls;
 using PianoCompanion.Screens;
-using PianoCompanion.Engine.D.Repositories;
-using PianoCompanion.Modules.iOS;
 
 namespace PianoCompanion.Screens
 {
@@ -34,7 +32,7 @@ namespace PianoCompanion.Screens
 
 		}
 
-		public Fingering(Scale scale, ScaleInfo parentController): base(UITableViewStyle.Grouped, null, false)
+		public Fingering(Scale scale, ScaleInfo parentController): base(UITableViewStyle.Grouped, new RootElement("Fingering"), false)
 		{
 			var fingObsolete = scale.GetFingeringById(Guid.Empty);
 			if (fingObsolete != null) {
@@ -43,7 +41,7 @@ namespace PianoCompanion.Screens
 			_scale = scale;
 			_fingering = scale.Fingerings [0];
 			if (scale.Info == null) {
-				scale.Info = new ScaleInfo();
+				scale.Info = new ScalePracticeSettings();
 			}
 
 			scale.Info.Tempo = parentController.Info.Tempo;
@@ -72,19 +70,24 @@ namespace PianoCompanion.Screens
 			Style = UITableViewStyle.Grouped;
 			var fingerChooser = new CellStringElement(Language.Current.Fingerings, (cell) => InvokeOnMainThread( async () =>
 				{
+					try {
+						await ScaleService.GetScaleFingering(_scale, true);
+					} catch (Exception ex) {
+						ShowWarning("The fingerings could not be fetched: " + ex.Message, Warning.StringLength.Long);
+					}
 					var availableFings = _scale.Fingerings.Where(c => IsFingeringFiltered(c)).ToList();
 					var vc = new SingleChoiseDialog((obj) => { 
 					}) { Title = Textes.ChooseFingering, CancelButtonEnabled = true };
 					
-					await vc.AttachDialog(new Section() { _pianoElement });
+					await vc.AttachDialog(new Section() { new PianoElementEx() { Scale = _scale, Fingering = _fingering } });
 					vc.Items = availableFings.Select((arg) => arg.Name).ToList();
 					vc.SelectedIndex = availableFings.IndexOf(_fingering);
 					vc.ItemChanged = (index) => {
 						Song.EnsurePlayerStopped();
 						_fingering = availableFings[index];
-						_pianoElement = new PianoElementEx() { Scale = _scale, InvisibleNoteCount = 36, MaxNote = 108, MinNote = 21, Transposition = 0, Fingering = _fingering };
+						((PianoElementEx)_pianoElement).Fingering = _fingering;
 						vc.Home(false);
-						Home();
+						ReloadData();
 					};
 				}));
 			TapAccessibility.Accessibile(fingerChooser, true);
@@ -103,7 +106,8 @@ namespace PianoCompanion.Screens
 					{
 						
 					}))
-				}
+				},
+				new Section("Your fingering") { (_fingersEntry = new EntryElement("Fingers", _fingering.RightHand, null)), new StringElement("Save fingering", SaveFingering) }
 			});
 			thisSearchSource = Root[0].Elements.OfType<RootElement>().Select((arg) => { 
 				return new { Name = arg.Summary() };
@@ -119,6 +123,41 @@ namespace PianoCompanion.Screens
 			};
 			NavigationItem.RightBarButtonItem = new UIBarButtonItem(btnInformation);
 		}
+		private static ScaleService ScaleService
+		{
+			get { return Zendelix.Services.Container.Instance.Get<ScaleService>(); }
+		}
+
+		private bool IsFingeringFiltered(FingeringShortDto fingering)
+		{
+			return fingering.Semitone == _scale.Semitone.Root;
+		}
+
+		private EntryElement _fingersEntry;
+
+		/// <summary>Sends the fingers typed (1 to 5, one per note from the root up) to the service as the user's; then shows them.</summary>
+		private async void SaveFingering()
+		{
+			var fingers = (_fingersEntry.Value ?? "").Trim();
+			if (!System.Text.RegularExpressions.Regex.IsMatch(fingers, "^[1-5]( [1-5])*$")) {
+				ShowWarning("Type the fingers 1 to 5, one per note, with spaces between", Warning.StringLength.Long);
+				return;
+			}
+			try {
+				var saved = await ScaleService.UploadFingering(new FingeringDto { Name = "Yours: " + fingers, RightHand = fingers, Semitone = _scale.Semitone.Root, ScaleId = _scale.Id }, _scale.Id);
+				if (saved == null) {
+					ShowWarning("Sign in to save your fingering", Warning.StringLength.Long);
+					return;
+				}
+				_scale.AddFingering(saved);
+				_fingering = saved;
+				((PianoElementEx)_pianoElement).Fingering = saved;
+				ShowWarning("Fingering saved", Warning.StringLength.Short);
+			} catch (Exception ex) {
+				ShowWarning("The fingering could not be saved: " + ex.Message, Warning.StringLength.Long);
+			}
+		}
+
 		private void UpdateScale()
 		{
 			var _player = Song;
@@ -140,7 +179,7 @@ namespace PianoCompanion.Screens
 
 		private PianoElement _pianoElement;
 		private Scale _scale;
-		private FingeringDto _fingering;
+		private FingeringShortDto _fingering;
 
 		public sealed class PianoElementEx: PianoElement
 		{
@@ -154,6 +193,34 @@ namespace PianoCompanion.Screens
 			protected override void Dispose (bool disposing)
 			{
 				base.Dispose (disposing);
+			}
+
+			private FingeringShortDto _fingering;
+
+			/// <summary>The fingering whose finger numbers the keys show.</summary>
+			public FingeringShortDto Fingering
+			{
+				set
+				{
+					_fingering = value;
+					UpdateFingering(value);
+				}
+			}
+
+			public Scale CurrentScale { get; private set; }
+
+			/// <summary>The parts of the row that change the scale: the row itself.</summary>
+			public PianoElementEx[] AllControls
+			{
+				get { return new[] { this }; }
+			}
+
+			public event EventHandler Changing;
+
+			public void UpdateScale(Scale scale)
+			{
+				Scale = CurrentScale = scale;
+				UpdateFingering(_fingering);
 			}
 
 			public sealed class PianoCellEx: PianoCell

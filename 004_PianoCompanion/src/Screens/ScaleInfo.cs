@@ -21,6 +21,12 @@ namespace PianoCompanion.Screens
 
 		public object Delegate { get; set; }
 
+		/// <summary>The practice settings of the scale shown.</summary>
+		public ScalePracticeSettings Info
+		{
+			get { return _scale.Info; }
+		}
+
 		public ScaleInfo() : base(new RootElement(String.Empty))
 		{
 		}
@@ -59,7 +65,8 @@ namespace PianoCompanion.Screens
 				Refresh();
 			})));
 			root.Add(Section("Practice", new ActionElement("Practice", () => { Song.Scale = _scale; Song.Play(); }),
-				new ActionElement("Practice settings", () => NavigationController.PushViewController(new PracticeScaleDialog(_scale), true))));
+				new ActionElement("Practice settings", () => NavigationController.PushViewController(new PracticeScaleDialog(_scale), true)),
+				new ActionElement("Fingering", () => NavigationController.PushViewController(new Fingering(_scale, this), true))));
 			if (_scale.IsCustom)
 				root[root.Count - 1].Add(new ActionElement("Edit custom scale", Edit));
 			Root = root;

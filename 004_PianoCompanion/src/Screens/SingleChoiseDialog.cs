@@ -23,6 +23,7 @@ namespace PianoCompanion.Screens
         public SingleChoiseDialog(Action<byte> itemChanged, bool enableSearch = true): base (UITableViewStyle.Grouped, null, false)
         {
             ItemChanged = itemChanged;
+            EnableSearch = enableSearch;
         }
 
         public override void ViewWillAppear(bool animated)
@@ -39,8 +40,8 @@ namespace PianoCompanion.Screens
         private void CreateEditableRoot()
         {
             TouchAccessibility.RemoveAll (Root);
-            Root.Clear ();
             var radioSelect = new RadioGroup(SelectedIndex);
+            Root = new RootElement (Title, radioSelect);
             
             var declareSelected = new EventHandler((o, e) => {
                 ItemChanged((byte)radioSelect.Selected);
@@ -51,6 +52,8 @@ namespace PianoCompanion.Screens
             });
 
             TouchAccessibility.AccessibleRadioGroup(Root[0], declareSelected);
+            if (AttachedSection != null)
+                Root.Add(AttachedSection);
         }
 
         protected override void Dispose(bool disposing)

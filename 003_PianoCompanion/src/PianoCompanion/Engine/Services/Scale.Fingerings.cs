@@ -36,16 +36,11 @@ namespace PianoCompanion.Engine.Services {
 			return Fingerings.FirstOrDefault (o => o.Id == id.ToString ());
 		}
 
-		/// <summary>Adds the fingering, or puts it in the place of the one with its id.</summary>
+		/// <summary>Adds the fingering unless one with its id is known.</summary>
 		public void AddFingering (FingeringShortDto fingering)
 		{
-			var list = Fingerings.ToList ();
-			var at = list.FindIndex (o => o.Id == fingering.Id);
-			if (at < 0)
-				list.Add (fingering);
-			else
-				list [at] = fingering;
-			Fingerings = list.ToArray ();
+			if (Fingerings.All (o => o.Id != fingering.Id))
+				Fingerings = Fingerings.Concat (new[] { fingering }).ToArray ();
 		}
 
 		public string TextualDescription (ScaleFormatting formatting)

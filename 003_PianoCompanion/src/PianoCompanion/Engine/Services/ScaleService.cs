@@ -219,6 +219,8 @@ namespace PianoCompanion.Engine.Services
 			    fetchedFingeringCache[scale.Id] =
 			        await _serviceClient.ScaleFingerings.ShortList(scale,
 			            _settingsManager.Settings.UserProfile.Identity);
+			    foreach (var fingering in fetchedFingeringCache[scale.Id])
+			        scale.AddFingering(fingering);
 			}
 
 			var ff = fetchedFingeringCache[scale.Id].Any(o => o.InstrumentId == 34);
