@@ -11,15 +11,15 @@ namespace CoreAnimation
 
 	public class CALayer
 	{
+		public CGPoint AnchorPoint { get; set; }
+		public CGAffineTransform AffineTransform { get; set; }
+		public string CompositingFilter { get; set; }
+		public void AddSublayer (CALayer layer) { }
 		public nfloat BorderWidth { get; set; }
 		public CGColor BorderColor { get; set; }
 		public nfloat CornerRadius { get; set; }
 		public CGColor BackgroundColor { get; set; }
 		public CGRect Frame { get; set; }
 		public bool MasksToBounds { get; set; }
-		public CGPoint AnchorPoint { get; set; }
-		public CGAffineTransform AffineTransform { get; set; }
-		public string CompositingFilter { get; set; }
-		public void AddSublayer (CALayer layer) { }
 	}
 }

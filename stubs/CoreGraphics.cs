@@ -23,6 +23,12 @@ namespace CoreGraphics
 		public static readonly CGSize Empty;
 	}
 
+	public struct CGAffineTransform
+	{
+		public double Angle;
+		public static CGAffineTransform MakeRotation (nfloat angle) => new CGAffineTransform { Angle = (double)angle };
+	}
+
 	public struct CGRect
 	{
 		public CGPoint Location;
@@ -45,12 +51,6 @@ namespace CoreGraphics
 		public void Offset (nfloat dx, nfloat dy) { X += dx; Y += dy; }
 		public bool Contains (CGPoint p) => p.X >= X && p.X < Right && p.Y >= Y && p.Y < Bottom;
 		public CGRect Inset (nfloat dx, nfloat dy) => new CGRect (X + dx, Y + dy, Width - 2 * dx, Height - 2 * dy);
-	}
-
-	public struct CGAffineTransform
-	{
-		public nfloat Angle;
-		public static CGAffineTransform MakeRotation (nfloat angle) => new CGAffineTransform { Angle = angle };
 	}
 
 	public class CGColor

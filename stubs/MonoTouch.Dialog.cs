@@ -96,22 +96,8 @@ namespace MonoTouch.Dialog
 		public override void Selected (DialogViewController dvc, UITableView tableView, NSIndexPath path) { ((RadioElement)this).Select (); tableView.ReloadData (); }
 	}
 
-	public class Group
-	{
-	}
-
-	public class RadioGroup : Group
-	{
-		public RadioGroup (int selected) { Selected = selected; }
-		public int Selected { get; set; }
-	}
-
 	public class RootElement : Element, IEnumerable<Section>
 	{
-		public RootElement (string caption, Group group) : base (caption) { Group = group; }
-		public Group Group { get; }
-		// The caption of the chosen radio row, when the root has a radio group.
-		public string Summary () => Group is RadioGroup g ? Sections.SelectMany (s => s.Elements.OfType<RadioElement> ()).ElementAtOrDefault (g.Selected)?.Caption : null;
 		public void Add (IEnumerable<Section> sections) { foreach (var s in sections) Add (s); }
 		public void Insert (int index, Section section) { section.Parent = this; Sections.Insert (index, section); }
 		public void Clear () => Sections.Clear ();
@@ -121,6 +107,10 @@ namespace MonoTouch.Dialog
 		public List<Section> Sections { get; } = new List<Section> ();
 		public int Count => Sections.Count;
 		public Section this[nint index] => Sections[(int)index];
+		public RootElement (string caption, Group group) : base (caption) { Group = group; }
+		public Group Group { get; }
+		// The caption of the chosen radio row, when the root has a radio group.
+		public string Summary () => Group is RadioGroup g ? Sections.SelectMany (s => s.Elements.OfType<RadioElement> ()).ElementAtOrDefault (g.Selected)?.Caption : null;
 		public void Add (Section section)
 		{
 			section.Parent = this;
@@ -129,6 +119,16 @@ namespace MonoTouch.Dialog
 
 		public override void Selected (DialogViewController dvc, UITableView tableView, NSIndexPath path)
 			=> dvc.NavigationController?.PushViewController (new DialogViewController (this), true);
+	}
+
+	public class Group
+	{
+	}
+
+	public class RadioGroup : Group
+	{
+		public RadioGroup (int selected) { Selected = selected; }
+		public int Selected { get; set; }
 	}
 
 	// A switch row: shows on/off; a tap turns it over and raises Tapped.
