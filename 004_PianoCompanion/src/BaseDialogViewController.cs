@@ -151,6 +151,7 @@ namespace PianoCompanion
                 NavigationController.PopViewController(animated);
         }
 
+        [MethodImpl(MethodImplOptions.NoInlining)]
         protected UIFont FromTargetFontSize(float size)
         {
             return UIFont.SystemFontOfSize(size);

@@ -21,6 +21,7 @@ namespace PianoCompanion.Controls {
             set {
                 _scale = value;
                 _chord = null;
+                _cell = null;
             }
         }
 
@@ -52,6 +53,7 @@ namespace PianoCompanion.Controls {
             set {
                 _chord = value;
                 _scale = null;
+                _cell = null;
             }
         }
 
