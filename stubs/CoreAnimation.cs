@@ -11,6 +11,10 @@ namespace CoreAnimation
 
 	public class CALayer
 	{
+		public CGPoint AnchorPoint { get; set; }
+		public CGAffineTransform AffineTransform { get; set; }
+		public string CompositingFilter { get; set; }
+		public void AddSublayer (CALayer layer) { }
 		public nfloat BorderWidth { get; set; }
 		public CGColor BorderColor { get; set; }
 		public nfloat CornerRadius { get; set; }

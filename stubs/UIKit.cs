@@ -126,6 +126,7 @@ namespace UIKit
 		public static UIColor Red => new UIColor (1, 0, 0, 1);
 		public static UIColor Orange => new UIColor (1, 0.5f, 0, 1);
 		public static UIColor LightGray => new UIColor (2 / 3f, 2 / 3f, 2 / 3f, 1);
+		public static UIColor DarkGray => new UIColor (1 / 3f, 1 / 3f, 1 / 3f, 1);
 		public CGColor CGColor => new CGColor (R, G, B, A);
 	}
 
@@ -371,6 +372,8 @@ namespace UIKit
 		public bool AdjustsFontSizeToFitWidth { get; set; }
 		public nfloat MinimumFontSize { get; set; }
 		public virtual void DrawText (CGRect rect) { }
+		// A line of 20 points, 8 points a character.
+		public CGSize SizeThatFits (CGSize size) => new CGSize ((Text ?? "").Length * 8, 20);
 		internal override string PrintText => Text ?? "";
 	}
 
@@ -453,6 +456,7 @@ namespace UIKit
 		public void SetImage (UIImage image, UIControlState forState) => _images[forState] = image;
 		public void SetBackgroundImage (UIImage image, UIControlState forState) { }
 		public UIFont Font { get; set; }
+		public UIEdgeInsets ImageEdgeInsets { get; set; }
 		public void SetTitleColor (UIColor color, UIControlState forState) { }
 		public string Title (UIControlState state) => _titles.TryGetValue (state, out var t) ? t : null;
 		public string CurrentTitle => Title (State) ?? Title (UIControlState.Normal);
@@ -542,6 +546,8 @@ namespace UIKit
 		public UIBarButtonItem (string title, UIBarButtonItemStyle style, EventHandler handler) { Title = title; Clicked += handler; }
 		public UIBarButtonItem (UIBarButtonSystemItem systemItem, EventHandler handler) { SystemItem = systemItem; Clicked += handler; }
 		public UIBarButtonItem (UIBarButtonSystemItem systemItem) { SystemItem = systemItem; }
+		public UIBarButtonItem (UIView customView) { CustomView = customView; }
+		public UIView CustomView { get; }
 		public string AccessibilityValue { get; set; }
 		public UIEdgeInsets ImageInsets { get; set; }
 		public string Title { get; set; }
@@ -873,6 +879,7 @@ namespace UIKit
 		public void SetHighlighted (bool highlighted, bool animated) { }
 		public UIView ContentView => this;
 		public UIView BackgroundView { get; set; }
+		public UITableViewCellAccessory Accessory { get; set; }
 		internal override string PrintText => string.Join (" | ", new[] { TextLabel.Text, DetailTextLabel.Text }.Where (s => !string.IsNullOrEmpty (s)));
 	}
 
