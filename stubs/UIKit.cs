@@ -602,6 +602,17 @@ namespace UIKit
 		public void Show () => Open ();
 	}
 
+	public enum UIAlertActionStyle { Default, Cancel, Destructive }
+
+	public class UIAlertAction : NSObject
+	{
+		public string Title { get; private set; }
+		public UIAlertActionStyle Style { get; private set; }
+		// Stand-in only: the handler Create was given, for the sheet that shows the action.
+		public Action<UIAlertAction> Handler { get; private set; }
+		public static UIAlertAction Create (string title, UIAlertActionStyle style, Action<UIAlertAction> handler) => new UIAlertAction { Title = title, Style = style, Handler = handler };
+	}
+
 	public enum UIActionSheetStyle { Automatic = -1, Default, BlackTranslucent, BlackOpaque }
 
 	// Other buttons come first, then the cancel button, as on iOS.
@@ -916,6 +927,8 @@ namespace UIKit
 		public bool Editing { get; set; }
 		public void SetEditing (bool editing, bool animated) => Editing = editing;
 		public void ReloadSections (NSIndexSet sections, UITableViewRowAnimation animation) => ReloadData ();
+		public nfloat RowHeight { get; set; }
+		public nfloat EstimatedRowHeight { get; set; }
 		public void ReloadRows (NSIndexPath[] atIndexPaths, UITableViewRowAnimation withRowAnimation) => ReloadData ();
 		public void ScrollToRow (NSIndexPath indexPath, UITableViewScrollPosition atScrollPosition, bool animated) { }
 		public nint NumberOfRowsInSection (nint section) => Source?.RowsInSection (this, section) ?? 0;

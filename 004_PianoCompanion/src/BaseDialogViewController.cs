@@ -111,6 +111,8 @@ namespace PianoCompanion
 
         public bool EnableSearch { get; set; }
 
+        public string RightButtonTitle { get; set; }
+
         /// <summary>The scale being practised, shared by the practice screens.</summary>
         protected static ScalePractice Song { get; } = new ScalePractice();
 

@@ -26,6 +26,8 @@ namespace PianoCompanion
 		public const string Echo_oldnote = "Echo";
 		public const string Metronome = "Metronome";
 		public const string ChooseFingering = "Choose fingering";
+		public const string Cancel = "Cancel";
+		public const string Top10 = "Last scales";
 
 		public static string F(this string format, params object[] args)
 		{

@@ -83,6 +83,32 @@ namespace PianoCompanion.Tests
 		}
 
 		[Fact]
+		public void ScaleOfAnItemAndCommonChordsOfAScaleChangeTheItem()
+		{
+			Open();
+			TextHost.Execute("tap F");
+			var screen = TextHost.Execute("tap Scale: none");
+			Assert.Contains("Scale of F\n", screen);
+			TextHost.Execute("tap off");
+			TextHost.Execute("tap +");
+			screen = TextHost.Execute("tap F Lydian");
+			Assert.Equal("C F Lydian G C", Track());
+			var item = Assert.IsType<TrackItemScale>(TrackManager.Track.Items[1]);
+			Assert.True(item.Reverse);
+			Assert.Equal(5, item.Octave);
+			Assert.Contains("[StaffView] F G A B C D E\n", screen);
+			Assert.Contains("Scale: F Lydian\n", screen);
+
+			TextHost.Execute("tap G");
+			screen = TextHost.Execute("tap Common chords");
+			Assert.Contains("[Section] Common chords of C Major\n    [UITableViewCell] C\n    [UITableViewCell] Dm\n    [UITableViewCell] Em\n", screen);
+			Assert.Contains("[Button] Major", TextHost.Execute("tap Last scales"));
+			TextHost.Execute("tap Cancel#2");
+			TextHost.Execute("tap Em#2");
+			Assert.Equal("C F Lydian Em C", Track());
+		}
+
+		[Fact]
 		public void SuggestionsFollowTheDegreeOfTheChordInTheKey()
 		{
 			Assert.Equal("C Dm Em F G Am Bdim", string.Join(" ", ChordService.KeyChords(Key(1, Semitone.C)).Select(c => c.Name)));

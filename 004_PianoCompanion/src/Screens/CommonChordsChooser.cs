@@ -13,14 +13,16 @@ using CoreGraphics;
 using Sonorous;
 using PianoCompanion.Engine.Sequencer;
 using PianoCompanion.Engine;
-using PianoCompanion.Modules.iOS;
 
 
 namespace PianoCompanion.Screens 
 {
+    /// <summary>The scale on a keyboard and its common chords (the triads on its degrees): a tap on one hands it to done; the last scales shown are at hand.</summary>
     public sealed class CommonChordsChooser: PianoCompanion.BaseDialogViewController, IReloadableData
     {
-        public CommonChordsChooser(Track track, Scale scale, Action<Chord> done, Action cancel): base(UITableViewStyle.Grouped, null, false)
+        static readonly System.Collections.Generic.List<Scale> ScaleHistory = new System.Collections.Generic.List<Scale>();
+
+        public CommonChordsChooser(Track track, Scale scale, Action<Chord> done, Action cancel): base(UITableViewStyle.Grouped, new RootElement("Common chords"), false)
 		{
 			_track = track;
 			_done = done;
@@ -32,7 +34,17 @@ namespace PianoCompanion.Screens
             if (scale == null) {
                 return;
             }
-            _track.TransformChord(_done);
+            _scale = scale;
+            ScaleHistory.RemoveAll(s => s.ToString() == scale.ToString());
+            ScaleHistory.Insert(0, scale);
+            if (ScaleHistory.Count > 10) ScaleHistory.RemoveAt(10);
+            Root.Clear();
+            Root.Add(new Section() { new PianoElement() { Scale = _scale, InvisibleNoteCount = 36, MaxNote = 108, MinNote = 21, Transposition = 0 } });
+            var chords = new Section("Common chords of " + scale);
+            foreach (var chord in ChordService.KeyChords(scale))
+                chords.Add(new StringElement(chord.Name, () => { _done(chord); DismissModalViewController(true); }));
+            Root.Add(chords);
+            ReloadData();
         }
         public override void ViewDidLoad()
 		{
@@ -48,13 +60,14 @@ namespace PianoCompanion.Screens
 			Style = UITableViewStyle.Grouped;
 			EnableSearch = true;
 			HidesBottomBarWhenPushed = true;
-			Root.Add(new Section() { new PianoElement() { Scale = _scale, InvisibleNoteCount = 36, MaxNote = 108, MinNote = 21, Transposition = 0 } });
+			Update(_scale, true);
 			thisSearchSource = Root[0].Elements.OfType<RootElement>().Select((arg) => { 
 				return new { Name = arg.Summary() };
 			}).ToList<object>();
 
 			RightButtonTitle = null;
             UIButton _historyButton = new UIButton();
+            _historyButton.SetTitle(Textes.Top10, UIControlState.Normal);
 			var lparams =  _historyButton.Frame;
 			lparams.Size = new CGSize(24f, 24f);
 			_historyButton.Frame = lparams;
@@ -77,6 +90,7 @@ namespace PianoCompanion.Screens
 				}
 				if (ScaleHistory.Count >= 1)
 					historySheet.AddAction(new AlertDialogAction() { Action = UIAlertAction.Create(Textes.Cancel, UIAlertActionStyle.Cancel, null) });
+				historySheet.Show();
 			};
 			NavigationItem.RightBarButtonItem = new NavBarButton(_historyButton);
 		}

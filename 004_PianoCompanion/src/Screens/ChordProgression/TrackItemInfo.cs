@@ -103,7 +103,7 @@ namespace PianoCompanion.Screens.ChordProgression
             this.View.AddSubview(this._details.View);
 		}
 
-        private void ReplaceChord(UICollectionViewCell cell, Chord chord)
+        internal void ReplaceChord(UICollectionViewCell cell, Chord chord)
         {
             this.TrackItem.Chord = new TrackItemChord(chord);
             MainController.Instance.ChordProgression?.Refresh();

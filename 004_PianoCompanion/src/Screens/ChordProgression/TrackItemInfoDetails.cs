@@ -159,9 +159,7 @@ namespace PianoCompanion.Screens.ChordProgression
 		}
 		void OnChordListChordChanged(object sender, ChordChangedEventAgrs e)
 		{
-			TrackItem.Chord = new TrackItemChord(e.Chord);
-			MainController.Instance.ChordProgression?.Refresh();
-			UpdateItem();
+			trackItemInfo.ReplaceChord(null, e.Chord);
 		}
 		void OnSelectChord(object sender, ChordChangedEventAgrs e) => OnChordListChordChanged(sender, e);
 
@@ -224,6 +222,7 @@ namespace PianoCompanion.Screens.ChordProgression
 			this.Root = new RootElement("Track Item") { this.section, this.section1, new Section()
 			{
 				new StringElement("Scale: " + (TrackItem.Scale?.ToString() ?? "none"), () => this.NavigationController.PushViewController(new ChooseScaleDialog(trackItemInfo.CurrentTrack, trackItemInfo.ShowCurrentItem), true)),
+				new StringElement("Common chords", () => this.PresentModalViewController(new UINavigationController(new CommonChordsChooser(trackItemInfo.CurrentTrack, TrackItem.Scale ?? trackItemInfo.CurrentTrack.Scale, c => OnSelectChord(this, new ChordChangedEventAgrs(c)), () => { })), true)),
 			} };
 
 			this.removeButton.TouchUpInside += (sender, e) =>

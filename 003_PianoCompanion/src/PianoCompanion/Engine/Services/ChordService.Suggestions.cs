@@ -12,12 +12,13 @@ namespace PianoCompanion.Engine.Services {
 			new[] { 3, 4, 5, 1, 2 }, new[] { 4, 6 }, new[] { 5, 3 }, new[] { 4, 0, 1, 6 }, new[] { 0, 5 }, new[] { 1, 3 }, new[] { 0, 2 }
 		};
 
-		/// <summary>The triads on the degrees of a seven-note key (major, minor, diminished or augmented, as the key's notes make them).</summary>
+		/// <summary>The triads on the degrees of a key: on a seven-note key the third and fifth above each degree; on others
+		/// the first major, minor, diminished or augmented triad whose notes the key holds, on each degree that has one.</summary>
 		public static List<Chord> KeyChords (Scale key)
 		{
 			var pcs = key.PitchClasses;
 			if (pcs.Length != 7)
-				return new List<Chord> ();
+				return pcs.Select (pc => Enumerable.Range (0, 4).Select (t => Build (pc, t)).FirstOrDefault (c => c.Notes.All (pcs.Contains))).Where (c => c != null).ToList ();
 			return pcs.Select ((pc, i) => {
 				int third = (pcs [(i + 2) % 7] - pc + 12) % 12, fifth = (pcs [(i + 4) % 7] - pc + 12) % 12;
 				int type = third == 4 ? (fifth == 8 ? 3 : 0) : (fifth == 6 ? 2 : 1);
@@ -30,7 +31,7 @@ namespace PianoCompanion.Engine.Services {
 		public static List<ChordSection> Suggest (Chord chord, Scale key)
 		{
 			var chords = KeyChords (key);
-			if (chords.Count == 0)
+			if (key.PitchClasses.Length != 7)
 				return new List<ChordSection> ();
 			int degree = chords.FindIndex (c => c.Root == chord.Root);
 			var next = (degree < 0 ? new[] { 0, 4 } : nextDegrees [degree]).Select (d => chords [d]).ToList ();
