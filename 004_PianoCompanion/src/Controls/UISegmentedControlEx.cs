@@ -1,6 +1,5 @@
 /*
- * Declares a segmented control with a settable Action<int> for index selection and its own
- * TouchesEnded override, kept apart from the base control's value-changed events.
+ * Declares a segmented control with a settable Action<int> told of each segment chosen.
  */
 using System;
 using CoreGraphics;
@@ -30,11 +29,12 @@ namespace PianoCompanion.Controls
 		#endregion
 		#region Constructors
         
-		public UISegmentedControlEx() {}
+		public UISegmentedControlEx() { InitView(); }
 		
-		public UISegmentedControlEx(CGRect frameRect) : base(frameRect) {}
+		public UISegmentedControlEx(CGRect frameRect) : base(frameRect) { InitView(); }
 			
-		protected void InitView() {}
+		/// <summary>A chosen segment is told to IndexSelected.</summary>
+		protected void InitView() { ValueChanged += (sender, e) => _IndexSelected?.Invoke((int)SelectedSegment); }
         #endregion
 		
 		#region Event handling
@@ -44,7 +44,7 @@ namespace PianoCompanion.Controls
 		/// </summary>
 		/// <param name="touches">Touches.</param>
 		/// <param name="evt">Evt.</param>
-		public override void TouchesEnded (NSSet touches, UIEvent evt) {}
+		public override void TouchesEnded (NSSet touches, UIEvent evt) { base.TouchesEnded (touches, evt); }
 
 
 		#endregion

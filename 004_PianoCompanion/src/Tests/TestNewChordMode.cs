@@ -15,7 +15,6 @@ using Zendelix;
 using Zendelix.Services;
 using Zendelix.Controls;
 using Zendelix.Helper;
-using Zendelix.Mvc;
 
 namespace PianoCompanion.Tests
 {
