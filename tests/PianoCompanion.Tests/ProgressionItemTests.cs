@@ -52,7 +52,7 @@ namespace PianoCompanion.Tests
 		}
 
 		[Fact]
-		public void DetailsSetNoteLengthAndCountAndTheAccidental()
+		public void DetailsSetNoteLengthAndCountAndTheAccidentalAndTheChartPicksAChord()
 		{
 			Open();
 			TextHost.Execute("tap G");
@@ -65,6 +65,9 @@ namespace PianoCompanion.Tests
 			screen = TextHost.Execute("tap ♯");
 			Assert.Contains("[Section] ♯\n", screen);
 			Assert.Equal(ChordAccidentalChangeEnum.Sharp, TrackManager.Track.Items[2].ChordAccidentalChange);
+			TextHost.Execute("tap Chart");
+			TextHost.Execute("tap F | F A C");
+			Assert.Equal("C F F C", Track());
 		}
 
 		[Fact]

@@ -4,7 +4,7 @@ using PianoCompanion.Screens.ChordProgression;
 
 namespace PianoCompanion.Screens.MusicSheet
 {
-	/// <summary>The track's chords as a sheet, one row each: a tap on one tells ChooseChord and closes the sheet.</summary>
+	/// <summary>The track's chords as a sheet, one row each: a tap on one tells ChooseChord and closes the sheet (shown alone or pushed).</summary>
 	public sealed class MusicSheetDialog : BaseDialogViewController
 	{
 		public event EventHandler<ChordChangedEventAgrs> ChooseChord;
@@ -17,7 +17,10 @@ namespace PianoCompanion.Screens.MusicSheet
 				var chord = item.Item.Chord;
 				section.Add(new StringElement(chord.Name + " | " + chord.NotesString, () => {
 					ChooseChord?.Invoke(this, new ChordChangedEventAgrs(chord));
-					DismissViewController(true, null);
+					if (NavigationController.PresentingViewController != null)
+						NavigationController.DismissViewController(true, null);
+					else
+						NavigationController.PopViewController(true);
 				}));
 			}
 			Root.Add(section);
