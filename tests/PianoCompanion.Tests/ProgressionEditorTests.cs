@@ -22,6 +22,8 @@ namespace PianoCompanion.Tests
 			return TextHost.Execute("tap " + pattern);
 		}
 
+		static ChordProgressionSplitView Split => (ChordProgressionSplitView)((UINavigationController)UIApplication.SharedApplication.KeyWindow.RootViewController).TopViewController;
+
 		// The track's chords as the editor shows them, in order.
 		static string Chords(string screen) =>
 			string.Join(" ", Regex.Matches(screen, @"\[TrackCollectionCell\]\n\s+\[UILabel\] (\S+)").Select(m => m.Groups[1].Value));
@@ -36,8 +38,7 @@ namespace PianoCompanion.Tests
 
 			Fill("I–IV–V–I");
 			TextHost.Execute("tap F");
-			var split = (ChordProgressionSplitView)((UINavigationController)UIApplication.SharedApplication.KeyWindow.RootViewController).TopViewController;
-			Assert.IsType<TrackItemInfo>(split.RightViewController);
+			Assert.IsType<TrackItemInfo>(Split.RightViewController);
 			Assert.Equal(1, TrackManager.Track.Position.Index);
 		}
 
@@ -118,12 +119,14 @@ namespace PianoCompanion.Tests
 			Assert.Contains("! InvalidOperationException", TextHost.Execute("tap + #1"));
 			Assert.Equal("C C", Chords(TextHost.Execute("tap Copy chords")));
 
+			TextHost.Execute("tap C");
 			TrackManager.Track.removeItem(1);
 			TrackManager.Track.removeItem(0);
 			screen = TextHost.Execute("show");
 			Assert.DoesNotContain("!", screen);
 			Assert.Equal("", Chords(screen));
 			Assert.Equal((0, null), (TrackManager.Track.Count, TrackManager.Track.TrackItem));
+			Assert.Null(Split.RightViewController);
 		}
 
 		[Fact]

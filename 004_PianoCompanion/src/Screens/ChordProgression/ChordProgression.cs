@@ -16,78 +16,92 @@ namespace PianoCompanion.Screens.ChordProgression
 	{
 		ChordProgressionList _list;
 		UILabel _info;
+		Track _track;
 		bool _withTools = true, _inItemScreen;
 
 		public Action<UICollectionViewCell, Chord> Action { get; set; }
 
 		public ChordProgressionList List => _list;
 
-		public void Initialize (bool withTools, bool inItemScreen)
+		public void Initialize(bool withTools, bool inItemScreen)
 		{
 			_withTools = withTools;
 			_inItemScreen = inItemScreen;
 		}
 
-		public void Configure (nfloat height, int x, int y)
+		public void Configure(nfloat height, int x, int y)
 		{
-			View.Frame = new CGRect (x, y, View.Frame.Width, height);
+			View.Frame = new CGRect(x, y, View.Frame.Width, height);
 		}
 
-		public override void ViewDidLoad ()
+		public override void ViewDidLoad()
 		{
-			base.ViewDidLoad ();
-			_list = new ChordProgressionList (this);
-			AddChildViewController (_list);
-			View.AddSubview (_list.View);
+			base.ViewDidLoad();
+			_list = new ChordProgressionList(this);
+			AddChildViewController(_list);
+			View.AddSubview(_list.View);
 			if (!_withTools)
 				return;
 			MainController.Instance.ChordProgression = this;
-			View.AddSubview (_info = new UILabel ());
-			AddTool ("Patterns", () => Show (new PatternsDialog (this), d => d.PatternSelected += track => Done ()));
-			AddTool ("Key", () => Show (new ChooseKeyDialog (Done) { Track = TrackManager.Track }));
-			AddTool ("Tempo", () => Show (new TempoDialog (this)));
-			AddTool ("Copy", () => Show (new CopyDialog (Done) { Track = TrackManager.Track }));
-			Refresh ();
+			View.AddSubview(_info = new UILabel());
+			AddTool("Patterns", () => Show(new PatternsDialog(this), d => d.PatternSelected += track => Done()));
+			AddTool("Key", () => Show(new ChooseKeyDialog(Done) { Track = TrackManager.Track }));
+			AddTool("Tempo", () => Show(new TempoDialog(this)));
+			AddTool("Copy", () => Show(new CopyDialog(Done) { Track = TrackManager.Track }));
+			Refresh();
 		}
 
-		void AddTool (string title, System.Action tapped)
+		void AddTool(string title, System.Action tapped)
 		{
-			var button = new UIButton ();
-			button.SetTitle (title, UIControlState.Normal);
-			button.TouchUpInside += (sender, e) => tapped ();
-			View.AddSubview (button);
+			var button = new UIButton();
+			button.SetTitle(title, UIControlState.Normal);
+			button.TouchUpInside += (sender, e) => tapped();
+			View.AddSubview(button);
 		}
 
-		void Show<T> (T dialog, Action<T> prepare = null) where T : UIViewController
+		void Show<T>(T dialog, Action<T> prepare = null) where T : UIViewController
 		{
-			prepare?.Invoke (dialog);
-			NavigationController.PushViewController (dialog, true);
+			prepare?.Invoke(dialog);
+			NavigationController.PushViewController(dialog, true);
 		}
 
-		void Done ()
+		void Done()
 		{
-			NavigationController.PopViewController (true);
-			Refresh ();
+			NavigationController.PopViewController(true);
+			Refresh();
 		}
 
-		public override void ViewWillAppear (bool animated)
+		public override void ViewWillAppear(bool animated)
 		{
-			base.ViewWillAppear (animated);
-			Refresh ();
+			base.ViewWillAppear(animated);
+			Refresh();
 		}
 
-		public void Refresh ()
+		public void Refresh()
 		{
-			_list?.Refresh ();
+			if (_withTools && _track != TrackManager.Track) {
+				if (_track != null)
+					_track.ItemRemoved -= OnItemRemoved;
+				(_track = TrackManager.Track).ItemRemoved += OnItemRemoved;
+			}
+			_list?.Refresh();
 			if (_info != null)
 				_info.Text = "Key: " + TrackManager.Track.Scale + " · Tempo: " + TrackManager.Track.Tempo;
 		}
 
-		internal void ItemTapped (int index)
+		// The item screen of a removed chord closes.
+		void OnItemRemoved(object sender, EventArgs e)
+		{
+			if (ParentViewController is ChordProgressionSplitView split)
+				split.DetailsViewController = null;
+			Refresh();
+		}
+
+		internal void ItemTapped(int index)
 		{
 			var item = TrackManager.Track.Items [index];
 			if (_inItemScreen)
-				Action?.Invoke (_list.CollectionView.CellForItem (NSIndexPath.FromItemSection (index, 0)), item.Chord.Chord);
+				Action?.Invoke(_list.CollectionView.CellForItem(NSIndexPath.FromItemSection(index, 0)), item.Chord.Chord);
 			else if (ParentViewController is ChordProgressionSplitView split)
 				split.DetailsViewController = new TrackItemInfo { TrackItem = item, CurrentTrack = TrackManager.Track };
 		}
@@ -97,7 +111,7 @@ namespace PianoCompanion.Screens.ChordProgression
 			readonly ChordProgression _owner;
 			Track _track;
 
-			public ChordProgressionList (ChordProgression owner)
+			public ChordProgressionList(ChordProgression owner)
 			{
 				_owner = owner;
 			}
@@ -107,8 +121,8 @@ namespace PianoCompanion.Screens.ChordProgression
 				get { return _track; }
 				set {
 					_track = value;
-					CollectionView.DataSource = new TrackCollectionSource (this, value);
-					CollectionView.ReloadData ();
+					CollectionView.DataSource = new TrackCollectionSource(this, value);
+					CollectionView.ReloadData();
 				}
 			}
 
@@ -116,19 +130,19 @@ namespace PianoCompanion.Screens.ChordProgression
 
 			public sealed class TrackCollectionCell : UICollectionViewCell
 			{
-				public static readonly NSString TRACK_CELL = new NSString ("TrackCollectionCell");
+				public static readonly NSString TRACK_CELL = new NSString("TrackCollectionCell");
 
-				readonly UILabel _name = new UILabel ();
+				readonly UILabel _name = new UILabel();
 
-				public TrackCollectionCell ()
+				public TrackCollectionCell()
 				{
-					ContentView.AddSubview (_name);
+					ContentView.AddSubview(_name);
 				}
 
-				public void Update (TrackItem item)
+				public void Update(TrackItem item)
 				{
 					_name.Text = item.Chord.FullName;
-					BackgroundColor = StaticResources.Controls.BackgroundChord (item.Chord.Chord);
+					BackgroundColor = StaticResources.Controls.BackgroundChord(item.Chord.Chord);
 				}
 			}
 		}
@@ -137,7 +151,7 @@ namespace PianoCompanion.Screens.ChordProgression
 	static class GradientLayerExtensions
 	{
 		/// <summary>Takes off the gradient layers iOS 11 adds under a view; none are drawn here.</summary>
-		public static void RemoveGradientLayers (this UIView view)
+		public static void RemoveGradientLayers(this UIView view)
 		{
 		}
 	}
