@@ -37,7 +37,7 @@ namespace PianoCompanion.Tests
 			Assert.Contains("After Dm", TextHost.Execute("tap Dm"));
 			Assert.Equal("C Dm G C", Track());
 
-			TextHost.Execute("tap G#2");
+			Assert.StartsWith("Edit Chord\n", TextHost.Execute("tap G#2"));
 			screen = TextHost.Execute("tap View Suggestions");
 			Assert.Contains("[UILabel] G chords\n", screen);
 			Assert.Contains("G7\n", screen);

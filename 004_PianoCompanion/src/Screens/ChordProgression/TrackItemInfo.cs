@@ -179,7 +179,7 @@ namespace PianoCompanion.Screens.ChordProgression
             
             if (tweets != null) sections.Add(UITableSource.Factory.CreateSection(new UITableSource.Factory.StringElement[] { cell3 }, null, null));
             
-            UITableSource.Factory.LaunchModal(sections, "Edit Chord", forCell.Frame, this, delegate { this._editMenuShown = false; });
+            UITableSource.Factory.LaunchModal(sections, "Edit Chord", forCell.Frame, this.container, delegate { this._editMenuShown = false; });
         }
 
         public override void ViewDidLayoutSubviews()
