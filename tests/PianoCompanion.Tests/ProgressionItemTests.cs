@@ -15,11 +15,16 @@ namespace PianoCompanion.Tests
 		static string Suggested(string chord, Scale key, int section = 0, Scale from = null) =>
 			string.Join(" ", ChordService.Suggest(ChordService.KeyChords(from ?? key).First(c => c.Name == chord), key)[section].Chords.Select(c => c.Name));
 
-		// The editor on a track of C F G C (I IV V I in C).
-		static string Open()
+		// The editor on a track of I IV V I in the key (C: C F G C).
+		static string Open(string key = null)
 		{
 			AppHost.Start();
 			TextHost.Execute("tap Chord Progressions");
+			if (key != null)
+			{
+				TextHost.Execute("tap Key");
+				TextHost.Execute("tap " + key);
+			}
 			TextHost.Execute("tap Patterns");
 			return TextHost.Execute("tap I–IV–V–I");
 		}
@@ -54,20 +59,21 @@ namespace PianoCompanion.Tests
 		[Fact]
 		public void DetailsSetNoteLengthAndCountAndTheAccidentalAndTheChartPicksAChord()
 		{
-			Open();
-			TextHost.Execute("tap G");
+			Open("F");
+			TextHost.Execute("tap B♭");
 			var screen = TextHost.Execute("tap +");
 			Assert.Matches("Note length .*\n *.UILabel. 3\n(.*\n){3}.*Note count\n *.UILabel. 2\n", screen);
-			Assert.Equal(2, TrackManager.Track.Items[2].Measure.NoteCount);
+			Assert.Equal(2, TrackManager.Track.Items[1].Measure.NoteCount);
 			screen = TextHost.Execute("tap +#2");
 			Assert.Matches("Note length .*\n *.UILabel. 2\n(.*\n){3}.*Note count\n *.UILabel. 3\n", screen);
-			Assert.Equal(3, TrackManager.Track.Items[2].Measure.NoteCount);
+			Assert.Equal(3, TrackManager.Track.Items[1].Measure.NoteCount);
 			screen = TextHost.Execute("tap ♯");
 			Assert.Contains("[Section] ♯\n", screen);
-			Assert.Equal(ChordAccidentalChangeEnum.Sharp, TrackManager.Track.Items[2].ChordAccidentalChange);
+			Assert.Contains("[UILabel] A♯\n", screen);
+			Assert.Equal(ChordAccidentalChangeEnum.Sharp, TrackManager.Track.Items[1].ChordAccidentalChange);
 			TextHost.Execute("tap Chart");
-			TextHost.Execute("tap F | F A C");
-			Assert.Equal("C F F C", Track());
+			TextHost.Execute("tap C | C E G");
+			Assert.Equal("F C C F", Track());
 		}
 
 		[Fact]

@@ -37,7 +37,9 @@ namespace PianoCompanion.Engine.Sequencer
 
         public Measure Measure { get; } = new Measure();
 
-        public ChordAccidentalChangeEnum ChordAccidentalChange { get; set; }
+        private ChordAccidentalChangeEnum _accidental;
+        /// <summary>How the chord's name is spelled; setting it re-spells the name.</summary>
+        public ChordAccidentalChangeEnum ChordAccidentalChange { get { return _accidental; } set { _accidental = value; if (_chord?.Chord != null) _chord.Name = value.Spell(_chord.Chord.Name); } }
 
         /// <summary>
         /// The field starts at 0, while the chord constructor's octave parameter defaults to 4.
