@@ -796,6 +796,9 @@ namespace UIKit
 		public void DismissViewController (bool animated, Action completion)
 		{
 			var shown = PresentedViewController ?? this;
+			// A controller inside a presented one (a navigation controller's) dismisses that one.
+			while (shown.PresentingViewController == null && shown.ParentViewController != null)
+				shown = shown.ParentViewController;
 			var presenter = shown.PresentingViewController;
 			if (presenter != null) {
 				shown.Disappear ();

@@ -47,7 +47,7 @@ namespace PianoCompanion.Tests
 			Assert.Contains("[UILabel] G chords\n", screen);
 			Assert.Contains("G7\n", screen);
 			Assert.DoesNotContain("G9\n", screen);
-			TextHost.Execute("tap G7");
+			Assert.Contains("[StaffView] G B D F\n", TextHost.Execute("tap G7"));
 			Assert.Equal("C Dm G7 C", Track());
 
 			TextHost.Execute("tap G7#2");
@@ -113,8 +113,10 @@ namespace PianoCompanion.Tests
 			Assert.Contains("[Section] Common chords of C Major\n    [UITableViewCell] C\n    [UITableViewCell] Dm\n    [UITableViewCell] Em\n", screen);
 			Assert.Contains("[Button] Major", TextHost.Execute("tap Last scales"));
 			TextHost.Execute("tap Cancel#2");
-			TextHost.Execute("tap Em#2");
+			screen = TextHost.Execute("tap Em#2");
 			Assert.Equal("C F Lydian Em C", Track());
+			Assert.DoesNotContain("Common chords of", screen);
+			Assert.Contains("[UILabel] After Em\n", screen);
 		}
 
 		[Fact]

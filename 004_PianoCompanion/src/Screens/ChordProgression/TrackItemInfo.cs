@@ -106,17 +106,14 @@ namespace PianoCompanion.Screens.ChordProgression
         internal void ReplaceChord(UICollectionViewCell cell, Chord chord)
         {
             this.TrackItem.Chord = new TrackItemChord(chord);
-            MainController.Instance.ChordProgression?.Refresh();
-            this._progression.Refresh();
-            this._details.UpdateItem();
-            this._chordSuggester.ChordTrackItems(chord, true, this.CurrentTrack);
+            this.ShowItem(this.TrackItem);
         }
 
-        /// <summary>Shows the item now at the track's position (one put in the place of this one).</summary>
-        internal void ShowCurrentItem()
+        /// <summary>Shows the screen of the item (of the one now at the track's position when none is given).</summary>
+        internal void ShowItem(TrackItem item = null)
         {
             MainController.Instance.ChordProgression?.Refresh();
-            this.container.DetailsViewController = new TrackItemInfo { TrackItem = this.CurrentTrack.TrackItem, CurrentTrack = this.CurrentTrack };
+            this.container.DetailsViewController = new TrackItemInfo { TrackItem = item ?? this.CurrentTrack.TrackItem, CurrentTrack = this.CurrentTrack };
         }
 
         /// <summary>Takes the item out of the track and closes its screen.</summary>

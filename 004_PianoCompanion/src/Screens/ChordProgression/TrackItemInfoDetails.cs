@@ -163,7 +163,7 @@ namespace PianoCompanion.Screens.ChordProgression
 		}
 		void OnSelectChord(object sender, ChordChangedEventAgrs e) => OnChordListChordChanged(sender, e);
 
-		internal void UpdateItem()
+		void UpdateItem()
 		{
 			if (!Root[0].OfType<StaffElement>().Any())
 			{
@@ -221,7 +221,7 @@ namespace PianoCompanion.Screens.ChordProgression
 			};
 			this.Root = new RootElement("Track Item") { this.section, this.section1, new Section()
 			{
-				new StringElement("Scale: " + (TrackItem.Scale?.ToString() ?? "none"), () => this.NavigationController.PushViewController(new ChooseScaleDialog(trackItemInfo.CurrentTrack, trackItemInfo.ShowCurrentItem), true)),
+				new StringElement("Scale: " + (TrackItem.Scale?.ToString() ?? "none"), () => this.NavigationController.PushViewController(new ChooseScaleDialog(trackItemInfo.CurrentTrack, () => trackItemInfo.ShowItem()), true)),
 				new StringElement("Common chords", () => this.PresentModalViewController(new UINavigationController(new CommonChordsChooser(trackItemInfo.CurrentTrack, TrackItem.Scale ?? trackItemInfo.CurrentTrack.Scale, c => OnSelectChord(this, new ChordChangedEventAgrs(c)), () => { })), true)),
 			} };
 
