@@ -50,6 +50,8 @@ namespace MonoTouch.Dialog
 		public void Add (IEnumerable<Element> elements) => AddAll (elements);
 		public Element this[nint index] => Elements[(int)index];
 		public void RemoveAt (nint index) => Elements.RemoveAt ((int)index);
+		public void Remove (Element element) => Elements.Remove (element);
+		public void RemoveRange (int start, int count, UITableViewRowAnimation animation) => Elements.RemoveRange (start, count);
 		public void Clear () => Elements.Clear ();
 		public void AddAll (IEnumerable<Element> elements) { foreach (var e in elements) Add (e); }
 		public void AddAll (Element element) => Add (element);
@@ -137,6 +139,12 @@ namespace MonoTouch.Dialog
 		public MultilineElement (string caption) : base (caption) { }
 	}
 
+	public class StyledMultilineElement : MultilineElement
+	{
+		public StyledMultilineElement (string caption) : base (caption) { }
+		public object Tag { get; set; }
+	}
+
 	// The row shows the text typed (or the placeholder); typing raises Changed.
 	public class EntryElement : Element
 	{
@@ -176,6 +184,7 @@ namespace MonoTouch.Dialog
 		{
 			public Source (DialogViewController container) { Container = container; }
 			public DialogViewController Container { get; }
+			public DialogViewController Controller => Container;
 			Section SectionAt (nint section) => Container.Root.Sections[(int)section];
 			Element ElementAt (NSIndexPath path) => SectionAt (path.Section).Elements[(int)path.Row];
 			public override nint NumberOfSections (UITableView tableView) => Container.Root?.Count ?? 0;
@@ -205,5 +214,12 @@ namespace MonoTouch.Dialog
 		}
 
 		public void ReloadData () => TableView?.ReloadData ();
+
+		// Selects the row as a tap would, when the table has it.
+		public void DidSelectRow (UITableView tableView, NSIndexPath indexPath)
+		{
+			if (indexPath.Section < Root.Count && indexPath.Row < Root[indexPath.Section].Count)
+				tableView.Source.RowSelected (tableView, indexPath);
+		}
 	}
 }

@@ -536,6 +536,7 @@ namespace UIKit
 		public string Title { get; set; }
 		public UIImage Image { get; set; }
 		public UIBarButtonSystemItem? SystemItem { get; }
+		public ObjCRuntime.Selector Action { get; set; }
 		public bool Enabled { get; set; } = true;
 		public event EventHandler Clicked;
 		internal void Click () { if (Enabled) Clicked?.Invoke (this, EventArgs.Empty); }
@@ -550,6 +551,10 @@ namespace UIKit
 		public UIBarButtonItem[] LeftBarButtonItems { get; set; }
 		public UIBarButtonItem RightBarButtonItem { get => RightBarButtonItems?.FirstOrDefault (); set => RightBarButtonItems = value == null ? null : new[] { value }; }
 		public void SetRightBarButtonItems (UIBarButtonItem[] items, bool animated) => RightBarButtonItems = items;
+		public UIBarButtonItem LeftBarButtonItem { get => LeftBarButtonItems?.FirstOrDefault (); set => LeftBarButtonItems = value == null ? null : new[] { value }; }
+		public bool LeftItemsSupplementBackButton { get; set; }
+		public void SetLeftBarButtonItem (UIBarButtonItem item, bool animated) => LeftBarButtonItem = item;
+		public void SetRightBarButtonItem (UIBarButtonItem item, bool animated) => RightBarButtonItem = item;
 	}
 
 	public class UIButtonEventArgs : EventArgs
@@ -680,6 +685,8 @@ namespace UIKit
 		public UIView ViewIfLoaded => _view;
 		public virtual string Title { get; set; }
 		public virtual UINavigationItem NavigationItem => _navigationItem ??= new UINavigationItem ();
+		public UIBarButtonItem EditButtonItem => _editButtonItem ??= new UIBarButtonItem (UIBarButtonSystemItem.Edit);
+		UIBarButtonItem _editButtonItem;
 		public UIViewController ParentViewController => _parent;
 		public UIViewController[] ChildViewControllers => _children.ToArray ();
 		public UIViewController PresentedViewController { get; private set; }
@@ -873,6 +880,7 @@ namespace UIKit
 		public UITableViewCell CellAt (NSIndexPath path) => Source?.GetCell (this, path);
 		public void RegisterClassForCellReuse (Type cellType, Foundation.NSString reuseIdentifier) { }
 		public UITableViewSource Source { get; set; }
+		public bool AllowsSelectionDuringEditing { get; set; }
 		public UIView BackgroundView { get; set; }
 		public UIColor SeparatorColor { get; set; }
 		public void ReloadData () => SetNeedsLayout ();
@@ -905,6 +913,15 @@ namespace UIKit
 		public bool On { get; set; }
 		public event EventHandler ValueChanged;
 		internal override string PrintText => On ? "on" : "off";
+		// A tap turns it over.
+		public override void TouchesEnded (NSSet touches, UIEvent evt)
+		{
+			if (Enabled && Highlighted) {
+				On = !On;
+				ValueChanged?.Invoke (this, EventArgs.Empty);
+			}
+			base.TouchesEnded (touches, evt);
+		}
 	}
 
 	public interface IUICollectionViewDataSource { }

@@ -57,6 +57,7 @@ namespace PianoCompanion
 			container.Register(serviceClient);
 			container.Register(workspace.ChordService);
 			container.Register(workspace.ScaleService);
+			container.Register(new PianoCompanion.Engine.Sequencer.SongService(settingsManager, workspace.ChordService));
 			container.Register(new StaffScripts(workspace.ChordService, workspace.ScaleService, serializer));
 			var midiKeyboard = new MidiKeyboardService(localization, workspace);
 			container.Register(midiKeyboard);

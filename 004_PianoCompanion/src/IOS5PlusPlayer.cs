@@ -16,6 +16,7 @@ namespace PianoCompanion
         private Track _track;
         private MidiKeyboardService _midiKeyboardService;
         private object _syncObject;
+        private double _tempo;
 
         public MidiKeyboardService MidiKeyboardService
         {
@@ -37,6 +38,7 @@ namespace PianoCompanion
             _syncObject = new object();
             sequencer = new Sequencer(this);
             sequencer.InitSession();
+            sequencer.TrackEnded += TrackEndedHandler;
         }
 
         public sealed override void NoteOn(int noteId, int volume)
@@ -66,6 +68,9 @@ namespace PianoCompanion
 
         public sealed override void PlayTrack(Track track, double tempoBPM)
         {
+            _track = track;
+            _tempo = tempoBPM;
+            Play(track, tempoBPM);
         }
         public sealed override void SetInstrument(byte instrumentId)
         {
@@ -74,9 +79,17 @@ namespace PianoCompanion
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void Play(Track track, double tempoBPM) {
+            if (track?.Items == null || track.Items.Count == 0)
+                return;
+            sequencer.PlayTrack(track, tempoBPM);
+            OnPlaying(EventArgs.Empty);
         }
         public sealed override void Stop()
         {
+            bool wasPlaying = sequencer.IsPlaying;
+            sequencer.Stop();
+            if (wasPlaying)
+                OnStopped(EventArgs.Empty);
         }
 
         public sealed override void Init()
@@ -91,6 +104,10 @@ namespace PianoCompanion
 
         private void TrackEndedHandler(object sender, EventArgs e)
         {
+            if (Loop)
+                Play(_track, _tempo);
+            else
+                OnStopped(EventArgs.Empty);
         }
     }
 }

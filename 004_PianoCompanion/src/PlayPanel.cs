@@ -31,6 +31,7 @@ namespace PianoCompanion
 		public enum SourceType {
 			Chord = 0,
 			Scale = 1,
+			Track = 2,
 		}
 
 
@@ -38,7 +39,7 @@ namespace PianoCompanion
 		// PROPERTIES
 		//
 
-		public bool Loop { get; }
+		public bool Loop => _loopSwitch.On;
 
 		public int OctaveMax { get; set; }
 
@@ -58,6 +59,15 @@ namespace PianoCompanion
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public void PlayPanel_IndexSelected (int selectedIndex)
 		{
+			_panel.SelectedSegment = -1;
+			if (selectedIndex < 2) {
+				StartPlaying (selectedIndex == 1);
+				return;
+			}
+			Octave = (nfloat)Math.Min (Math.Max ((int)Octave + (selectedIndex == 2 ? -1 : 1), OctaveMin), OctaveMax);
+			_player.Octave = (int)Octave;
+			Update ();
+			_octaveChanged?.Invoke ();
 		}
 
 
@@ -65,11 +75,13 @@ namespace PianoCompanion
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public void Loop_Changed(object source, EventArgs e)
 		{
+			_player.Loop = Loop;
 		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public void Arpegio_Changed(object source, EventArgs e)
 		{
+			_player.Arpeggio = _arpeggioSwitch.On;
 		}
 
 
@@ -80,6 +92,22 @@ namespace PianoCompanion
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public PlayPanel()
 		{
+			_player = Zendelix.Services.Container.Instance.Get<Player> ();
+			_player.Stopped += PlayerStopped;
+			OctaveMin = 2;
+			OctaveMax = 6;
+			Octave = _player.Octave;
+			_octavelabel = new UILabel ();
+			_panel = new UISegmentedControl ("Play", "Stop", "Octave −", "Octave +");
+			_panel.ValueChanged += (sender, e) => PlayPanel_IndexSelected ((int)_panel.SelectedSegment);
+			_loopLabel = new UILabel { Text = "Loop" };
+			_loopSwitch = new UISwitch { On = _player.Loop };
+			_loopSwitch.ValueChanged += Loop_Changed;
+			_arpeggioLabel = new UILabel { Text = "Arpeggio" };
+			_arpeggioSwitch = new UISwitch { On = _player.Arpeggio };
+			_arpeggioSwitch.ValueChanged += Arpegio_Changed;
+			AddSubviews (_octavelabel, _panel, _loopLabel, _loopSwitch, _arpeggioLabel, _arpeggioSwitch);
+			Update ();
 		}
 
 
@@ -90,16 +118,30 @@ namespace PianoCompanion
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		private void StartPlaying(bool stopOnly = false)
 		{
+			if (_isPlaying)
+				_player.Stop ();
+			_isPlaying = false;
+			if (stopOnly)
+				return;
+			if (_type == SourceType.Track)
+				_player.PlayTrack (_track, _track.Tempo);
+			else if (_type == SourceType.Chord)
+				_chord.PlayChordOnce ();
+			else
+				_scale?.PlayOnce ();
+			_isPlaying = true;
 		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		private void PlayerStopped (object sender, EventArgs e)
 		{
+			_isPlaying = false;
 		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public void StopPlayer()
 		{
+			StartPlaying (true);
 		}
 
 
@@ -110,11 +152,25 @@ namespace PianoCompanion
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public void Update (Chord chord, Action lastTapped)
 		{
+			_chord = chord;
+			_type = SourceType.Chord;
+			Update ();
 		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public void Update (Scale scale, Action lastTapped)
 		{
+			_scale = scale;
+			_type = SourceType.Scale;
+			Update ();
+		}
+
+		/// <summary>Plays the track at its tempo, in the panel's octave, with its loop and arpeggio.</summary>
+		public void Update (PianoCompanion.Engine.Sequencer.Track track)
+		{
+			_track = track;
+			_type = SourceType.Track;
+			Update ();
 		}
 
 
@@ -125,16 +181,27 @@ namespace PianoCompanion
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		private void Update()
 		{
+			_octavelabel.Text = "Octave " + Octave;
 		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public sealed override void LayoutSubviews()
 		{
+			nfloat w = Bounds.Width / 6;
+			var views = new UIView[] { _octavelabel, _panel, _loopLabel, _loopSwitch, _arpeggioLabel, _arpeggioSwitch };
+			for (int i = 0; i < views.Length; i++)
+				views [i].Frame = new CGRect (i * w, 0, w, Bounds.Height);
 		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		protected sealed override void Dispose(bool disposing)
 		{
+			if (disposing && _player != null) {
+				StopPlayer ();
+				_player.Stopped -= PlayerStopped;
+				_player = null;
+			}
+			base.Dispose (disposing);
 		}
 
 
@@ -146,6 +213,7 @@ namespace PianoCompanion
 
 		private Chord _chord;
 		private Scale _scale;
+		private PianoCompanion.Engine.Sequencer.Track _track;
 		private SourceType _type;
 
 		private bool _isPlaying;
@@ -155,7 +223,7 @@ namespace PianoCompanion
 		private UISwitch _loopSwitch;
 		private UISwitch _arpeggioSwitch;
 
-		private UISegmentedControlEx _panel;
+		private UISegmentedControl _panel;
 		private Action _octaveChanged;
 	}
 }

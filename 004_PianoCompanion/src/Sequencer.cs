@@ -33,6 +33,8 @@ namespace PianoCompanion
         private double[] _trackItemStarts;
         private static bool isDevice;
         private Random rand;
+        private int[][] _itemNotes;
+        private NSTimer _tickTimer;
 
         static Sequencer()
         {
@@ -51,6 +53,10 @@ namespace PianoCompanion
         {
             set
             {
+                if (value == _currentTrackItemPosition)
+                    return;
+                _currentTrackItemPosition = value;
+                _player.OnTrackItemChanged(new TrackItemChangedEventArgs(value));
             }
         }
 
@@ -81,13 +87,42 @@ namespace PianoCompanion
         {
             get
             {
-                return false;
+                return musicPlayer != null && !_isTrackEnded;
             }
         }
 
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void PlayTrack(Track track, double tempoBPM) {
+            lock (SyncObj)
+            {
+                Stop();
+                var sequence = new MusicSequence();
+                sequence.GetTempoTrack().AddNewExtendedTempoEvent(0, tempoBPM);
+                var music = sequence.CreateTrack();
+                var items = track.Items;
+                _trackItemStarts = new double[items.Count];
+                _itemNotes = new int[items.Count][];
+                double beat = 0;
+                for (int i = 0; i < items.Count; i++)
+                {
+                    _trackItemStarts[i] = beat * 60 / tempoBPM;
+                    var notes = _itemNotes[i] = _player.NotesOf(items[i]);
+                    for (int r = 0; r < Math.Max(items[i].Repeats, 1); r++, beat += items[i].Duration)
+                        for (int n = 0; n < notes.Length; n++)
+                        {
+                            double length = _player.Arpeggio ? (double)items[i].Duration / notes.Length : items[i].Duration;
+                            music.AddMidiNoteEvent(beat + (_player.Arpeggio ? n * length : 0), new MidiNoteMessage(0, (byte)notes[n], 100, 0, (float)length));
+                        }
+                }
+                _lastTrack = track;
+                _maxTrackLength = beat * 60 / tempoBPM;
+                _isTrackEnded = false;
+                _currentTrackItemPosition = -1;
+                musicPlayer = new MusicPlayer { MusicSequence = sequence };
+                musicPlayer.Start();
+                Tick(0);
+            }
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void PlayMidi(string midiPath, double tempoBPM, bool withTimerEvents = false)
@@ -95,8 +130,18 @@ namespace PianoCompanion
         }
 
 
+        /// <summary>Stops the sequence and the timer; the notes of the item playing are released.</summary>
         public void Stop()
         {
+            lock (SyncObj)
+            {
+                _tickTimer?.Invalidate();
+                if (IsPlaying && _currentTrackItemPosition >= 0)
+                    foreach (var note in _itemNotes[_currentTrackItemPosition])
+                        NoteOff(note);
+                musicPlayer?.Stop();
+                musicPlayer = null;
+            }
         }
 
         [ObjCRuntime.MonoPInvokeCallbackAttribute(typeof(MidiReadProc))]
@@ -104,8 +149,19 @@ namespace PianoCompanion
         {
         }
 
+        /// <summary>At a time of the sequence (seconds): moves to the item playing, ends the track at its end, else waits for the next item.</summary>
         internal void Tick(double tick)
         {
+            int position = Array.FindLastIndex(_trackItemStarts, start => start <= tick);
+            CurrentTrackItemPosition = position;
+            if (tick >= _maxTrackLength)
+            {
+                _isTrackEnded = true;
+                OnTrackEnded(EventArgs.Empty);
+                return;
+            }
+            double next = position + 1 < _trackItemStarts.Length ? _trackItemStarts[position + 1] : _maxTrackLength;
+            _tickTimer = NSTimer.CreateScheduledTimer(TimeSpan.FromSeconds(next - tick), t => Tick(next));
         }
 
         public void StopEngine()

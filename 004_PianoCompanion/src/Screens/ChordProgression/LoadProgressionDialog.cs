@@ -3,7 +3,6 @@ using System.Linq;
 using PianoCompanion.Engine.Sequencer;
 using Foundation;
 using UIKit;
-using MonoTouch.Dialog.Utilities;
 using MonoTouch.Dialog;
 
 namespace PianoCompanion.Screens.ChordProgression
@@ -13,14 +12,18 @@ namespace PianoCompanion.Screens.ChordProgression
 		#region Nested Types
 		public sealed class EditingSource : DialogViewController.Source
 		{
+			public EditingSource(DialogViewController controller) : base(controller) { }
+
 			public override void RowSelected(UITableView tableView, NSIndexPath indexPath)
 			{
 				base.RowSelected(tableView, indexPath);
-				if (indexPath.Section == 0 && indexPath.Row == 0)
+				if (indexPath.Row > 0)
+					(this.Controller as LoadProgressionDialog).OnSelected(SongContainer.Default.GetSong(this.Controller.Root[0][indexPath.Row].Caption));
+				else if ((this.Controller as LoadProgressionDialog).SaveMode)
 				{
 					if (SongContainer.Default.Count == 0 || SongContainer.Default.GetSong("Untitled") == null)
 					{
-						Song.FromMemory(TrackManager.Track).Name = "Untitled";
+						Engine.Sequencer.Song.FromMemory(TrackManager.Track).Name = "Untitled";
 					}
 					this.Controller.DidSelectRow(tableView, NSIndexPath.FromItemSection(0, 1));
 					(this.Controller as LoadProgressionDialog).Refresh();
@@ -28,7 +31,7 @@ namespace PianoCompanion.Screens.ChordProgression
 			}
 			public override void CommitEditingStyle(UITableView tableView, UITableViewCellEditingStyle editingStyle, NSIndexPath indexPath)
 			{
-				if (editingStyle == UITableViewCellEditingStyle.Delete)
+				if (editingStyle == UITableViewCellEditingStyle.Delete && indexPath.Row > 0)
 				{
 					var element = this.Controller.Root[indexPath.Section][indexPath.Row] as StyledMultilineElement;
 					this.Controller.Root[indexPath.Section].Remove(element);
@@ -54,14 +57,16 @@ namespace PianoCompanion.Screens.ChordProgression
 			{
 				new Section()
 				{
-						new StyledMultilineElement("New") { Tag = typeof(SavingSongDialog) }
+						new StyledMultilineElement("New") { Tag = "New" }
 				}
 			};
 			for (int i = 0; i < songContainer.Count; i++)
 			{
-				this.Root[0].Insert(1, new StyledMultilineElement(songContainer.GetNameAt(i)) { Tag = songContainer.GetNameAt(i) });
+				this.Root[0].Insert(this.Root[0].Count, new StyledMultilineElement(songContainer.GetNameAt(i)) { Tag = songContainer.GetNameAt(i) });
 			}
 		}
+
+		public override Source CreateSizingSource(bool unevenRows) => new EditingSource(this);
 		void EnterEditMode()
 		{
 			var item = new UIBarButtonItem(UIBarButtonSystemItem.Add, (e, o) =>
@@ -103,7 +108,7 @@ namespace PianoCompanion.Screens.ChordProgression
 			}
 			if (SongContainer.Default.Count == 0 || SongContainer.Default.GetSong("Untitled") == null)
 			{
-				Song.FromMemory(TrackManager.Track).Name = "Untitled";
+				Engine.Sequencer.Song.FromMemory(TrackManager.Track).Name = "Untitled";
 			}
 			this.DidSelectRow(this.TableView, NSIndexPath.FromItemSection(0, 0));
 
@@ -120,37 +125,21 @@ namespace PianoCompanion.Screens.ChordProgression
 
 		public void Refresh()
 		{
-			foreach (var section in Root)
+			while (this.Root[0].Count > 1)
 			{
-				foreach (var item in section)
+				this.Root[0].RemoveRange(1, 1, UITableViewRowAnimation.None);
+			}
+
+			for (int i = 0; i < SongContainer.Default.Count; i++)
+			{
+				var name = SongContainer.Default.GetNameAt(i);
+				if (!this.Root[0].OfType<StyledMultilineElement>().Any(o => name == o.Tag.ToString()))
 				{
-					if (item is RadioElementEx)
-					{
-						var element = this.Root[0].OfType<StyledMultilineElement>().SingleOrDefault(o =>
-						{
-							return (string)o.Tag == (string)((((RadioElementEx)item).Tag));
-						});
-						if (element == null)
-						{
-							while (this.Root[0].Count > 1)
-							{
-								this.Root[0].RemoveRange(1, 1, UITableViewRowAnimation.None);
-							}
+					this.Root[0].Insert(this.Root[0].Count, new StyledMultilineElement(name) { Tag = name });
 
-							for (int i = 0; i < SongContainer.Default.Count; i++)
-							{
-								var name = SongContainer.Default.GetNameAt(i);
-								if (!this.Root[0].OfType<StyledMultilineElement>().Any(o => name == o.Tag.ToString()))
-								{
-									this.Root[0].Insert(1, new StyledMultilineElement(name) { Tag = name });
-
-								}
-							}
-							break;
-						}
-					}
 				}
 			}
+			this.TableView.ReloadData();
 		}
 		public void OnSelected(Song song)
 		{

@@ -1,10 +1,9 @@
 /*
- * Song holds a name, creation and update times and a list of tracks. All of them are write-only
- * from outside, set through their property setters.
+ * Song holds a name, creation and update times and a list of tracks; the songs are kept by
+ * SongService, which saves them again when a kept song's name is set.
  */
 using System;
 using System.Collections.Generic;
-using Zendelix.Util;
 
 namespace PianoCompanion.Engine.Sequencer
 {
@@ -12,21 +11,32 @@ namespace PianoCompanion.Engine.Sequencer
     {
         private List<Track> _tracks;
 
-        public List<Track> Tracks { set { _tracks = value; } }
+        public List<Track> Tracks { get { return _tracks; } set { _tracks = value; } }
 
         private DateTime _created;
-        public DateTime Created { set { _created = value; } }
+        public DateTime Created { get { return _created; } set { _created = value; } }
 
         private DateTime _updated;
-        public DateTime Updated { set { _updated = value; } }
+        public DateTime Updated { get { return _updated; } set { _updated = value; } }
 
         private string _name;
-        public string Name { set { _name = value; } }
+        public string Name { get { return _name; } set { _name = value; Service?.Save(); } }
+
+        internal SongService Service;
 
         public Song() { }
 
-        public Song(string name) { }
+        public Song(string name) { _name = name; }
 
-        public void Update(Track song) { }
+        public void Update(Track song) { _tracks = new List<Track> { SongService.Copy(song) }; _updated = DateTime.Now; }
+
+        /// <summary>A song of a copy of the track, kept by the app's SongService (saved as its last song).</summary>
+        public static Song FromMemory(Track track)
+        {
+            var song = new Song { Created = DateTime.Now };
+            song.Update(track);
+            Zendelix.Services.Container.Resolve<SongService>().SaveLastSong(song);
+            return song;
+        }
     }
 }

@@ -1,10 +1,11 @@
 /*
  * Holds the song list together with a settings manager and a chord service given to its
- * constructor. Songs returns the live list rather than a copy, so edits made by callers change
- * what the service holds.
+ * constructor, and keeps it in songs.json in the data folder. Songs returns the live list rather
+ * than a copy: callers that edit it call Save.
  */
+using System;
 using System.Collections.Generic;
-using Zendelix.Util;
+using System.Linq;
 using Zendelix.Engine.Services;
 using PianoCompanion.Engine.Services;
 using Zendelix.Services;
@@ -20,10 +21,46 @@ namespace PianoCompanion.Engine.Sequencer
 
         public SongService(ISettingsManager manager, ChordService chordService)
         {
+            _manager = manager;
+            _chordService = chordService;
+            Load();
+        }
+
+        public static string FilePath => System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), "songs.json");
+
+        /// <summary>A song as stored: its name, times, tempo, and per item the chord's key, octave, duration and repeats.</summary>
+        private sealed class StoredSong
+        {
+            public string Name { get; set; }
+            public DateTime Created { get; set; }
+            public DateTime Updated { get; set; }
+            public int Tempo { get; set; }
+            public string[][] Items { get; set; }
         }
 
         public void Load()
         {
+            var stored = System.IO.File.Exists(FilePath) ? System.Text.Json.JsonSerializer.Deserialize<StoredSong[]>(System.IO.File.ReadAllText(FilePath)) : new StoredSong[0];
+            _songs = stored.Select(s => new Song(s.Name) { Created = s.Created, Updated = s.Updated, Tracks = new List<Track> { ToTrack(s) }, Service = this }).ToList();
+        }
+
+        private static StoredSong ToStored(Track track)
+        {
+            return new StoredSong { Tempo = track.Tempo, Items = track.Items.Select(i => new[] { i.Chord.Chord.Key, i.Octave.ToString(), i.Duration.ToString(), i.Repeats.ToString() }).ToArray() };
+        }
+
+        private static Track ToTrack(StoredSong stored)
+        {
+            var track = new Track { Tempo = stored.Tempo };
+            foreach (var i in stored.Items)
+                track.AddItem(new TrackItem(new TrackItemChord(new Chord { Key = i[0] }), int.Parse(i[1]), int.Parse(i[2]), int.Parse(i[3])));
+            return track;
+        }
+
+        /// <summary>A copy of the track's tempo and items, as a song keeps it.</summary>
+        public static Track Copy(Track track)
+        {
+            return ToTrack(ToStored(track));
         }
 
         private sealed class InversionComparer : IComparer<AccidentalPosition>
@@ -48,12 +85,19 @@ namespace PianoCompanion.Engine.Sequencer
         {
         }
 
+        /// <summary>Keeps the song (last in the list) and saves the list.</summary>
         public void SaveLastSong(Song song)
         {
+            _songs.Remove(song);
+            _songs.Add(song);
+            song.Service = this;
+            Save();
         }
 
         public void Save()
         {
+            var stored = _songs.Select(s => { var t = ToStored(s.Tracks[0]); t.Name = s.Name; t.Created = s.Created; t.Updated = s.Updated; return t; });
+            System.IO.File.WriteAllText(FilePath, System.Text.Json.JsonSerializer.Serialize(stored));
         }
     }
 }

@@ -30,20 +30,26 @@ namespace PianoCompanion.Engine.Sequencer
         /// The field starts at 0, while the chord constructor's octave parameter defaults to 4.
         /// </summary>
         private int _octave = 0;
-        public int Octave { set { _octave = value; } }
+        public int Octave { get { return _octave; } set { _octave = value; } }
 
         private int _duration = 1;
-        public int Duration { set { _duration = value; } }
+        public int Duration { get { return _duration; } set { _duration = value; } }
 
         private int _repeats = 1;
-        public int Repeats { set { _repeats = value; } }
+        public int Repeats { get { return _repeats; } set { _repeats = value; } }
 
         private bool _isSelected = false;
         public bool IsSelected { set { _isSelected = value; } }
 
         public TrackItem() { }
 
-        public TrackItem(TrackItemChord chord, int octave = 4, int duration = 1, int repeats = 1) { }
+        public TrackItem(TrackItemChord chord, int octave = 4, int duration = 1, int repeats = 1)
+        {
+            _chord = chord;
+            _octave = octave;
+            _duration = duration;
+            _repeats = repeats;
+        }
 
         public void Reset() { }
 

@@ -21,6 +21,8 @@ namespace PianoCompanion.Engine.Sequencer {
 
 		public TrackItemChord (Chord chord)
 		{
+			Chord = chord;
+			RootNote = chord.Root;
 			Formula = chord.Formula;
 			PlayMode = PlayMode.Play;
 			Name = chord.Name;
@@ -28,6 +30,9 @@ namespace PianoCompanion.Engine.Sequencer {
 		}
 
 		#endregion
+
+		/// <summary>The chord the item was made from.</summary>
+		public Chord Chord { get; }
 
 		public int ChordId {
 			set {

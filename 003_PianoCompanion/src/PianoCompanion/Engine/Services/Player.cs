@@ -69,6 +69,23 @@ namespace PianoCompanion.Engine.Services
     /// </summary>
     public void PlayTrackItem (PianoCompanion.Engine.Sequencer.TrackItem item)
     {
+      PlayChordForFormula (NotesOf (item));
+    }
+
+    /// <summary>
+    /// What the play panel sets for tracks: the octave they play in, the notes of each item one
+    /// after another, and starting again at the end.
+    /// </summary>
+    public int Octave { get; set; } = 4;
+
+    public bool Arpeggio { get; set; }
+
+    public bool Loop { get; set; }
+
+    /// <summary>The item's notes as MIDI note numbers, rising from its root in the player's octave (C4 = 60).</summary>
+    public int[] NotesOf (PianoCompanion.Engine.Sequencer.TrackItem item)
+    {
+      return item.Chord?.Chord?.GetFormulaUsingOctave (Octave) ?? new int[0];
     }
 
     public abstract void NoteOn (Int32 pitch, Int32 velocity);
