@@ -24,6 +24,6 @@ namespace PianoCompanion.Engine.Sequencer
             _service.Save();
         }
 
-        public List<Song> GetSongList(int instrument) => _service.Songs;
+        public List<Song> GetSongList(PianoCompanion.Engine.Services.Instrument instrument) => _service.Songs;
     }
 }

@@ -28,13 +28,14 @@ namespace PianoCompanion.Engine.Sequencer
 
         public static string FilePath => System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), "songs.json");
 
-        /// <summary>A song as stored: its name, times, tempo, and per item the chord's key, octave, duration and repeats.</summary>
+        /// <summary>A song as stored: its name, times, tempo, key (the root of its major scale), and per item the chord's key, octave, duration and repeats.</summary>
         private sealed class StoredSong
         {
             public string Name { get; set; }
             public DateTime Created { get; set; }
             public DateTime Updated { get; set; }
             public int Tempo { get; set; }
+            public int? Key { get; set; }
             public string[][] Items { get; set; }
         }
 
@@ -46,12 +47,14 @@ namespace PianoCompanion.Engine.Sequencer
 
         private static StoredSong ToStored(Track track)
         {
-            return new StoredSong { Tempo = track.Tempo, Items = track.Items.Select(i => new[] { i.Chord.Chord.Key, i.Octave.ToString(), i.Duration.ToString(), i.Repeats.ToString() }).ToArray() };
+            return new StoredSong { Tempo = track.Tempo, Key = track.Scale == null ? null : (int)track.Scale, Items = track.Items.Select(i => new[] { i.Chord.Chord.Key, i.Octave.ToString(), i.Duration.ToString(), i.Repeats.ToString() }).ToArray() };
         }
 
         private static Track ToTrack(StoredSong stored)
         {
             var track = new Track { Tempo = stored.Tempo };
+            if (stored.Key != null)
+                track.Scale = Container.Resolve<PianoCompanion.Engine.Services.ScaleService>().Major.At((Semitone)stored.Key.Value);
             foreach (var i in stored.Items)
                 track.AddItem(new TrackItem(new TrackItemChord(new Chord { Key = i[0] }), int.Parse(i[1]), int.Parse(i[2]), int.Parse(i[3])));
             return track;
