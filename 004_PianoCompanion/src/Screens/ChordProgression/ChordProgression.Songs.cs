@@ -8,37 +8,37 @@ namespace PianoCompanion.Screens.ChordProgression
 		PlayPanel _playPanel;
 
 		/// <summary>The editor's song tools: save the track, open a saved one, and play it on the play panel.</summary>
-		void AddSongTools ()
+		void AddSongTools()
 		{
-			AddTool ("Save", () => ShowSongs (true));
-			AddTool ("Open", () => ShowSongs (false));
-			View.AddSubview (_playPanel = new PlayPanel ());
-			_playPanel.Update (TrackManager.Track);
-			Zendelix.Services.Container.Instance.Get<Player> ().TrackItemChanged += TrackItemChanged;
+			AddTool("Save", () => ShowSongs(true));
+			AddTool("Open", () => ShowSongs(false));
+			View.AddSubview(_playPanel = new PlayPanel());
+			_playPanel.Update(TrackManager.Track);
+			Zendelix.Services.Container.Instance.Get<Player>().TrackItemChanged += TrackItemChanged;
 		}
 
-		void ShowSongs (bool saveMode)
+		void ShowSongs(bool saveMode)
 		{
-			Show (new LoadProgressionDialog (saveMode), d => d.SongSelected += song => {
-				_playPanel.StopPlayer ();
-				TrackManager.Track = SongService.Copy (song.Tracks [0]);
-				_playPanel.Update (TrackManager.Track);
-				Done ();
+			Show(new LoadProgressionDialog(saveMode), d => d.SongSelected += song => {
+				_playPanel.StopPlayer();
+				TrackManager.Track = SongService.Copy(song.Tracks[0]);
+				_playPanel.Update(TrackManager.Track);
+				Done();
 			});
 		}
 
 		// The item playing is the track's position and the list's selection.
-		void TrackItemChanged (object sender, TrackItemChangedEventArgs e)
+		void TrackItemChanged(object sender, TrackItemChangedEventArgs e)
 		{
-			TrackManager.Track.MoveTo (e.Position);
-			_list.SafeSelectRow (e.Position);
+			TrackManager.Track.MoveTo(e.Position);
+			_list.SafeSelectRow(e.Position);
 		}
 
-		protected override void Dispose (bool disposing)
+		protected override void Dispose(bool disposing)
 		{
-			if (disposing && _playPanel != null)
-				Zendelix.Services.Container.Instance.Get<Player> ().TrackItemChanged -= TrackItemChanged;
-			base.Dispose (disposing);
+			if(disposing && _playPanel != null)
+				Zendelix.Services.Container.Instance.Get<Player>().TrackItemChanged -= TrackItemChanged;
+			base.Dispose(disposing);
 		}
 	}
 }
