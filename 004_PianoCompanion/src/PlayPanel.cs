@@ -126,7 +126,7 @@ namespace PianoCompanion
 			if (_type == SourceType.Track)
 				_player.PlayTrack (_track, _track.Tempo);
 			else if (_type == SourceType.Chord)
-				_chord.PlayChordOnce ();
+				_chord?.PlayChordOnce ();
 			else
 				_scale?.PlayOnce ();
 			_isPlaying = true;

@@ -117,6 +117,8 @@ namespace PianoCompanion.Tests
 			sound = TextHost.Execute("tap Play");
 			Assert.Equal(2, Regex.Matches(sound, "♪ on 74 100 at 0.000s").Count);
 			Assert.Single(Regex.Matches(TextHost.Execute("show"), "♪ on 74 100 at 0.000s"));
+			Assert.StartsWith("♪ off", TextHost.Execute("back"));
+			Assert.DoesNotContain("♪", TextHost.Execute("show"));
 		}
 
 		[Fact]

@@ -34,6 +34,13 @@ namespace PianoCompanion.Screens.ChordProgression
 			_list.SafeSelectRow(e.Position);
 		}
 
+		// Leaving the editor (or opening one of its dialogs) stops the track.
+		public override void ViewWillDisappear(bool animated)
+		{
+			base.ViewWillDisappear(animated);
+			_playPanel?.StopPlayer();
+		}
+
 		protected override void Dispose(bool disposing)
 		{
 			if(disposing && _playPanel != null)
