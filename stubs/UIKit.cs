@@ -1007,14 +1007,11 @@ namespace UIKit
 		public bool On { get; set; }
 		public event EventHandler ValueChanged;
 		internal override string PrintText => On ? "on" : "off";
-		// A tap turns it over.
 		public override void TouchesEnded (NSSet touches, UIEvent evt)
 		{
-			if (Enabled && Highlighted) {
-				On = !On;
-				ValueChanged?.Invoke (this, EventArgs.Empty);
-			}
 			base.TouchesEnded (touches, evt);
+			On = !On;
+			ValueChanged?.Invoke (this, EventArgs.Empty);
 		}
 	}
 
