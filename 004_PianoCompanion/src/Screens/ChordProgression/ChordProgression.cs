@@ -48,6 +48,7 @@ namespace PianoCompanion.Screens.ChordProgression
 			AddTool("Key", () => Show(new ChooseKeyDialog(Done) { Track = TrackManager.Track }));
 			AddTool("Tempo", () => Show(new TempoDialog(this)));
 			AddTool("Copy", () => Show(new CopyDialog(Done) { Track = TrackManager.Track }));
+			AddSongTools();
 			Refresh();
 		}
 
