@@ -41,6 +41,7 @@ namespace CoreGraphics
 		public nfloat Bottom => Y + Height;
 		public nfloat GetMidY () => Y + Height / 2;
 		public bool Contains (CGPoint p) => p.X >= X && p.X < Right && p.Y >= Y && p.Y < Bottom;
+		public void Offset (nfloat dx, nfloat dy) { X += dx; Y += dy; }
 		public CGRect Inset (nfloat dx, nfloat dy) => new CGRect (X + dx, Y + dy, Width - 2 * dx, Height - 2 * dy);
 	}
 

@@ -18,6 +18,10 @@ namespace MonoTouch.Dialog
 		public Element (string caption) { Caption = caption; }
 		public string Caption { get; set; }
 		public Element Parent { get; set; }
+		public NSIndexPath IndexPath => Parent is Section s && s.Parent is RootElement r ? NSIndexPath.FromRowSection (s.Elements.IndexOf (this), r.Sections.IndexOf (s)) : null;
+		public UITableView GetContainerTableView () => (Parent?.Parent as RootElement)?.TableView;
+		// The size of a row of the given width (called on a section).
+		public CoreGraphics.CGSize GetHeight (UITableView tableView, NSIndexPath indexPath, nfloat width) => new CoreGraphics.CGSize (width, 44);
 
 		public virtual UITableViewCell GetCell (UITableView tv)
 		{
@@ -38,6 +42,7 @@ namespace MonoTouch.Dialog
 		public Section () { }
 		public Section (string caption) : base (caption) { }
 		public List<Element> Elements { get; } = new List<Element> ();
+		public UIView HeaderView { get; set; }
 		public int Count => Elements.Count;
 		public bool SelectSections { get; set; }
 		public bool AllowEmptySectionsAfterDeletion { get; set; }
@@ -57,12 +62,17 @@ namespace MonoTouch.Dialog
 
 	public class StringElement : Element
 	{
+		public StringElement () { }
 		public StringElement (string caption) : base (caption) { }
 		public StringElement (string caption, Action tapped) : base (caption) { _tapped = tapped; }
 		readonly Action _tapped;
 		public UITableViewCellAccessory Accessory { get; set; }
 		public override void Selected (DialogViewController dvc, UITableView tableView, NSIndexPath path) => _tapped?.Invoke ();
 	}
+
+	public class StyledStringElement : StringElement { }
+
+	public class BaseEntryElement : Element { }
 
 	// A choice among the rows of its section: a tap selects it.
 	public class RadioElement : RadioRow
@@ -100,6 +110,7 @@ namespace MonoTouch.Dialog
 		System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator () => GetEnumerator ();
 		public RootElement (string caption) : base (caption) { }
 		public List<Section> Sections { get; } = new List<Section> ();
+		internal UITableView TableView;
 		public int Count => Sections.Count;
 		public Section this[nint index] => Sections[(int)index];
 		public void Add (Section section)
@@ -201,9 +212,16 @@ namespace MonoTouch.Dialog
 		{
 			base.LoadView ();
 			TableView.Source = CreateSizingSource (false);
+			if (Root != null)
+				Root.TableView = TableView;
 			Title = Title ?? Root?.Caption;
 		}
 
 		public void ReloadData () => TableView?.ReloadData ();
+	}
+
+	public static class UITableViewExtensions
+	{
+		public static DialogViewController GetActiveController (this UITableView tableView) => (tableView.Source as DialogViewController.Source)?.Container;
 	}
 }

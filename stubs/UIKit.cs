@@ -52,6 +52,18 @@ namespace UIKit
 	public static class UIStringDrawing
 	{
 		public static CGSize StringSize (this string text, UIFont font) => new CGSize (text.Length * font.PointSize * 0.6, font.PointSize * 1.2);
+		// One line as wide as the text, then as many lines as the width allows.
+		public static CGSize StringSize (this string text, UIFont font, CGSize constrainedToSize)
+		{
+			var one = text.StringSize (font);
+			return one.Width <= constrainedToSize.Width ? one : new CGSize (constrainedToSize.Width, one.Height * Math.Ceiling ((double)(one.Width / constrainedToSize.Width)));
+		}
+		public static CGSize StringSize (this UIView view, string text, UIFont font, CGSize constrainedToSize) => text.StringSize (font, constrainedToSize);
+		public static CGSize DrawString (this string text, CGRect rect, UIFont font)
+		{
+			UIGraphics.GetCurrentContext ()?.DrawString (text, rect, font);
+			return text.StringSize (font, rect.Size);
+		}
 	}
 
 	public class UIApplication : NSObject
@@ -121,6 +133,7 @@ namespace UIKit
 		public static UIColor White => new UIColor (1, 1, 1, 1);
 		public static UIColor Black => new UIColor (0, 0, 0, 1);
 		public static UIColor Clear => new UIColor (0, 0, 0, 0);
+		public static UIColor FromWhiteAlpha (nfloat white, nfloat alpha) => new UIColor (white, white, white, alpha);
 		public static UIColor Red => new UIColor (1, 0, 0, 1);
 		public static UIColor LightGray => new UIColor (2 / 3f, 2 / 3f, 2 / 3f, 1);
 		public CGColor CGColor => new CGColor (R, G, B, A);
@@ -131,6 +144,9 @@ namespace UIKit
 		public static readonly string Font = "NSFont";
 	}
 
+	public enum UIFontWeight { Heavy }
+	public class UITextAttributes { public UIFont Font; }
+
 	public class UIFont : NSObject
 	{
 		public string Name { get; private set; }
@@ -138,6 +154,8 @@ namespace UIKit
 		public static UIFont FromName (string name, nfloat size) => new UIFont { Name = name, PointSize = size };
 		public static UIFont SystemFontOfSize (nfloat size) => FromName ("System", size);
 		public static UIFont BoldSystemFontOfSize (nfloat size) => FromName ("System-Bold", size);
+		public static UIFont SystemFontOfSize (nfloat size, UIFontWeight weight) => FromName ("System-" + weight, size);
+		public static UIFont PreferredBody => SystemFontOfSize (17);
 	}
 
 	// A blank image that keeps its name: there is no art.
@@ -213,6 +231,7 @@ namespace UIKit
 		public UIView[] Subviews => _subviews.ToArray ();
 		public UIColor BackgroundColor { get; set; }
 		public bool Hidden { get; set; }
+		public bool AutosizesSubviews { get; set; } = true;
 		public bool AccessibilityElementsHidden { get; set; }
 		public nfloat Alpha { get; set; } = 1;
 		public virtual bool UserInteractionEnabled { get; set; } = true;
@@ -363,6 +382,7 @@ namespace UIKit
 		public bool AdjustsFontSizeToFitWidth { get; set; }
 		public nfloat MinimumFontSize { get; set; }
 		public virtual void DrawText (CGRect rect) { }
+		public CGSize SizeThatFits (CGSize size) => (Text ?? "").StringSize (Font ?? UIFont.SystemFontOfSize (17));
 		internal override string PrintText => Text ?? "";
 	}
 
@@ -458,6 +478,7 @@ namespace UIKit
 		public UISegmentedControl (params string[] items) { foreach (var t in items) AddSubview (new Segment { Text = t }); }
 		public UISegmentedControl (CGRect frame) : base (frame) { }
 		public nint SelectedSegment { get; set; } = -1;
+		public void SetTitleTextAttributes (UITextAttributes attributes, UIControlState state) { }
 		public UIColor TintColor { get; set; }
 		public event EventHandler ValueChanged;
 		internal override string PrintText => string.Join (" ", Subviews.OfType<Segment> ().Select ((s, i) => i == SelectedSegment ? "[" + s.Text + "]" : s.Text));
@@ -637,6 +658,12 @@ namespace UIKit
 			_content.View.Frame = new CGRect (rect.X, rect.Bottom, 320, 44);
 		}
 	}
+
+	public interface IUIPopoverPresentationControllerDelegate { }
+	public class UIPopoverPresentationController : NSObject { }
+	public class UISlider : UIControl { public float Value { get; set; } }
+	public class UIProgressView : UIView { }
+	public class UINib : NSObject { public static UINib FromName (string name, NSBundle bundle) => new UINib (); }
 
 	public enum NSLayoutAttribute { NoAttribute = 0, Left = 1, Top = 3, Width = 7, CenterX = 9 }
 	public enum NSLayoutRelation { Equal = 0 }
@@ -847,6 +874,7 @@ namespace UIKit
 		public void SetHighlighted (bool highlighted, bool animated) { }
 		public UIView ContentView => this;
 		public UIView BackgroundView { get; set; }
+		public static UIFont DefaultFont => UIFont.SystemFontOfSize (17);
 		internal override string PrintText => string.Join (" | ", new[] { TextLabel.Text, DetailTextLabel.Text }.Where (s => !string.IsNullOrEmpty (s)));
 	}
 
@@ -870,6 +898,7 @@ namespace UIKit
 		public UITableView (CGRect frame) : base (frame) { }
 		public UITableView (CGRect frame, UITableViewStyle style) : base (frame) { }
 		public void RegisterClassForCellReuse (Type cellType, string reuseIdentifier) { }
+		public void RegisterNibForCellReuse (UINib nib, string reuseIdentifier) { }
 		public UITableViewCell CellAt (NSIndexPath path) => Source?.GetCell (this, path);
 		public void RegisterClassForCellReuse (Type cellType, Foundation.NSString reuseIdentifier) { }
 		public UITableViewSource Source { get; set; }

@@ -152,5 +152,13 @@ namespace PianoCompanion
                 label.Frame = newFrame;
             }
         }
+
+        /// <summary>
+        /// The same origin with the given size.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static CGRect MutateSize(this CGRect rect, nfloat width, nfloat height) {
+            return new CGRect (rect.Location, new CGSize (width, height));
+        }
     }
 }

@@ -4,8 +4,6 @@ using CoreGraphics;
 using Foundation;
 using MonoTouch.Dialog;
 using PianoCompanion.Dto;
-using PianoCompanion.Engine.Resources;
-using PianoCompanion.Engine.Resources.Extensions;
 using PianoCompanion.Engine.Sequencer;
 using PianoCompanion.Engine.Services;
 using Zendelix.Dto;

@@ -3,12 +3,15 @@ using Foundation;
 using MonoTouch.Dialog;
 using PianoCompanion.Dto;
 using PianoCompanion.Engine;
-using PianoCompanion.Engine.Resources;
 using UIKit;
 
 namespace PianoCompanion.Controls {
     public sealed partial class ProductElement : StringElementEx, IElementSizing {
+        UILabel TextLabel = new UILabel (), DetailTextLabel = new UILabel ();
+
         sealed partial class UITableViewCellEx : UITableViewCell {
+            internal Element Parent;
+
             public sealed override void LayoutSubviews () {
                 var pe = (ProductElement)Parent;
                 pe.LayoutSubviews (ContentView);

@@ -26,8 +26,8 @@ namespace PianoCompanion.Controls
 		public sealed class UIButtonEx : UIButton
 		{
 			/// <summary>
-			/// Holds whatever TagObj receives. RecreateNotes passes the major or minor Key for the
-			/// button's semitone.
+			/// Holds whatever TagObj receives. RecreateNotes passes the name of the major or minor key
+			/// for the button's semitone.
 			/// </summary>
 			private object _tag = null;
 
@@ -127,13 +127,13 @@ namespace PianoCompanion.Controls
 					// buttons at one index report the same Selected value. The Key object goes
 					// only to TagObj.
 					btn = new UIButtonEx {
-						TagObj = i == 0 ? Key.GetMajor(tone) : Key.GetMinor(tone),
+						TagObj = values [(int)tone],
 						AutoresizingMask = UIViewAutoresizing.FlexibleRightMargin | UIViewAutoresizing.FlexibleBottomMargin,
 						Tag = (int)tone,
 					};
 					btn.SetTitle (values [(int)tone], UIControlState.Normal);
 					btn.TitleLabel.Font = UIFont.PreferredBody;
-					btn.SetTitleColor (PianoCompanionTV.Theme.THEME_PRIMARY_TEXT_COLOR, UIControlState.Normal);
+					btn.SetTitleColor (Engine.MainServices.mainServices.Theme.THEME_PRIMARY_COLOR, UIControlState.Normal);
 					btn.SetBackgroundImage (ButtonBackground, UIControlState.Normal);
 					btn.SetBackgroundImage (ButtonHighlightedBackground, UIControlState.Highlighted);
 					btn.TouchUpInside += Btn_TouchUpInside;
@@ -149,8 +149,8 @@ namespace PianoCompanion.Controls
 
 			// sharp flat selection here
 
-			_sharpFlatToggle = new UISegmentedControl (PianoCompanionTV.Strings.UI_SHARP,
-				PianoCompanionTV.Strings.UI_FLAT
+			_sharpFlatToggle = new UISegmentedControl ("♯",
+				"♭"
 			);
 
 			_sharpFlatToggle.Frame = new CGRect (0, 100, View.Bounds.Width, 44f);

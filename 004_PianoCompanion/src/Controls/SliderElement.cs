@@ -8,7 +8,12 @@ using UIKit;
 
 namespace PianoCompanion.Controls {
     public sealed partial class SliderElement : Element {
+        readonly UILabel textLabel = new UILabel ();
+        readonly UISlider slider = new UISlider ();
+
         sealed partial class UITableViewCellEx : UITableViewCell {
+            internal Element Parent;
+
             public sealed override void LayoutSubviews () {
                 var parent = (SliderElement)Parent;
                 const int margins = 14;

@@ -7,8 +7,10 @@ namespace PianoCompanion.Controls {
     public partial class StringElementEx : StringElement {
         public object Tag { get; set; }
 
+        partial void OnSelected ();
+
         protected void OnTapped (EventArgs e) {
-            Selected (GetContainerTableView ().GetActiveController (), GetContainerTableView (), GetIndexPath ());
+            Selected (GetContainerTableView ().GetActiveController (), GetContainerTableView (), IndexPath);
         }
 
         public sealed override void Selected (DialogViewController dvc, UITableView tableView, NSIndexPath path) {

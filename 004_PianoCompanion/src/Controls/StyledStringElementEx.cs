@@ -1,14 +1,16 @@
 using Foundation;
 using MonoTouch.Dialog;
-using PianoCompanion.Dto.Purchases;
 using PianoCompanion.Engine;
-using PianoCompanion.Engine.Resources;
-using PianoCompanion.Services;
-using PianoCompanion.Services.Iaps;
 using UIKit;
 
 namespace PianoCompanion.Controls {
     public sealed partial class StyledStringElementEx : StyledStringElement {
+        UILabel DetailTextLabel;
+
+        void CreateCell () {
+            DetailTextLabel = new UILabel ();
+        }
+
         void Init () {
         }
 

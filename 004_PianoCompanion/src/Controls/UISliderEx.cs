@@ -9,7 +9,6 @@ using Foundation;
 using UIKit;
 using PianoCompanion.Engine;
 using PianoCompanion.Engine.Services;
-using PianoCompanion.Engine.Providers.RuntimeDictionary;
 
 namespace PianoCompanion.Controls
 {
