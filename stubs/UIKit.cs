@@ -243,6 +243,7 @@ namespace UIKit
 		public CALayer Layer => _layer ??= new CALayer ();
 		public virtual string AccessibilityLabel { get; set; }
 		public virtual string AccessibilityValue { get; set; }
+		public bool IsAccessibilityElement { get; set; }
 		public virtual UIAccessibilityTrait AccessibilityTraits { get; set; }
 		public UIWindow Window {
 			get {
@@ -920,6 +921,8 @@ namespace UIKit
 
 	public class UICollectionViewCell : UICollectionReusableView
 	{
+		public UIView ContentView => this;
+		public UIView BackgroundView { get; set; }
 	}
 
 	public class UICollectionView : UIScrollView

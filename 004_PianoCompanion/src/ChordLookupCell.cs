@@ -2,6 +2,8 @@ using System;
 using UIKit;
 using PianoCompanion.Engine.Services;
 using Zendelix;
+using Zendelix.Controls;
+using static PianoCompanion.TrakItemCell;
 using Foundation;
 using PianoCompanion.Engine.Sequencer;
 #pragma warning disable 1591
@@ -42,6 +44,8 @@ namespace PianoCompanion
         {
         }
 
+        NSIndexPath indexPath;
+
         Action<NSIndexPath> AccessoryButtonTouched
         {
             get;
@@ -75,15 +79,14 @@ namespace PianoCompanion
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Bind(Chord c, UITableView tableView, string info = null, string strIntervals = null, bool CanMark = false, ChordLookupCellMarkMode markMode = ChordLookupCellMarkMode.None, Action<NSIndexPath> markAction = null)
         {
-            // try downcast
-            var chord = c as Engine.Services.ExtendedChord;
-            var langUtils = Container.Resolve<ILocalizationUtils>();
+            // extended chords only
+            var chord = c.IsExtended ? c : null;
 
             if (info == null)
-                info = (chord == null) ? c.Provider.GetDisplayName(c) : langUtils.GetChordProviderName(chord,c.Provider);
+                info = (chord == null) ? c.Provider.GetDisplayName(c) : chord.Provider.GetChordProviderName(chord);
 
             if (chord != null)
-                strIntervals = chord.StringIntervals;
+                strIntervals = chord.IntervalsString;
 
             AccessoryButtonTouched = markAction;
             SetChordNameText(c.Name, strIntervals != null, strIntervals);
@@ -94,7 +97,7 @@ namespace PianoCompanion
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void BindReverse(Chord c, UITableView tableView, bool CanMark = false, ChordLookupCellMarkMode markMode = ChordLookupCellMarkMode.None, Action<NSIndexPath> markAction = null)
         {
-            var chord = c as ExtendedChord;
+            var chord = c.IsExtended ? c : null;
             var info = (chord == null) ? c.Provider.GetReverseName(c) : chord.Provider.GetChordProviderName(chord);
 
             Bind(c, tableView, info, null, CanMark, markMode, markAction);
@@ -104,10 +107,10 @@ namespace PianoCompanion
         public void Bind(Scale c, UITableView tableView, Action<NSIndexPath> markAction = null)
         {
             var strIntervals = default(string);
-            var scale = c as ScaleLookupItemBindingElement;
+            var scale = c;
 
             if (scale != null)
-                strIntervals = scale.StringIntervals;
+                strIntervals = string.Join(" ", scale.FormulaAsInts);
 
             AccessoryButtonTouched = markAction;
             SetChordNameText(c.GetScaleName(), strIntervals != null, strIntervals);

@@ -156,7 +156,7 @@ namespace PianoCompanion
             SetChordNameText(setName, divideLine: true);
 
             var setDetails = string.IsNullOrWhiteSpace(customDetailsText) ?
-                c.ChordGroupName + "\n" + c.DegreesString : customDetailsText;
+                c.ChordGroupName + "\n" + c.DegreesAllString : customDetailsText;
 
             if(!string.IsNullOrWhiteSpace(setDetails))
             {
@@ -184,7 +184,7 @@ namespace PianoCompanion
             m_reverseLabel.IsAccessibilityElement = c.Reverse;
             m_reverseLabel.Text = c.Reverse ? "-R-" : "";
 
-            SetChordNameText(c.NameWithoutGroupPrefix, true);
+            SetChordNameText(c.Name, true);
 
             Scale(collection);
         }
@@ -201,7 +201,7 @@ namespace PianoCompanion
             OriginScaleItem = (Scale)s.Clone();
             LastScaleItemReversed = false;
 
-            SetChordNameText(!string.IsNullOrWhiteSpace(OriginScaleItem.CustomName) ? OriginScaleItem.CustomName : $"{LocalizeText(Notes.TruncatedName, s.RootNote)}{LocalizeText(NavBar.ScaleAppendedName, s.Mode)}");
+            SetChordNameText(!string.IsNullOrWhiteSpace(OriginScaleItem.CustomName) ? OriginScaleItem.CustomName : $"{LocalizeText(Notes.TruncatedName, s.RootNote)}{LocalizeText(NavBar.ScaleAppendedName, s.Name)}");
 
             Reverse = OriginScaleItem.IsReversable;
 
@@ -224,7 +224,7 @@ namespace PianoCompanion
             ReverseScaleItem = CurrentScale.ReverseScale(OriginScaleItem);
             LastScaleItemReversed = true;
 
-            SetChordNameText(!string.IsNullOrWhiteSpace(ReverseScaleItem.CustomName) ? ReverseScaleItem.CustomName : $"{LocalizeText(Notes.TruncatedName, s.RootNote)}{LocalizeText(NavBar.ScaleAppendedName, s.Mode)}");
+            SetChordNameText(!string.IsNullOrWhiteSpace(ReverseScaleItem.CustomName) ? ReverseScaleItem.CustomName : $"{LocalizeText(Notes.TruncatedName, s.RootNote)}{LocalizeText(NavBar.ScaleAppendedName, s.Name)}");
 
             Reverse = ReverseScaleItem.IsReversable;
 
@@ -257,10 +257,10 @@ namespace PianoCompanion
                 String.Empty
             };
             var lexisType = Zendelix.Lexis.Library.LexisType;
-            var title = string.IsNullOrWhiteSpace(Zendelix.Lexis.Library.LexisType) ? lexisType == "en" ?
+            var title = !string.IsNullOrWhiteSpace(Zendelix.Lexis.Library.LexisType) ? lexisType == "en" ?
                 c.Name : scales[(int)c.LibraryType] : scales[(int)c.LibraryType];
 
-            SetChordNameText(title, item.MultiLine);
+            SetChordNameText(title, item.MultiLineValue);
         }
 
         public void Bind(PianoCompanion.Screens.ChordProgression.ChordProgression c, UICollectionView collection, TrackItem trackItem)

@@ -154,6 +154,14 @@ namespace PianoCompanion
         }
 
         /// <summary>
+        /// Moves and resizes the view to the given frame.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void RelocateView(this UIView obj, CGRect frame) {
+            obj.Frame = frame;
+        }
+
+        /// <summary>
         /// The same origin with the given size.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -96,6 +96,7 @@ namespace Zendelix.Lexis
 	public static class Library
 	{
 		public const string Keyboard = "Keyboard";
+		public const string LexisType = "en", ChordProgressionTitle = "Chord progression";
 		public const string CutStaff = "Staff";
 		public const string Saved = "Saved";
 		public const string ChordSaved = "Chord saved";

@@ -5,6 +5,7 @@ namespace Zendelix.Controls
         General,
         More,
         MoreFirst,
-        Dispensable
+        Dispensable,
+        Cell
     }
 }

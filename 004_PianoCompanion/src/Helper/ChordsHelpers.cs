@@ -85,6 +85,9 @@ namespace PianoCompanion.Helper
 	public static class NavBar
 	{
 		public const string FindChord = "Find chord";
+		public const string ScaleTitle = "Scale", QuickScale = "Quick scale", Scales = "Scales", Radix = "Radix", Radix2 = "Radix 2", Radix3 = "Radix 3";
+		public const string Petrucci = "Petrucci", Petrucci2 = "Petrucci 2", Petrucci3 = "Petrucci 3", ChordsTitle = "Chord", Chords = "Chords";
+		public const string ChordProgression = "Chord progression", FragmentsTitle = "Fragment", Fragments = "Fragments", Exit = "Exit", ScaleAppendedName = " {0}";
 		public const string Name = "Name";
 		public const string Notes = "Notes";
 		public const string IntervalDegrees = "Degrees";
