@@ -47,8 +47,10 @@ namespace CoreGraphics
 		public nfloat Right => X + Width;
 		public nfloat Bottom => Y + Height;
 		public nfloat GetMidY () => Y + Height / 2;
-		public bool Contains (CGPoint p) => p.X >= X && p.X < Right && p.Y >= Y && p.Y < Bottom;
+		public nfloat GetMidX () => X + Width / 2;
+		public static CGRect FromLTRB (nfloat left, nfloat top, nfloat right, nfloat bottom) => new CGRect (left, top, right - left, bottom - top);
 		public void Offset (nfloat dx, nfloat dy) { X += dx; Y += dy; }
+		public bool Contains (CGPoint p) => p.X >= X && p.X < Right && p.Y >= Y && p.Y < Bottom;
 		public CGRect Inset (nfloat dx, nfloat dy) => new CGRect (X + dx, Y + dy, Width - 2 * dx, Height - 2 * dy);
 	}
 

@@ -384,7 +384,8 @@ namespace UIKit
 		public bool AdjustsFontSizeToFitWidth { get; set; }
 		public nfloat MinimumFontSize { get; set; }
 		public virtual void DrawText (CGRect rect) { }
-		public CGSize SizeThatFits (CGSize size) => (Text ?? "").StringSize (Font ?? UIFont.SystemFontOfSize (17));
+		// A line of 20 points, 8 points a character.
+		public CGSize SizeThatFits (CGSize size) => new CGSize ((Text ?? "").Length * 8, 20);
 		internal override string PrintText => Text ?? "";
 	}
 
