@@ -881,13 +881,13 @@ namespace UIKit
 	{
 		public UITableViewCell () { }
 		public UITableViewCell (UITableViewCellStyle style, string reuseIdentifier) { ReuseIdentifier = reuseIdentifier; }
+		public static UIFont DefaultFont => UIFont.SystemFontOfSize (17);
 		public string ReuseIdentifier { get; }
 		public UILabel TextLabel { get; } = new UILabel ();
 		public UILabel DetailTextLabel { get; } = new UILabel ();
 		public void SetHighlighted (bool highlighted, bool animated) { }
 		public UIView ContentView => this;
 		public UIView BackgroundView { get; set; }
-		public static UIFont DefaultFont => UIFont.SystemFontOfSize (17);
 		internal override string PrintText => string.Join (" | ", new[] { TextLabel.Text, DetailTextLabel.Text }.Where (s => !string.IsNullOrEmpty (s)));
 	}
 
