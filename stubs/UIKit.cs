@@ -231,7 +231,6 @@ namespace UIKit
 		public UIView[] Subviews => _subviews.ToArray ();
 		public UIColor BackgroundColor { get; set; }
 		public bool Hidden { get; set; }
-		public bool AutosizesSubviews { get; set; } = true;
 		public bool AccessibilityElementsHidden { get; set; }
 		public nfloat Alpha { get; set; } = 1;
 		public virtual bool UserInteractionEnabled { get; set; } = true;
@@ -240,6 +239,7 @@ namespace UIKit
 		public bool TranslatesAutoresizingMaskIntoConstraints { get; set; } = true;
 		public nint Tag { get; set; }
 		public UIViewAutoresizing AutoresizingMask { get; set; }
+		public bool AutosizesSubviews { get; set; } = true;
 		public UIViewContentMode ContentMode { get; set; }
 		public CALayer Layer => _layer ??= new CALayer ();
 		public virtual string AccessibilityLabel { get; set; }
