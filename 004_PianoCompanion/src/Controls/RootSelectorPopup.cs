@@ -124,7 +124,7 @@ namespace PianoCompanion.Controls
 					UIButtonEx btn = null;
 					
 					// Both rows set Tag to the same semitone number, so the major and minor
-					// buttons at one index report the same Selected value. The Key object goes
+					// buttons at one index report the same Selected value. The key's name goes
 					// only to TagObj.
 					btn = new UIButtonEx {
 						TagObj = values [(int)tone],
