@@ -53,6 +53,18 @@ namespace UIKit
 	public static class UIStringDrawing
 	{
 		public static CGSize StringSize (this string text, UIFont font) => new CGSize (text.Length * font.PointSize * 0.6, font.PointSize * 1.2);
+		// One line as wide as the text, then as many lines as the width allows.
+		public static CGSize StringSize (this string text, UIFont font, CGSize constrainedToSize)
+		{
+			var one = text.StringSize (font);
+			return one.Width <= constrainedToSize.Width ? one : new CGSize (constrainedToSize.Width, one.Height * Math.Ceiling ((double)(one.Width / constrainedToSize.Width)));
+		}
+		public static CGSize StringSize (this UIView view, string text, UIFont font, CGSize constrainedToSize) => text.StringSize (font, constrainedToSize);
+		public static CGSize DrawString (this string text, CGRect rect, UIFont font)
+		{
+			UIGraphics.GetCurrentContext ()?.DrawString (text, rect, font);
+			return text.StringSize (font, rect.Size);
+		}
 	}
 
 	public class UIApplication : NSObject
@@ -123,6 +135,7 @@ namespace UIKit
 		public static UIColor White => new UIColor (1, 1, 1, 1);
 		public static UIColor Black => new UIColor (0, 0, 0, 1);
 		public static UIColor Clear => new UIColor (0, 0, 0, 0);
+		public static UIColor FromWhiteAlpha (nfloat white, nfloat alpha) => new UIColor (white, white, white, alpha);
 		public static UIColor Red => new UIColor (1, 0, 0, 1);
 		public static UIColor Orange => new UIColor (1, 0.5f, 0, 1);
 		public static UIColor LightGray => new UIColor (2 / 3f, 2 / 3f, 2 / 3f, 1);
@@ -135,6 +148,9 @@ namespace UIKit
 		public static readonly string Font = "NSFont";
 	}
 
+	public enum UIFontWeight { Heavy }
+	public class UITextAttributes { public UIFont Font; }
+
 	public class UIFont : NSObject
 	{
 		public string Name { get; private set; }
@@ -142,6 +158,8 @@ namespace UIKit
 		public static UIFont FromName (string name, nfloat size) => new UIFont { Name = name, PointSize = size };
 		public static UIFont SystemFontOfSize (nfloat size) => FromName ("System", size);
 		public static UIFont BoldSystemFontOfSize (nfloat size) => FromName ("System-Bold", size);
+		public static UIFont SystemFontOfSize (nfloat size, UIFontWeight weight) => FromName ("System-" + weight, size);
+		public static UIFont PreferredBody => SystemFontOfSize (17);
 	}
 
 	// A blank image that keeps its name: there is no art.
@@ -226,10 +244,12 @@ namespace UIKit
 		public bool TranslatesAutoresizingMaskIntoConstraints { get; set; } = true;
 		public nint Tag { get; set; }
 		public UIViewAutoresizing AutoresizingMask { get; set; }
+		public bool AutosizesSubviews { get; set; } = true;
 		public UIViewContentMode ContentMode { get; set; }
 		public CALayer Layer => _layer ??= new CALayer ();
 		public virtual string AccessibilityLabel { get; set; }
 		public virtual string AccessibilityValue { get; set; }
+		public bool IsAccessibilityElement { get; set; }
 		public virtual UIAccessibilityTrait AccessibilityTraits { get; set; }
 		public UIWindow Window {
 			get {
@@ -470,6 +490,7 @@ namespace UIKit
 		public UISegmentedControl (params string[] items) { foreach (var t in items) AddSubview (new Segment { Text = t }); }
 		public UISegmentedControl (CGRect frame) : base (frame) { }
 		public nint SelectedSegment { get; set; } = -1;
+		public void SetTitleTextAttributes (UITextAttributes attributes, UIControlState state) { }
 		public UIColor TintColor { get; set; }
 		public event EventHandler ValueChanged;
 		internal override string PrintText => string.Join (" ", Subviews.OfType<Segment> ().Select ((s, i) => i == SelectedSegment ? "[" + s.Text + "]" : s.Text));
@@ -671,6 +692,12 @@ namespace UIKit
 			_content.View.Frame = new CGRect (rect.X, rect.Bottom, 320, 44);
 		}
 	}
+
+	public interface IUIPopoverPresentationControllerDelegate { }
+	public class UIPopoverPresentationController : NSObject { }
+	public class UISlider : UIControl { public float Value { get; set; } }
+	public class UIProgressView : UIView { }
+	public class UINib : NSObject { public static UINib FromName (string name, NSBundle bundle) => new UINib (); }
 
 	public enum NSLayoutAttribute { NoAttribute = 0, Left = 1, Top = 3, Width = 7, CenterX = 9 }
 	public enum NSLayoutRelation { Equal = 0 }
@@ -894,6 +921,7 @@ namespace UIKit
 	{
 		public UITableViewCell () { }
 		public UITableViewCell (UITableViewCellStyle style, string reuseIdentifier) { ReuseIdentifier = reuseIdentifier; }
+		public static UIFont DefaultFont => UIFont.SystemFontOfSize (17);
 		public string ReuseIdentifier { get; }
 		public UILabel TextLabel { get; } = new UILabel ();
 		public UILabel DetailTextLabel { get; } = new UILabel ();
@@ -924,6 +952,7 @@ namespace UIKit
 		public UITableView (CGRect frame) : base (frame) { }
 		public UITableView (CGRect frame, UITableViewStyle style) : base (frame) { }
 		public void RegisterClassForCellReuse (Type cellType, string reuseIdentifier) { }
+		public void RegisterNibForCellReuse (UINib nib, string reuseIdentifier) { }
 		public UITableViewCell CellAt (NSIndexPath path) => Source?.GetCell (this, path);
 		public void RegisterClassForCellReuse (Type cellType, Foundation.NSString reuseIdentifier) { }
 		public UITableViewSource Source { get; set; }
@@ -959,6 +988,7 @@ namespace UIKit
 		public UICollectionViewCell () { }
 		public UICollectionViewCell (CGRect frame) : base (frame) { }
 		public UIView ContentView => this;
+		public UIView BackgroundView { get; set; }
 		public bool Selected { get; set; }
 	}
 

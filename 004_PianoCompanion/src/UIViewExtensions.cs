@@ -152,5 +152,21 @@ namespace PianoCompanion
                 label.Frame = newFrame;
             }
         }
+
+        /// <summary>
+        /// Moves and resizes the view to the given frame.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void RelocateView(this UIView obj, CGRect frame) {
+            obj.Frame = frame;
+        }
+
+        /// <summary>
+        /// The same origin with the given size.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static CGRect MutateSize(this CGRect rect, nfloat width, nfloat height) {
+            return new CGRect (rect.Location, new CGSize (width, height));
+        }
     }
 }
