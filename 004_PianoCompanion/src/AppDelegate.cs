@@ -44,7 +44,7 @@ namespace PianoCompanion
 			container.Register<ISerializer>(serializer);
 			ContainerLoader.Init(container, SettingsManager.IsTestDriven);
 
-			var profile = new Profile(null);
+			var profile = new Profile(null) { Identity = ZendelixManager.User };
 			var workspace = new Workspace(profile);
 			var localStorage = container.Get<ILocalStorage>();
 			var settings = new PianoCompanion.Engine.Services.Settings(settingsManager, localization, SettingsManager.IsTestDriven) { UserProfile = profile };

@@ -1,6 +1,7 @@
 /*
  * The Zendelix account and its Facebook sign-in. ZendelixManager is a stand-in for the sign-in
- * service, which can't be had here: it answers as a fresh user who has not signed in.
+ * service, which can't be had here: it answers as a fresh user who has not signed in, unless the
+ * environment variable PIANOCOMPANION_USER names the user signed in.
  */
 namespace Zendelix.Managers
 {
@@ -11,9 +12,12 @@ namespace Zendelix.Managers
 
 	public sealed class ZendelixManager : IZendelixManager
 	{
+		/// <summary>The signed-in user's identity, or null.</summary>
+		public static string User => System.Environment.GetEnvironmentVariable("PIANOCOMPANION_USER");
+
 		public bool FbSignedIn()
 		{
-			return false;
+			return User != null;
 		}
 	}
 }
