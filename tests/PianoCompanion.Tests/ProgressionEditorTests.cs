@@ -99,7 +99,7 @@ namespace PianoCompanion.Tests
 			TextHost.Execute("tap From last");
 			TextHost.Execute("tap + #1");
 			var screen = TextHost.Execute("tap + #2");
-			Assert.Contains("[UILabel] 100% (last 2 × 2)", screen);
+			Assert.Contains("[UITableViewCell] Percentage\n      [UILabel] 1%\n", screen);
 			Assert.Equal("C F G C G C G C", Chords(TextHost.Execute("tap Copy chords")));
 
 			TextHost.Execute("tap Copy");
@@ -115,7 +115,7 @@ namespace PianoCompanion.Tests
 			foreach (var i in Enumerable.Range(0, 3))
 				TrackManager.Track.removeItem(0);
 			var screen = TextHost.Execute("tap Copy");
-			Assert.Contains("[UILabel] 100% (first 1 × 1)", screen);
+			Assert.Contains("[UITableViewCell] Percentage\n      [UILabel]\n", screen);
 			Assert.Contains("! InvalidOperationException", TextHost.Execute("tap + #1"));
 			Assert.Equal("C C", Chords(TextHost.Execute("tap Copy chords")));
 

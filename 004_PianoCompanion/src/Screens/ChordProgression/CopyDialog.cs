@@ -31,7 +31,7 @@ namespace PianoCompanion.Screens.ChordProgression
 		private readonly UISegmentedControl copyModeSegment = new UISegmentedControl("From first", "From last") { SelectedSegment = 0 };
 		private readonly NumericElement numericElement = new NumericElement { Caption = "Times", Minimum = 1, Maximum = 16, Value = 1 };
 		private readonly NumericElement ChooseMembers = new NumericElement { Caption = "Chords", Minimum = 1, Value = 1 };
-		private readonly ViewElement percentage = new ViewElement("Track grows by");
+		private readonly ViewElement percentage = new ViewElement("Percentage");
 
 		public CopyDialog(Action okAction)
 			: base(UITableViewStyle.Grouped, null, false)
@@ -85,9 +85,33 @@ namespace PianoCompanion.Screens.ChordProgression
 			var mode = copyModeSegment.SelectedSegment == 0 ? CopyMode.CopyFromFirst : CopyMode.CopyFromLast;
 			var times = numericElement.Value;
 
-			// With one chord there is nothing to choose, and the track grows by 100% a time.
-			percentage.Label.Text = track.Count == 0 ? "" : (100 * StartFrom * times / track.Count).ToString() + "% (" + (mode == CopyMode.CopyFromFirst ? "first " : "last ") + StartFrom + " × " + times + ")";
-			ChooseMembers.IsEnabled = track.Count > 1;
+			if (!track.Position.OnChord && track.Count > 1)
+			{
+				int temp = (int)(((float)(track.Position.Index + (StartFrom - 1))) / (track.Count - 1) * times);
+				if (mode == CopyMode.CopyFromLast)
+				{
+					if (track.Position == track.Last)
+					{
+						percentage.Label.Text = ((int)((float)(track.Count - 1 + (StartFrom - 1)) / (double)(track.Count - 1) * (double)times)).ToString() + "%";
+					}
+					else
+					{
+						percentage.Label.Text = ((int)((float)((track.Count - 1) - (StartFrom - 1) - temp) / (track.Count - 1) * (double)times)).ToString() + "%";
+
+					}
+				}
+				if (mode == CopyMode.CopyFromFirst)
+				{
+					percentage.Label.Text = ((int)(((double)(track.Position.Index + (StartFrom - 1))) / (double)(track.Count - 1) * (double)times)).ToString() + "%";
+				}
+				ChooseMembers.IsEnabled = true;
+			}
+			else
+			{
+				percentage.Label.Text = "";
+				ChooseMembers.IsEnabled = false;
+
+			}
 			this.TableView.ReloadRows(new [] { NSIndexPath.FromItemSection(0, 2) }, UITableViewRowAnimation.None);
 		}
 

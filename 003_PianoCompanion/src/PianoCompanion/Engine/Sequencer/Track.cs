@@ -12,8 +12,8 @@ using Zendelix.Services;
 
 namespace PianoCompanion.Engine.Sequencer
 {
-    /// <summary>The item a track is at.</summary>
-    public readonly record struct TrackPosition(int Index);
+    /// <summary>The item a track is at; OnChord while the player sounds it.</summary>
+    public readonly record struct TrackPosition(int Index, bool OnChord = false);
 
     public sealed class Track
     {
@@ -68,6 +68,8 @@ namespace PianoCompanion.Engine.Sequencer
         public TrackPosition Position { get; private set; }
 
         public int Count { get { return _items.Count; } }
+
+        public TrackPosition Last { get { return new TrackPosition(Count - 1); } }
 
         public Track() { }
 
