@@ -62,7 +62,7 @@ namespace PianoCompanion.Screens.ChordProgression
 			};
 			for (int i = 0; i < songContainer.Count; i++)
 			{
-				this.Root[0].Insert(this.Root[0].Count, new StyledMultilineElement(songContainer.GetNameAt(i)) { Tag = songContainer.GetNameAt(i) });
+				this.Root[0].Insert(1, new StyledMultilineElement(songContainer.GetNameAt(i)) { Tag = songContainer.GetNameAt(i) });
 			}
 		}
 
@@ -135,7 +135,7 @@ namespace PianoCompanion.Screens.ChordProgression
 				var name = SongContainer.Default.GetNameAt(i);
 				if (!this.Root[0].OfType<StyledMultilineElement>().Any(o => name == o.Tag.ToString()))
 				{
-					this.Root[0].Insert(this.Root[0].Count, new StyledMultilineElement(name) { Tag = name });
+					this.Root[0].Insert(1, new StyledMultilineElement(name) { Tag = name });
 
 				}
 			}
