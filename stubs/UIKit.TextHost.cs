@@ -350,6 +350,7 @@ namespace UIKit
 						var cell = cv.DataSource.GetCell (cv, path);
 						if (cell == null)
 							continue;
+						cell.Selected = path.Equals (cv.SelectedItem);
 						Render (cell);
 						int at = _lines.Count;
 						Show (cell, depth + 1);

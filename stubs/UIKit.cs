@@ -990,6 +990,7 @@ namespace UIKit
 		public UIView ContentView => this;
 		public UIView BackgroundView { get; set; }
 		public bool Selected { get; set; }
+		internal override string PrintText => Selected ? "(selected)" : base.PrintText;
 	}
 
 	public class UICollectionViewLayout : NSObject { }

@@ -26,7 +26,7 @@ namespace PianoCompanion.Tests
 
 		// The track's chords as the editor shows them, in order.
 		static string Chords(string screen) =>
-			string.Join(" ", Regex.Matches(screen, @"\[TrackCollectionCell\]\n\s+\[UILabel\] (\S+)").Select(m => m.Groups[1].Value));
+			string.Join(" ", Regex.Matches(screen, @"\[TrackCollectionCell\][^\n]*\n\s+\[UILabel\] (\S+)").Select(m => m.Groups[1].Value));
 
 		[Fact]
 		public void EditorOpensEmptyWithItsToolsAndAChordOpensItsItemScreen()

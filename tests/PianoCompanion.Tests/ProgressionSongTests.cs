@@ -22,7 +22,7 @@ namespace PianoCompanion.Tests
 		}
 
 		static string Chords(string screen) =>
-			string.Join(" ", Regex.Matches(screen, @"\[TrackCollectionCell\]\n\s+\[UILabel\] (\S+)").Select(m => m.Groups[1].Value));
+			string.Join(" ", Regex.Matches(screen, @"\[TrackCollectionCell\][^\n]*\n\s+\[UILabel\] (\S+)").Select(m => m.Groups[1].Value));
 
 		static string Save()
 		{
@@ -97,8 +97,9 @@ namespace PianoCompanion.Tests
 			Assert.Equal(new[] { 0, 1, 2, 3 }.Select(i => i + "@" + (start + i * 0.5)), moves);
 
 			Open(pattern: "I–V–vi–iii–IV–I–IV–V");
-			TextHost.Execute("tap Play");
+			var playing = TextHost.Execute("tap Play");
 			Assert.Equal(4, TrackManager.Track.Position.Index);
+			Assert.Equal(4, Regex.Matches(playing, @"\[TrackCollectionCell\][^\n]*").Select(m => m.Value).ToList().IndexOf("[TrackCollectionCell] (selected)"));
 			Assert.StartsWith("♪ off 65\n♪ off 69\n♪ off 72\nChord Progressions", TextHost.Execute("tap Stop"));
 			Assert.DoesNotContain("♪", TextHost.Execute("show"));
 		}
