@@ -25,8 +25,7 @@ namespace CoreGraphics
 
 	public struct CGAffineTransform
 	{
-		public double Angle;
-		public static CGAffineTransform MakeRotation (nfloat angle) => new CGAffineTransform { Angle = (double)angle };
+		public static CGAffineTransform MakeRotation (nfloat angle) => new CGAffineTransform ();
 	}
 
 	public struct CGRect

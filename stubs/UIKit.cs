@@ -567,8 +567,7 @@ namespace UIKit
 		public UIBarButtonItem (string title, UIBarButtonItemStyle style, EventHandler handler) { Title = title; Clicked += handler; }
 		public UIBarButtonItem (UIBarButtonSystemItem systemItem, EventHandler handler) { SystemItem = systemItem; Clicked += handler; }
 		public UIBarButtonItem (UIBarButtonSystemItem systemItem) { SystemItem = systemItem; }
-		public UIBarButtonItem (UIView customView) { CustomView = customView; }
-		public UIView CustomView { get; }
+		public UIBarButtonItem (UIView customView) { }
 		public string AccessibilityValue { get; set; }
 		public UIEdgeInsets ImageInsets { get; set; }
 		public string Title { get; set; }
@@ -975,7 +974,6 @@ namespace UIKit
 	}
 
 	[Flags] public enum UICollectionViewScrollPosition { None = 0, Top = 1, CenteredVertically = 2, Bottom = 4, Left = 8, CenteredHorizontally = 16, Right = 32 }
-	public enum UICollectionViewScrollDirection { Vertical, Horizontal }
 
 	public class UICollectionReusableView : UIView
 	{
@@ -998,9 +996,6 @@ namespace UIKit
 	public class UICollectionViewFlowLayout : UICollectionViewLayout
 	{
 		public CGSize ItemSize { get; set; }
-		public nfloat MinimumLineSpacing { get; set; }
-		public nfloat MinimumInteritemSpacing { get; set; }
-		public UICollectionViewScrollDirection ScrollDirection { get; set; }
 	}
 
 	public class UICollectionViewDataSource : NSObject
