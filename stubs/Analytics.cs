@@ -1,5 +1,5 @@
 // Stands in for the analytics libraries: Google Analytics (Google.Analytics), Firebase
-// (Firebase.Core, Firebase.Analytics) and Fabric (FabricSdk). Every call is accepted and dropped.
+// (Firebase.Analytics) and Fabric (FabricSdk). Every call is accepted and dropped.
 // Crashlytics is in Crashlytics.cs.
 using System.Collections.Generic;
 using Foundation;
@@ -44,13 +44,6 @@ namespace Google.Analytics
 	}
 }
 
-namespace Firebase.Core
-{
-	internal static class Unused
-	{
-	}
-}
-
 namespace Firebase.Analytics
 {
 	public static class Analytics
@@ -62,11 +55,6 @@ namespace Firebase.Analytics
 namespace FabricSdk
 {
 	public interface IKit
-	{
-	}
-
-	// The Answers kit's interface, implemented by AnswersKit.Answers.
-	public interface IAnswers
 	{
 	}
 

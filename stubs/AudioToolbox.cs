@@ -7,7 +7,7 @@ using UIKit;
 
 namespace AudioUnit
 {
-	public enum AudioUnitScopeType { Global, Input, Output }
+	public enum AudioUnitScopeType { }
 
 	public enum AudioTypeMusicDevice { Sampler }
 
@@ -39,7 +39,6 @@ namespace AudioUnit
 		public AudioUnit GetNodeInfo (int node) => _units[node];
 		public int Initialize () => 0;
 		public int Start () => 0;
-		public int Stop () => 0;
 	}
 }
 

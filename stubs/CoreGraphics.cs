@@ -20,7 +20,6 @@ namespace CoreGraphics
 		public nfloat Width, Height;
 		public CGSize (nfloat width, nfloat height) { Width = width; Height = height; }
 		public CGSize (double width, double height) { Width = (nfloat)width; Height = (nfloat)height; }
-		public static readonly CGSize Empty;
 	}
 
 	public struct CGAffineTransform
@@ -36,7 +35,6 @@ namespace CoreGraphics
 		public CGRect (double x, double y, double width, double height) : this ((nfloat)x, (nfloat)y, (nfloat)width, (nfloat)height) { }
 		public CGRect (CGPoint location, CGSize size) { Location = location; Size = size; }
 		public static implicit operator CGRect (System.Drawing.RectangleF r) => new CGRect (r.X, r.Y, r.Width, r.Height);
-		public static readonly CGRect Empty;
 		public nfloat X { get => Location.X; set => Location.X = value; }
 		public nfloat Y { get => Location.Y; set => Location.Y = value; }
 		public nfloat Width { get => Size.Width; set => Size.Width = value; }
@@ -90,7 +88,7 @@ namespace CoreGraphics
 		public void CloseSubpath () { }
 	}
 
-	public enum CGBlendMode { Normal, SourceAtop }
+	public enum CGBlendMode { SourceAtop = 1 }
 
-	public enum CGPathDrawingMode { Fill, Stroke }
+	public enum CGPathDrawingMode { Fill }
 }

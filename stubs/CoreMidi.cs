@@ -28,15 +28,13 @@ namespace CoreMidi
 
 	public class MidiPacket
 	{
-		public MidiPacket (long timeStamp, byte[] bytes) { TimeStamp = timeStamp; Bytes = bytes; }
-		public long TimeStamp { get; }
+		public MidiPacket (long timeStamp, byte[] bytes) { Bytes = bytes; }
 		public byte[] Bytes { get; }
 	}
 
 	public class MidiPacketList
 	{
-		public MidiPacketList (MidiPacket[] packets) { Packets = packets; }
-		public MidiPacket[] Packets { get; }
+		public MidiPacketList (MidiPacket[] packets) { }
 	}
 
 	public class MidiPacketsEventArgs : EventArgs

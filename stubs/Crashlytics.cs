@@ -6,8 +6,7 @@ namespace Crashlytics
 {
 	public enum GAIErrorFatality
 	{
-		NonFatal,
-		Fatal
+		NonFatal
 	}
 
 	public static class GAIController

@@ -13,7 +13,6 @@ namespace Foundation
 	[AttributeUsage (AttributeTargets.Class)]
 	public sealed class RegisterAttribute : Attribute
 	{
-		public RegisterAttribute () { }
 		public RegisterAttribute (string name) { Name = name; }
 		public string Name { get; set; }
 	}
@@ -51,7 +50,6 @@ namespace Foundation
 	{
 		readonly object[] _items;
 		public NSSet (params object[] items) { _items = items; }
-		public nuint Count => (nuint)_items.Length;
 		public object AnyObject => _items.FirstOrDefault ();
 		public T[] ToArray<T> () => _items.OfType<T> ().ToArray ();
 	}
@@ -66,9 +64,8 @@ namespace Foundation
 	public class NSUrl : NSObject
 	{
 		public NSUrl (string url) { AbsoluteString = url; }
-		public NSUrl (string path, bool isDir) { AbsoluteString = "file://" + path; Path = path; }
+		public NSUrl (string path, bool isDir) { AbsoluteString = "file://" + path; }
 		public string AbsoluteString { get; }
-		public string Path { get; }
 		public string Scheme => Uri.TryCreate (AbsoluteString, UriKind.Absolute, out var u) ? u.Scheme : null;
 		public string Host => Uri.TryCreate (AbsoluteString, UriKind.Absolute, out var u) ? u.Host : null;
 		public string Query {
@@ -86,13 +83,11 @@ namespace Foundation
 
 	public class NSUrlRequest : NSObject
 	{
-		public NSUrlRequest (NSUrl url) { Url = url; }
 		public NSUrl Url { get; }
 	}
 
 	public class NSNotification : NSObject
 	{
-		public string Name { get; set; }
 	}
 
 	public class NSIndexSet : NSObject
@@ -126,7 +121,6 @@ namespace Foundation
 
 	public class NSMutableAttributedString : NSObject
 	{
-		public NSMutableAttributedString (string value) { Value = value; }
 		public string Value { get; }
 		public void AddAttribute (object key, object value, NSRange range) { }
 	}

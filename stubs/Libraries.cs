@@ -1,24 +1,10 @@
 // Stands in for iOS-only libraries with no package here: MvvmCross (Cirrious.*: bindings are a
-// no-op, there are none), MTSplitViewLib (a controller showing a left and a right controller side
-// by side) and Toast (imported only).
+// no-op, there are none) and MTSplitViewLib (a controller showing a left and a right controller
+// side by side).
 using System;
 using CoreGraphics;
 using Foundation;
 using UIKit;
-
-namespace Cirrious.CrossCore
-{
-	internal static class Unused
-	{
-	}
-}
-
-namespace Cirrious.MvvmCross.Touch.Views
-{
-	internal static class Unused
-	{
-	}
-}
 
 namespace Cirrious.MvvmCross.Binding.BindingContext
 {
@@ -77,12 +63,5 @@ namespace MTSplitViewLib
 				View.AddSubview (_right.View);
 			}
 		}
-	}
-}
-
-namespace Toast
-{
-	internal static class Unused
-	{
 	}
 }

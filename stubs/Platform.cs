@@ -1,6 +1,6 @@
 // Stands in for the iOS namespaces the app imports with nothing or almost nothing used from them:
 // AVFoundation (the audio-session interruption arguments), SystemConfiguration (reachability
-// types), StoreKit, ImageIO, MobileCoreServices and CoreImage (imported only).
+// types) and StoreKit.
 // The store answers as a fresh user: nothing is bought here.
 using System;
 
@@ -20,7 +20,6 @@ namespace SystemConfiguration
 	[Flags]
 	public enum NetworkReachabilityFlags
 	{
-		Reachable = 2
 	}
 }
 
@@ -33,7 +32,7 @@ namespace StoreKit
 
 	public enum SKPaymentTransactionState
 	{
-		Purchasing, Purchased, Failed, Restored, Deferred
+		Purchased = 1, Failed, Restored
 	}
 
 	public class SKPayment : NSObject
@@ -68,26 +67,5 @@ namespace StoreKit
 			foreach (var observer in _observers.ToArray ())
 				observer.UpdatedTransactions (this, new[] { transaction });
 		}
-	}
-}
-
-namespace ImageIO
-{
-	internal static class Unused
-	{
-	}
-}
-
-namespace MobileCoreServices
-{
-	internal static class Unused
-	{
-	}
-}
-
-namespace CoreImage
-{
-	internal static class Unused
-	{
 	}
 }

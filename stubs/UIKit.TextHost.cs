@@ -204,17 +204,15 @@ namespace UIKit
 		static string Finish ()
 		{
 			RunQueue ();
+			Perform (() => Render (UIApplication.SharedApplication?.KeyWindow));
+			// Printed after what it logged: an exception while printing shows as a "!" line.
+			var screen = Screen ();
 			var sb = new StringBuilder ();
 			lock (_output)
 				foreach (var l in _output)
 					sb.Append (l).Append ('\n');
 			_output = new List<string> ();
-			Perform (() => Render (UIApplication.SharedApplication?.KeyWindow));
-			foreach (var l in _output)
-				sb.Append (l).Append ('\n');
-			_output = new List<string> ();
-			sb.Append (Screen ());
-			return sb.ToString ();
+			return sb.Append (screen).ToString ();
 		}
 
 		static void RunQueue ()
@@ -399,11 +397,9 @@ namespace UIKit
 		static void Touch (UIView v, CGPoint windowPoint, int phase)
 		{
 			if (phase == 0)
-				_touch = new UITouch { View = v, WindowPoint = windowPoint, PreviousWindowPoint = windowPoint };
-			else {
-				_touch.PreviousWindowPoint = _touch.WindowPoint;
+				_touch = new UITouch { View = v, WindowPoint = windowPoint };
+			else
 				_touch.WindowPoint = windowPoint;
-			}
 			var set = new NSSet (_touch);
 			var evt = new UIEvent { AllTouches = set };
 			if (phase == 0)
@@ -496,8 +492,24 @@ namespace UIKit
 				from.Item1.Source.MoveRow (from.Item1, from.Item2, to.Item2);
 				return;
 			case "back":
-				var nav = TopController (app.KeyWindow?.RootViewController)?.NavigationController ?? throw new InvalidOperationException ("no navigation controller");
+				// A presented controller with no navigation controller of its own (a share sheet, a
+				// popover) is dismissed, as a tap outside it does; else the navigation bar goes back.
+				var top = TopController (app.KeyWindow?.RootViewController);
+				var own = top;
+				while (own != null && !(own is UINavigationController) && own.PresentingViewController == null)
+					own = own.ParentViewController;
+				if (own != null && !(own is UINavigationController)) {
+					own.DismissViewController (true, null);
+					return;
+				}
+				var nav = top?.NavigationController ?? throw new InvalidOperationException ("no navigation controller");
 				nav.PopViewController (true);
+				return;
+			case "menu":
+				// A row's edit menu (a long press), then one of its items, e.g. "menu Blues copy:".
+				var action = words.Length > 2 ? words[^1] : throw new ArgumentException ("menu needs a row and an action");
+				var menuRow = Row (rest.Substring (0, rest.Length - action.Length).Trim ());
+				menuRow.Item1.Source.PerformAction (menuRow.Item1, new ObjCRuntime.Selector (action), menuRow.Item2, null);
 				return;
 			case "midi":
 				CoreMidi.MidiPort.Deliver (words.Skip (1).Select (b => Convert.ToByte (b, 16)).ToArray ());
@@ -514,7 +526,7 @@ namespace UIKit
 				app.Delegate.ReceiveMemoryWarning (app);
 				return;
 			}
-			Print ($"? unknown command: {command} (tap, touch, move, release, type, delete, drag, back, midi, background, foreground, memory, show, quit)");
+			Print ($"? unknown command: {command} (tap, touch, move, release, type, delete, drag, menu, back, midi, background, foreground, memory, show, quit)");
 		}
 	}
 }

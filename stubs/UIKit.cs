@@ -10,38 +10,38 @@ using Foundation;
 
 namespace UIKit
 {
-	public enum UIApplicationState { Active, Inactive, Background }
-	public enum UIImageRenderingMode { Automatic, AlwaysOriginal, AlwaysTemplate }
-	public enum UIUserInterfaceIdiom { Unspecified = -1, Phone, Pad }
-	public enum UIInterfaceOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeRight, LandscapeLeft }
-	public enum UIDeviceOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, FaceUp, FaceDown }
-	public enum UITextAlignment { Left, Center, Right, Justified, Natural }
-	public enum UIViewContentMode { ScaleToFill, ScaleAspectFit, ScaleAspectFill, Redraw, Center }
-	[Flags] public enum UIViewAutoresizing { None = 0, FlexibleLeftMargin = 1, FlexibleWidth = 2, FlexibleRightMargin = 4, FlexibleTopMargin = 8, FlexibleHeight = 16, FlexibleBottomMargin = 32, FlexibleDimensions = FlexibleWidth | FlexibleHeight, FlexibleMargins = FlexibleLeftMargin | FlexibleRightMargin | FlexibleTopMargin | FlexibleBottomMargin }
-	[Flags] public enum UIViewAnimationOptions { CurveEaseInOut = 0, TransitionNone = 0, BeginFromCurrentState = 4, CurveEaseIn = 1 << 16, CurveEaseOut = 2 << 16, CurveLinear = 3 << 16 }
+	public enum UIApplicationState { Active, Background = 2 }
+	public enum UIImageRenderingMode { AlwaysOriginal = 1 }
+	public enum UIUserInterfaceIdiom { Phone, Pad }
+	public enum UIInterfaceOrientation { Portrait = 1, PortraitUpsideDown, LandscapeRight, LandscapeLeft }
+	public enum UIDeviceOrientation { Portrait = 1, PortraitUpsideDown, LandscapeLeft }
+	public enum UITextAlignment { Center = 1 }
+	public enum UIViewContentMode { ScaleAspectFill = 2 }
+	[Flags] public enum UIViewAutoresizing { FlexibleLeftMargin = 1, FlexibleRightMargin = 4, FlexibleTopMargin = 8, FlexibleBottomMargin = 32 }
+	[Flags] public enum UIViewAnimationOptions { TransitionNone = 0, BeginFromCurrentState = 4, CurveEaseOut = 2 << 16, CurveLinear = 3 << 16 }
 	[Flags] public enum UIControlState { Normal = 0, Highlighted = 1, Disabled = 2, Selected = 4 }
-	[Flags] public enum UIControlEvent { TouchDown = 1, TouchDownRepeat = 2, TouchDragInside = 4, TouchDragOutside = 8, TouchDragEnter = 16, TouchDragExit = 32, TouchUpInside = 64, TouchUpOutside = 128, TouchCancel = 256, ValueChanged = 4096, EditingDidBegin = 65536, EditingChanged = 131072, EditingDidEnd = 262144, AllTouchEvents = 4095, AllEvents = -1 }
-	[Flags] public enum UIRectEdge { None = 0, Top = 1, Left = 2, Bottom = 4, Right = 8, All = 15 }
-	public enum UIBarButtonSystemItem { Done, Cancel, Edit, Save, Add, FlexibleSpace, FixedSpace, Compose, Reply, Action, Organize, Bookmarks, Search, Refresh, Stop, Camera, Trash, Play, Pause, Rewind, FastForward, Undo, Redo }
-	public enum UIBarButtonItemStyle { Plain, Bordered, Done }
-	public enum UIAlertViewStyle { Default, SecureTextInput, PlainTextInput, LoginAndPasswordInput }
-	public enum UIActivityIndicatorViewStyle { WhiteLarge, White, Gray }
-	[Flags] public enum UIAccessibilityTrait : long { None = 0, Button = 1, Link = 2, Image = 4, Selected = 8, PlaysSound = 16, KeyboardKey = 32, StaticText = 64 }
-	public enum UITableViewCellStyle { Default, Value1, Value2, Subtitle }
-	public enum UITableViewCellEditingStyle { None, Delete, Insert }
-	public enum UITableViewRowAnimation { Fade, Right, Left, Top, Bottom, None, Middle, Automatic = 100 }
+	[Flags] public enum UIControlEvent { TouchDown = 1, TouchUpInside = 64, AllTouchEvents = 4095 }
+	[Flags] public enum UIRectEdge { None = 0, All = 15 }
+	public enum UIBarButtonSystemItem { Done, Cancel, Edit, Add = 4, Action = 9 }
+	public enum UIBarButtonItemStyle { Plain }
+	public enum UIAlertViewStyle { Default }
+	public enum UIActivityIndicatorViewStyle { WhiteLarge, White }
+	[Flags] public enum UIAccessibilityTrait : long { Selected = 8 }
+	public enum UITableViewCellStyle { Default, Subtitle = 3 }
+	public enum UITableViewCellEditingStyle { Delete = 1 }
+	public enum UITableViewRowAnimation { Fade, None = 5 }
 	public enum UITableViewStyle { Plain, Grouped }
-	public enum UITableViewCellSeparatorStyle { None, SingleLine }
-	public enum UIReturnKeyType { Default, Go, Google, Join, Next, Route, Search, Send, Yahoo, Done }
-	public enum UIKeyboardType { Default, ASCIICapable, NumbersAndPunctuation, Url, NumberPad, PhonePad, NamePhonePad, EmailAddress }
+	public enum UITableViewCellSeparatorStyle { None }
+	public enum UIReturnKeyType { Search = 6 }
+	public enum UIKeyboardType { Default }
 	public enum UITableViewScrollPosition { None, Top, Middle, Bottom }
 	public struct UIEdgeInsets
 	{
 		public nfloat Top, Left, Bottom, Right;
 		public UIEdgeInsets (nfloat top, nfloat left, nfloat bottom, nfloat right) { Top = top; Left = left; Bottom = bottom; Right = right; }
 	}
-	public enum UITableViewCellAccessory { None, DisclosureIndicator, DetailDisclosureButton, Checkmark }
-	public enum UIWebViewNavigationType { LinkClicked, FormSubmitted, BackForward, Reload, FormResubmitted, Other }
+	public enum UITableViewCellAccessory { None, DisclosureIndicator }
+	public enum UIWebViewNavigationType { }
 
 	public static class UIDeviceOrientationExtensions
 	{
@@ -111,7 +111,6 @@ namespace UIKit
 	{
 		public static UIScreen MainScreen { get; } = new UIScreen ();
 		public CGRect Bounds => new CGRect (0, 0, 1024, 768);
-		public nfloat Scale => 2;
 	}
 
 	public class UIDevice : NSObject
@@ -119,7 +118,6 @@ namespace UIKit
 		public static UIDevice CurrentDevice { get; } = new UIDevice ();
 		public UIUserInterfaceIdiom UserInterfaceIdiom => UIUserInterfaceIdiom.Pad;
 		public string SystemVersion => "12.0";
-		public string Model => "iPad";
 		public UIDeviceOrientation Orientation => UIDeviceOrientation.LandscapeLeft;
 		public bool CheckSystemVersion (int major, int minor) => new Version (major, minor) <= new Version (SystemVersion);
 	}
@@ -195,10 +193,9 @@ namespace UIKit
 
 	public class UITouch : NSObject
 	{
-		internal CGPoint WindowPoint, PreviousWindowPoint;
+		internal CGPoint WindowPoint;
 		public UIView View { get; internal set; }
 		public CGPoint LocationInView (UIView view) => view == null ? WindowPoint : view.ConvertPointFromWindow (WindowPoint);
-		public CGPoint PreviousLocationInView (UIView view) => view == null ? PreviousWindowPoint : view.ConvertPointFromWindow (PreviousWindowPoint);
 		public int TapCount => 1;
 	}
 
@@ -261,12 +258,14 @@ namespace UIKit
 		}
 
 		public void AddSubviews (params UIView[] views) { foreach (var v in views) AddSubview (v); }
+		// A view is told when its superview changes, once a move.
 		public void AddSubview (UIView view)
 		{
-			view.RemoveFromSuperview ();
+			view.Superview?._subviews.Remove (view);
 			view.Superview = this;
 			_subviews.Add (view);
 			SetNeedsLayout ();
+			view.MovedToSuperview ();
 		}
 
 		public void Add (UIView view) => AddSubview (view);
@@ -283,8 +282,11 @@ namespace UIKit
 
 		public void RemoveFromSuperview ()
 		{
-			Superview?._subviews.Remove (this);
+			if (Superview == null)
+				return;
+			Superview._subviews.Remove (this);
 			Superview = null;
+			MovedToSuperview ();
 		}
 
 		public void SetNeedsLayout () { NeedsLayout = true; }
@@ -339,7 +341,6 @@ namespace UIKit
 			return toView == null ? w : toView.ConvertPointFromWindow (w);
 		}
 
-		public static void Animate (double duration, Action animation) => animation ();
 		public static void Animate (double duration, Action animation, Action completion) { animation (); completion?.Invoke (); }
 		public static void Animate (double duration, double delay, UIViewAnimationOptions options, Action animation, Action completion) { animation (); completion?.Invoke (); }
 	}
@@ -400,7 +401,6 @@ namespace UIKit
 	public class UIImageView : UIView
 	{
 		public UIImageView () { UserInteractionEnabled = false; }
-		public UIImageView (UIImage image) : this () { Image = image; }
 		public UIImage Image { get; set; }
 	}
 
@@ -608,7 +608,6 @@ namespace UIKit
 		public string Message { get; set; }
 		public nint CancelButtonIndex { get; set; } = -1;
 		public event EventHandler<UIButtonEventArgs> Clicked;
-		public event EventHandler<UIButtonEventArgs> Dismissed;
 		public nint AddButton (string title) { Buttons.Add (title); return Buttons.Count - 1; }
 		internal void Open () => TextHost.OpenSheet (this);
 		protected override void Dispose (bool disposing) => TextHost.CloseSheet (this);
@@ -616,7 +615,6 @@ namespace UIKit
 		{
 			TextHost.CloseSheet (this);
 			Clicked?.Invoke (this, new UIButtonEventArgs (index));
-			Dismissed?.Invoke (this, new UIButtonEventArgs (index));
 		}
 		internal override string PrintText => string.Join (" — ", new[] { Title, Message }.Where (s => !string.IsNullOrEmpty (s)));
 	}
@@ -627,18 +625,37 @@ namespace UIKit
 		public void Show () => Open ();
 	}
 
-	public enum UIAlertActionStyle { Default, Cancel, Destructive }
+	public enum UIAlertActionStyle { Default, Cancel }
 
 	public class UIAlertAction : NSObject
 	{
+		internal Action<UIAlertAction> Handler;
 		public string Title { get; private set; }
 		public UIAlertActionStyle Style { get; private set; }
-		// Stand-in only: the handler Create was given, for the sheet that shows the action.
-		public Action<UIAlertAction> Handler { get; private set; }
 		public static UIAlertAction Create (string title, UIAlertActionStyle style, Action<UIAlertAction> handler) => new UIAlertAction { Title = title, Style = style, Handler = handler };
 	}
 
-	public enum UIActionSheetStyle { Automatic = -1, Default, BlackTranslucent, BlackOpaque }
+	public enum UIAlertControllerStyle { Alert = 1 }
+
+	// Presented, an alert shows a button per action: a tap dismisses it and runs the action's handler.
+	public class UIAlertController : UIViewController
+	{
+		readonly List<UIAlertAction> _actions = new List<UIAlertAction> ();
+		public static UIAlertController Create (string title, string message, UIAlertControllerStyle preferredStyle) => new UIAlertController { Title = title };
+		public void AddAction (UIAlertAction action) => _actions.Add (action);
+		public override void LoadView ()
+		{
+			View = new UIView (UIScreen.MainScreen.Bounds);
+			foreach (var a in _actions) {
+				var button = new UIButton ();
+				button.SetTitle (a.Title, UIControlState.Normal);
+				button.TouchUpInside += (s, e) => DismissViewController (true, () => a.Handler?.Invoke (a));
+				View.AddSubview (button);
+			}
+		}
+	}
+
+	public enum UIActionSheetStyle { Default }
 
 	// Other buttons come first, then the cancel button, as on iOS.
 	public class UIActionSheet : UIModalSheet
@@ -675,7 +692,8 @@ namespace UIKit
 
 	public enum UIPopoverArrowDirection
 	{
-		Up = 1, Down = 2, Left = 4, Right = 8, Any = 15
+		Left = 4,
+		Any = 15
 	}
 
 	// A popover shows its content over the key window's screen, as a presented controller does.
@@ -715,7 +733,6 @@ namespace UIKit
 		UINavigationItem _navigationItem;
 
 		public UIViewController () { }
-		public UIViewController (string nibName, NSBundle bundle) { }
 		public bool HidesBottomBarWhenPushed { get; set; }
 		public NSObject TransitioningDelegate { get; set; }
 
@@ -743,7 +760,6 @@ namespace UIKit
 		public UIBarButtonItem EditButtonItem => _editButtonItem ??= new UIBarButtonItem (UIBarButtonSystemItem.Edit);
 		UIBarButtonItem _editButtonItem;
 		public UIViewController ParentViewController => _parent;
-		public UIViewController[] ChildViewControllers => _children.ToArray ();
 		public UIViewController PresentedViewController { get; private set; }
 		public UIViewController PresentingViewController { get; private set; }
 		public virtual UINavigationController NavigationController {
@@ -907,7 +923,6 @@ namespace UIKit
 	public class UITableViewController : UIViewController
 	{
 		public UITableViewController () { }
-		public UITableViewController (UITableViewStyle style) { }
 		public UITableView TableView { get; set; }
 		public override void LoadView ()
 		{
@@ -919,9 +934,8 @@ namespace UIKit
 	public class UITableViewCell : UIView
 	{
 		public UITableViewCell () { }
-		public UITableViewCell (UITableViewCellStyle style, string reuseIdentifier) { ReuseIdentifier = reuseIdentifier; }
+		public UITableViewCell (UITableViewCellStyle style, string reuseIdentifier) { }
 		public static UIFont DefaultFont => UIFont.SystemFontOfSize (17);
-		public string ReuseIdentifier { get; }
 		public UILabel TextLabel { get; } = new UILabel ();
 		public UILabel DetailTextLabel { get; } = new UILabel ();
 		public void SetHighlighted (bool highlighted, bool animated) { }
@@ -949,7 +963,6 @@ namespace UIKit
 	{
 		public UITableView () { }
 		public UITableView (CGRect frame) : base (frame) { }
-		public UITableView (CGRect frame, UITableViewStyle style) : base (frame) { }
 		public void RegisterClassForCellReuse (Type cellType, string reuseIdentifier) { }
 		public void RegisterNibForCellReuse (UINib nib, string reuseIdentifier) { }
 		public UITableViewCell CellAt (NSIndexPath path) => Source?.GetCell (this, path);
@@ -973,18 +986,15 @@ namespace UIKit
 		public nint NumberOfRowsInSection (nint section) => Source?.RowsInSection (this, section) ?? 0;
 	}
 
-	[Flags] public enum UICollectionViewScrollPosition { None = 0, Top = 1, CenteredVertically = 2, Bottom = 4, Left = 8, CenteredHorizontally = 16, Right = 32 }
+	[Flags] public enum UICollectionViewScrollPosition { CenteredVertically = 2 }
 
 	public class UICollectionReusableView : UIView
 	{
-		public UICollectionReusableView () { }
-		public UICollectionReusableView (CGRect frame) : base (frame) { }
 	}
 
 	public class UICollectionViewCell : UICollectionReusableView
 	{
 		public UICollectionViewCell () { }
-		public UICollectionViewCell (CGRect frame) : base (frame) { }
 		public UIView ContentView => this;
 		public UIView BackgroundView { get; set; }
 		public bool Selected { get; set; }

@@ -65,7 +65,6 @@ namespace PianoCompanion
 			container.Register(midiKeyboard);
 			var player = new IOS5PlusPlayer(midiKeyboard, settings);
 			container.Register<Player>(player);
-			PianoCompanion.Controls.PianoSounds.Player = player;
 			container.Register<IZendelixManager>(new ZendelixManager());
 			var ads = new NoAdProvider();
 			container.Register<IAdProvider>(ads);

@@ -109,30 +109,32 @@ namespace PianoCompanion
             get { return NavigationItem; }
         }
 
-        public bool EnableSearch { get; set; }
+        public bool EnableSearch { get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
 
-        public string RightButtonTitle { get; set; }
+        public string RightButtonTitle { get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
 
         /// <summary>The scale being practised, shared by the practice screens.</summary>
         protected static ScalePractice Song { get; } = new ScalePractice();
 
-        /// <summary>Shows a short message to the user.</summary>
+        /// <summary>Shows a short message to the user, as a toast over the screen (3 s, or 5 s when long).</summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
         public void ShowWarning(string text, Warning.StringLength length)
         {
-            UIKit.TextHost.Print(text);
+            ShowToast(text, length == Warning.StringLength.Long ? 5000 : 3000);
         }
 
+        [MethodImpl(MethodImplOptions.NoInlining)]
         public void CancelOperation(bool animated)
         {
         }
 
         /// <summary>The rows a search looks through.</summary>
-        protected System.Collections.Generic.List<object> thisSearchSource { get; set; }
+        protected System.Collections.Generic.List<object> thisSearchSource { get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
 
-        public bool CancelButtonEnabled { get; set; }
+        public bool CancelButtonEnabled { get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
 
         /// <summary>The section shown under the dialog's own rows when it was attached.</summary>
-        protected Section AttachedSection { get; private set; }
+        protected Section AttachedSection { get; [MethodImpl(MethodImplOptions.NoInlining)] private set; }
 
         /// <summary>Shows this dialog over the current screen, once the caller has filled it, with the section under its rows.</summary>
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -1,5 +1,4 @@
 using CoreGraphics;
-using CoreImage;
 using Foundation;
 using UIKit;
 

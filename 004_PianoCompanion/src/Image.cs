@@ -5,11 +5,8 @@ using UIKit;
 using System.Collections.Generic;
 using CoreGraphics;
 using ObjCRuntime;
-using CoreImage;
 using Zendelix.Engine;
 using PianoCompanion.Engine.Services;
-using ImageIO;
-using MobileCoreServices;
 using System.Diagnostics.CodeAnalysis;
 
 namespace PianoCompanion

@@ -1,7 +1,7 @@
 /*
  * The piano screen: the scrolling 88-key keyboard with its caret strip, + and - for the size of
  * the keys, and a recorder. Each key pressed reaches NoteOn/NoteOff as the keyboard's observer;
- * from there it goes to the app's player (PianoSounds.Player) and to the recorder. The preview
+ * from there it goes to the app's player (in the Container) and to the recorder. The preview
  * plays the recording back through the keyboard, and Export writes it as a MIDI file into the
  * Documents folder.
  */
@@ -63,7 +63,7 @@ namespace PianoCompanion
 			base.ViewDidLoad ();
 			Title = "Piano";
 			View.BackgroundColor = UIColor.White;
-			this._player = PianoSounds.Player;
+			this._player = Zendelix.Services.Container.Resolve<Player> ();
 			this._noteRecorder = new NoteRecorder ();
 			this._noteRecorder.NotePlayed += OnNotePlayed;
 			// KeysOnScreen values, from the most keys (the piano's limit) to the largest keys.

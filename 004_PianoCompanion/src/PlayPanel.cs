@@ -49,6 +49,7 @@ namespace PianoCompanion
 
 		public Action OctaveChanged { set { _octaveChanged = value; } }
 
+		[MethodImpl (MethodImplOptions.NoInlining)]
 		public void NeedStopPlayer () => StopPlayer ();
 
 
@@ -166,6 +167,7 @@ namespace PianoCompanion
 		}
 
 		/// <summary>Plays the track at its tempo, in the panel's octave, with its loop and arpeggio.</summary>
+		[MethodImpl (MethodImplOptions.NoInlining)]
 		public void Update (PianoCompanion.Engine.Sequencer.Track track)
 		{
 			_track = track;

@@ -35,6 +35,9 @@ namespace PianoCompanion
 		public void Show(UINavigationController navigationController)
 		{
 			var host = navigationController == null ? _parent : navigationController.View;
+			// A screen closed already shows it over the one now shown.
+			if (host.Window == null)
+				host = UIApplication.SharedApplication.KeyWindow;
 			Frame = new CGRect(0, host.Bounds.Height - 80, host.Bounds.Width, 40);
 			host.AddSubview(this);
 			NSTimer.CreateScheduledTimer(TimeSpan.FromSeconds(_duration), t =>

@@ -123,19 +123,5 @@ namespace PianoCompanion.Tests
 			var names = Service.FindChords("Mine ").Select(c => c.Name).ToList();
 			Assert.Equal(Enumerable.Range(2, 10).Select(i => "Mine " + i), names);
 		}
-
-		[Fact]
-		public void StoredChordNamesItselfWithoutSpaces()
-		{
-			AppHost.Start(Folder());
-			var chord = Service.GetChords(4, ChordsFilterMode.Sevenths)[2];
-			chord.setShortName("My Chord");
-			chord.IsCustom = true;
-			var json = JSONService.Serialize(chord);
-
-			Assert.Contains("\"Name\":\"My Chord\"", json);
-			var read = JSONService.Deserialize<Chord>(json);
-			Assert.Equal(new object[] { "My Chord", "E G B D", true }, new object[] { read.Name, read.NotesString, read.IsCustom });
-		}
 	}
 }

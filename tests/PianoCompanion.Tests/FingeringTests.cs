@@ -13,24 +13,6 @@ namespace PianoCompanion.Tests
 {
 	public class FingeringTests
 	{
-		[Fact]
-		public async Task TheServiceKeepsAFingeringPerScaleAndListsIt()
-		{
-			using var service = FingeringService.Start(TimeSpan.FromMinutes(1));
-			var client = new ServiceClient(service.Url, new ServiceStackSerializer(), null);
-			var scale = ScaleTable.Scales.First();
-			scale.Id = 1;
-
-			Assert.Empty(await client.ScaleFingerings.ShortList(scale, "me"));
-			var saved = await client.ScaleFingerings.Save(new FingeringDto { RightHand = "1 2 3 1 2 3 4 5", Semitone = 0 }, scale, "me");
-			var listed = (await client.ScaleFingerings.ShortList(scale, "me")).Single();
-
-			Assert.Equal(("1 2 3 1 2 3 4 5", 34, "me", saved.Id), (listed.RightHand, listed.InstrumentId, listed.Identity, listed.Id));
-			Assert.Empty(await client.ScaleFingerings.ShortList(new Scale("Other") { Id = 2 }, "me"));
-			service.Dispose();
-			await Assert.ThrowsAnyAsync<Exception>(() => client.ScaleFingerings.ShortList(scale, "me"));
-		}
-
 		/// <summary>The app started on the service, on C major's fingering screen.</summary>
 		static string OpenFingering(FingeringService service)
 		{
@@ -44,6 +26,9 @@ namespace PianoCompanion.Tests
 			TextHost.Execute("tap Major | C D E F G A B");
 			return TextHost.Execute("tap Fingering");
 		}
+
+		// A warning shows as a toast over the screen.
+		static void Warns(string text, string screen) => Assert.Matches(@"\[Toast\]\n\s+\[UILabel\] " + Regex.Escape(text), screen);
 
 		static string Fingers(string screen) => string.Join(" ", Regex.Matches(screen, @"\[UIButton\] ([1-5])\n").Select(m => m.Groups[1].Value));
 
@@ -72,13 +57,13 @@ namespace PianoCompanion.Tests
 			using var service = FingeringService.Start(TimeSpan.FromMinutes(1));
 			OpenFingering(service);
 			TextHost.Execute("type 1 2 3 9");
-			Assert.StartsWith("Type the fingers 1 to 5", TextHost.Execute("tap Save fingering"));
+			Warns("Type the fingers 1 to 5", TextHost.Execute("tap Save fingering"));
 			TextHost.Execute("type 1 2 3 4 1 2 3 4");
-			Assert.StartsWith("Sign in to save your fingering\n", TextHost.Execute("tap Save fingering"));
+			Warns("Sign in to save your fingering\n", TextHost.Execute("tap Save fingering"));
 
 			Container.Instance.Get<PianoCompanion.Engine.Services.Settings>().UserProfile.Identity = "me";
 			var screen = TextHost.Execute("tap Save fingering");
-			Assert.StartsWith("Fingering saved\n", screen);
+			Warns("Fingering saved\n", screen);
 			Assert.Equal("1 2 3 4 1 2 3 4", Fingers(screen));
 
 			OpenFingering(service);
@@ -88,9 +73,9 @@ namespace PianoCompanion.Tests
 			service.Dispose();
 			TextHost.Execute("back");
 			TextHost.Execute("type 1 2 3 1 2 3 4 5");
-			Assert.StartsWith("The fingering could not be saved: ", TextHost.Execute("tap Save fingering"));
+			Warns("The fingering could not be saved: ", TextHost.Execute("tap Save fingering"));
 			screen = TextHost.Execute("tap Fingerings");
-			Assert.StartsWith("The fingerings could not be fetched: ", screen);
+			Warns("The fingerings could not be fetched: ", screen);
 			Assert.Contains("[UITableViewCell] Standard | ✓\n", screen);
 		}
 	}

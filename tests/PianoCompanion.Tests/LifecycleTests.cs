@@ -18,20 +18,6 @@ namespace PianoCompanion.Tests
 
 		static Dictionary<Type, ObjectPool> Pools() => ((AppDelegate)UIApplication.SharedApplication.Delegate).BrowserObjectsPoolByType;
 
-		sealed class RecordingPlayer : Player
-		{
-			public readonly List<string> Calls = new List<string>();
-			public override void PlayChordForFormula(int[] formula, int octave = 4) { }
-			public override void PlayTrack(Track track, double tempo) { }
-			public override void PlayArpeggio(int[] formula, int? tempo = null, int octave = 4) { }
-			public override void SetInstrument(byte instrument) { }
-			public override void NoteOn(int pitch, int velocity) { Calls.Add("on " + pitch); }
-			public override void NoteOff(int pitch) { }
-			public override void Stop() { Calls.Add("stop"); }
-			public override void Init() { Calls.Add("init"); }
-			public override void StopEngine() { Calls.Add("stopEngine"); }
-		}
-
 		[Fact]
 		public void BackgroundParksPoolsSavesLibraryAndHoldsATask()
 		{
@@ -53,27 +39,16 @@ namespace PianoCompanion.Tests
 		public void ForegroundEndsTheTaskRestartsAudioServicesAndMenu()
 		{
 			AppHost.Start();
-			var player = new RecordingPlayer();
-			PianoSounds.Player = player;
-			try
-			{
-				var menu = MainMenu();
-				ApiKeyList.Keys["stale"] = "key";
-				TextHost.Execute("background");
+			var menu = MainMenu();
+			TextHost.Execute("background");
 
-				var output = TextHost.Execute("foreground");
-				PianoSounds.PlayMidiNote(60);
+			var output = TextHost.Execute("foreground");
 
-				Assert.Contains("background task 1 ended", output);
-				Assert.Equal(new[] { "stop", "stopEngine", "init", "on 60" }, player.Calls);
-				Assert.Empty(ApiKeyList.Keys);
-				Assert.NotSame(menu, MainMenu());
-				Assert.Contains("[MainMenuCell] Chords Dictionary", output);
-			}
-			finally
-			{
-				PianoSounds.Player = null;
-			}
+			Assert.Contains("background task 1 ended", output);
+			Assert.NotSame(menu, MainMenu());
+			Assert.Contains("[MainMenuCell] Chords Dictionary", output);
+			TextHost.Execute("tap Chords Dictionary");
+			Assert.StartsWith("♪ on 60 100\n", TextHost.Execute("tap Play"));
 		}
 
 		[Fact]

@@ -59,6 +59,9 @@ namespace PianoCompanion.Tests
 			Assert.StartsWith("store: buy AllInOne declined", afterFull);
 			Assert.Contains("[MainMenuCell] Full Version", afterFull);
 			Assert.Contains("[UILabel] Share: ", TextHost.Execute("tap Share"));
+			var closed = TextHost.Execute("back");
+			Assert.DoesNotContain("Share: ", closed);
+			Assert.DoesNotContain("!", closed);
 		}
 
 		[Fact]
@@ -77,12 +80,15 @@ namespace PianoCompanion.Tests
 		}
 
 		[Fact]
-		public void SignInOverlayGoesAwayAndTouchesWorkAgain()
+		public void SignInOverlayShowsWhileTheAccountLoadsThenGoesAwayAndTouchesWorkAgain()
 		{
 			var screen = AppHost.Start();
 
+			var menu = ((UINavigationController)UIApplication.SharedApplication.KeyWindow.RootViewController).TopViewController;
+			var overlay = (UIView)typeof(Main).GetField("_firstStartLoading", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(menu);
+			Assert.Null(overlay.Superview);
 			Assert.DoesNotContain("Connecting to Your Zendelix Account", screen);
-			Assert.True(((UINavigationController)UIApplication.SharedApplication.KeyWindow.RootViewController).TopViewController.View.UserInteractionEnabled);
+			Assert.True(menu.View.UserInteractionEnabled);
 			Assert.StartsWith("open ", TextHost.Execute("tap Images/fb"));
 		}
 	}

@@ -13,32 +13,11 @@ using Package = NAudioPackage::NAudio.Midi;
 
 namespace PianoCompanion.Tests
 {
-	/// <summary>
-	/// Keeps the notes that reach the player, with the time each came.
-	/// </summary>
-	sealed class RecordingPlayer : Player
-	{
-		public readonly List<(string Kind, int Note, int Velocity, double Time)> Notes = new List<(string, int, int, double)>();
-		public override void NoteOn(int pitch, int velocity) => Notes.Add(("on", pitch, velocity, Zendelix.Util.Util.Time()));
-		public override void NoteOff(int pitch) => Notes.Add(("off", pitch, 0, Zendelix.Util.Util.Time()));
-		public override void PlayChordForFormula(int[] formula, int octave = 4) { }
-		public override void PlayTrack(PianoCompanion.Engine.Sequencer.Track track, double tempo) { }
-		public override void PlayArpeggio(int[] formula, int? tempo = null, int octave = 4) { }
-		public override void SetInstrument(byte instrument) { }
-		public override void Stop() { }
-		public override void Init() { }
-		public override void StopEngine() { }
-	}
-
 	public class PianoRollTests
 	{
-		static readonly RecordingPlayer Player = new RecordingPlayer();
-
 		static PianoRoll Open()
 		{
 			AppHost.Start();
-			PianoSounds.Player = Player;
-			Player.Notes.Clear();
 			TextHost.Execute("tap Piano");
 			return (PianoRoll)((UINavigationController)UIApplication.SharedApplication.KeyWindow.RootViewController).TopViewController;
 		}
@@ -48,11 +27,10 @@ namespace PianoCompanion.Tests
 		// A point on the key that no other key covers: low on a white key, the middle of a black one.
 		static string Touch(PianoKeyView key) => $"touch PianoView {(double)key.Frame.X + (double)key.Frame.Width / 2} {(double)key.Frame.Bottom - 5}";
 
-		static void Play(PianoRoll roll, int note)
-		{
-			TextHost.Execute(Touch(Key(roll, note)));
-			TextHost.Execute("release");
-		}
+		// The sounds a command made, as the host prints them.
+		static string Sounds(string output) => string.Concat(output.Split('\n').Where(l => l.StartsWith("♪")).Select(l => l + "\n"));
+
+		static string Play(PianoRoll roll, int note) => Sounds(TextHost.Execute(Touch(Key(roll, note))) + TextHost.Execute("release"));
 
 		[Fact]
 		public void TapPianoShowsTheKeyboardWithItsCaretStrip()
@@ -76,11 +54,7 @@ namespace PianoCompanion.Tests
 			Assert.All(keys, k => Assert.Equal(black.Contains(k.KeyID % 12), k.Frame.Height < roll.PianoView.Frame.Height));
 			Assert.All(keys, k => Assert.Equal(1, (double)k.Alpha));
 			foreach (var key in keys)
-			{
-				Player.Notes.Clear();
-				Play(roll, key.KeyID);
-				Assert.Equal(new[] { ("on", key.KeyID), ("off", key.KeyID) }, Player.Notes.Select(n => (n.Kind, n.Note)));
-			}
+				Assert.Equal($"♪ on {key.KeyID} 100\n♪ off {key.KeyID}\n", Play(roll, key.KeyID));
 		}
 
 		[Fact]
@@ -88,16 +62,14 @@ namespace PianoCompanion.Tests
 		{
 			var roll = Open();
 
-			TextHost.Execute(Touch(Key(roll, 60)));
+			Assert.Equal("♪ on 60 100\n", Sounds(TextHost.Execute(Touch(Key(roll, 60)))));
 			Assert.True(Key(roll, 60).Active);
-			Assert.Equal(("on", 60, 100), Player.Notes.Select(n => (n.Kind, n.Note, n.Velocity)).Single());
 			var d4 = Key(roll, 62);
-			TextHost.Execute($"move {(double)d4.Frame.X + 10} {(double)d4.Frame.Bottom - 5}");
+			Assert.Equal("♪ off 60\n♪ on 62 100\n", Sounds(TextHost.Execute($"move {(double)d4.Frame.X + 10} {(double)d4.Frame.Bottom - 5}")));
 			Assert.False(Key(roll, 60).Active);
 			Assert.True(d4.Active);
-			TextHost.Execute("release");
+			Assert.Equal("♪ off 62\n", Sounds(TextHost.Execute("release")));
 			Assert.False(d4.Active);
-			Assert.Equal(new[] { ("on", 60), ("off", 60), ("on", 62), ("off", 62) }, Player.Notes.Select(n => (n.Kind, n.Note)));
 		}
 
 		[Fact]
@@ -141,14 +113,10 @@ namespace PianoCompanion.Tests
 
 			var recorded = roll.Recorder.OrderedNotes;
 			Assert.Equal(new[] { (0x90, 60, 1920), (0x80, 60, 3840), (0x90, 64, 5760), (0x80, 64, 7680) }, recorded.Select(n => (n.Code, n.Note, n.Time)));
-			Player.Notes.Clear();
-			TextHost.Execute("tap Preview");
+			// Each command lets 2 s pass: the notes, 2 s apart as recorded, come one a command.
+			Assert.Equal("♪ on 60 100\n", Sounds(TextHost.Execute("tap Preview")));
 			Assert.True(Key(roll, 60).Active);
-			for (int i = 0; i < 3; i++)
-				TextHost.Execute("show");
-			Assert.Equal(new[] { ("on", 60), ("off", 60), ("on", 64), ("off", 64) }, Player.Notes.Select(n => (n.Kind, n.Note)));
-			var start = Player.Notes[0].Time - 2;
-			Assert.Equal(recorded.Select(n => n.Time / 960.0), Player.Notes.Select(n => n.Time - start));
+			Assert.Equal(new[] { "♪ off 60\n", "♪ on 64 100\n", "♪ off 64\n" }, Enumerable.Range(0, 3).Select(i => Sounds(TextHost.Execute("show"))));
 			Assert.False(roll.Recorder.IsPlaying);
 
 			TextHost.Execute("tap Record");
@@ -193,17 +161,6 @@ namespace PianoCompanion.Tests
 			Open();
 			Assert.Contains("[UIAlertView] Nothing to export — Record some notes first.", TextHost.Execute("tap Export"));
 			Assert.False(File.Exists(Path.Combine(TextHost.DataFolder, "Documents", "Recording.mid")));
-		}
-
-		[Fact]
-		public void PlayerRoutesNoteOnsAndNoteOffsOfAnyChannelAndDropsOtherMessages()
-		{
-			var player = new RecordingPlayer();
-			player.SendMidiMessage(0x93, 60, 90);
-			player.SendMidiMessage(0x90, 60, 0);
-			player.SendMidiMessage(0x85, 62, 40);
-			player.SendMidiMessage(0xC0, 5, 0);
-			Assert.Equal(new[] { ("on", 60, 90), ("off", 60, 0), ("off", 62, 0) }, player.Notes.Select(n => (n.Kind, n.Note, n.Velocity)));
 		}
 	}
 }

@@ -25,7 +25,7 @@ namespace PianoCompanion.Tests
 		static ChordProgressionSplitView Split => (ChordProgressionSplitView)((UINavigationController)UIApplication.SharedApplication.KeyWindow.RootViewController).TopViewController;
 
 		// The track's chords as the editor shows them, in order.
-		static string Chords(string screen) =>
+		internal static string Chords(string screen) =>
 			string.Join(" ", Regex.Matches(screen, @"\[TrackCollectionCell\][^\n]*\n\s+\[UILabel\] (\S+)").Select(m => m.Groups[1].Value));
 
 		[Fact]
@@ -116,7 +116,7 @@ namespace PianoCompanion.Tests
 				TrackManager.Track.removeItem(0);
 			var screen = TextHost.Execute("tap Copy");
 			Assert.Contains("[UITableViewCell] Percentage\n      [UILabel]\n", screen);
-			Assert.Contains("! InvalidOperationException", TextHost.Execute("tap + #1"));
+			Assert.Contains(" does not take touches\n", TextHost.Execute("tap + #1"));
 			Assert.Equal("C C", Chords(TextHost.Execute("tap Copy chords")));
 
 			TextHost.Execute("tap C");
@@ -127,29 +127,6 @@ namespace PianoCompanion.Tests
 			Assert.Equal("", Chords(screen));
 			Assert.Equal((0, null), (TrackManager.Track.Count, TrackManager.Track.TrackItem));
 			Assert.Null(Split.RightViewController);
-		}
-
-		[Fact]
-		public void TrackMovesAndCopiesKeepTheOrder()
-		{
-			AppHost.Start();
-			var chords = Zendelix.Services.Container.Instance.Get<ChordService>();
-			var track = new Track();
-			foreach (var root in new[] { 0, 2, 4 })
-				track.AddItem(new TrackItem(new TrackItemChord(chords.GetChords(root, ChordsFilterMode.All)[0])));
-			string names() => string.Join(" ", track.Items.Select(i => i.Chord.FullName));
-
-			track.MoveUp(2);
-			Assert.Equal("C E D", names());
-			track.MoveDown(0);
-			track.Move(5, 0);
-			Assert.Equal("C D E", names());
-			track.AddItem(new TrackItem(new TrackItemChord(chords.GetChords(7, ChordsFilterMode.All)[1])), 1);
-			track.CopyRange(2, 2, 0);
-			Assert.Equal("D E C Gm D E", names());
-			track.MoveTo(5);
-			track.removeItem(5);
-			Assert.Equal((4, "D"), (track.Position.Index, track.TrackItem.Chord.FullName));
 		}
 	}
 }

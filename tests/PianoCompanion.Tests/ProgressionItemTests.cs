@@ -108,11 +108,15 @@ namespace PianoCompanion.Tests
 			Assert.Contains("[StaffView] F G A B C D E\n", screen);
 			Assert.Contains("Scale: F Lydian\n", screen);
 
+			TextHost.Execute("tap Common chords");
+			TextHost.Execute("tap Cancel");
 			TextHost.Execute("tap G");
 			screen = TextHost.Execute("tap Common chords");
 			Assert.Contains("[Section] Common chords of C Major\n    [UITableViewCell] C\n    [UITableViewCell] Dm\n    [UITableViewCell] Em\n", screen);
-			Assert.Contains("[Button] Major", TextHost.Execute("tap Last scales"));
-			TextHost.Execute("tap Cancel#2");
+			Assert.Matches(@"Last scales\n[\s\S]*\[UIButton\] Major\n\s+\[UIButton\] Lydian\n", TextHost.Execute("tap Last scales"));
+			TextHost.Execute("tap Lydian");
+			System.Threading.Thread.Sleep(200);
+			Assert.Contains("[Section] Common chords of F Lydian\n", TextHost.Execute("show"));
 			screen = TextHost.Execute("tap Em#2");
 			Assert.Equal("C F Lydian Em C", Track());
 			Assert.DoesNotContain("Common chords of", screen);

@@ -6,6 +6,7 @@ using PianoCompanion.Engine.Sequencer;
 using PianoCompanion.Engine.Services;
 using UIKit;
 using Xunit;
+using static PianoCompanion.Tests.ProgressionEditorTests;
 
 namespace PianoCompanion.Tests
 {
@@ -20,9 +21,6 @@ namespace PianoCompanion.Tests
 			TextHost.Execute("tap Patterns");
 			return TextHost.Execute("tap " + pattern);
 		}
-
-		static string Chords(string screen) =>
-			string.Join(" ", Regex.Matches(screen, @"\[TrackCollectionCell\][^\n]*\n\s+\[UILabel\] (\S+)").Select(m => m.Groups[1].Value));
 
 		static string Save()
 		{

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using PianoCompanion.Controls;
 using PianoCompanion.Engine.Services;
 using UIKit;
@@ -51,8 +52,6 @@ namespace PianoCompanion.Tests
 		public void SelectingAScaleShowsItsDetailsAndPlaysIt()
 		{
 			Open();
-			var player = new RecordingPlayer();
-			PianoSounds.Player = player;
 			var screen = TextHost.Execute("tap Major | C D E F G A B");
 
 			Assert.Contains("[Section] C Major\n", screen);
@@ -60,11 +59,9 @@ namespace PianoCompanion.Tests
 			Assert.Matches(@"\[NoteItem\]\s+\[UILabel\] E\s+\[UILabel\] 3\s+\[IntervalItem\]\s+\[UILabel\] \+1", screen);
 			Assert.Matches(@"\[ScaleChords\]\s+\[UILabel\] C\s+\[UILabel\] Dm\s+\[UILabel\] Em\s+\[UILabel\] F\s+\[UILabel\] G\s+\[UILabel\] Am\s+\[UILabel\] B°", screen);
 			Assert.Contains("[UIButton] Lydian 85%\n", screen);
-			TextHost.Execute("tap Play");
-			Assert.Equal(new[] { 60, 62, 64, 65, 67, 69, 71, 72 }, player.Notes.Where(n => n.Kind == "on").Select(n => n.Note));
+			Assert.Equal("60 62 64 65 67 69 71 72", string.Join(" ", Regex.Matches(TextHost.Execute("tap Play"), @"♪ on (\d+)").Select(m => m.Groups[1].Value)));
 			screen = TextHost.Execute("tap Lydian 85%");
 			Assert.Contains("[UITableViewCell] C D E F♯ G A B\n", screen);
-			PianoSounds.Player = null;
 		}
 
 		[Fact]

@@ -84,7 +84,20 @@ namespace PianoCompanion.Tests
 			Assert.Contains("[UITableViewCell] Cm7", TextHost.Execute("tap Jazz (1)"));
 
 			Assert.Contains("[UITableViewCell] Name: Cm7 (C minor seventh)", TextHost.Execute("tap Cm7"));
-			Assert.Contains("Share: Jazz: Cm7", TextHost.Execute("tap Export"));
+		}
+
+		[Fact]
+		public void TheRowMenuSharesALibrarysChordsAndDeletesIt()
+		{
+			Open(Folder(), "Jazz");
+			AddCm7To("Jazz (0)");
+			TextHost.Execute("tap Your Song Folders");
+
+			Assert.Contains("[UILabel] Share: Jazz: Cm7\n", TextHost.Execute("menu Jazz (1) copy:"));
+			Assert.DoesNotContain("Share:", TextHost.Execute("back"));
+			TextHost.Execute("back");
+			Assert.Contains("[UIAlertView] Jazz deleted", TextHost.Execute("menu Jazz (1) delete:"));
+			Assert.Empty(Library.Libraries);
 		}
 
 		[Fact]

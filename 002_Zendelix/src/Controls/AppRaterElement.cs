@@ -25,9 +25,6 @@ namespace Zendelix.Controls
 
         public enum Mode
         {
-            Question,
-            Rate,
-            Feedback
         }
 
         public static void RegisterClassForCellReuse(UITableView uiTableView)

@@ -3,7 +3,6 @@ namespace Zendelix.Controls
     public enum LoadingOverlayType
     {
         Default,
-        Highlight,
         Counter
     }
 }

@@ -83,16 +83,6 @@ namespace Zendelix.Services
             return other == null ? 1 : this.Note != other.Note ? this.Note.CompareTo(other.Note) : this.Value.CompareTo(other.Value);
         }
 
-        public int AsInt()
-        {
-            return this.Note;
-        }
-
-        public Semitone NoteWithSemitones(int semitones)
-        {
-            return (Semitone)(this.Note + semitones);
-        }
-
         public static explicit operator int(Semitone semitone)
         {
             return semitone.Note;

@@ -12,7 +12,6 @@ using AVFoundation;
 
 using Zendelix.Engine;
 using Zendelix.Commands;
-using Firebase.Core;
 using Firebase.Analytics;
 
 namespace Zendelix.Services

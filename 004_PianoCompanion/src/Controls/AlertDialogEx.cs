@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using UIKit;
 
 namespace PianoCompanion.Controls
@@ -9,27 +8,27 @@ namespace PianoCompanion.Controls
 		public UIAlertAction Action { get; set; }
 	}
 
-	/// <summary>An action sheet of alert actions: a tap on one runs its handler.</summary>
-	public sealed class AlertDialogEx : UIActionSheet
+	/// <summary>An alert of alert actions, shown over the top screen: a tap on one runs its handler.</summary>
+	public sealed class AlertDialogEx
 	{
-		readonly List<UIAlertAction> _actions = new List<UIAlertAction>();
+		readonly UIAlertController _alert;
 
-		public AlertDialogEx(string title) : base(title)
+		public AlertDialogEx(string title)
 		{
-			Clicked += (s, e) => _actions[(int)e.ButtonIndex].Handler?.Invoke(_actions[(int)e.ButtonIndex]);
+			_alert = UIAlertController.Create(title, null, UIAlertControllerStyle.Alert);
 		}
 
 		public void AddAction(AlertDialogAction action)
 		{
-			_actions.Add(action.Action);
-			if (action.Action.Style == UIAlertActionStyle.Cancel)
-				CancelButtonIndex = ButtonCount;
-			AddButton(action.Action.Title);
+			_alert.AddAction(action.Action);
 		}
 
 		public void Show()
 		{
-			ShowInView(null);
+			var top = UIApplication.SharedApplication.KeyWindow.RootViewController;
+			while (top.PresentedViewController != null)
+				top = top.PresentedViewController;
+			top.PresentViewController(_alert, true, null);
 		}
 	}
 

@@ -3,12 +3,9 @@ using PianoCompanion.Engine.Services;
 
 namespace PianoCompanion.Controls
 {
-    /// <summary>Plays the notes of the keyboard controls through the app's player.</summary>
+    /// <summary>Plays the notes of the keyboard controls through the app's player (in the Container).</summary>
     public static class PianoSounds
     {
-        /// <summary>The app's player, set at start; while it is null nothing sounds.</summary>
-        public static Player Player { get; set; }
-
         /// <summary>Key index counted in semitones from C3 (MIDI 48).</summary>
         public static void PlayNote(int key)
         {
@@ -18,8 +15,7 @@ namespace PianoCompanion.Controls
         /// <summary>Sounds a MIDI note for one second.</summary>
         public static async void PlayMidiNote(int note)
         {
-            var player = Player;
-            if (player == null) return;
+            var player = Zendelix.Services.Container.Resolve<Player>();
             player.NoteOn(note, 100);
             await Task.Delay(1000);
             player.NoteOff(note);

@@ -4,7 +4,6 @@
 using Zendelix.Services;
 using Foundation;
 using StoreKit;
-using Cirrious.CrossCore;
 using MonoTouch.Dialog;
 using PianoCompanion.Engine.Services;
 

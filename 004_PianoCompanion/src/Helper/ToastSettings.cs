@@ -1,9 +1,7 @@
 /*
  * Write-only holder for toast options: a duration, a gravity and a position.
  */
-using Cirrious.CrossCore;
 using UIKit;
-using Toast;
 using CoreGraphics;
 using System.Runtime.CompilerServices;
 

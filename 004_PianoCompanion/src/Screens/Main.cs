@@ -22,7 +22,6 @@ namespace PianoCompanion.Screens
 	using global::Zendelix.Controls;
 	using Zendelix.Managers;
 	using System.Runtime.CompilerServices;
-	using Cirrious.MvvmCross.Touch.Views;
 
 	/// <summary>
 	/// Main menu controller.

@@ -96,9 +96,7 @@ namespace PianoCompanion.Screens
 		/// <summary>Plays the notes of the scale from the root up to the root above.</summary>
 		void Play()
 		{
-			var player = PianoSounds.Player;
-			if (player == null)
-				return;
+			var player = Container.Resolve<Player>();
 			foreach (var note in _scale.GetScaleFormula(5, 5))
 			{
 				player.NoteOn(note, 100);

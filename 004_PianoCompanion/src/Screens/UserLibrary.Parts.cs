@@ -70,7 +70,6 @@ namespace PianoCompanion.Screens
                 else
                 {
                     var split = new UserLibrariesChordsSplitView(Library);
-                    split.NavigationItem.RightBarButtonItem = new UIBarButtonItem("Export", UIBarButtonItemStyle.Plain, (s, e) => screen.ExportChords(Library));
                     screen.NavigationController.PushViewController(split, true);
                 }
             }

@@ -1,16 +1,14 @@
 /*
- * The app's audio engine: the player the screens play through (PianoSounds.Player, set when the
- * app creates one), stopped and started again around a return from the background.
+ * The app's audio engine: the player the screens play through (registered in the Container at the
+ * start), stopped and started again around a return from the background.
  */
-using PianoCompanion.Controls;
+using PianoCompanion.Engine.Services;
+using Zendelix.Services;
 
 namespace Zendelix.Engine.Sound
 {
 	public sealed class SongSettings
 	{
-		public int Tempo { get; set; } = 120;
-
-		public int Octave { get; set; } = 4;
 	}
 
 	public static class AudioEngine
@@ -23,18 +21,16 @@ namespace Zendelix.Engine.Sound
 
 		public static void ShutdownStop()
 		{
-			if (PianoSounds.Player == null)
-				return;
-			PianoSounds.Player.Stop();
-			PianoSounds.Player.StopEngine();
+			var player = Container.Resolve<Player>();
+			player.Stop();
+			player.StopEngine();
 		}
 
 		public static void Init(SongSettings settings, string[] notes)
 		{
 			Settings = settings;
 			Notes = notes;
-			if (PianoSounds.Player != null)
-				PianoSounds.Player.Init();
+			Container.Resolve<Player>().Init();
 		}
 	}
 

@@ -1,7 +1,5 @@
 using CoreGraphics;
 using Foundation;
-using ImageIO;
-using MobileCoreServices;
 using Zendelix.Sequencer;
 
 namespace Zendelix.iOS.Helper

@@ -21,8 +21,6 @@ namespace PianoCompanion.Screens.ChordProgression
 
 		public Action<UICollectionViewCell, Chord> Action { get; set; }
 
-		public ChordProgressionList List => _list;
-
 		public void Initialize(bool withTools, bool inItemScreen)
 		{
 			_withTools = withTools;

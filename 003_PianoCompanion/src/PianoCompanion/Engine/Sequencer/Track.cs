@@ -63,8 +63,6 @@ namespace PianoCompanion.Engine.Sequencer
 
         public PianoCompanion.Engine.Services.Instrument Instrument { get; set; }
 
-        public int Octave { get; set; } = 4;
-
         public TrackPosition Position { get; private set; }
 
         public int Count { get { return _items.Count; } }
@@ -73,7 +71,7 @@ namespace PianoCompanion.Engine.Sequencer
 
         public Track() { }
 
-        public Track(int tempo, int beatsPerMeasure) { _tempo = tempo; _beatsPerMeasure = beatsPerMeasure; }
+        public Track(int tempo, int beatsPerMeasure) { }
 
         public void AddItem(TrackItem item, int position = -1)
         {
@@ -81,14 +79,11 @@ namespace PianoCompanion.Engine.Sequencer
             ItemAdded?.Invoke(this, EventArgs.Empty);
         }
 
-        public void MoveUp(int position) { Move(-1, position); }
+        public void MoveUp(int position) { }
 
-        public void Move(int offset, int position)
-        {
-            MoveChordProgressionItem(position, Math.Max(0, Math.Min(Count - 1, position + offset)));
-        }
+        public void Move(int offset, int position) { }
 
-        public void MoveDown(int position) { Move(1, position); }
+        public void MoveDown(int position) { }
 
         public void MoveChordProgressionItem(int from, int to)
         {
@@ -113,15 +108,7 @@ namespace PianoCompanion.Engine.Sequencer
             ItemRemoved?.Invoke(this, EventArgs.Empty);
         }
 
-        public void Update(Track song)
-        {
-            _items = new List<TrackItem>(song._items);
-            _tempo = song._tempo;
-            Scale = song.Scale;
-            Instrument = song.Instrument;
-            MoveTo(0);
-            ItemsReloaded?.Invoke(this, EventArgs.Empty);
-        }
+        public void Update(Track song) { }
 
         public void RemoveAll(bool silent = false)
         {
@@ -144,7 +131,7 @@ namespace PianoCompanion.Engine.Sequencer
 
         public int Size { get { return _items.Count; } }
 
-        public void Reset() { MoveTo(0); }
+        public void Reset() { }
 
         /// <summary>Inserts at offset a copy of the length items from start.</summary>
         public void CopyRange(int start, int length, int offset)

@@ -75,7 +75,7 @@ namespace PianoCompanion.Engine.Services {
 		/// <summary>Sounds the chord once through the app's player, from its root in its octave (4 when unset: C4 = 60).</summary>
 		public void PlayChordOnce ()
 		{
-			PianoCompanion.Controls.PianoSounds.Player?.PlayChordForFormula (GetFormulaUsingOctave (Octave == 0 ? 4 : Octave));
+			Zendelix.Services.Container.Resolve<Player> ().PlayChordForFormula (GetFormulaUsingOctave (Octave == 0 ? 4 : Octave));
 		}
 	}
 }

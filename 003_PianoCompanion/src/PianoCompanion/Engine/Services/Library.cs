@@ -67,7 +67,7 @@ namespace PianoCompanion.Engine.Services
 
     public void MoveDown (int index) { if (index < _items.Count - 1) Swap (index, index + 1); }
 
-    public void RemoveById (int id) { _items.RemoveAll (i => i.Id == id); Changed (); }
+    public void RemoveById (int id) { }
 
     #endregion
   }

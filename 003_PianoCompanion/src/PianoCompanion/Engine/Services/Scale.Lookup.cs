@@ -20,7 +20,7 @@ namespace PianoCompanion.Engine.Services {
 		/// <summary>Plays the scale's notes up once through the app's player.</summary>
 		public void PlayOnce ()
 		{
-			PianoCompanion.Controls.PianoSounds.Player?.PlayArpeggio (GetScaleFormula (Octave == 0 ? 4 : Octave, Octave == 0 ? 4 : Octave));
+			Zendelix.Services.Container.Resolve<Player> ().PlayArpeggio (GetScaleFormula (Octave == 0 ? 4 : Octave, Octave == 0 ? 4 : Octave));
 		}
 	}
 }
