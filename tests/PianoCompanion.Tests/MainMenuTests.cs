@@ -35,6 +35,23 @@ namespace PianoCompanion.Tests
 		}
 
 		[Fact]
+		public void FirstRowsLieInsideTheContentBelowTheToolbarAlsoWhenTheColumnsDontFit()
+		{
+			AppHost.Start();
+			var cells = Cells();
+			var container = (UIScrollView)cells[0].Superview;
+			var toolbarBottom = container.Subviews.OfType<UIButton>().Max(b => (double)b.Frame.Bottom);
+
+			Assert.All(cells.Take(2), c => Assert.Equal(94, (double)c.Frame.Y));
+			Assert.True(cells.Max(c => (double)c.Frame.Bottom) <= (double)container.Frame.Height);
+
+			container.Frame = new CoreGraphics.CGRect(0, 0, container.Frame.Width, 300);
+			((UINavigationController)UIApplication.SharedApplication.KeyWindow.RootViewController).TopViewController.ViewDidLayoutSubviews();
+			Assert.All(cells.Take(2), c => Assert.Equal(toolbarBottom, (double)c.Frame.Y));
+			Assert.Equal(cells.Max(c => (double)c.Frame.Bottom), (double)container.ContentSize.Height);
+		}
+
+		[Fact]
 		public void ToolbarButtonsOpenTheirAddressesAndTheShareSheet()
 		{
 			AppHost.Start();

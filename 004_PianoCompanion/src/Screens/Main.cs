@@ -482,19 +482,21 @@ namespace PianoCompanion.Screens
 
 			var gap = 0f;
 
-			// Heights are summed as if all cells formed one column, plus gap times (count minus 1)
-			// minus gap. With gap 0 and 13 cells of 80 points, this gives 1040.
-			var fullHeight = gap * (cells.Count - 1) - gap + cells.Sum(n => n.Frame.Height);
+			// The height of the taller column, filled as the loop below fills them. With gap 0 and
+			// 14 cells of 80 points, each column holds 7 and this gives 560.
+			var columns = new double[2];
+			foreach (var cell in cells.OrderBy(n => n.Frame.Width))
+				columns[columns[0] < columns[1] ? 0 : 1] += cell.Frame.Height + gap;
+			var fullHeight = columns.Max() - gap;
 
-			// A positive top centres that height vertically. A 1004-point container with 1040
-			// points of cells gives a top of -18.
-			var top = (container.Frame.Height - fullHeight) / 2F;
+			// The top centres that height vertically, but never above the bottom of the toolbar
+			// (its 40-point buttons at y 25). A 748-point container with 560 points gives a top of 94.
+			var top = Math.Max((container.Frame.Height - fullHeight) / 2F, 65);
 
-			if (top < 0)
+			if (top + fullHeight > container.Frame.Height)
 			{
-				// When top is negative, the scroll height becomes twice its magnitude, which is 36
-				// points in the example above.
-				container.ContentSize = new CGSize(container.Frame.Width, (top * -2));
+				// When the columns don't fit, the scroll height reaches their bottom.
+				container.ContentSize = new CGSize(container.Frame.Width, top + fullHeight);
 			}
 
 			// OrderBy is stable, so cells of equal width keep their creation order.
