@@ -37,7 +37,7 @@ namespace PianoCompanion
 		{
 			var container = Container.Instance;
 			var settingsManager = new SettingsManager();
-			var localization = new Localization();
+			var localization = new Localization(new System.Resources.ResourceManager("PianoCompanion.Strings", typeof(AppDelegate).Assembly));
 			var serializer = new ServiceStackSerializer();
 			container.Register<ISettingsManager>(settingsManager);
 			container.Register<ILocalization>(localization);

@@ -28,6 +28,16 @@ namespace PianoCompanion.Tests
 		}
 
 		[Fact]
+		public void TitleComesFromTheStringsTableAndTextsItLacksStayAsWritten()
+		{
+			var screen = Open();
+
+			Assert.StartsWith("Chords Dictionary\n", screen);
+			Assert.Contains("[UINavigationBar] Chords Dictionary\n", screen);
+			Assert.Contains("[UIBarButtonItem] Find chord\n", screen);
+		}
+
+		[Fact]
 		public void ChosenRootReachesTheListAndIsRemembered()
 		{
 			var data = NewData();

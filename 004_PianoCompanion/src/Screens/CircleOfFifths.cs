@@ -36,8 +36,8 @@ namespace PianoCompanion.Screens
 				                    null,
 				                    LocalizationService.GetMessage("Cancel"),
 				                    null,
-				                    LocalizationService.GetMessage("Single accidentals"),
-				                    LocalizationService.GetMessage("Double accidentals")
+				                    LocalizationService.GetMessage("Circle_I_Prefer"),
+				                    LocalizationService.GetMessage("Circle_II_Prefer")
 				                   );
 
 			opt.Clicked += PreferAccidentalHandler;
