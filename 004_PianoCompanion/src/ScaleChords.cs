@@ -43,8 +43,8 @@ namespace PianoCompanion
 			this._scale = scale;
 			foreach (var view in this.Subviews)
 				view.RemoveFromSuperview ();
-			foreach (var triad in scale.Triads)
-				this.AddSubview (new UILabel { Text = triad });
+			foreach (var chord in chords ?? Zendelix.Services.Container.Instance.Get<ChordService> ().GetChordsForScale (scale))
+				this.AddSubview (new ScaleChord (chord, selectCallback, isLocked));
 		}
 
 
@@ -93,14 +93,20 @@ namespace PianoCompanion
 			[MethodImpl (MethodImplOptions.NoInlining)]
 			public ScaleChord (Chord chord, WeakReference<Action<Chord>> selectCallback, bool isLocked)
 			{
+				this.Bind (chord, selectCallback, isLocked);
 			}
 
 
 			// PUBLIC
 
+			/// <summary>Shows the chord's name; a tap on it gives the chord to the callback.</summary>
 			[MethodImpl (MethodImplOptions.NoInlining)]
 			public void Bind (Chord chord, WeakReference<Action<Chord>> selectCallback, bool isLocked = false)
 			{
+				this._chord = chord;
+				this._rightButtonTapped = selectCallback;
+				this._name?.RemoveFromSuperview ();
+				this.AddSubview (this._name = new UILabel { Text = chord.Name });
 			}
 
 
@@ -119,6 +125,9 @@ namespace PianoCompanion
 			[MethodImpl (MethodImplOptions.NoInlining)]
 			public sealed override void TouchesEnded (NSSet touches, UIEvent evt)
 			{
+				Action<Chord> selected;
+				if (this._rightButtonTapped != null && this._rightButtonTapped.TryGetTarget (out selected))
+					selected (this._chord);
 			}
 
 			[MethodImpl (MethodImplOptions.NoInlining)]

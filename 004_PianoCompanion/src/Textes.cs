@@ -13,9 +13,9 @@ namespace PianoCompanion
 		public const string Type = "Type";
 		public const string NotSpecified = "";
 		public const string None = "None";
-		public const string SuccessfullyAdded = "Scale added";
-		public const string SuccessfullyUpdated = "Scale updated";
-		public const string SuccessfullyRemoved = "Scale removed";
+		public const string SuccessfullyAdded = "Successfully added";
+		public const string SuccessfullyUpdated = "Successfully updated";
+		public const string SuccessfullyRemoved = "Successfully removed";
 		public const string Tempo = "Tempo";
 		public const string OctaveUp = "Octave";
 		public const string MeasureCount = "Measures";

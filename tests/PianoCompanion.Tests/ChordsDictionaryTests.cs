@@ -96,6 +96,103 @@ namespace PianoCompanion.Tests
 		}
 
 		[Fact]
+		public void FindChordGroupsListTheRootsChordsAndShowThePickedOne()
+		{
+			Open();
+			Zendelix.Services.Container.Instance.Get<Settings>().ChordsPro = true;
+			TextHost.Execute("tap C");
+			TextHost.Execute("tap E");
+			TextHost.Execute("tap Find chord");
+			var dialog = TextHost.Execute("tap Extended chords");
+
+			Assert.DoesNotMatch("(?m)^!", dialog);
+			Assert.Contains("[UITableViewCell] Public libraries\n      [UITableView]\n        [UITableViewCell] More\n", dialog);
+			Assert.Contains("[UITableViewCell] Extended chords\n      [UITableView]\n        [UITableViewCell] E9 | E G♯ B D F♯\n", dialog);
+			Assert.Contains("[UITableViewCell] Em13 | E G B D F♯ C♯\n        [UITableViewCell] More\n", dialog);
+			Assert.Contains("Name: E11 (E dominant eleventh)", TextHost.Execute("tap E11"));
+			TextHost.Execute("tap Find chord");
+			Assert.StartsWith("Main_Chords\n", TextHost.Execute("tap More"));
+		}
+
+		[Fact]
+		public void StaffWritesEachNoteInTheOctaveOfItsLetter()
+		{
+			Open();
+			TextHost.Execute("tap C");
+			TextHost.Execute("tap E");
+			Assert.Contains("var chordNotes = {\"E/4\": 1, \"G#/4\": 1, \"B#/4\": 0, };", TextHost.Execute("tap Eaug |"));
+			TextHost.Execute("tap E");
+			TextHost.Execute("tap D♭");
+			Assert.Contains("var chordNotes = {\"Db/4\": 1, \"F/4\": 1, \"Ab/4\": 1, \"Cb/5\": 0, };", TextHost.Execute("tap D♭7 |"));
+		}
+
+		[Fact]
+		public void DetailsKeepOneAddToLibraryButtonAndRespellTheRoot()
+		{
+			Open();
+			TextHost.Execute("tap Cm |");
+			TextHost.Execute("tap C7 |");
+			TextHost.Execute("tap C");
+			var screen = TextHost.Execute("tap D♭");
+			Assert.Single(screen.Split('\n'), l => l.Contains("Images/BrowserLibraries"));
+
+			var spellings = TextHost.Execute("tap Images/Locale");
+			Assert.Contains("[UITableViewCell] D♭ | D♭ F A♭\n    [UITableViewCell] C♯ | C♯ E♯ G♯\n", spellings);
+			screen = TextHost.Execute("tap C♯");
+			Assert.Contains("Name: C♯ (C♯ major)", screen);
+			Assert.Contains("Notes: C♯ E♯ G♯", screen);
+			Assert.Contains("var chordNotes = {\"C#/4\": 1, \"E#/4\": 1, \"G#/4\": 0, };", screen);
+		}
+
+		[Fact]
+		public void TheTitleAndChordEditorsGiveTheChangedChordAndTakeItOutOfTheLibrary()
+		{
+			AppHost.Start();
+			var navigation = Zendelix.Services.Workspace.Instance.InAppNavigationController;
+			var chord = Zendelix.Services.Container.Instance.Get<ChordService>().GetChords(0, ChordsFilterMode.Major).Single();
+			Chord saved = null;
+			var title = new PianoCompanion.Screens.EditChordTitle { ChordItem = chord };
+			title.Saved += c => saved = c;
+			navigation.PushViewController(title, false);
+			TextHost.Execute("show");
+			TextHost.Execute("type Mine");
+			TextHost.Execute("tap Save");
+			Assert.Equal(new[] { "Mine", "C E G", "C" }, new[] { saved.Name, saved.NotesString, chord.Name });
+
+			var library = new Library("Jazz");
+			library.Add(new LibraryItem(null, chord));
+			var deleted = false;
+			var editor = new PianoCompanion.Screens.EditChord(library) { ChordItem = chord };
+			editor.Saved += c => saved = c;
+			editor.Deleted += () => deleted = true;
+			navigation.PushViewController(editor, false);
+			TextHost.Execute("show");
+			TextHost.Execute("tap Type");
+			TextHost.Execute("tap minor");
+			TextHost.Execute("tap Save");
+			Assert.Equal("Cm C E♭ G", saved.Name + " " + saved.NotesString);
+			navigation.PushViewController(editor, false);
+			TextHost.Execute("show");
+			TextHost.Execute("tap Remove");
+			Assert.True(deleted);
+			Assert.Empty(library.Items);
+		}
+
+		[Fact]
+		public void AChordOfAScaleOpensItsDetails()
+		{
+			AppHost.Start();
+			TextHost.Execute("tap Scales Dictionary");
+			TextHost.Execute("tap Major | C D E F G A B");
+			var screen = TextHost.Execute("tap B°");
+
+			Assert.StartsWith("B°\n", screen);
+			Assert.Contains("Name: B° (B diminished)", screen);
+			Assert.Contains("Notes: B D F", screen);
+			Assert.Contains("[UIBarButtonItem] Images/BrowserLibraries", screen);
+		}
+
+		[Fact]
 		public void OpenedChordsAreRecentNewestFirstAfterARestart()
 		{
 			var data = NewData();

@@ -43,9 +43,40 @@ namespace PianoCompanion.Tests
 		public void AddedChordShowsInTheListOfItsRoot()
 		{
 			Open(Folder());
-			Assert.Contains("Chord added\n", Add("My Chord"));
+			Assert.Contains("Successfully added\n", Add("My Chord"));
 			Assert.Contains("[UITableViewCell] My Chord | E G B D\n", ShowRootE());
 			Assert.Equal(ChordGroup.Other, Service.FindChords("My Chord").Single().ChordGroup);
+			Assert.Contains("[UITableViewCell] Custom chords\n      [UITableView]\n        [UITableViewCell] My Chord | E G B D\n", TextHost.Execute("tap Find chord"));
+		}
+
+		[Fact]
+		public void ACustomChordIsInGroupOtherAndUnderTheFilterOfItsType()
+		{
+			Open(Folder());
+			Add("My Chord", "major");
+			ShowRootE();
+			Assert.Contains("Group: Other", TextHost.Execute("tap My Chord |"));
+			Assert.DoesNotContain("My Chord |", TextHost.Execute("tap 13th"));
+			Assert.Contains("[UITableViewCell] My Chord | E G♯ B\n", TextHost.Execute("tap Major"));
+		}
+
+		[Fact]
+		public void ARenamedChordKeepsItsNewNameAlone()
+		{
+			var folder = Folder();
+			Open(folder);
+			Add("Blue Note");
+			ShowRootE();
+			TextHost.Execute("tap Blue Note |");
+			TextHost.Execute("tap Action");
+			TextHost.Execute("tap Edit custom chord");
+			TextHost.Execute("type Blues");
+			Assert.Contains("Successfully updated\n", TextHost.Execute("tap Save"));
+
+			Open(folder);
+			Assert.Equal("E G B D", Service.FindChords("Blues").Single().NotesString);
+			Assert.Empty(Service.FindChords("Blue Note"));
+			Assert.DoesNotContain(Service.RecentChords, c => c.Name == "Blue Note");
 		}
 
 		[Fact]
@@ -62,7 +93,7 @@ namespace PianoCompanion.Tests
 			TextHost.Execute("tap major seventh");
 			var screen = TextHost.Execute("tap Save");
 
-			Assert.Contains("Chord updated\n", screen);
+			Assert.Contains("Successfully updated\n", screen);
 			Assert.Contains("[UITableViewCell] My Chord ✓ | E G♯ B D♯\n", screen);
 			Assert.Contains("[UITableViewCell] Name: My Chord (E major seventh)\n", screen);
 			Assert.Single(screen.Split('\n'), l => l.Contains("[UITableViewCell] My Chord"));
@@ -81,7 +112,7 @@ namespace PianoCompanion.Tests
 			TextHost.Execute("tap Edit custom chord");
 			var screen = TextHost.Execute("tap Remove");
 
-			Assert.Contains("Chord removed\n", screen);
+			Assert.Contains("Successfully removed\n", screen);
 			Assert.DoesNotContain("My Chord", screen);
 		}
 

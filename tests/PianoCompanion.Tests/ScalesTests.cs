@@ -58,7 +58,7 @@ namespace PianoCompanion.Tests
 			Assert.Contains("[Section] C Major\n", screen);
 			Assert.Contains("[UITableViewCell] C D E F G A B\n", screen);
 			Assert.Matches(@"\[NoteItem\]\s+\[UILabel\] E\s+\[UILabel\] 3\s+\[IntervalItem\]\s+\[UILabel\] \+1", screen);
-			Assert.Matches(@"\[ScaleChords\]\s+\[UILabel\] C\s+\[UILabel\] Dm\s+\[UILabel\] Em\s+\[UILabel\] F\s+\[UILabel\] G\s+\[UILabel\] Am\s+\[UILabel\] B°", screen);
+			Assert.Matches(@"\[ScaleChords\]\s+\[ScaleChord\]\s+\[UILabel\] C\s+\[ScaleChord\]\s+\[UILabel\] Dm\s+\[ScaleChord\]\s+\[UILabel\] Em\s+\[ScaleChord\]\s+\[UILabel\] F\s+\[ScaleChord\]\s+\[UILabel\] G\s+\[ScaleChord\]\s+\[UILabel\] Am\s+\[ScaleChord\]\s+\[UILabel\] B°", screen);
 			Assert.Contains("[UIButton] Lydian 85%\n", screen);
 			TextHost.Execute("tap Play");
 			Assert.Equal(new[] { 60, 62, 64, 65, 67, 69, 71, 72 }, player.Notes.Where(n => n.Kind == "on").Select(n => n.Note));
@@ -111,7 +111,7 @@ namespace PianoCompanion.Tests
 			TextHost.Execute("tap Dorian");
 			var screen = TextHost.Execute("tap Add");
 
-			Assert.Contains("Scale added\n", screen);
+			Assert.Contains("Successfully added\n", screen);
 			Assert.Contains("[UITableViewCell] My Scale | C D E♭ F G A B♭\n", screen);
 			Open(folder);
 			TextHost.Execute("tap My Scale");
@@ -122,7 +122,7 @@ namespace PianoCompanion.Tests
 			Assert.DoesNotContain("My Scale", screen);
 			TextHost.Execute("tap My Dorian");
 			TextHost.Execute("tap Edit custom scale");
-			Assert.Contains("Scale removed\n", TextHost.Execute("tap Remove"));
+			Assert.Contains("Successfully removed\n", TextHost.Execute("tap Remove"));
 			Assert.DoesNotContain("My Dorian", Open(folder));
 		}
 

@@ -114,8 +114,29 @@ namespace PianoCompanion.Tests
 			TextHost.Execute("tap Jazz (2)");
 
 			Assert.Contains("[UITableViewCell] C7\n      [UITableViewCell] Cm7", TextHost.Execute("drag C7 Cm7"));
+			Assert.Contains("Name: Cm7 (C minor seventh)", TextHost.Execute("tap Cm7"));
 			TextHost.Execute("delete C7");
 			Assert.Equal("Cm7", Assert.Single(Library.Libraries[0].Items).Name);
+		}
+
+		[Fact]
+		public void ACustomChordInALibraryKeepsItsNameAfterARestart()
+		{
+			var folder = Folder();
+			Open(folder, "Jazz");
+			TextHost.Execute("back");
+			TextHost.Execute("tap Chords Dictionary");
+			TextHost.Execute("tap Action");
+			TextHost.Execute("tap Add custom chord");
+			TextHost.Execute("type Zed");
+			TextHost.Execute("tap Add");
+			AddCm7To("Jazz (0)", "Zed |");
+
+			Open(folder);
+			TextHost.Execute("tap Jazz (1)");
+			var screen = TextHost.Execute("tap Zed");
+			Assert.Contains("Name: Zed (C major)", screen);
+			Assert.Contains("Group: Other", screen);
 		}
 
 		[Fact]

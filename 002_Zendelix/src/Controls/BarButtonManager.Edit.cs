@@ -13,14 +13,17 @@ namespace Zendelix.Controls
 
 		public void SetRightEditActions (params RightEditAction[] actions)
 		{
-			var kept = (_navigationItem.RightBarButtonItems ?? new UIBarButtonItem[0]).Where (i => !(_rightItems ?? new UIBarButtonItem[0]).Contains (i));
+			var kept = (_navigationItem.RightBarButtonItems ?? new UIBarButtonItem[0]).Where (i => !(_rightItems ?? new UIBarButtonItem[0]).Contains (i)).ToArray ();
 			_rightItems = actions.Select (a => new UIBarButtonItem (a.Image, UIBarButtonItemStyle.Plain, a.Handler)).ToArray ();
 			_navigationItem.RightBarButtonItems = kept.Concat (_rightItems).ToArray ();
 		}
 
 		public void SetLeftActions (params LeftEditAction[] actions)
 		{
+			var kept = (_navigationItem.LeftBarButtonItems ?? new UIBarButtonItem[0]).Where (i => !(_leftItems ?? new UIBarButtonItem[0]).Contains (i)).ToArray ();
 			_leftItems = actions.Select (a => new UIBarButtonItem (a.Image, UIBarButtonItemStyle.Plain, a.Handler)).ToArray ();
+			_navigationItem.LeftItemsSupplementBackButton = true;
+			_navigationItem.LeftBarButtonItems = kept.Concat (_leftItems).ToArray ();
 		}
 
 		public enum BarMode { Done, Edit }

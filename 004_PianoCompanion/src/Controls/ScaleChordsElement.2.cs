@@ -11,14 +11,26 @@ namespace PianoCompanion.Controls {
             _scale = scale;
         }
 
+        System.Action<Chord> _chordSelected;
+
         public override UITableViewCell GetCell (UITableView tv) {
             var cell = new UITableViewCellEx { Parent = this };
-            cell.Update (_scale, false);
+            _chordSelected = chord => OpenChord (tv, chord);
+            UpdateCell (cell);
             return cell;
         }
 
         void UpdateCell (UITableViewCellEx cell) {
-            cell.Update (_scale, false);
+            cell.Update (_scale, new System.WeakReference<System.Action<Chord>> (_chordSelected), null, false);
+        }
+
+        /// <summary>Opens a chord of the scale in the chord details, in a split view of their own over the scale's.</summary>
+        void OpenChord (UITableView tv, Chord chord) {
+            var split = new PianoCompanion.Screens.ScaleChordsSplitView { Chord = chord, Title = chord.Name };
+            var info = new PianoCompanion.Screens.ChordInfo (split);
+            split.DetailsViewController = info;
+            tv.GetActiveController ().NavigationController.PushViewController (split, true);
+            info.ShowChordInfo (chord, false);
         }
 
         void LayoutSubviews (UIView content) {

@@ -157,13 +157,14 @@ namespace PianoCompanion.Controls
                 return;
             }
 
-            // One entry per chord note, spelled as the chord spells it, in its octave (C4 = 60); the last is 0.
+            // One entry per chord note, spelled as the chord spells it, in the octave of its letter (C4 = 60: B#4 sounds 72, Cb5 71); the last is 0.
             string[] chordNotes = chord.NotesString.Replace("♭", "b").Replace("♯", "#").Replace("𝄫", "bb").Replace("𝄪", "##").Split(' ');
             int[] midi = chord.GetFormulaUsingOctave(root ?? 4);
             string hehe = "var chordNotes = {";
             for (int i = 0; i < chordNotes.Length && i < midi.Length; i++)
             {
-                hehe += "\"" + chordNotes[i] + "/" + (midi[i] / 12 - 1) + "\": " + (i == chordNotes.Length - 1 ? 0 : 1) + ", ";
+                int accidental = chordNotes[i].Count(c => c == '#') - chordNotes[i].Count(c => c == 'b');
+                hehe += "\"" + chordNotes[i] + "/" + ((midi[i] - accidental) / 12 - 1) + "\": " + (i == chordNotes.Length - 1 ? 0 : 1) + ", ";
             }
             hehe += "};";
 

@@ -35,6 +35,12 @@ namespace PianoCompanion.Screens
                 m_publicLibrariesChords = new Item(true, 1);
                 m_customChords = new Item(false, 3);
 
+                foreach (var group in new[] { m_extendedChords, m_publicLibrariesChords, m_customChords })
+                {
+                    group.Select += OnSelectedRow;
+                    group.AccessoryButton += OnSelectedItemInfo;
+                }
+
                 item = Track.Instance.TrackItem;
             }
 
@@ -140,6 +146,8 @@ namespace PianoCompanion.Screens
                         UITableView tableView,
                         NSIndexPath indexPath)
                 {
+                    if (dvc != null)
+                        return; // the group's own row: its chords are the rows listed under it
                     if (indexPath.Row == ChordItem.Chords.Length - 1)
                     {
                         m_item.OnSelected(null);
@@ -184,8 +192,8 @@ namespace PianoCompanion.Screens
     public sealed partial class ChordInfo : BaseDialogViewController
     {
         private Chords ChordsContainer { set; get; }
-        private ChordsSplitView SplitViewContainer { set; get; }
-        private UIViewController TopContainer { set; get; }
+        private IChordInfoContainer SplitViewContainer { set; get; }
+        private object TopContainer { set; get; }
         private BaseUIViewController ReverseScales { set; get; }
         private Action<Chord> m_onSelected;
 
@@ -220,6 +228,30 @@ namespace PianoCompanion.Screens
             ChordLibrary = ChordsContainer.Library;
             LibraryItem = ChordsContainer.LibraryItem;
 
+            PlayChordNotes.IsSelectedPlay = Setting.ChordPlayWhenSelected;
+        }
+
+        public ChordInfo(UserLibrariesChordsSplitView.UserLibrariesChordsDetails viewController)
+        {
+            ChordPlayer.IsChordLookup = true;
+
+            SplitViewContainer = viewController;
+            TopContainer = SplitViewContainer;
+            ChordItem = viewController.Chord;
+            ChordLibrary = viewController.Library;
+            LibraryItem = viewController.LibraryItem;
+            PlayChordNotes.IsSelectedPlay = Setting.ChordPlayWhenSelected;
+        }
+
+        public ChordInfo(ScaleChordsSplitView viewController)
+        {
+            ChordPlayer.IsChordLookup = true;
+
+            SplitViewContainer = viewController;
+            TopContainer = SplitViewContainer;
+            ChordItem = viewController.Chord;
+            ChordLibrary = viewController.Library;
+            LibraryItem = viewController.LibraryItem;
             PlayChordNotes.IsSelectedPlay = Setting.ChordPlayWhenSelected;
         }
 
@@ -333,7 +365,7 @@ namespace PianoCompanion.Screens
             {
                 Library = j;
                 UpdateChords(true);
-                LibraryItem = ChordsContainer.LibraryItem;
+                LibraryItem = ChordsContainer?.LibraryItem ?? LibraryItem;
 
                 var alertLayout = new Zendelix.Controls.InfoAlert()
                 {
@@ -410,6 +442,7 @@ namespace PianoCompanion.Screens
         {
             UpdateChords();
             ChordItem = c;
+            ShowChordInfo(c, false);
 
             ChordPlayer.IsChordLookup = true;
             var alertView = new Zendelix.Controls.InfoAlert();

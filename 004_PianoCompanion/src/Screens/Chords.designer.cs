@@ -53,7 +53,7 @@ namespace PianoCompanion.Screens
 		/// <summary>The recent chords over the list, and "Find chord" added to the navigation bar.</summary>
 		void ConfigNavBarButtons ()
 		{
-			NavigationItem.RightBarButtonItems = System.Linq.Enumerable.ToArray (System.Linq.Enumerable.Append (NavigationItem.RightBarButtonItems ?? new UIBarButtonItem[0], new UIBarButtonItem ("Find chord".LocalizedString (), UIBarButtonItemStyle.Plain, (s, e) => NavigationController.PushViewController (new ChordsDialog (this), true))));
+			NavigationItem.RightBarButtonItems = System.Linq.Enumerable.ToArray (System.Linq.Enumerable.Append (NavigationItem.RightBarButtonItems ?? new UIBarButtonItem[0], new UIBarButtonItem ("Find chord".LocalizedString (), UIBarButtonItemStyle.Plain, (s, e) => NavigationController.PushViewController (new ChordsDialog (this) { RootNote = (int)_chordsFilter.RootNote }, true))));
 			_recentChords = new RecentChords { ChordSelected = OpenChordDetails };
 			AddChildViewController (_recentChords);
 			_recentChords.View.Frame = new CGRect (170, 0, 150, 32);
@@ -86,10 +86,12 @@ namespace PianoCompanion.Screens
 				ReloadData ();
 			}
 
+			/// <summary>Shows the chord picked; the last entry of a group (none) leads back to the whole list.</summary>
 			void OnSelectedRow (Chord chord)
 			{
 				NavigationController.PopViewController (true);
-				m_viewController.OpenChordDetails (chord);
+				if (chord != null)
+					m_viewController.OpenChordDetails (chord);
 			}
 
 			void OnSelectedItemInfo (Chord chord)
@@ -97,17 +99,32 @@ namespace PianoCompanion.Screens
 				OnSelectedRow (chord);
 			}
 
-			/// <summary>A group of chords of the dialog: the public libraries', the extended or the custom ones.</summary>
+			/// <summary>A group of chords of the dialog on its root: the ones the public libraries' songs use, the extended or the custom ones;
+			/// the last entry (none) stands for "More".</summary>
 			public sealed class Item : IDisposable
 			{
+				readonly bool _isPublicLibraries;
+				readonly int _kind;
+				int? _rootNote;
+
 				public Item (bool isPublicLibraries, int kind)
 				{
+					_isPublicLibraries = isPublicLibraries;
+					_kind = kind;
 					Title = isPublicLibraries ? "Public libraries" : kind == 3 ? "Custom chords" : "Extended chords";
 				}
 
 				public string Title { get; }
 
-				public int? RootNote { get; set; }
+				public int? RootNote {
+					get { return _rootNote; }
+					set {
+						_rootNote = value;
+						var chords = Zendelix.Services.Container.Instance.Get<ChordService> ().GetChords (value ?? 0, ChordsFilterMode.All);
+						Chords = chords.Where (c => _isPublicLibraries ? !c.IsCustom && Zendelix.Cache.Repository.GetSimilarTweets (new System.Collections.Generic.List<string> { c.Name }) != null
+							: _kind == 3 ? c.IsCustom : c.IsExtended && !c.IsCustom).Append (null).ToArray ();
+					}
+				}
 
 				public Chord[] Chords { get; set; } = new Chord[0];
 
@@ -169,6 +186,39 @@ namespace PianoCompanion.Screens
 					ChordItem = item;
 				}
 
+				/// <summary>The group's title with its chords listed under it, then "More".</summary>
+				public override UITableViewCell GetCell (UITableView tv)
+				{
+					var cell = base.GetCell (tv);
+					cell.AddSubview (new UITableView { Source = new ChordsSource (this) });
+					return cell;
+				}
+
+				sealed class ChordsSource : UITableViewSource
+				{
+					readonly ChordItemElement _element;
+
+					public ChordsSource (ChordItemElement element)
+					{
+						_element = element;
+					}
+
+					public override nint RowsInSection (UITableView tableview, nint section) => _element.ChordItem.Chords.Length;
+
+					public override UITableViewCell GetCell (UITableView tableView, NSIndexPath indexPath)
+					{
+						var chord = _element.ChordItem.Chords [indexPath.Row];
+						var cell = new UITableViewCell ();
+						cell.TextLabel.Text = chord == null ? "More".LocalizedString () : chord.Name;
+						cell.DetailTextLabel.Text = chord?.NotesString;
+						return cell;
+					}
+
+					public override void RowSelected (UITableView tableView, NSIndexPath indexPath) => _element.Selected (null, tableView, indexPath);
+
+					public override void AccessoryButtonTapped (UITableView tableView, NSIndexPath indexPath) => _element.AccessoryTapped (indexPath);
+				}
+
 				Item ChordItem { get; set; }
 
 				Item Plain {
@@ -176,6 +226,16 @@ namespace PianoCompanion.Screens
 				}
 			}
 		}
+	}
+
+	/// <summary>What holds the chord details: the chord, library and item they open on, and what they tell it back.</summary>
+	public interface IChordInfoContainer : IDisposable
+	{
+		Chord Chord { get; }
+		Library Library { get; }
+		LibraryItem LibraryItem { get; }
+		void UpdateLibraries (Library library);
+		void UpdateChord (Chord chord);
 	}
 
 	/// <summary>The chord details' views and the state the details keep; each chord shown redraws keyboard, staff and rows.</summary>
@@ -197,7 +257,7 @@ namespace PianoCompanion.Screens
 		}
 
 		BarButtonManager m_barButtonManager {
-			get { return _barButtons ?? (_barButtons = new BarButtonManager ((TopContainer ?? this).NavigationItem, null, "Cancel".LocalizedString ())); }
+			get { return _barButtons ?? (_barButtons = new BarButtonManager (((TopContainer as UIViewController) ?? this).NavigationItem, null, "Cancel".LocalizedString ())); }
 			set { _barButtons = value; }
 		}
 

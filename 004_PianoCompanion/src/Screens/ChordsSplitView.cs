@@ -7,7 +7,7 @@ using MTSplitViewLib;
 
 namespace PianoCompanion.Screens
 {
-	public sealed class ChordsSplitView : BaseSplitViewController, IChordsList
+	public sealed class ChordsSplitView : BaseSplitViewController, IChordsList, IChordInfoContainer
 	{
 	    public ChordInfo DetailsViewController {
 		  set {

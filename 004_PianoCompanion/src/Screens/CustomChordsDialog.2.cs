@@ -1,6 +1,7 @@
 using System;
 using UIKit;
 using PianoCompanion.Controls;
+using PianoCompanion.Engine.Services;
 
 namespace PianoCompanion.Screens
 {
@@ -63,6 +64,8 @@ namespace PianoCompanion.Screens
 				TryShowWarning(_rootSelector.Root == null ? "A chord needs a root" : "A chord needs a name");
 				return;
 			}
+			// A copy takes the name: the chord the service holds keeps its old one, by which the service finds it.
+			_chord = _chord.Transformed(_chord.Root, default(ChordService.Alts));
 			_chord.setShortName(_bladeName.Value.Trim());
 			_chord.IsCustom = true;
 			if (adding)

@@ -46,7 +46,7 @@ namespace PianoCompanion.Screens
 			var count = _root.Count;
 			OnChordSaved(chord);
 			OnChordChanged();
-			TryShowWarning("Chord added");
+			TryShowWarning(Textes.SuccessfullyAdded);
 			var str = new StringElement(String.Empty);
 			Task.Delay(50).ContinueWith((t) => this.BeginInvokeOnMainThread(() => {
 				_root[0].Elements.Insert(Math.Min(count - 1, _root[0].Elements.Count), str);
@@ -55,11 +55,11 @@ namespace PianoCompanion.Screens
 		private void Update(Chord chord) {
 			OnChordSaved(chord);
 			OnChordChanged();
-			TryShowWarning("Chord updated");
+			TryShowWarning(Textes.SuccessfullyUpdated);
 		}
 		private void Remove() {
 			OnChordRemoved();
-			TryShowWarning("Chord removed");
+			TryShowWarning(Textes.SuccessfullyRemoved);
 		}
 
 		private void OnChordSaved(Chord chord) {

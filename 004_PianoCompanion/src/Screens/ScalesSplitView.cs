@@ -7,7 +7,7 @@ using Foundation;
 
 namespace PianoCompanion.Screens
 {
-	public sealed class ScaleChordsSplitView : BaseSplitViewController
+	public sealed class ScaleChordsSplitView : BaseSplitViewController, IChordInfoContainer
 	{
 		public UIViewController DetailsViewController{
 			set { 
@@ -18,6 +18,12 @@ namespace PianoCompanion.Screens
 		public ScaleChordsSplitView() : base()
 		{
 		}
+
+		public Chord Chord { get; set; }
+		public Library Library { get; set; }
+		public LibraryItem LibraryItem { get; set; } = new LibraryItem(null, null);
+		public void UpdateLibraries(Library library) { Library = library; }
+		public void UpdateChord(Chord chord) { Chord = chord; }
 
 		protected override void Dispose(bool disposing)
 		{

@@ -88,7 +88,7 @@ namespace PianoCompanion.Screens
                 ShareItem(delegate {
                     if (_type == LibraryItemType.Chord)
                     {
-                        return new ChordInfo(SelectedChord);
+                        return new ChordInfo(this);
                     }
                     return new ScaleInfo(SelectedScale);
                 });

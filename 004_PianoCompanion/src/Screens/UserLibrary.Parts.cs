@@ -160,8 +160,10 @@ namespace PianoCompanion.Screens
             Refresh();
         }
 
+        /// <summary>Lists the items again, and gives the details the same list, so a row shows the item it names.</summary>
         void Refresh()
         {
+            _details.SetData(LibraryItem.Items.Cast<object>().ToArray());
             Root.Clear();
             Root.Add(new Section { LibraryItem.Items.Select((item, i) => (Element)new StringElement(item.Name, () => _details.Show(i))) });
             ReloadData();
@@ -205,13 +207,19 @@ namespace PianoCompanion.Screens
             Chords = new UserLibraryChords(_library, details);
         }
 
-        public sealed partial class UserLibrariesChordsDetails
+        public sealed partial class UserLibrariesChordsDetails : IChordInfoContainer
         {
             object[] _items;
             Func<UIViewController> _share;
 
             Chord SelectedChord { get; set; }
             Scale SelectedScale { get; set; }
+
+            public Chord Chord => SelectedChord;
+            public Library Library => _parent._library;
+            public LibraryItem LibraryItem { get; private set; }
+            public void UpdateLibraries(Library library) { }
+            public void UpdateChord(Chord chord) { SelectedChord = chord; }
 
             public UserLibrariesChordsDetails(UserLibrariesChordsSplitView parent) { _parent = parent; }
 
@@ -227,6 +235,7 @@ namespace PianoCompanion.Screens
                 LoadViewIfNeeded();
                 var item = (LibraryItem)_items[index];
                 _type = item.Type;
+                LibraryItem = item;
                 SelectedChord = item.Chord;
                 SelectedScale = item.Scale;
                 var info = _share();
@@ -245,14 +254,5 @@ namespace PianoCompanion.Screens
     {
         /// <summary>No art here: the background stays plain.</summary>
         public static void MakeGeneralBackgroudGradient(this UIView view) { }
-    }
-
-    public sealed partial class ChordInfo
-    {
-        public ChordInfo(Chord chord)
-        {
-            ChordItem = chord;
-            LibraryItem = new LibraryItem(chord.Name, chord);
-        }
     }
 }

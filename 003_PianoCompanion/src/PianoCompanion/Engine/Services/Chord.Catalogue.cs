@@ -34,6 +34,21 @@ namespace PianoCompanion.Engine.Services {
 			return rootNames [((pitchClass % 12) + 12) % 12];
 		}
 
+		string rootSpelling;
+
+		/// <summary>The root as this chord writes it: as spelled (C♯), else the usual name of its pitch class (D♭).</summary>
+		public string RootNoteName { get { return rootSpelling ?? RootName (note); } }
+
+		/// <summary>This chord with its root written as given (C♯ for D♭); the name and notes follow the spelling.</summary>
+		public Chord SpelledOn (string root)
+		{
+			var chord = (Chord)MemberwiseClone ();
+			chord.rootSpelling = root;
+			if (shortName.StartsWith (RootNoteName, StringComparison.Ordinal))
+				chord.shortName = root + shortName.Substring (RootNoteName.Length);
+			return chord;
+		}
+
 		public static string GetInversionString (int inversion)
 		{
 			return inversion == 0 ? "Root position" : inversion + (inversion == 1 ? "st" : inversion == 2 ? "nd" : inversion == 3 ? "rd" : "th") + " inversion";
@@ -53,16 +68,16 @@ namespace PianoCompanion.Engine.Services {
 
 		public string IntervalsString { get { return string.Join (" ", formula ?? new int[0]); } }
 
-		public string ChordGroupName { get { return Type == null ? "" : Type.Mode.ToString ().Replace ("Ninenths", "Ninths"); } }
+		public string ChordGroupName { get { return IsCustom ? "Other" : Type == null ? "" : Type.Mode.ToString ().Replace ("Ninenths", "Ninths"); } }
 
-		public string ChordGroupIntervalsString { get { return Type == null ? Name : Name + " (" + RootName (note) + " " + Type.Name + ")"; } }
+		public string ChordGroupIntervalsString { get { return Type == null ? Name : Name + " (" + RootNoteName + " " + Type.Name + ")"; } }
 
 		/// <summary>The notes spelled by degree: the letter counted from the root's, with the accidental that reaches the pitch.</summary>
 		public string NotesString {
 			get {
 				if (Type == null)
 					return string.Join (" ", Notes.Select (RootName));
-				string root = RootName (note);
+				string root = RootNoteName;
 				int letter = "CDEFGAB".IndexOf (root [0]);
 				return string.Join (" ", Type.Degrees.Split (' ').Select (d => {
 					int l = (letter + int.Parse (d.TrimStart ('♭', '♯')) - 1) % 7;

@@ -52,11 +52,11 @@ namespace PianoCompanion.Engine.Services {
 			return chord;
 		}
 
-		/// <summary>The chords on a root whose type the filter mode takes in.</summary>
+		/// <summary>The chords on a root whose type the filter mode takes in, the custom ones after the catalogue's.</summary>
 		public List<Chord> GetChords (int root, ChordsFilterMode mode)
 		{
 			return Enumerable.Range (0, Catalogue.Length).Where (i => (Catalogue [i].Mode & mode) != 0).Select (i => Build (root, i))
-				.Concat (allChords.Where (c => c.IsCustom && c.Root == root)).ToList ();
+				.Concat (allChords.Where (c => c.IsCustom && c.Root == root && c.TypeIndex >= 0 && (Catalogue [c.TypeIndex].Mode & mode) != 0)).ToList ();
 		}
 
 		/// <summary>Chords on every root whose name contains the text.</summary>

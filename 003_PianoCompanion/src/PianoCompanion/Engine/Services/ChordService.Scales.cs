@@ -13,5 +13,17 @@ namespace PianoCompanion.Engine.Services
 			var rest = service.Scales.Values.Where(o => !o.IsRemoved && !service.PopularScales.Contains(o)).OrderBy(o => o.Name);
 			scales.AddRange(service.PopularScales.Concat(rest).Select(o => o.At(root)));
 		}
+
+		/// <summary>The triads on the scale's degrees as chords, named and spelled as the scale writes them (C♯m, B°).</summary>
+		public List<Chord> GetChordsForScale(Scale scale)
+		{
+			return scale.Triads.Select(triad => {
+				var root = new string(triad.TakeWhile(c => "ABCDEFG♯♭".IndexOf(c) >= 0).ToArray());
+				int pitch = new[] { 9, 11, 0, 2, 4, 5, 7 }[root[0] - 'A'] + root.Count(c => c == '♯') - root.Count(c => c == '♭');
+				var chord = Build((pitch + 12) % 12, System.Array.IndexOf(new[] { "", "m", "°", "+" }, triad.Substring(root.Length))).SpelledOn(root);
+				chord.setShortName(triad);
+				return chord;
+			}).ToList();
+		}
 	}
 }

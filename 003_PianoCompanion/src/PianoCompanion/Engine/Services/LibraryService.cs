@@ -49,14 +49,15 @@ namespace PianoCompanion.Engine.Services
       foreach (var d in stored) {
         var library = new Library (d ["Name"] [0]);
         foreach (var key in d ["Chords"])
-          library.Items.Add (new LibraryItem (null, new Chord { Key = key }));
+          library.Items.Add (new LibraryItem (null, key.StartsWith ("{") ? JSONService.Deserialize<Chord> (key) : new Chord { Key = key }));
         _libraries.Add (library);
       }
     }
 
+    /// <summary>Keeps each library's chords: a catalogue chord by its key, a custom one whole (its name too).</summary>
     public void Save ()
     {
-      var stored = _libraries.Select (l => new Dictionary<string, string[]> { ["Name"] = new[] { l.Name }, ["Chords"] = l.Items.Where (i => i.Chord != null).Select (i => i.Chord.Key).ToArray () });
+      var stored = _libraries.Select (l => new Dictionary<string, string[]> { ["Name"] = new[] { l.Name }, ["Chords"] = l.Items.Where (i => i.Chord != null).Select (i => i.Chord.IsCustom ? JSONService.Serialize (i.Chord) : i.Chord.Key).ToArray () });
       System.IO.File.WriteAllText (Path, System.Text.Json.JsonSerializer.Serialize (stored));
     }
 
