@@ -132,6 +132,7 @@ namespace PianoCompanion.Tests
 			TextHost.Execute("tap Add");
 			AddCm7To("Jazz (0)", "Zed |");
 
+			Open(Folder()); // another folder in between: the libraries are read again from the file
 			Open(folder);
 			TextHost.Execute("tap Jazz (1)");
 			var screen = TextHost.Execute("tap Zed");
