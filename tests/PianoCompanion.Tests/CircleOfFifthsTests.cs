@@ -8,7 +8,7 @@ namespace PianoCompanion.Tests
 {
 	public class CircleOfFifthsTests
 	{
-		// The circle's centre is at (160, 384) in its view; the inner (minor) ring spans 95 to 160 from it, the outer (major) 160 to 180.
+		// The circle's view is a 380-pt square, its centre at (190, 190); the inner (minor) ring spans 95 to 160 from it, the outer (major) 160 to 180.
 		static string Open()
 		{
 			AppHost.Start();
@@ -34,14 +34,23 @@ namespace PianoCompanion.Tests
 		{
 			Open();
 
-			var screen = Touch(165, 214);
+			var screen = Touch(195, 20);
 			Assert.Contains("[Section] C Major\n", screen);
 			Assert.Contains("[UITableViewCell] C D E F G A B\n", screen);
-			screen = Touch(210, 230);
+			screen = Touch(240, 36);
 			Assert.Contains("[Section] G Major\n", screen);
 			Assert.Contains("[UITableViewCell] G A B C D E F♯\n", screen);
-			screen = Touch(155, 270);
+			screen = Touch(185, 76);
 			Assert.Contains("[UITableViewCell] A B C D E F G\n", screen);
+		}
+
+		[Fact]
+		public void TheWholeWheelLiesInTheView()
+		{
+			Open();
+
+			Assert.Contains("[UITableViewCell] A B C♯ D E F♯ G♯\n", Touch(360, 190));
+			Assert.Contains("[UITableViewCell] E♭ F G A♭ B♭ C D\n", Touch(20, 190));
 		}
 
 		[Fact]
@@ -61,13 +70,13 @@ namespace PianoCompanion.Tests
 		public void TouchesOffTheRingsSelectNothing()
 		{
 			var screen = Open();
-			Assert.DoesNotContain("[Section]", Touch(160, 384));
-			Assert.DoesNotContain("[Section]", Touch(160, 10));
+			Assert.DoesNotContain("[Section]", Touch(190, 190));
+			Assert.DoesNotContain("[Section]", Touch(190, 5));
 
-			Touch(165, 214);
-			screen = Touch(160, 384);
+			Touch(195, 20);
+			screen = Touch(190, 190);
 			Assert.Single(screen.Split('\n'), l => l.Contains("[Section] ") && l.Contains("Major"));
-			Assert.Contains("[Section] C Major\n", Touch(300, 700));
+			Assert.Contains("[Section] C Major\n", Touch(370, 370));
 		}
 
 		[Fact]

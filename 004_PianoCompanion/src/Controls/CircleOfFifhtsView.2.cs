@@ -15,6 +15,11 @@ namespace PianoCompanion.Controls {
 
         bool _doubleNotation;
 
+        /// <summary>Side of the square the circle needs: the outer ring's diameter and the wheel image's 10-pt margins.</summary>
+        public nfloat ContentSizeSquare() {
+            return 2 * (R3 + 10);
+        }
+
         /// <summary>The key of a segment: 0–23 the outer ring (major), 36–59 the inner (minor); none for -1.</summary>
         public sealed class SelectedEventArgs : EventArgs {
             public bool IsMajor { get; set; }

@@ -91,7 +91,7 @@ namespace PianoCompanion.Screens
 			NavigationItem.Title = "Circle of Fifths & Fourths";
 			_scaleService = Container.Instance.Get<Engine.Services.ScaleService>();
 			_container = new ScalesSplitView(UserInterfaceIdiomIsPhone) { DetailsViewController = new ScaleInfo() };
-			_container.LeftViewController = new UIViewController();
+			_container.LeftViewController = new UIViewController { View = new UIScrollView() };
 			AddChildViewController(_container);
 			View.AddSubview(_container.View);
 			circleView = new CircleOfFifhtsView();
@@ -132,7 +132,8 @@ namespace PianoCompanion.Screens
 		private void UpdateLayout()
 		{
 			_container.View.Frame = View.Bounds;
-			circleView.Frame = _container.LeftViewController.View.Bounds;
+			circleView.Frame = new CGRect(0, 0, circleView.ContentSizeSquare(), circleView.ContentSizeSquare());
+			((UIScrollView)_container.LeftViewController.View).ContentSize = circleView.Frame.Size;
 		}
 
         #region Memory Management
