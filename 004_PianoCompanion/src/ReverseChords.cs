@@ -28,6 +28,7 @@ namespace PianoCompanion
         private UIActionSheet optionsSheet;
         private bool _selectMode;
         private Action<Chord> _chordSelected;
+        private Throttle<Chord> _refreshChordsThrottle;
         private readonly SortedSet<int> _keysDown = new SortedSet<int>();
 
         public Action<Chord> ChordSelected
@@ -140,17 +141,27 @@ namespace PianoCompanion
                 NavigationItem.LeftBarButtonItems[0].Clicked += UndoButtonHandler;
             }
 
+            _refreshChordsThrottle = new Throttle<Chord>(TimeSpan.FromMilliseconds(500));
+            _refreshChordsThrottle.Execute += (chord) =>
+            {
+                RefreshChords(chord);
+            };
+
             _container = new ChordsSplitView(IsIphone);
 
             _chordsFilter = new ChordsFilter();
             _vcPiano = new VCPiano();
-            _vcPiano.KeyPressed += PianoKeyPressedHandler;
+            _vcPiano.PianoKeyPressed += PianoKeyPressedHandler;
 
             _chordChooser = new ChordChooser(_chordsFilter, _vcPiano);
             _chordChooser.SelectionChanged += HandleNoteChanged;
 
             if (InSplitController)
             {
+                _container.PianoViewController = this._vcPiano;
+                _container.FilterControl = _chordsFilter;
+                _container.ControlsRows = 4;
+                _container.MiddlePanelNavController.BaseViewList.Add(_chordChooser);
                 _container.Chord = new Chord();
                 _container.LibraryItem = new LibraryItem(null, null);
                 _container.DetailsViewController = new ChordInfo(_container);
@@ -181,7 +192,7 @@ namespace PianoCompanion
         }
         private void StrictSearchTouchDownHandler(object sender, EventArgs e)
         {
-            optionsSheet.ShowFromRect(new CGRect(View.Bounds.Width - 150, 5, 150, 30), View, true);
+            optionsSheet.ShowFromRect(new CGRect((nfloat)(Workspace.Instance.Context.MetricUtils.ScreenWidth - 150), 5, 150, 30), View, true);
         }
         public sealed override void ViewDidLayoutSubviews()
         {
@@ -196,17 +207,19 @@ namespace PianoCompanion
         {
             if (!_keysDown.Remove(noteId))
                 _keysDown.Add(noteId);
-            RefreshChords();
+            _refreshChordsThrottle.Start();
         }
 
-        /// <summary>A MIDI keyboard's key: MIDI note 48 is the keyboard's first key.</summary>
+        /// <summary>A MIDI keyboard's key, while the screen shows: MIDI note 48 is the keyboard's first key. It sounds and lights as a key touched.</summary>
         private void MidiNoteChanged(object sender, NoteChangedEventArgs e)
         {
+            if (View.Window == null) return;
+            _vcPiano.HandleMidiKey(e.MidiCode - 48, e.IsOn);
             if (e.IsOn)
                 _keysDown.Add(e.MidiCode - 48);
             else
                 _keysDown.Remove(e.MidiCode - 48);
-            RefreshChords();
+            _refreshChordsThrottle.Start();
         }
 
         private void HandleNoteChanged(object sender, NoteChangedEventArgs e)
@@ -231,6 +244,10 @@ namespace PianoCompanion
 
         public sealed override void UnbindEvents()
         {
+            if (_refreshChordsThrottle != null)
+            {
+                _refreshChordsThrottle.Execute = null;
+            }
             Container.Instance.Get<MidiKeyboardService>().NoteChanged -= MidiNoteChanged;
         }
         private void UpdateLayout()

@@ -11,13 +11,17 @@ namespace PianoCompanion.Tests
 	public class ReverseChordsTests
 	{
 		// The reverse lookup's keyboard comes first in the print while no details show: white keys C D E F G A B C…, black C♯ D♯ F♯ G♯ B♭…
-		const string C = "tap assets/Key_White_0.png", E = "tap assets/Key_White_0.png#3", G = "tap assets/Key_White_0.png#5", Bb = "tap assets/Key_Black_0.png#5";
+		// A pressed key prints "(selected)", so the keys still up are counted: E after C, G after C and E.
+		const string C = "tap assets/Key_White_0.png", E = "tap assets/Key_White_0.png#2", G = "tap assets/Key_White_0.png#3", Bb = "tap assets/Key_Black_0.png#5";
 
 		static string Open()
 		{
 			AppHost.Start();
 			return TextHost.Execute("tap Reverse Chord Lookup");
 		}
+
+		// The numbers of the keys shown pressed (key 0 is C3, MIDI 48), in the keyboard's print order.
+		static IEnumerable<int> Pressed(string screen) => screen.Split('\n').Where(l => l.Contains("[PianoKey]")).Select((l, i) => l.EndsWith("(selected)") ? i : -1).Where(i => i >= 0);
 
 		static List<string> Rows(string screen) => screen.Split('\n').Where(l => l.Contains("[UITableViewCell]")).Select(l => l.Trim().Substring("[UITableViewCell] ".Length)).ToList();
 
@@ -46,7 +50,7 @@ namespace PianoCompanion.Tests
 			Assert.Contains("Am7 | A C E G", Rows(screen));
 
 			Assert.Equal("C7 | C E G B♭", Rows(TextHost.Execute(Bb))[0]);
-			Assert.Equal("C | C E G", Rows(TextHost.Execute(Bb))[0]);
+			Assert.Equal("C | C E G", Rows(TextHost.Execute("tap assets/Key_Black_0.png (selected)"))[0]);
 			TextHost.Execute("tap Search options");
 			Assert.Equal(new[] { "C | C E G" }, Rows(TextHost.Execute("tap Strict search")));
 			Assert.Empty(Rows(TextHost.Execute("tap ic_undo.png")));
@@ -59,7 +63,7 @@ namespace PianoCompanion.Tests
 			var screen = TextHost.Execute(C);
 			Assert.Empty(Rows(screen));
 			TextHost.Execute("tap assets/Key_Black_0.png");
-			screen = TextHost.Execute("tap assets/Key_White_0.png#2");
+			screen = TextHost.Execute("tap assets/Key_White_0.png");
 			Assert.Empty(Rows(screen));
 			Assert.DoesNotContain("!", screen);
 		}
@@ -84,13 +88,30 @@ namespace PianoCompanion.Tests
 		}
 
 		[Fact]
-		public void MidiKeyboardPressesAndReleasesKeys()
+		public void ExactlyThePressedKeysShowPressed()
 		{
 			Open();
-			TextHost.Execute("midi 90 3C 64");
+			TextHost.Execute(C);
+			TextHost.Execute("tap assets/Key_White_0.png#9");
+			Assert.Equal(new[] { 0, 16, 19 }, Pressed(TextHost.Execute("midi 90 43 64")));
+			Assert.Equal(new[] { 0, 16 }, Pressed(TextHost.Execute("midi 80 43 00")));
+			Assert.Equal(new[] { 0, 16 }, Pressed(TextHost.Execute("show")));
+			Assert.Empty(Pressed(TextHost.Execute("tap ic_undo.png")));
+		}
+
+		[Fact]
+		public void MidiKeyboardPressesAndReleasesKeysAndIsHeard()
+		{
+			Open();
+			var screen = TextHost.Execute("midi 90 3C 64");
+			Assert.Contains("♪ on 60 100", screen);
+			Assert.Contains("♪ off 60", screen);
 			TextHost.Execute("midi 90 40 64");
 			Assert.Equal("C | C E G", Rows(TextHost.Execute("midi 90 43 64"))[0]);
+			Assert.Equal("C | C E G", Rows(TextHost.Execute("midi B0 40 7F"))[0]);
 			Assert.Equal("Em | E G B", Rows(TextHost.Execute("midi 80 3C 00"))[0]);
+			TextHost.Execute("back");
+			Assert.DoesNotContain("♪", TextHost.Execute("midi 90 3C 64"));
 		}
 
 		[Fact]
@@ -102,6 +123,8 @@ namespace PianoCompanion.Tests
 			TextHost.Execute("midi 91 3C 64");
 			TextHost.Execute("midi 90 3C 00");
 			TextHost.Execute("midi 80 3C 40");
+			TextHost.Execute("midi B0 40 7F");
+			Assert.DoesNotContain("!", TextHost.Execute("midi FE"));
 
 			Assert.Equal(new[] { true, false, false }, events.Select(e => e.IsOn));
 			Assert.All(events, e => Assert.Equal(60, e.MidiCode));

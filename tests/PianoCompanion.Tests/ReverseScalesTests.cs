@@ -19,12 +19,12 @@ namespace PianoCompanion.Tests
 			return TextHost.Execute("tap Reverse Scale Lookup");
 		}
 
-		// C, E, G of the second octave (the lowest key answers a press twice).
+		// C, E, G of the second octave (keys 12, 16, 19); a pressed key prints "(selected)", so the keys still up are counted.
 		static string PressCEG()
 		{
 			TextHost.Execute(White + 8);
-			TextHost.Execute(White + 10);
-			return TextHost.Execute(White + 12);
+			TextHost.Execute(White + 9);
+			return TextHost.Execute(White + 10);
 		}
 
 		static string[] Rows(string screen) => screen.Split('\n').Where(l => l.Contains("[UITableViewCell]") && l.Contains(" | ")).Select(l => l.Trim().Substring(18)).ToArray();
@@ -33,7 +33,9 @@ namespace PianoCompanion.Tests
 		public void PressedKeysListTheScalesHoldingThemAndAnotherKeyNarrowsIt()
 		{
 			Open();
-			var rows = Rows(PressCEG());
+			var screen = PressCEG();
+			Assert.Equal(new[] { 12, 16, 19 }, screen.Split('\n').Where(l => l.Contains("[PianoKey]")).Select((l, i) => l.EndsWith("(selected)") ? i : -1).Where(i => i >= 0));
+			var rows = Rows(screen);
 			Assert.Contains("C Major | C D E F G A B", rows);
 			Assert.Contains("G Major | G A B C D E F♯", rows);
 			Assert.Contains("F Major | F G A B♭ C D E", rows);
@@ -114,6 +116,10 @@ namespace PianoCompanion.Tests
 			throttle.Parameter = 2;
 			Assert.Empty(runs);
 			Assert.True(SpinWait.SpinUntil(() => !runs.IsEmpty, 5000));
+			Thread.Sleep(200);
+			Assert.Equal(new[] { 2 }, runs);
+			throttle.Parameter = 3;
+			throttle.Dispose();
 			Thread.Sleep(200);
 			Assert.Equal(new[] { 2 }, runs);
 		}

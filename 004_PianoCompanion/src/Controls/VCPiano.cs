@@ -44,11 +44,14 @@ namespace PianoCompanion.Controls
         private bool _fit, _touchToPlayChord, _touchMoved;
         private PianoKeyPressed _keyPressed;
 
+        /// <summary>Lights exactly these keys (by their number, Tag), also after the keys are laid out again.</summary>
         public List<int> SelectedNotes
         {
             set
             {
+                this.selectedNotes = value;
                 this.ClearNotes();
+                if (this.keys != null) foreach (var key in this.keys) key.IsPressed(false, true);
                 this.ShowScale(new PianoCompanion.Engine.Services.Scale("Piano Tones Selection"), value.ToArray(), value.Select(v =>
                 {
                     return v % 12;
@@ -400,6 +403,7 @@ namespace PianoCompanion.Controls
             this.loadView();
             if (this._shownChord != null) this.ShowChord(this._shownChord);
             if (this._shownScale != null) this.ShowScale(this._shownScale);
+            if (this.selectedNotes != null) this.SelectedNotes = this.selectedNotes;
         }
 
         // The chord or scale last shown, lit again on the keys each layout builds anew.
@@ -539,7 +543,7 @@ namespace PianoCompanion.Controls
                 foreach (var key in this.keys)
                 {
                     if (!key.Enabled) continue;
-                    if ((int)key.Tag % 12 == note)
+                    if ((int)key.Tag % 12 == note || (int)key.Tag == note)
                     {
                         key.IsPressed(true, false);
                         if (degrees != null && key.Type == PianoKeyType.WhiteKey) this.AddCircleForNote(key, scale == null ? Chord.NOTE_NAMES[note] : Scale.INTERVALS_NAMES[(degrees[n] % 12) == 6 ? (note < 6 ? 0 : 1) : 0][intervals[n]], degrees[n]);
@@ -803,7 +807,7 @@ namespace PianoCompanion.Controls
 					if (keyPress)
 					{
 						key.IsPressed(true, false);
-						PianoSounds.PlayMidiNote((int)key.Tag);
+						PianoSounds.PlayNote((int)key.Tag);
 					}else
 						key.IsPressed(false, true);
 						break;

@@ -178,11 +178,15 @@ namespace PianoCompanion.Helper
 		{
 			foreach (var packet in e.Packets)
 			{
+				// Only note-on (0x9n) and note-off (0x8n) messages change a key (a note-on of velocity 0
+				// releases it); others, such as the sustain pedal or active sensing, are ignored.
+				var status = packet.Bytes.Length < 3 ? 0 : packet.Bytes[0] & 0xF0;
+				if (status != 0x80 && status != 0x90)
+					continue;
 				// The second byte is read as the MIDI note number. Subtracting 21 maps note 21,
-				// the lowest piano key, to 0, so middle C (60) becomes 39. Each packet must carry
-				// at least two bytes.
+				// the lowest piano key, to 0, so middle C (60) becomes 39.
 				var k = packet.Bytes[1] - 21;
-				OnNoteChanged(new NoteChangedEventArgs(k, packet.Bytes[1], packet.Bytes[2], (packet.Bytes[0] & 0xF0) == 0x90 && packet.Bytes[2] > 0));
+				OnNoteChanged(new NoteChangedEventArgs(k, packet.Bytes[1], packet.Bytes[2], status == 0x90 && packet.Bytes[2] > 0));
 			}
 		}
 		#endregion

@@ -3,6 +3,7 @@ using PianoCompanion.Engine.Services;
 using PianoCompanion.Helper;
 using Zendelix.Services;
 using System;
+using System.Collections.Generic;
 using MTSplitViewLib;
 
 namespace PianoCompanion.Screens
@@ -38,6 +39,12 @@ namespace PianoCompanion.Screens
         public Chord SelectedChord { get { return null; } }
         public bool InSplitViewController { get { return true; } }
         public PianoCompanion.Controls.ChordChooser ChordChooser { get; set; }
+        public PianoCompanion.Controls.VCPiano PianoViewController { get; set; }
+        public PianoCompanion.Controls.ChordsFilter FilterControl { get; set; }
+        public int ControlsRows { get; set; }
+        /// <summary>The middle panel: the views it lists, under the filter and the keyboard.</summary>
+        public PanelNavController MiddlePanelNavController { get; } = new PanelNavController();
+        public sealed class PanelNavController { public List<PianoCompanion.Controls.ChordChooser> BaseViewList { get; } = new List<PianoCompanion.Controls.ChordChooser>(); }
 
         public Chord Chord { get; set; }
         public Library Library { get; set; }

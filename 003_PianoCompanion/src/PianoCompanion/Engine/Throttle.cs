@@ -1,6 +1,8 @@
 /*
- * Throttle runs an Action<T> with the latest Parameter once the timeout (ms, default 300) has passed
- * since the parameter was last set: earlier values within that time are dropped. Dispose stops it.
+ * Throttle runs its action (Execute) with the latest Parameter once the timeout (ms, default 300) has
+ * passed since Start was last called: a call within that time starts the timer again, so earlier
+ * values are dropped. The action runs on the thread that called Start when it has a
+ * SynchronizationContext (the main thread), else on the timer's thread. Dispose stops it.
  */
 using System;
 using PianoCompanion.Engine.Services;
@@ -8,7 +10,6 @@ using Zendelix.Services;
 using Zendelix.Dto;
 using Zendelix.Engine;
 using System.Threading;
-using System.Threading.Tasks;
 using Zendelix.Util;
 
 namespace PianoCompanion.Engine
@@ -17,35 +18,52 @@ namespace PianoCompanion.Engine
     {
         private System.Timers.Timer _timer;
         private Action<T> _action;
-        private ManualResetEvent _flag;
-
-        private readonly double _timeout;
+        private SynchronizationContext _context;
         private T _parameter;
-        private int _calls;
 
         public Throttle(Action<T> action, double timeout = 300)
         {
             _action = action;
-            _timeout = timeout;
+            _timer = new System.Timers.Timer(timeout) { AutoReset = false };
+            _timer.Elapsed += HandleElapsed;
         }
+
+        public Throttle(TimeSpan timeout) : this(null, timeout.TotalMilliseconds)
+        {
+        }
+
+        public Action<T> Execute { get { return _action; } set { _action = value; } }
 
         public T Parameter { set { _parameter = value; Start(); } }
 
         private void HandleElapsed(object sender, System.Timers.ElapsedEventArgs e)
         {
+            var context = Interlocked.Exchange(ref _context, null);
+            SendOrPostCallback run = state =>
+            {
+                _action?.Invoke(_parameter);
+                context?.OperationCompleted();
+            };
+            if (context != null)
+                context.Post(run, null);
+            else
+                run(null);
         }
 
-        public async void Start()
+        /// <summary>(Re)starts the timer; the context it runs the action on counts it as a pending operation meanwhile.</summary>
+        public void Start()
         {
-            var call = Interlocked.Increment(ref _calls);
-            await Task.Delay(TimeSpan.FromMilliseconds(_timeout));
-            if (call == _calls && _action != null)
-                _action(_parameter);
+            _timer.Stop();
+            if (_context == null && (_context = SynchronizationContext.Current) != null)
+                _context.OperationStarted();
+            _timer.Start();
         }
 
         public void Dispose()
         {
             _action = null;
+            _timer.Dispose();
+            Interlocked.Exchange(ref _context, null)?.OperationCompleted();
         }
     }
 }
