@@ -121,7 +121,7 @@ namespace PianoCompanion.Tests
 			Assert.Contains("[UITableViewCell] Em13 | E G B D F♯ C♯\n        [UITableViewCell] More\n", dialog);
 			Assert.Contains("Name: E11 (E dominant eleventh)", TextHost.Execute("tap E11"));
 			TextHost.Execute("tap Find chord");
-			Assert.StartsWith("Main_Chords\n", TextHost.Execute("tap More"));
+			Assert.StartsWith("Chords Dictionary\n", TextHost.Execute("tap More"));
 		}
 
 		[Fact]
