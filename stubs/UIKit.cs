@@ -402,6 +402,7 @@ namespace UIKit
 		public UIImageView () { UserInteractionEnabled = false; }
 		public UIImageView (UIImage image) : this () { Image = image; }
 		public UIImage Image { get; set; }
+		internal override string PrintText => Image?.Name ?? base.PrintText;
 	}
 
 	public class UIActivityIndicatorView : UIView

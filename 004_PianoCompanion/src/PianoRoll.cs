@@ -72,6 +72,11 @@ namespace PianoCompanion
 			this._pianoScroll.CaretPositionChanged += OnPianoScrollPositionChanged;
 			this._pianoView = this._pianoScroll.PianoView;
 			this._pianoView.NoteStateObserver.Subscribe (this);
+			// The key images, as the screen's interface file names them.
+			this._pianoView.WhitePianoKeyImage = "Images/white_key";
+			this._pianoView.WhitePianoKeyImagePressed = "Images/white_key_pressed";
+			this._pianoView.BlackPianoKeyImage = "Images/black_key";
+			this._pianoView.BlackPianoKeyImagePressed = "Images/black_key_pressed";
 			View.AddSubview (this._pianoScroll);
 
 			AddButton ("-", OnMinusTapped);
@@ -171,6 +176,16 @@ namespace PianoCompanion
 			var path = Path.Combine (Environment.GetFolderPath (Environment.SpecialFolder.MyDocuments), "Recording.mid");
 			MidiService.ExportMidi (path, events);
 			Alert ("Exported", path);
+		}
+
+		/// <summary>
+		/// Leaving the screen stops the preview, which releases the keys it sounds.
+		/// </summary>
+		[MethodImpl (MethodImplOptions.NoInlining)]
+		public sealed override void ViewWillDisappear (bool animated)
+		{
+			base.ViewWillDisappear (animated);
+			this._noteRecorder.StopPreview ();
 		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)]

@@ -195,6 +195,50 @@ namespace PianoCompanion.Tests
 			Assert.False(File.Exists(Path.Combine(TextHost.DataFolder, "Documents", "Recording.mid")));
 		}
 
+		// The screen with the app's own player, whose notes print as ♪ lines.
+		static PianoRoll Sounding()
+		{
+			AppHost.Start();
+			TextHost.Execute("tap Piano");
+			return (PianoRoll)((UINavigationController)UIApplication.SharedApplication.KeyWindow.RootViewController).TopViewController;
+		}
+
+		[Fact]
+		public void StoppingAPreviewReleasesTheKeysItSoundsAndTheKeysShowTheirImages()
+		{
+			var roll = Sounding();
+			var c4 = Touch(Key(roll, 60));
+			TextHost.Execute("tap Record");
+			var screen = TextHost.Execute(c4);
+			Assert.Single(Regex.Matches(screen, @"\[PianoKeyView\] Images/white_key_pressed\n"));
+			Assert.Equal(36, Regex.Matches(screen, @"\[PianoKeyView\] Images/black_key\n").Count);
+			Assert.DoesNotContain("pressed", TextHost.Execute("release"));
+
+			Assert.Contains("♪ on 60 100\n", TextHost.Execute("tap Preview"));
+			Assert.StartsWith("♪ off 60\nPiano", TextHost.Execute("tap Stop"));
+			Assert.StartsWith("♪ on 60 100\n", TextHost.Execute(c4));
+			TextHost.Execute("release");
+			TextHost.Execute("tap Preview");
+			Assert.StartsWith("♪ off 60\n♪ on 60 100\n", TextHost.Execute("tap Preview"));
+			Assert.StartsWith("♪ off 60\n", TextHost.Execute("tap Record"));
+			TextHost.Execute(c4);
+			TextHost.Execute("release");
+			TextHost.Execute("tap Preview");
+			Assert.StartsWith("♪ off 60\n", TextHost.Execute("back"));
+		}
+
+		[Fact]
+		public void ExportEndsAHeldNote()
+		{
+			var roll = Sounding();
+			TextHost.Execute("tap Record");
+			TextHost.Execute(Touch(Key(roll, 60)));
+			TextHost.Execute("tap Export");
+			var events = new Package.MidiFile(Path.Combine(TextHost.DataFolder, "Documents", "Recording.mid"), true).Events[0];
+			Assert.Equal(new[] { (Package.MidiCommandCode.NoteOn, 60, 1920L), (Package.MidiCommandCode.NoteOff, 60, 3840L) },
+				events.OfType<Package.NoteEvent>().Select(e => (e.CommandCode, e.NoteNumber, e.AbsoluteTime)));
+		}
+
 		[Fact]
 		public void PlayerRoutesNoteOnsAndNoteOffsOfAnyChannelAndDropsOtherMessages()
 		{

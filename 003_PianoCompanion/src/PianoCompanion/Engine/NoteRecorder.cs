@@ -17,7 +17,8 @@ namespace PianoCompanion.Engine
     /// read the notes as a freshly built, time-ordered list. Adding or removing items in that list
     /// leaves the recording itself unchanged. Times are ticks from the start of the recording, at
     /// TicksPerQuarterNote and 120 beats a minute. The preview raises NotePlayed for each note at
-    /// its time after the preview's start, from a run-loop timer.
+    /// its time after the preview's start, from a run-loop timer; stopping it releases the notes it
+    /// left sounding. A take ends with the notes still held released.
     /// </summary>
     public sealed class NoteRecorder : IDisposable
     {
@@ -29,6 +30,7 @@ namespace PianoCompanion.Engine
 
         private List<MidiEventDto> _recordedNotes = new List<MidiEventDto>();
         private Queue<MidiEventDto> _playQueue = new Queue<MidiEventDto>();
+        private readonly HashSet<int> _sounding = new HashSet<int>();
         private bool _isRecording;
         private bool _isPlaying;
 
@@ -55,6 +57,9 @@ namespace PianoCompanion.Engine
 
         public void StopRecording()
         {
+            if (_isRecording)
+                foreach (var held in _recordedNotes.GroupBy(n => n.Note).Select(g => g.Last()).Where(n => n.Code == 0x90 && n.Velocity > 0).ToList())
+                    Note(0x80, (byte)held.Note, 0);
             _isRecording = false;
         }
 
@@ -78,6 +83,11 @@ namespace PianoCompanion.Engine
             DisposeTimer();
             _playQueue.Clear();
             _isPlaying = false;
+            foreach (var note in _sounding.ToList())
+            {
+                _sounding.Remove(note);
+                NotePlayed?.Invoke(0x80, note, 0);
+            }
         }
 
         /// <summary>
@@ -138,6 +148,10 @@ namespace PianoCompanion.Engine
             while (_playQueue.Count > 0 && _playQueue.Peek().Time <= Ticks)
             {
                 var n = _playQueue.Dequeue();
+                if (n.Code == 0x90 && n.Velocity > 0)
+                    _sounding.Add(n.Note);
+                else
+                    _sounding.Remove(n.Note);
                 NotePlayed?.Invoke(n.Code, n.Note, n.Velocity ?? 0);
             }
             if (_playQueue.Count == 0)
