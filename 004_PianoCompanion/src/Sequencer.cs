@@ -108,10 +108,12 @@ namespace PianoCompanion
                 {
                     _trackItemStarts[i] = beat * 60 / tempoBPM;
                     var notes = _itemNotes[i] = _player.NotesOf(items[i]);
-                    for (int r = 0; r < Math.Max(items[i].Repeats, 1); r++, beat += items[i].Duration)
+                    // Each strike lasts the item's note value (a quarter is a beat) times its duration.
+                    double strike = items[i].Duration * 4.0 / items[i].Measure.NoteCount;
+                    for (int r = 0; r < Math.Max(items[i].Repeats, 1); r++, beat += strike)
                         for (int n = 0; n < notes.Length; n++)
                         {
-                            double length = _player.Arpeggio ? (double)items[i].Duration / notes.Length : items[i].Duration;
+                            double length = _player.Arpeggio ? strike / notes.Length : strike;
                             music.AddMidiNoteEvent(beat + (_player.Arpeggio ? n * length : 0), new MidiNoteMessage(0, (byte)notes[n], 100, 0, (float)length));
                         }
                 }

@@ -77,16 +77,23 @@ namespace PianoCompanion.Tests
 		}
 
 		[Fact]
-		public void BackgroundWithAnUnsavedSongSavesNothingAndRequestsNoTask()
+		public void BackgroundWithAnUnsavedSongSavesNothingAndRequestsNoTaskUntilItIsSaved()
 		{
 			var folder = NewFolder();
 			AppHost.Start(folder);
 			ConsoleOnlyBackgroundWork.Pizzas = new[] { 7 };
-			MainMenu().HasUnsavedSong = true;
+			TextHost.Execute("tap Chord Progressions");
+			TextHost.Execute("tap Patterns");
+			TextHost.Execute("tap I–IV–V–I: C F G C");
 
-			var output = TextHost.Execute("background");
-
-			Assert.DoesNotContain("background task", output);
+			Assert.DoesNotContain("background task", TextHost.Execute("background"));
+			TextHost.Execute("foreground");
+			TextHost.Execute("tap Chord Progressions");
+			TextHost.Execute("tap Save");
+			TextHost.Execute("tap New");
+			TextHost.Execute("type Verse");
+			TextHost.Execute("tap Save");
+			Assert.Contains("background task 1 begun", TextHost.Execute("background"));
 			AppHost.Start(folder);
 			Assert.Empty(SongLibrary.CurrentGroup.Pizzas);
 		}

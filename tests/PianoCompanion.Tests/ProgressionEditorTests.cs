@@ -43,18 +43,18 @@ namespace PianoCompanion.Tests
 		}
 
 		[Fact]
-		public void PatternsFillTheTrackInTheCurrentKey()
+		public void PatternsListEachInItsModeAndFillTheTrackOnTheKeysRoot()
 		{
 			Open();
 			var patterns = TextHost.Execute("tap Patterns");
-			Assert.Contains("[Section] In C Major", patterns);
-			Assert.Single(Regex.Matches(patterns, "I–IV–V–I:"));
+			Assert.Matches(@"\[Section\] In C Ionian\n(.*\n){13}.*\[Section\] In C Aeolian\n(.*\n){12}.*\[Section\] In C Dorian\n(.*\n){4}.*\[Section\] In C Lydian\n", patterns);
+			Assert.Equal(31, Regex.Matches(patterns, @"\[UITableViewCell\] \S+: ").Count);
 			Assert.Equal("C F G C", Chords(TextHost.Execute("tap I–IV–V–I")));
-			Assert.Equal("Dm G C", Chords(Fill("ii–V–I: Dm G C")));
+			Assert.Equal("Cm Fm Gm Cm", Chords(Fill("i–iv–v–i: Cm Fm Gm Cm")));
 
 			TextHost.Execute("tap Key");
 			TextHost.Execute("tap A");
-			Assert.Equal("A D E A", Chords(Fill("I–IV–V–I")));
+			Assert.Equal("Am Bm Em Am", Chords(Fill("i–ii–v–i: Am Bm Em Am")));
 		}
 
 		[Fact]
@@ -66,6 +66,8 @@ namespace PianoCompanion.Tests
 			var screen = TextHost.Execute("tap G");
 			Assert.Equal("G C D G", Chords(screen));
 			Assert.Contains("Key: G Major", screen);
+			TextHost.Execute("tap Key");
+			Assert.Contains("Key: E♭ Major", TextHost.Execute("tap E♭"));
 		}
 
 		[Fact]
@@ -127,6 +129,10 @@ namespace PianoCompanion.Tests
 			Assert.Equal("", Chords(screen));
 			Assert.Equal((0, null), (TrackManager.Track.Count, TrackManager.Track.TrackItem));
 			Assert.Null(Split.RightViewController);
+			TextHost.Execute("tap Copy");
+			screen = TextHost.Execute("tap Copy chords");
+			Assert.DoesNotContain("! ", screen);
+			Assert.Equal("", Chords(screen));
 		}
 
 		[Fact]

@@ -62,18 +62,36 @@ namespace PianoCompanion.Tests
 			Open("F");
 			TextHost.Execute("tap B♭");
 			var screen = TextHost.Execute("tap +");
-			Assert.Matches("Note length .*\n *.UILabel. 3\n(.*\n){3}.*Note count\n *.UILabel. 2\n", screen);
+			Assert.Matches("Note length .*\n *.UILabel. 3\n(.*\n){3}.*Note count\n *.UILabel. 1\n", screen);
 			Assert.Equal(2, TrackManager.Track.Items[1].Measure.NoteCount);
 			screen = TextHost.Execute("tap +#2");
-			Assert.Matches("Note length .*\n *.UILabel. 2\n(.*\n){3}.*Note count\n *.UILabel. 3\n", screen);
-			Assert.Equal(3, TrackManager.Track.Items[1].Measure.NoteCount);
+			Assert.Matches("Note length .*\n *.UILabel. 3\n(.*\n){3}.*Note count\n *.UILabel. 2\n", screen);
+			Assert.Equal((2, 2), (TrackManager.Track.Items[1].Measure.NoteCount, TrackManager.Track.Items[1].Repeats));
 			screen = TextHost.Execute("tap ♯");
 			Assert.Contains("[Section] ♯\n", screen);
 			Assert.Contains("[UILabel] A♯\n", screen);
+			Assert.Contains("[StaffView] A♯ C𝄪 E♯\n", screen);
 			Assert.Equal(ChordAccidentalChangeEnum.Sharp, TrackManager.Track.Items[1].ChordAccidentalChange);
 			TextHost.Execute("tap Chart");
 			TextHost.Execute("tap C | C E G");
 			Assert.Equal("F C C F", Track());
+		}
+
+		[Fact]
+		public void ACopyHasAChordOfItsOwn()
+		{
+			Open("F");
+			string names() => string.Join(" ", TrackManager.Track.Items.Select(i => i.Chord.FullName));
+			TextHost.Execute("tap Copy");
+			TextHost.Execute("tap + #1");
+			TextHost.Execute("tap Copy chords");
+			TextHost.Execute("tap B♭#2");
+			TextHost.Execute("tap ♯");
+			Assert.Equal("F B♭ C F F A♯", names());
+			TextHost.Execute("tap A♯#2");
+			TextHost.Execute("tap Remove from Track");
+			Assert.Equal("F B♭ C F F", names());
+			Assert.Equal(5, TrackManager.Track.Items.Select(i => i.Item.Chord).Distinct().Count());
 		}
 
 		[Fact]
@@ -107,6 +125,8 @@ namespace PianoCompanion.Tests
 			Assert.Equal(5, item.Octave);
 			Assert.Contains("[StaffView] F G A B C D E\n", screen);
 			Assert.Contains("Scale: F Lydian\n", screen);
+			Assert.Contains("♪ on 77 100 at 0.500s\n", TextHost.Execute("tap Play"));
+			TextHost.Execute("tap Stop");
 
 			TextHost.Execute("tap G");
 			screen = TextHost.Execute("tap Common chords");

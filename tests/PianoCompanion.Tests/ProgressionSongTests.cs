@@ -24,19 +24,40 @@ namespace PianoCompanion.Tests
 		static string Chords(string screen) =>
 			string.Join(" ", Regex.Matches(screen, @"\[TrackCollectionCell\][^\n]*\n\s+\[UILabel\] (\S+)").Select(m => m.Groups[1].Value));
 
-		static string Save()
+		static string Save(string name = "Untitled")
 		{
 			TextHost.Execute("tap Save");
-			return TextHost.Execute("tap New");
+			TextHost.Execute("tap New");
+			TextHost.Execute("type " + name);
+			return TextHost.Execute("tap Save");
 		}
 
 		[Fact]
-		public void NewSavesTheTrackAsUntitledOnceAndListsIt()
+		public void SaveNamesASongOrSavesOverOneAndOnlyOpenLoads()
 		{
-			Open(pattern: "I–IV–V–I");
-			Assert.Matches(@"\[UITableViewCell\] New\n\s+\[UITableViewCell\] Untitled\n", Save());
-			Assert.Single(Regex.Matches(TextHost.Execute("tap New"), "Untitled"));
-			Assert.Equal(1, SongContainer.Default.Count);
+			var data = AppHost.NewDataFolder();
+			Open(data, "I–IV–V–I");
+			TextHost.Execute("tap Save");
+			TextHost.Execute("tap New");
+			Assert.Contains("[UIAlertView] Enter a name", TextHost.Execute("tap Save"));
+			TextHost.Execute("tap OK");
+			TextHost.Execute("type Verse");
+			Assert.Matches(@"\[UITableViewCell\] New\n\s+\[UITableViewCell\] Verse\n", TextHost.Execute("tap Save"));
+			TextHost.Execute("back");
+			TextHost.Execute("tap Patterns");
+			Assert.Equal("C Dm G F", Chords(TextHost.Execute("tap I–ii–V–IV")));
+			Save("Chorus");
+			TextHost.Execute("back");
+			Assert.Equal("F C Dm G", Chords(TextHost.Execute("drag F C")));
+			TextHost.Execute("tap Save");
+			TextHost.Execute("tap Verse");
+			Assert.Equal("F C Dm G", Chords(TextHost.Execute("back")));
+
+			Open(data);
+			Assert.Matches(@"New\n\s+\[UITableViewCell\] Chorus\n\s+\[UITableViewCell\] Verse\n", TextHost.Execute("tap Open"));
+			Assert.Equal("F C Dm G", Chords(TextHost.Execute("tap Verse")));
+			TextHost.Execute("tap Open");
+			Assert.Equal("C Dm G F", Chords(TextHost.Execute("tap Chorus")));
 		}
 
 		[Fact]
@@ -46,7 +67,7 @@ namespace PianoCompanion.Tests
 			Save();
 			TextHost.Execute("back");
 			TextHost.Execute("tap Patterns");
-			Assert.Equal("Dm G C", Chords(TextHost.Execute("tap ii–V–I: Dm G C")));
+			Assert.Equal("C Dm G F", Chords(TextHost.Execute("tap I–ii–V–IV")));
 
 			TextHost.Execute("tap Open");
 			Assert.Equal("C F G C", Chords(TextHost.Execute("tap Untitled")));
@@ -105,13 +126,53 @@ namespace PianoCompanion.Tests
 		}
 
 		[Fact]
+		public void AnItemPlaysForItsNoteValueStruckItsCountOfTimes()
+		{
+			Open(pattern: "I–IV–V–I");
+			TextHost.Execute("tap F");
+			TextHost.Execute("tap +");
+			TextHost.Execute("tap +");
+			TextHost.Execute("tap +#2");
+			var ons = Regex.Matches(TextHost.Execute("tap Play"), @"♪ on (\d+) 100 at (\S+)s").Select(m => m.Groups[1].Value + "@" + m.Groups[2].Value);
+			Assert.Equal("60@0.000 64@0.000 67@0.000 65@0.500 69@0.500 72@0.500 65@2.500 69@2.500 72@2.500 67@4.500 71@4.500 74@4.500 60@5.000 64@5.000 67@5.000", string.Join(" ", ons));
+		}
+
+		[Fact]
+		public void AScaleItemAndAnItemsNoteValueCountAndAccidentalAreKeptInTheSavedSong()
+		{
+			var data = AppHost.NewDataFolder();
+			Open(data);
+			TextHost.Execute("tap Key");
+			TextHost.Execute("tap F");
+			TextHost.Execute("tap Patterns");
+			TextHost.Execute("tap I–IV–V–I");
+			TextHost.Execute("tap B♭");
+			TextHost.Execute("tap ♯");
+			TextHost.Execute("tap +");
+			TextHost.Execute("tap +#2");
+			TextHost.Execute("tap C");
+			TextHost.Execute("tap Scale: none");
+			TextHost.Execute("tap C Lydian");
+			Save("Mine");
+
+			Open(data);
+			TextHost.Execute("tap Open");
+			var screen = TextHost.Execute("tap Mine");
+			Assert.DoesNotContain("! ", screen);
+			Assert.Matches(@"\[UILabel\] A♯\n.*\n\s+\[UILabel\] C Lydian\n", screen);
+			var item = TrackManager.Track.Items[1];
+			Assert.Equal((2, 2, ChordAccidentalChangeEnum.Sharp), (item.Measure.NoteCount, item.Repeats, item.ChordAccidentalChange));
+			Assert.Contains("[StaffView] C D E F♯ G A B\n", TextHost.Execute("tap C Lydian"));
+		}
+
+		[Fact]
 		public void PlayPanelShiftsTheOctaveArpeggiatesAndLoops()
 		{
-			Open(pattern: "ii–V–I: Dm G C");
+			Open(pattern: "ii°–v–i: Ddim Gm Cm");
 			Assert.Contains("[UILabel] Octave 5", TextHost.Execute("tap Octave +"));
 			TextHost.Execute("tap off #2");
 			var sound = TextHost.Execute("tap Play");
-			Assert.StartsWith("♪ on 74 100 at 0.000s\n♪ on 77 100 at 0.167s\n♪ off 74 at 0.167s\n♪ on 81 100 at 0.333s\n", sound);
+			Assert.StartsWith("♪ on 74 100 at 0.000s\n♪ on 77 100 at 0.167s\n♪ off 74 at 0.167s\n♪ on 80 100 at 0.333s\n", sound);
 			Assert.Single(Regex.Matches(sound, "♪ on 74 100 at 0.000s"));
 
 			TextHost.Execute("tap off");

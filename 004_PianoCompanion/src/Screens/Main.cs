@@ -125,7 +125,8 @@ namespace PianoCompanion.Screens
 			}
 		}
 
-		public bool HasUnsavedSong { get; set; }
+		/// <summary>The current track was changed since a song kept it.</summary>
+		public bool HasUnsavedSong => TrackManager.Track.IsDirty;
 
 		public bool IsLoaded
 		{

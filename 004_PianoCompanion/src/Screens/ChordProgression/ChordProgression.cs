@@ -87,7 +87,7 @@ namespace PianoCompanion.Screens.ChordProgression
 			}
 			_list?.Refresh();
 			if (_info != null)
-				_info.Text = "Key: " + TrackManager.Track.Scale + " · Tempo: " + TrackManager.Track.Tempo;
+				_info.Text = "Key: " + Chord.RootName((int)TrackManager.Track.Scale) + " " + TrackManager.Track.Scale.Name + " · Tempo: " + TrackManager.Track.Tempo;
 		}
 
 		// The item screen of a removed chord closes.

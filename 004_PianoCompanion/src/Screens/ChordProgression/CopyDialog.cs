@@ -58,7 +58,7 @@ namespace PianoCompanion.Screens.ChordProgression
 			ChooseMembers.ValueChanged += OnStartFromValueChanged;
 		}
 
-		// Copies the chosen number of chords from the first or the last, the chosen number of times, to the end.
+		// Copies the chosen number of chords from the first or the last, the chosen number of times, to the end; an empty track has none to copy.
 		void Refresh()
 		{
 			ChooseMembers.Maximum = Track.Count;
@@ -75,7 +75,7 @@ namespace PianoCompanion.Screens.ChordProgression
 		void Copy()
 		{
 			int start = copyModeSegment.SelectedSegment == 0 ? 0 : Track.Count - StartFrom;
-			for (int i = 0; i < numericElement.Value; i++)
+			for (int i = 0; i < numericElement.Value && Track.Count > 0; i++)
 				Track.CopyRange(start, StartFrom, Track.Count);
 			_okAction?.Invoke();
 		}

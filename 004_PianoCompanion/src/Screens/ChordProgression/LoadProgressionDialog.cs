@@ -17,16 +17,14 @@ namespace PianoCompanion.Screens.ChordProgression
 			public override void RowSelected(UITableView tableView, NSIndexPath indexPath)
 			{
 				base.RowSelected(tableView, indexPath);
-				if (indexPath.Row > 0)
+				// In Save mode New names a song for the track and a song's row saves the track over it; in Open mode a song's row loads it.
+				if (indexPath.Row > 0 && (this.Controller as LoadProgressionDialog).SaveMode)
+					SongContainer.Default.SaveSong(this.Controller.Root[0][indexPath.Row].Caption, TrackManager.Track);
+				else if (indexPath.Row > 0)
 					(this.Controller as LoadProgressionDialog).OnSelected(SongContainer.Default.GetSong(this.Controller.Root[0][indexPath.Row].Caption));
 				else if ((this.Controller as LoadProgressionDialog).SaveMode)
 				{
-					if (SongContainer.Default.Count == 0 || SongContainer.Default.GetSong("Untitled") == null)
-					{
-						Engine.Sequencer.Song.FromMemory(TrackManager.Track).Name = "Untitled";
-					}
-					this.Controller.DidSelectRow(tableView, NSIndexPath.FromItemSection(0, 1));
-					(this.Controller as LoadProgressionDialog).Refresh();
+					this.Controller.NavigationController.PushViewController(new SavingSongDialog((this.Controller as LoadProgressionDialog).Refresh), true);
 				}
 			}
 			public override void CommitEditingStyle(UITableView tableView, UITableViewCellEditingStyle editingStyle, NSIndexPath indexPath)
@@ -57,7 +55,7 @@ namespace PianoCompanion.Screens.ChordProgression
 			{
 				new Section()
 				{
-						new StyledMultilineElement("New") { Tag = "New" }
+						new StyledMultilineElement("New") { Tag = typeof(SavingSongDialog) }
 				}
 			};
 			for (int i = 0; i < songContainer.Count; i++)

@@ -66,21 +66,24 @@ namespace PianoCompanion.Screens.ChordProgression
 			RefreshPatterns();
 		}
 
-		// Each pattern once, spelled in the current key; choosing one fills the current track with it.
+		// Every pattern, under its mode on the current key's root; choosing one fills the current track with it.
 		private void RefreshPatterns()
 		{
 			var track = TrackManager.Track;
 			var patterns = Zendelix.Services.Container.Instance.Get<ProgressionPatterns>();
-			var section = new Section("In " + track.Scale);
-			foreach (var pattern in patterns.Patterns.GroupBy(p => patterns.Numerals(p, track.Scale)).Select(g => g.First()))
+			foreach (var mode in patterns.Patterns.GroupBy(p => p.Type))
 			{
-				section.Add(new StringElement(patterns.Numerals(pattern, track.Scale) + ": " + string.Join(" ", patterns.ChordsIn(pattern, track.Scale).Select(c => c.Name)), () =>
+				var section = new Section("In " + Chord.RootName((int)track.Scale) + " " + mode.Key);
+				foreach (var pattern in mode)
 				{
-					patterns.FillTrack(track, pattern);
-					OnPatternSelected(track);
-				}));
+					section.Add(new StringElement(patterns.Numerals(pattern, track.Scale) + ": " + string.Join(" ", patterns.ChordsIn(pattern, track.Scale).Select(c => c.Name)), () =>
+					{
+						patterns.FillTrack(track, pattern);
+						OnPatternSelected(track);
+					}));
+				}
+				Root.Add(section);
 			}
-			Root.Add(section);
 		}
 
 

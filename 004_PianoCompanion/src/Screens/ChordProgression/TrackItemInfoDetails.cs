@@ -51,10 +51,14 @@ namespace PianoCompanion.Screens.ChordProgression
 			{
 				section.Caption = TrackItem.ChordAccidentalChange.ToText();
 			}
+			// The staff shows the chord as the accidental spells it.
 			void SegmentChanged(object sender, EventArgs e)
 			{
 				TrackItem.ChordAccidentalChange = (ChordAccidentalChangeEnum)(int)segment.SelectedSegment;
 				section.Caption = TrackItem.ChordAccidentalChange.ToText();
+				foreach (var staff in section.Elements.OfType<StaffElement>())
+					staff.Chord = TrackItem.Item.Chord;
+				GetContainerTableView()?.ReloadData();
 			}
 			void UpdateSegments()
 			{
@@ -184,7 +188,7 @@ namespace PianoCompanion.Screens.ChordProgression
 				});
 			}
 			mrgFirst.Value = (TrackItem.Measure.NoteCount == 0) ? 3 : (int)(1 + (float)Math.Log(8.00 / TrackItem.Measure.NoteCount, 2.0));
-			mrgNoteCount.Value = TrackItem.Measure.NoteCount;
+			mrgNoteCount.Value = TrackItem.Repeats;
 
 			Root.Reload(this.mrgFirst, UITableViewRowAnimation.None);
 			Root.Reload(this.mrgNoteCount, UITableViewRowAnimation.None);
@@ -254,13 +258,14 @@ namespace PianoCompanion.Screens.ChordProgression
 
 			this.boxListRequiredTimes.ValueChanged += (sender, e) =>
 			{
-				mrgNoteCount.Value = TrackItem.Measure.NoteCount = 8 >> (mrgFirst.Value - 1);
+				TrackItem.Measure.NoteCount = 8 >> (mrgFirst.Value - 1);
+				TrackItem.IsDirty = true;
 			};
 
 			this.boxListChordStartTime.ValueChanged += (sender, e) =>
 			{
-				TrackItem.Measure.NoteCount = mrgNoteCount.Value;
-				mrgFirst.Value = (int)(1 + (float)Math.Log(8.00 / mrgNoteCount.Value, 2.0));
+				TrackItem.Repeats = mrgNoteCount.Value;
+				TrackItem.IsDirty = true;
 			};
 			UpdateItem();
 		}

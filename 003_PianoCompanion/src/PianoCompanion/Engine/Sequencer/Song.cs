@@ -28,7 +28,8 @@ namespace PianoCompanion.Engine.Sequencer
 
         public Song(string name) { _name = name; }
 
-        public void Update(Track song) { _tracks = new List<Track> { SongService.Copy(song) }; _updated = DateTime.Now; }
+        /// <summary>Keeps a copy of the track, which is then no longer dirty.</summary>
+        public void Update(Track song) { _tracks = new List<Track> { SongService.Copy(song) }; _updated = DateTime.Now; song.IsDirty = false; }
 
         /// <summary>A song of a copy of the track, kept by the app's SongService (saved as its last song).</summary>
         public static Song FromMemory(Track track)

@@ -24,6 +24,19 @@ namespace PianoCompanion.Engine.Sequencer
             _service.Save();
         }
 
+        /// <summary>Keeps the track as the song of that name: over the one there is, else as a new song.</summary>
+        public void SaveSong(string name, Track track)
+        {
+            var song = GetSong(name);
+            if (song == null)
+                Song.FromMemory(track).Name = name;
+            else
+            {
+                song.Update(track);
+                _service.Save();
+            }
+        }
+
         public List<Song> GetSongList(PianoCompanion.Engine.Services.Instrument instrument) => _service.Songs;
     }
 }

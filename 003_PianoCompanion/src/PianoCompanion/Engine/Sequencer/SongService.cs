@@ -28,7 +28,8 @@ namespace PianoCompanion.Engine.Sequencer
 
         public static string FilePath => System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), "songs.json");
 
-        /// <summary>A song as stored: its name, times, tempo, key (the root of its major scale), and per item the chord's key, octave, duration and repeats.</summary>
+        /// <summary>A song as stored: its name, times, tempo, key (the root of its major scale), and per item the chord's key (a scale
+        /// item's "scale id@root", r when reversed), octave, duration, repeats, note value and accidental.</summary>
         private sealed class StoredSong
         {
             public string Name { get; set; }
@@ -47,7 +48,8 @@ namespace PianoCompanion.Engine.Sequencer
 
         private static StoredSong ToStored(Track track)
         {
-            return new StoredSong { Tempo = track.Tempo, Key = track.Scale == null ? null : (int)track.Scale, Items = track.Items.Select(i => new[] { i.Chord.Chord.Key, i.Octave.ToString(), i.Duration.ToString(), i.Repeats.ToString() }).ToArray() };
+            return new StoredSong { Tempo = track.Tempo, Key = track.Scale == null ? null : (int)track.Scale, Items = track.Items.Select(i => new[] { i is TrackItemScale s ? s.Scale.Id + "@" + (int)s.Scale.Root + (s.Reverse ? "r" : "") : i.Chord.Chord.Key,
+                i.Octave.ToString(), i.Duration.ToString(), i.Repeats.ToString(), i.Measure.NoteCount.ToString(), ((int)i.ChordAccidentalChange).ToString() }).ToArray() };
         }
 
         private static Track ToTrack(StoredSong stored)
@@ -56,7 +58,18 @@ namespace PianoCompanion.Engine.Sequencer
             if (stored.Key != null)
                 track.Scale = Container.Resolve<PianoCompanion.Engine.Services.ScaleService>().Major.At((Semitone)stored.Key.Value);
             foreach (var i in stored.Items)
-                track.AddItem(new TrackItem(new TrackItemChord(new Chord { Key = i[0] }), int.Parse(i[1]), int.Parse(i[2]), int.Parse(i[3])));
+            {
+                var scale = i[0].Split('@');
+                var item = scale.Length == 1 ? new TrackItem(new TrackItemChord(new Chord { Key = i[0] })) : new TrackItemScale {
+                    Scale = Container.Resolve<PianoCompanion.Engine.Services.ScaleService>().Scales[int.Parse(scale[0])].At((Semitone)int.Parse(scale[1].TrimEnd('r'))), Reverse = scale[1].EndsWith("r") };
+                item.Octave = int.Parse(i[1]);
+                item.Duration = int.Parse(i[2]);
+                item.Repeats = int.Parse(i[3]);
+                item.Measure.NoteCount = int.Parse(i[4]);
+                item.ChordAccidentalChange = (ChordAccidentalChangeEnum)int.Parse(i[5]);
+                track.AddItem(item);
+            }
+            track.IsDirty = false;
             return track;
         }
 

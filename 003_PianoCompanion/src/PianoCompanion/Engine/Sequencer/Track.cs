@@ -1,7 +1,8 @@
 /*
  * A track holds an ordered list of track items together with tempo, beats per measure, scale
  * settings, a dirty flag and a play-once flag. It exposes events for added, removed and reloaded
- * items and for state changes, and the play position: the item the player is at.
+ * items and for state changes, and the play position: the item the player is at. Each change to its
+ * items, key or tempo marks it dirty, until a song keeps it.
  */
 using System;
 using System.Collections.Generic;
@@ -41,14 +42,15 @@ namespace PianoCompanion.Engine.Sequencer
         public List<TrackItem> Items { get { return _items; } set { _items = value; } }
 
         private bool _isDirty;
-        public bool IsDirty { set { _isDirty = value; } }
+        /// <summary>Changed since a song kept it: the track or one of its items; setting it sets the items' flags too.</summary>
+        public bool IsDirty { get { return _isDirty || _items.Any(i => i.IsDirty); } set { _isDirty = value; _items.ForEach(i => i.IsDirty = value); } }
 
         private bool _playOnce;
         public bool PlayOnce { set { _playOnce = value; } }
 
         private int _tempo = 120
             ;
-        public int Tempo { get { return _tempo; } set { _tempo = Math.Max(MIN_TEMPO, Math.Min(MAX_TEMPO, value)); StateChanged?.Invoke(this, EventArgs.Empty); } }
+        public int Tempo { get { return _tempo; } set { _tempo = Math.Max(MIN_TEMPO, Math.Min(MAX_TEMPO, value)); _isDirty = true; StateChanged?.Invoke(this, EventArgs.Empty); } }
 
         private int _beatsPerMeasure;
         public int BeatsPerMeasure { set { _beatsPerMeasure = value; } }
@@ -57,7 +59,7 @@ namespace PianoCompanion.Engine.Sequencer
 
         private TrackItem _trackItem;
         /// <summary>The item at the play position; setting another puts it in that item's place.</summary>
-        public TrackItem TrackItem { get { return _trackItem; } set { if (value != null && Position.Index < Count && _items[Position.Index] != value) _items[Position.Index] = value; _trackItem = value; } }
+        public TrackItem TrackItem { get { return _trackItem; } set { if (value != null && Position.Index < Count && _items[Position.Index] != value) { _items[Position.Index] = value; _isDirty = true; } _trackItem = value; } }
 
         public PianoCompanion.Engine.Services.Scale Scale { get; set; }
 
@@ -78,6 +80,7 @@ namespace PianoCompanion.Engine.Sequencer
         public void AddItem(TrackItem item, int position = -1)
         {
             _items.Insert(position < 0 || position > Count ? Count : position, item);
+            _isDirty = true;
             ItemAdded?.Invoke(this, EventArgs.Empty);
         }
 
@@ -95,6 +98,7 @@ namespace PianoCompanion.Engine.Sequencer
             var item = _items[from];
             _items.RemoveAt(from);
             _items.Insert(to, item);
+            _isDirty = true;
             ItemsReloaded?.Invoke(this, EventArgs.Empty);
         }
 
@@ -108,6 +112,7 @@ namespace PianoCompanion.Engine.Sequencer
         public void removeItem(int position)
         {
             _items.RemoveAt(position);
+            _isDirty = true;
             if (Position.Index >= Count)
                 MoveTo(Math.Max(Count - 1, 0));
             ItemRemoved?.Invoke(this, EventArgs.Empty);
@@ -126,6 +131,7 @@ namespace PianoCompanion.Engine.Sequencer
         public void RemoveAll(bool silent = false)
         {
             _items.Clear();
+            _isDirty = true;
             MoveTo(0);
             if (!silent)
                 ItemsReloaded?.Invoke(this, EventArgs.Empty);
@@ -139,6 +145,7 @@ namespace PianoCompanion.Engine.Sequencer
                 if (item.Chord.Chord.TypeIndex >= 0)
                     item.Chord = new TrackItemChord(PianoCompanion.Engine.Services.ChordService.Build(((item.Chord.Chord.Root + shift) % 12 + 12) % 12, item.Chord.Chord.TypeIndex));
             Scale = key;
+            _isDirty = true;
             ItemsReloaded?.Invoke(this, EventArgs.Empty);
         }
 
@@ -146,10 +153,11 @@ namespace PianoCompanion.Engine.Sequencer
 
         public void Reset() { MoveTo(0); }
 
-        /// <summary>Inserts at offset a copy of the length items from start.</summary>
+        /// <summary>Inserts at offset a copy of the length items from start, each with a chord of its own.</summary>
         public void CopyRange(int start, int length, int offset)
         {
-            _items.InsertRange(offset, _items.GetRange(start, length).Select(i => new TrackItem(i.Chord)).ToList());
+            _items.InsertRange(offset, _items.GetRange(start, length).Select(i => i.Clone()).ToList());
+            _isDirty = true;
             ItemsReloaded?.Invoke(this, EventArgs.Empty);
         }
 

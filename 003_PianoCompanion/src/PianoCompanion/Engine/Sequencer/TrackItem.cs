@@ -18,7 +18,8 @@ namespace PianoCompanion.Engine.Sequencer
         public event EventHandler<PianoCompanion.Screens.ScaleChangedEventAgrs> TrackItemTypeChanged;
 
         private bool _isDirty;
-        public bool IsDirty { set { _isDirty = value; } }
+        /// <summary>Changed since a song kept it: its chord, scale, accidental, length or count.</summary>
+        public bool IsDirty { get { return _isDirty; } set { _isDirty = value; } }
 
         private int[] _formula;
         public int[] Formula { set { _formula = value; } }
@@ -27,19 +28,28 @@ namespace PianoCompanion.Engine.Sequencer
         public TrackItemType Type { get { return _type; } set { _type = value; } }
 
         private TrackItemChord _chord;
-        public TrackItemChord Chord { get { return _chord; } set { _chord = value; StateChanged?.Invoke(this, EventArgs.Empty); } }
+        /// <summary>The item's chord; a chord set is spelled as the item's accidental says.</summary>
+        public TrackItemChord Chord { get { return _chord; } set { _chord = value?.Chord == null ? value : Spelled(value.Chord); _isDirty = true; StateChanged?.Invoke(this, EventArgs.Empty); } }
 
         public TrackItemChord Item { get { return _chord; } }
 
         private Scale _scale;
         /// <summary>The scale the item is read in (its staff); setting it tells TrackItemTypeChanged.</summary>
-        public Scale Scale { get { return _scale; } set { _scale = value; TrackItemTypeChanged?.Invoke(this, new PianoCompanion.Screens.ScaleChangedEventAgrs(value)); } }
+        public Scale Scale { get { return _scale; } set { _scale = value; _isDirty = true; TrackItemTypeChanged?.Invoke(this, new PianoCompanion.Screens.ScaleChangedEventAgrs(value)); } }
 
-        public Measure Measure { get; } = new Measure();
+        public Measure Measure { get; private set; } = new Measure();
 
         private ChordAccidentalChangeEnum _accidental;
-        /// <summary>How the chord's name is spelled; setting it re-spells the name.</summary>
-        public ChordAccidentalChangeEnum ChordAccidentalChange { get { return _accidental; } set { _accidental = value; if (_chord?.Chord != null) _chord.Name = value.Spell(_chord.Chord.Name); } }
+        /// <summary>How the chord is spelled; setting it re-spells the chord's name and notes.</summary>
+        public ChordAccidentalChangeEnum ChordAccidentalChange { get { return _accidental; } set { _accidental = value; Chord = _chord; } }
+
+        /// <summary>A chord of the item's own like the given one, its root spelled as the accidental says.</summary>
+        private TrackItemChord Spelled(Chord chord)
+        {
+            var own = chord.Transformed(chord.Root, default(ChordService.Alts));
+            own.RootSpelling = _accidental.Spell(Services.Chord.RootName(own.Root));
+            return new TrackItemChord(own) { Name = _accidental.Spell(own.Name) };
+        }
 
         /// <summary>
         /// The field starts at 0, while the chord constructor's octave parameter defaults to 4.
@@ -66,12 +76,23 @@ namespace PianoCompanion.Engine.Sequencer
             _repeats = repeats;
         }
 
+        /// <summary>A copy with a chord and a measure of its own, that nothing listens to yet.</summary>
+        public TrackItem Clone()
+        {
+            var copy = (TrackItem)MemberwiseClone();
+            copy.StateChanged = null;
+            copy.TrackItemTypeChanged = null;
+            copy.Measure = new Measure { NoteCount = Measure.NoteCount };
+            copy._chord = _chord?.Chord == null ? _chord : Spelled(_chord.Chord);
+            return copy;
+        }
+
         public void Reset() { }
 
         public void Dispose() { }
     }
 
-    /// <summary>How many notes of equal length the item's measure is played in (8: eighths, 4: quarters...).</summary>
+    /// <summary>The note value the item is struck in, as how many of it fill a measure (8: eighths, 4: quarters, 1: a whole note).</summary>
     public sealed class Measure
     {
         public int NoteCount { get; set; } = 4;

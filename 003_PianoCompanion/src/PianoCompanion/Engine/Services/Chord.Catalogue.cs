@@ -57,12 +57,15 @@ namespace PianoCompanion.Engine.Services {
 
 		public string ChordGroupIntervalsString { get { return Type == null ? Name : Name + " (" + RootName (note) + " " + Type.Name + ")"; } }
 
+		/// <summary>How the root is spelled when not as RootName spells it (a track item's accidental: A♯ for B♭).</summary>
+		public string RootSpelling { get; set; }
+
 		/// <summary>The notes spelled by degree: the letter counted from the root's, with the accidental that reaches the pitch.</summary>
 		public string NotesString {
 			get {
 				if (Type == null)
 					return string.Join (" ", Notes.Select (RootName));
-				string root = RootName (note);
+				string root = RootSpelling ?? RootName (note);
 				int letter = "CDEFGAB".IndexOf (root [0]);
 				return string.Join (" ", Type.Degrees.Split (' ').Select (d => {
 					int l = (letter + int.Parse (d.TrimStart ('♭', '♯')) - 1) % 7;

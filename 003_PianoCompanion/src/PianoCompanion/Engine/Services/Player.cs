@@ -73,8 +73,9 @@ namespace PianoCompanion.Engine.Services
     }
 
     /// <summary>
-    /// What the play panel sets for tracks: the octave they play in, the notes of each item one
-    /// after another, and starting again at the end.
+    /// What the play panel sets for tracks: the octave they play in (an item's own octave, 4 unless
+    /// its scale dialog set another, moves it from there), the notes of each item one after
+    /// another, and starting again at the end.
     /// </summary>
     public int Octave { get; set; } = 4;
 
@@ -82,10 +83,10 @@ namespace PianoCompanion.Engine.Services
 
     public bool Loop { get; set; }
 
-    /// <summary>The item's notes as MIDI note numbers, rising from its root in the player's octave (C4 = 60).</summary>
+    /// <summary>The item's notes as MIDI note numbers, rising from its root in the player's octave moved by the item's (C4 = 60).</summary>
     public int[] NotesOf (PianoCompanion.Engine.Sequencer.TrackItem item)
     {
-      return item.Chord?.Chord?.GetFormulaUsingOctave (Octave) ?? new int[0];
+      return item.Chord?.Chord?.GetFormulaUsingOctave (Octave + item.Octave - 4) ?? new int[0];
     }
 
     public abstract void NoteOn (Int32 pitch, Int32 velocity);

@@ -84,10 +84,16 @@ namespace PianoCompanion.Engine.Services
 			ps.Add(new ProgressionPattern(ModeType.Lydian, 1, 2, 1, 4));
 		}
 
-		/// <summary>The pattern's chords in a key: the triad on each of its degrees in the key's scale.</summary>
+		/// <summary>The pattern's mode on the key's root (Aeolian in C: C Natural Minor).</summary>
+		public Scale ModeIn(ProgressionPattern pp, Scale key)
+		{
+			return ScaleTable.Scales.ElementAt(new[] { 5, 1, 6, 3, 2, 4, 7 }[(int)pp.Type] - 1).At(key.Root);
+		}
+
+		/// <summary>The pattern's chords in a key: the triad on each of its degrees in the pattern's mode on the key's root.</summary>
 		public List<Chord> ChordsIn(ProgressionPattern pp, Scale key)
 		{
-			var pcs = key.PitchClasses;
+			var pcs = ModeIn(pp, key).PitchClasses;
 			return pp.Chords.Select(d => {
 				int pc = pcs[(d - 1) % pcs.Length], third = (pcs[(d + 1) % pcs.Length] - pc + 12) % 12, fifth = (pcs[(d + 3) % pcs.Length] - pc + 12) % 12;
 				return ChordService.Build(pc, third == 3 ? (fifth == 6 ? 2 : 1) : (fifth == 8 ? 3 : 0));
@@ -105,7 +111,7 @@ namespace PianoCompanion.Engine.Services
 			}));
 		}
 
-		/// <summary>Fills the track with the pattern's chords in the track's key, count times over.</summary>
+		/// <summary>Fills the track with the pattern's chords on the track's key, count times over.</summary>
 		public void FillTrack(Track t, ProgressionPattern pp, int count = 1)
 		{
 			t.RemoveAll(true);
