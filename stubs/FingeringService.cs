@@ -1,12 +1,12 @@
 /*
  * Stands in for the Zendelix web service, which can't be had here: its scale fingerings only.
- * An HttpListener on 127.0.0.1 (a free port) keeps, per scale, the fingerings posted to it while it runs:
+ * An HttpListener on 127.0.0.1 (a free port) keeps, per scale, the fingerings posted to it, in the file it is
+ * given (the host gives one in the data folder, so they outlast a restart), else while it runs:
  *   GET  scales/{id}/fingerings?identity=…  → the JSON list of the scale's fingerings (FingeringShortDto)
  *   POST scales/{id}/fingerings?identity=…  (a FingeringDto) → the fingering as kept (FingeringShortDto)
  * It stops by itself after the time it is given. The host starts it when PIANOCOMPANION_SERVER is "stand-in".
  */
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -19,13 +19,16 @@ namespace ServiceStandIn
 	public sealed class FingeringService : IDisposable
 	{
 		readonly HttpListener _listener = new HttpListener ();
-		readonly Dictionary<string, JsonArray> _fingerings = new Dictionary<string, JsonArray> ();
+		readonly JsonObject _fingerings;
+		readonly string _file;
 		readonly Timer _timer;
 
 		public string Url { get; }
 
-		FingeringService (TimeSpan lifetime)
+		FingeringService (TimeSpan lifetime, string file)
 		{
+			_file = file;
+			_fingerings = file != null && File.Exists (file) ? JsonNode.Parse (File.ReadAllText (file)).AsObject () : new JsonObject ();
 			var probe = new TcpListener (IPAddress.Loopback, 0);
 			probe.Start ();
 			var port = ((IPEndPoint)probe.LocalEndpoint).Port;
@@ -37,9 +40,9 @@ namespace ServiceStandIn
 			new Thread (Serve) { IsBackground = true }.Start ();
 		}
 
-		public static FingeringService Start (TimeSpan lifetime)
+		public static FingeringService Start (TimeSpan lifetime, string file = null)
 		{
-			return new FingeringService (lifetime);
+			return new FingeringService (lifetime, file);
 		}
 
 		void Serve ()
@@ -52,7 +55,7 @@ namespace ServiceStandIn
 				string body = null;
 				if (parts.Length == 3 && parts [0] == "scales" && parts [2] == "fingerings") {
 					lock (_fingerings) {
-						if (!_fingerings.TryGetValue (parts [1], out var list))
+						if (!(_fingerings [parts [1]] is JsonArray list))
 							_fingerings [parts [1]] = list = new JsonArray ();
 						status = 200;
 						if (context.Request.HttpMethod == "POST") {
@@ -67,6 +70,8 @@ namespace ServiceStandIn
 								["Identity"] = context.Request.QueryString ["identity"]
 							};
 							list.Add (kept);
+							if (_file != null)
+								File.WriteAllText (_file, _fingerings.ToJsonString ());
 							body = kept.ToJsonString ();
 						} else
 							body = list.ToJsonString ();

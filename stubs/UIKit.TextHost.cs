@@ -85,7 +85,7 @@ namespace UIKit
 		{
 			Console.OutputEncoding = Encoding.UTF8;
 			if (Environment.GetEnvironmentVariable ("PIANOCOMPANION_SERVER") == "stand-in")
-				Environment.SetEnvironmentVariable ("PIANOCOMPANION_SERVER", ServiceStandIn.FingeringService.Start (TimeSpan.FromHours (4)).Url);
+				Environment.SetEnvironmentVariable ("PIANOCOMPANION_SERVER", ServiceStandIn.FingeringService.Start (TimeSpan.FromHours (4), Path.Combine (DataFolder, "fingerings.json")).Url);
 			Console.Write (Start (delegateClassName));
 			string command;
 			while ((command = Console.ReadLine ()) != null && command.Trim () != "quit")

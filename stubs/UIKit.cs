@@ -955,6 +955,8 @@ namespace UIKit
 		public UITableViewCell CellAt (NSIndexPath path) => Source?.GetCell (this, path);
 		public void RegisterClassForCellReuse (Type cellType, Foundation.NSString reuseIdentifier) { }
 		public UITableViewSource Source { get; set; }
+		public UIView TableHeaderView { get; set; }
+		public UIView TableFooterView { get; set; }
 		public bool AllowsSelectionDuringEditing { get; set; }
 		public UIView BackgroundView { get; set; }
 		public UIColor SeparatorColor { get; set; }

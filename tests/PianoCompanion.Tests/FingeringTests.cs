@@ -67,9 +67,10 @@ namespace PianoCompanion.Tests
 		}
 
 		[Fact]
-		public void AFingeringSavedBySignedInUserIsListedNextTimeAndAServiceDownIsReported()
+		public void AFingeringSavedBySignedInUserIsListedAfterARestartAndAServiceDownIsReported()
 		{
-			using var service = FingeringService.Start(TimeSpan.FromMinutes(1));
+			var file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid() + ".json");
+			var service = FingeringService.Start(TimeSpan.FromMinutes(1), file);
 			OpenFingering(service);
 			TextHost.Execute("type 1 2 3 9");
 			Assert.StartsWith("Type the fingers 1 to 5", TextHost.Execute("tap Save fingering"));
@@ -81,17 +82,32 @@ namespace PianoCompanion.Tests
 			Assert.StartsWith("Fingering saved\n", screen);
 			Assert.Equal("1 2 3 4 1 2 3 4", Fingers(screen));
 
-			OpenFingering(service);
+			service.Dispose();
+			using var restarted = FingeringService.Start(TimeSpan.FromMinutes(1), file);
+			OpenFingering(restarted);
 			Container.Instance.Get<PianoCompanion.Engine.Services.Settings>().UserProfile.Identity = "me";
 			Assert.Contains("[UITableViewCell] Yours: 1 2 3 4 1 2 3 4\n", TextHost.Execute("tap Fingerings"));
 
-			service.Dispose();
+			restarted.Dispose();
 			TextHost.Execute("back");
 			TextHost.Execute("type 1 2 3 1 2 3 4 5");
 			Assert.StartsWith("The fingering could not be saved: ", TextHost.Execute("tap Save fingering"));
 			screen = TextHost.Execute("tap Fingerings");
 			Assert.StartsWith("The fingerings could not be fetched: ", screen);
 			Assert.Contains("[UITableViewCell] Standard | ✓\n", screen);
+		}
+
+		[Fact]
+		public void AnEmptyUserMeansNobodyIsSignedIn()
+		{
+			// The program run apart: this process can't hold an empty variable.
+			var start = new System.Diagnostics.ProcessStartInfo("dotnet", System.IO.Path.Combine(AppContext.BaseDirectory, "PianoCompanion.dll")) { RedirectStandardInput = true, RedirectStandardOutput = true };
+			start.Environment["PIANOCOMPANION_USER"] = "";
+			start.Environment["PIANOCOMPANION_DATA"] = AppHost.NewDataFolder();
+			using var app = System.Diagnostics.Process.Start(start);
+			app.StandardInput.Write("tap Scales Dictionary\ntap Major | C D E F G A B\ntap Fingering\ntype 1 2 3 4 1 2 3 4\ntap Save fingering\nquit\n");
+			app.StandardInput.Close();
+			Assert.Contains("\nSign in to save your fingering\n", app.StandardOutput.ReadToEnd());
 		}
 	}
 }

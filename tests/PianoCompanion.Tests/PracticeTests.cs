@@ -21,7 +21,7 @@ namespace PianoCompanion.Tests
 		public void PracticeSettingsAreKeptWithinBoundsAndPlayed()
 		{
 			var sound = Open();
-			Assert.StartsWith("♪ on 60 127 at 0.000s\n♪ off 60 at 0.250s\n♪ on 62 127 at 0.500s\n", sound);
+			Assert.StartsWith("♪ on 37 63 at 0.000s\n♪ on 60 127 at 0.000s\n♪ off 37 at 0.125s\n♪ off 60 at 0.250s\n♪ on 37 63 at 0.500s\n♪ on 62 127 at 0.500s\n", sound);
 
 			var screen = TextHost.Execute("tap Practice settings");
 			Assert.Matches(@"\] Tempo\s+\[UILabel\] 120\s[\s\S]*\] Octave\s+\[UILabel\] 5\s[\s\S]*\] Measures\s+\[UILabel\] 1\s[\s\S]*Legato \| off", screen);
@@ -36,8 +36,25 @@ namespace PianoCompanion.Tests
 			Assert.Contains("[UITableViewCell] Scale: Dorian\n", TextHost.Execute("tap C Dorian"));
 			TextHost.Execute("back");
 			sound = TextHost.Execute("tap Practice");
-			Assert.StartsWith("♪ on 72 127 at 0.000s\n♪ off 72 at 0.496s\n♪ on 74 127 at 0.496s\n♪ off 74 at 0.992s\n♪ on 76 127", sound);
-			Assert.Equal(4 * 14 + 1, Regex.Matches(sound, "♪ on").Count);
+			Assert.StartsWith("♪ on 72 127 at 0.000s\n♪ off 72 at 0.496s\n♪ on 74 127 at 0.496s\n♪ off 74 at 0.992s\n♪ on 76 127", string.Join("\n", sound.Split('\n').Where(l => !l.Contains(" 37 "))));
+			Assert.Equal(4 * 14 + 1, Regex.Matches(sound, @"♪ on (?!37 )").Count);
+			Assert.Equal(4 * 14 + 4, Regex.Matches(sound, "♪ on 37 63 ").Count);
+		}
+
+		[Fact]
+		public void GlissandoSlidesBetweenTheNotesAndTheMetronomeIsSilentAtZero()
+		{
+			Open();
+			TextHost.Execute("tap Practice settings");
+			TextHost.Execute("tap Glissando");
+			for (int i = 0; i < 50; i++)
+				TextHost.Execute("tap − #8");
+			Assert.Matches(@"\] Metronome\s+\[UILabel\] 0\s", TextHost.Execute("show"));
+			TextHost.Execute("back");
+			var sound = TextHost.Execute("tap Practice");
+			Assert.StartsWith("♪ on 60 127 at 0.000s\n♪ off 60 at 0.250s\n♪ on 61 127 at 0.375s\n♪ off 61 at 0.500s\n♪ on 62 127 at 0.500s\n", sound);
+			Assert.Contains("♪ on 66 127 at 1.875s\n♪ off 66 at 2.000s\n♪ on 67 127 at 2.000s\n", sound);
+			Assert.DoesNotContain("♪ on 37 ", sound);
 		}
 	}
 }

@@ -39,6 +39,8 @@ namespace PianoCompanion.Tests
 			Assert.Contains("F Major | F G A B♭ C D E", rows);
 			Assert.Contains("A Natural Minor | A B C D E F G", rows);
 			Assert.DoesNotContain("D Major | D E F♯ G A B C♯", rows);
+			Assert.Contains("Bb Lydian | B♭ C D E F G A", rows);
+			Assert.DoesNotContain(rows, r => r.StartsWith("A# Lydian"));
 			rows = Rows(TextHost.Execute(Black + 8));
 			Assert.Contains("G Major | G A B C D E F♯", rows);
 			Assert.DoesNotContain("C Major | C D E F G A B", rows);
@@ -51,7 +53,7 @@ namespace PianoCompanion.Tests
 			TextHost.Execute("tap Chord");
 			var rows = Rows(TextHost.Execute("tap Cm"));
 			Assert.Contains("C Natural Minor | C D E♭ F G A♭ B♭", rows);
-			Assert.Contains(rows, r => r.StartsWith("D# Major |"));
+			Assert.Contains("Eb Major | E♭ F G A♭ B♭ C D", rows);
 			Assert.DoesNotContain("C Major | C D E F G A B", rows);
 		}
 
@@ -66,17 +68,23 @@ namespace PianoCompanion.Tests
 		}
 
 		[Fact]
-		public void FavouritesButtonShowsOnlyFavouritesAndFollowsMarking()
+		public void FavouritesButtonAddsOrRemovesTheSelectedScaleAndNeedsScalesPro()
 		{
-			Assert.Contains("[UIButton] Favourites", Open(pro: true));
+			Assert.DoesNotContain("[UIButton] Favourites", Open());
+			Assert.Contains("[UIButton] Favourites\n", Open(pro: true));
 			PressCEG();
-			Assert.Empty(Rows(TextHost.Execute("tap Favourites")));
-			TextHost.Execute("tap Favourites");
-			TextHost.Execute("tap C Major | C D E F G A B");
-			TextHost.Execute("tap Add to favourites");
-			var rows = Rows(TextHost.Execute("tap Favourites"));
-			Assert.Equal(new[] { "C Major | C D E F G A B", "F Major | F G A B♭ C D E", "G Major | G A B C D E F♯" }, rows);
-			Assert.Empty(Rows(TextHost.Execute("tap Remove from favourites")));
+			Assert.DoesNotContain("\n! ", "\n" + TextHost.Execute("tap Favourites"));
+			var screen = TextHost.Execute("tap G Major | G A B C D E F♯");
+			Assert.Contains("Add to favourites", screen);
+			screen = TextHost.Execute("tap Favourites");
+			Assert.Contains("[UIButton] Favourites (selected)\n", screen);
+			Assert.Contains("[Section] G Major\n", screen);
+			Assert.Contains("Remove from favourites", screen);
+			Assert.Equal(new[] { 1 }, Zendelix.Services.Container.Instance.Get<ScaleService>().FavouriteScales.Select(o => o.Id));
+			screen = TextHost.Execute("tap Favourites (selected)");
+			Assert.Contains("[UIButton] Favourites\n", screen);
+			Assert.Contains("Add to favourites", screen);
+			Assert.Empty(Zendelix.Services.Container.Instance.Get<ScaleService>().FavouriteScales);
 		}
 
 		[Fact]

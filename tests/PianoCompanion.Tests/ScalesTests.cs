@@ -26,10 +26,11 @@ namespace PianoCompanion.Tests
 		{
 			var screen = Open();
 
-			Assert.Contains("[UIButton] Root: C\n", screen);
+			Assert.Contains("[UIButton] C\n", screen);
 			var rows = screen.Split('\n').Where(l => l.Contains("[UITableViewCell]") && l.Contains(" | ")).Select(l => l.Trim()).ToArray();
-			Assert.Equal(130, rows.Length);
-			Assert.Equal(new[] { "Major | C D E F G A B", "Major Pentatonic | C D E G A", "Bebop Dominant | C D E F G A A♯ B" }, rows.Take(3).Select(r => r.Substring(18)));
+			Assert.Equal(130 + 2, rows.Length);
+			Assert.Matches(@"\[Section\] All scales:\s+\[UITableViewCell\] [^\n]+ \| \.\s+\[UITableViewCell\] Major \|", screen);
+			Assert.Equal(new[] { "Major | C D E F G A B", "Major Pentatonic | C D E G A", "Bebop Dominant | C D E F G A B♭ B" }, rows.Skip(1).Take(3).Select(r => r.Substring(18)));
 			Assert.Contains("[UITableViewCell] Harmonic Minor | C D E♭ F G A♭ B\n", screen);
 		}
 
@@ -38,12 +39,12 @@ namespace PianoCompanion.Tests
 		{
 			var folder = Folder();
 			Open(folder);
-			TextHost.Execute("tap Root: C");
+			TextHost.Execute("tap C");
 			var screen = TextHost.Execute("tap D");
 
 			Assert.Contains("[UITableViewCell] Major | D E F♯ G A B C♯\n", screen);
 			screen = Open(folder);
-			Assert.Contains("[UIButton] Root: D\n", screen);
+			Assert.Contains("[UIButton] D\n", screen);
 			Assert.Contains("[UITableViewCell] Natural Minor | D E F G A B♭ C\n", screen);
 		}
 
@@ -51,8 +52,6 @@ namespace PianoCompanion.Tests
 		public void SelectingAScaleShowsItsDetailsAndPlaysIt()
 		{
 			Open();
-			var player = new RecordingPlayer();
-			PianoSounds.Player = player;
 			var screen = TextHost.Execute("tap Major | C D E F G A B");
 
 			Assert.Contains("[Section] C Major\n", screen);
@@ -60,24 +59,34 @@ namespace PianoCompanion.Tests
 			Assert.Matches(@"\[NoteItem\]\s+\[UILabel\] E\s+\[UILabel\] 3\s+\[IntervalItem\]\s+\[UILabel\] \+1", screen);
 			Assert.Matches(@"\[ScaleChords\]\s+\[UILabel\] C\s+\[UILabel\] Dm\s+\[UILabel\] Em\s+\[UILabel\] F\s+\[UILabel\] G\s+\[UILabel\] Am\s+\[UILabel\] B°", screen);
 			Assert.Contains("[UIButton] Lydian 85%\n", screen);
-			TextHost.Execute("tap Play");
-			Assert.Equal(new[] { 60, 62, 64, 65, 67, 69, 71, 72 }, player.Notes.Where(n => n.Kind == "on").Select(n => n.Note));
+			var sound = TextHost.Execute("tap Play");
+			Assert.StartsWith("♪ on 60 100 at 0.000s\n♪ off 60 at 0.500s\n♪ on 62 100 at 0.500s\n", sound);
+			Assert.Equal("60 62 64 65 67 69 71 72", string.Join(" ", System.Text.RegularExpressions.Regex.Matches(sound, @"♪ on (\d+) ").Select(m => m.Groups[1].Value)));
 			screen = TextHost.Execute("tap Lydian 85%");
 			Assert.Contains("[UITableViewCell] C D E F♯ G A B\n", screen);
-			PianoSounds.Player = null;
 		}
 
 		[Fact]
 		public void ScaleDetailsShowTheScaleOnTheKeyboardAndStaff()
 		{
 			Open();
-			var screen = TextHost.Execute("tap Major | C D E F G A B");
+			TextHost.Execute("tap C");
+			TextHost.Execute("tap D");
+			var screen = TextHost.Execute("tap Major | D E F♯ G A B C♯");
+			Assert.Contains("[StaffWebView] var scaleNotes = {\"D/4\": 1,\"E/4\": 1,\"F#/4\": 1,\"G/4\": 1,\"A/4\": 1,\"B/4\": 1,\"C#/5\": 1,\"D/5\": 1}; draw();\n", screen);
+			TextHost.Execute("tap D");
+			TextHost.Execute("tap D♭");
+			screen = TextHost.Execute("tap Harmonic Minor | C♯ D♯ E F♯ G♯ A B♯");
+			Assert.Contains("[StaffWebView] var scaleNotes = {\"C#/4\": 1,\"D#/4\": 1,\"E/4\": 1,\"F#/4\": 1,\"G#/4\": 1,\"A/4\": 1,\"B#/4\": 1,\"C#/5\": 1}; draw();\n", screen);
+			TextHost.Execute("tap C#");
+			TextHost.Execute("tap C");
+			screen = TextHost.Execute("tap Major | C D E F G A B");
 
 			var keyboard = screen.Substring(screen.IndexOf("[VCPiano]"), screen.IndexOf("[VCStaff]") - screen.IndexOf("[VCPiano]"));
 			var keys = keyboard.Split('\n').Where(l => l.Contains("[PianoKey]")).ToList();
 			var lit = Enumerable.Range(0, keys.Count).Where(k => keys[k].EndsWith("(selected)"));
 			Assert.Equal(new[] { 0, 2, 4, 5, 7, 9, 11 }, lit);
-			Assert.Contains("[StaffWebView] var scaleNotes = {\"C/4\": 1,\"D/4\": 1,\"E/4\": 1,\"F/4\": 1,\"G/4\": 1,\"A/4\": 1,\"B/4\": 1,", screen);
+			Assert.Contains("[StaffWebView] var scaleNotes = {\"C/4\": 1,\"D/4\": 1,\"E/4\": 1,\"F/4\": 1,\"G/4\": 1,\"A/4\": 1,\"B/4\": 1,\"C/5\": 1}; draw();\n", screen);
 		}
 
 		[Fact]
@@ -109,20 +118,32 @@ namespace PianoCompanion.Tests
 			TextHost.Execute("type My Scale");
 			TextHost.Execute("tap Type | Major");
 			TextHost.Execute("tap Dorian");
+			TextHost.Execute("tap 2");
+			TextHost.Execute("tap Root | C");
+			TextHost.Execute("tap D");
 			var screen = TextHost.Execute("tap Add");
 
 			Assert.Contains("Scale added\n", screen);
+			Assert.DoesNotContain("\n! ", "\n" + screen + TextHost.Execute("show"));
 			Assert.Contains("[UITableViewCell] My Scale | C D E♭ F G A B♭\n", screen);
 			Open(folder);
 			TextHost.Execute("tap My Scale");
-			TextHost.Execute("tap Edit custom scale");
+			screen = TextHost.Execute("tap Edit custom scale");
+			Assert.Matches(@"\[UITableViewCell\] 2 \| ✓\n[\s\S]*\[UITableViewCell\] Root \| D\n", screen);
 			TextHost.Execute("type My Dorian");
 			screen = TextHost.Execute("tap Save");
 			Assert.Contains("[UITableViewCell] My Dorian | C D E♭ F G A B♭\n", screen);
 			Assert.DoesNotContain("My Scale", screen);
 			TextHost.Execute("tap My Dorian");
+			TextHost.Execute("tap Add to favourites");
 			TextHost.Execute("tap Edit custom scale");
 			Assert.Contains("Scale removed\n", TextHost.Execute("tap Remove"));
+			TextHost.Execute("tap Action");
+			TextHost.Execute("tap Add custom scale");
+			TextHost.Execute("type Next One");
+			screen = TextHost.Execute("tap Add");
+			Assert.Contains("[UITableViewCell] Next One | C D E F G A B\n", screen);
+			Assert.DoesNotContain("[Section] Favourites", screen);
 			Assert.DoesNotContain("My Dorian", Open(folder));
 		}
 
@@ -134,6 +155,8 @@ namespace PianoCompanion.Tests
 			Assert.Equal("C D E♭ F G A♭ B", string.Join(" ", Table(22, Semitone.C).NoteNames));
 			Assert.Equal("E♭ F G A♭ B♭ C D", string.Join(" ", Table(1, Semitone.EFlat).NoteNames));
 			Assert.Equal("C E♭ F G B♭", string.Join(" ", Table(15, Semitone.C).NoteNames));
+			Assert.Equal("C E G B♭", string.Join(" ", Table(97, Semitone.C).NoteNames));
+			Assert.Equal("A B C D E F G G♯", string.Join(" ", Table(90, Semitone.A).NoteNames));
 		}
 
 		[Fact]
@@ -142,7 +165,7 @@ namespace PianoCompanion.Tests
 			Assert.Equal(new[] { "C", "Dm", "Em", "F", "G", "Am", "B°" }, Table(1, Semitone.C).Triads);
 			Assert.Equal(new[] { "A", "B", "C♯m", "D♯°", "E", "F♯m", "G♯m" }, Table(5, Semitone.A).Triads.Take(7));
 			Assert.Equal(new[] { "Am", "B°", "C+", "Dm", "E", "F", "G♯°" }, Table(22, Semitone.A).Triads);
-			Assert.Equal(new[] { "C", "D", "E", "F♯", "G♯", "A♯" }.Select(n => n + "+"), Table(20, Semitone.C).Triads);
+			Assert.Equal(new[] { "C", "D", "E", "F♯", "A♭", "B♭" }.Select(n => n + "+"), Table(20, Semitone.C).Triads);
 		}
 
 		[Fact]

@@ -12,8 +12,8 @@ namespace Zendelix.Managers
 
 	public sealed class ZendelixManager : IZendelixManager
 	{
-		/// <summary>The signed-in user's identity, or null.</summary>
-		public static string User => System.Environment.GetEnvironmentVariable("PIANOCOMPANION_USER");
+		/// <summary>The signed-in user's identity, or null (PIANOCOMPANION_USER unset or empty).</summary>
+		public static string User => System.Environment.GetEnvironmentVariable("PIANOCOMPANION_USER") is { Length: > 0 } user ? user : null;
 
 		public bool FbSignedIn()
 		{

@@ -31,6 +31,9 @@ namespace PianoCompanion.Controls
 		public Action<Semitone> RootChanged;
 		public Action<RootInversion> RootInversionChanged;
 
+		/// <summary>The root chosen last.</summary>
+		public Semitone Root { get; set; }
+
 		public RootSelection (int inversion)
 		{
 			for (int pc = 0; pc < 12; pc++) {
@@ -52,6 +55,9 @@ namespace PianoCompanion.Controls
 		{
 			_element = element;
 		}
+
+		/// <summary>The view of choices it holds.</summary>
+		public T Container { get { return _element; } }
 
 		public override void ViewDidLoad ()
 		{

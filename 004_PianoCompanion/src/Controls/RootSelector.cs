@@ -35,6 +35,9 @@ namespace PianoCompanion.Controls
 		SelectorMode _defaultMode;
 		Action<Semitone> _rootChanged;
 
+		/// <summary>The root picker; the RootSelection it holds keeps the root chosen last.</summary>
+		public ContextPickerViewController<RootSelection> Container { get; } = new ContextPickerViewController<RootSelection> (new RootSelection (0));
+
 		public Semitone Root
 		{
             [MethodImpl(MethodImplOptions.NoInlining)]
@@ -130,6 +133,14 @@ namespace PianoCompanion.Controls
 			_rootChanged = rootChanged;
 			_btnRoot = btnRoot;
 			_btnRoot.TouchUpInside += btnRoot_TouchUpInside;
+		}
+
+        /// <summary>Takes the root as chosen, without telling the owner: the button shows it.</summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+		public void SetRootNote (Semitone root)
+		{
+			Container.Container.Root = root;
+			Root = root;
 		}
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -284,6 +295,7 @@ namespace PianoCompanion.Controls
 			if (_mode == SelectorMode.RootAndFavourites)
 				_btnFavourite.Selected = TinyIoCContainer.Current.Resolve<StatisticsService>().IsRootAddedToFavourites(c);
 			Root = c;
+			Container.Container.Root = c;
 			_parent.DismissViewController(true, null);
 			_rootChanged?.Invoke(c);
 		}

@@ -184,17 +184,18 @@ namespace PianoCompanion.Controls
         {
             this._scale = scale;
             this.Reset();
-            int[] notes = scale.GetScaleFormula(start, end);
+            int[] notes = scale.GetScaleFormula(start ?? 5, end);
+            string[] names = scale.NoteNames;
 
+            // Each note spelled as the scale spells it, in the octave of its letter (C4 = 60: B♯ of MIDI 72 is B#/4).
             string hehe = "var scaleNotes = {";
             int i = 0;
             foreach (int j in notes)
             {
-                string firstNote = NoteResolver.ResolveNote(j >= 25 && j + 7 < 32 ? j + 7 : j, MainApp.Instance.Settings.LowDifferentiate, i != notes.Length - 1, (int)(Utils.RetinaSchm(100, 0) - Math.Min(this.Zoom / 3.1, 50)), true);
+                string firstNote = names[i % names.Length].Replace("♭", "b").Replace("♯", "#");
 
                 string added = "";
-                hehe += ((int)char.GetNumericValue(firstNote[1])) >= 14 ? "b" : "";
-                hehe += "\"" + firstNote[0] + "/" + 4 + added + "\": 1";
+                hehe += "\"" + firstNote + "/" + ((j - firstNote.Count(c => c == '#') + firstNote.Count(c => c == 'b')) / 12 - 1) + added + "\": 1";
                 if (i != notes.Length - 1)
                     hehe += ",";
                 i++;

@@ -21,9 +21,9 @@ namespace PianoCompanion.Helper
 
 		public static string ScalesGroupedLang { get; set; }
 
-		public static void AddScaleToFavourites(Scale scale) { ScaleService.AddRemoveFavouriteScale(scale.Id, false); }
+		public static void AddScaleToFavourites(Scale scale) { if (scale != null) ScaleService.AddRemoveFavouriteScale(scale.Id, false); }
 
-		public static void RemoveScaleToFavourites(Scale scale) { ScaleService.AddRemoveFavouriteScale(scale.Id, true); }
+		public static void RemoveScaleToFavourites(Scale scale) { if (scale != null) ScaleService.AddRemoveFavouriteScale(scale.Id, true); }
 
 		/// <summary>Orders the listed scales by name, or by type and then name.</summary>
 		public static void SortFavouriteScales()

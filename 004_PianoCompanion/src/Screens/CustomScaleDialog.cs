@@ -72,7 +72,7 @@ namespace PianoCompanion.Screens
 		}
 
 		private void Add(Scale scale) {
-			var count = _root.Count;
+			var count = _root[0].Count;
 			OnScaleSaved(scale);
 			OnScaleChanged();
 			TryShowWarning(Textes.SuccessfullyAdded);
@@ -116,6 +116,10 @@ namespace PianoCompanion.Screens
 									 select (Element)new RadioElement("{0}".F(oct), Textes.OctaveNumber) { Value = oct } );
 			_octaveSelector.AddAll(_toNone);
 			_octaveSelector.SelectSections = true;
+			foreach (var octave in _octaveSelector.Elements.OfType<RadioElement>()) {
+				octave.Selected = octave.Value == _scale.OctaveInc;
+				octave.Tapped += (s, e) => ScaleChange(_rootSelector, e);
+			}
 
 			_sectionName = new Section(Textes.Category);
 			_bladeName = new EntryElement(Textes.NotSpecified, String.Empty, "Name", false, true)

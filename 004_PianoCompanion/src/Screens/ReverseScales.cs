@@ -135,8 +135,15 @@ namespace PianoCompanion.Screens
 
         void BtnFavourites_TouchDown (object sender, EventArgs e)
         {
-			this.btnFavourites.Selected = !this.btnFavourites.Selected;
-			this.RefreshScales();
+			if (this.btnFavourites.Selected)
+			{
+				DataSource.RemoveScaleToFavourites(this.VCPiano.GetSelectedScale());
+			}
+			else
+			{
+				DataSource.AddScaleToFavourites(this.VCPiano.GetSelectedScale());
+			}
+			DataSource.SortFavouriteScales();
 		}
 
         void BtnSortAlpha_TouchDown (object sender, EventArgs e)

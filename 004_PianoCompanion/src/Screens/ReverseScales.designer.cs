@@ -36,7 +36,16 @@ namespace PianoCompanion.Screens
 
 		void HandleFavouriteScalesChanged(object sender, EventArgs e)
 		{
-			InvokeOnMainThread(RefreshScales);
+			InvokeOnMainThread(() => { RefreshScales(); ShowFavourite(); });
+		}
+
+		/// <summary>The favourites button is on while the selected scale is a favourite; the details show it anew.</summary>
+		void ShowFavourite()
+		{
+			var scale = VCPiano.GetSelectedScale();
+			btnFavourites.Selected = scale != null && DataSource.ScaleService.FavouriteScales.Any(f => f.Id == scale.Id);
+			if (scale != null)
+				_container.AutoSelectedScale = scale;
 		}
 
 		void ConfigNavBarButtons()
@@ -69,18 +78,20 @@ namespace PianoCompanion.Screens
 			Alert("Scales Pro", "Favourites and sorting come with Scales Pro.");
 		}
 
-		/// <summary>Lists the scales holding the chosen chord's notes, else the pressed keys' (favourites only when that button is on).</summary>
+		/// <summary>Lists the scales holding the chosen chord's notes, else the pressed keys'.</summary>
 		public void RefreshScales()
 		{
 			var notes = _chord != null ? _chord.Notes : VCPiano.SelectedPitchClasses;
-			DataSource.Scales = DataSource.ScaleService.FindScales(notes).Where(o => !btnFavourites.Selected || DataSource.ScaleService.FavouriteScales.Any(f => f.Id == o.Id)).ToList();
+			DataSource.Scales = DataSource.ScaleService.FindScales(notes);
 			DataSource.SortFavouriteScales();
 			_dialog.RefreshScales();
 		}
 
+		/// <summary>The scale picked becomes the keyboard's selected scale, which the favourites button adds or removes; the details show it.</summary>
 		public void ShowDetails(Scale scale)
 		{
-			_container.AutoSelectedScale = scale;
+			VCPiano.SelectedScale = scale;
+			ShowFavourite();
 		}
 
 		void ReleaseDesignerOutlets()

@@ -73,11 +73,12 @@ namespace PianoCompanion.Screens
 			ReloadData();
 		}
 
-		/// <summary>Opens the scale in the custom scale dialog; the scales list shows what it keeps.</summary>
+		/// <summary>Opens the scale, on its own root and octave, in the custom scale dialog; the scales list shows what it keeps.</summary>
 		void Edit()
 		{
 			var scales = ParentViewController == null ? null : ParentViewController.ParentViewController as Scales;
-			new CustomScaleViewController { Scale = _scale, Closed = () => {
+			var own = ScaleService.Scales[_scale.Id];
+			new CustomScaleViewController { Scale = own.At(own.Root), Closed = () => {
 				Root = new RootElement(String.Empty);
 				ReloadData();
 				if (scales != null)
@@ -93,17 +94,10 @@ namespace PianoCompanion.Screens
 			return section;
 		}
 
-		/// <summary>Plays the notes of the scale from the root up to the root above.</summary>
+		/// <summary>Plays the notes of the scale from the root (C4 = 60) up to the root above, one a beat at the scale's tempo.</summary>
 		void Play()
 		{
-			var player = PianoSounds.Player;
-			if (player == null)
-				return;
-			foreach (var note in _scale.GetScaleFormula(5, 5))
-			{
-				player.NoteOn(note, 100);
-				player.NoteOff(note);
-			}
+			Song.Play(_scale.GetScaleFormula(5, 5), _scale.Info.Tempo);
 		}
 
 		sealed class ActionElement : Element

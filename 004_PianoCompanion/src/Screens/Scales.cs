@@ -3,7 +3,6 @@ using Foundation;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Zendelix.Services;
 using PianoCompanion.Engine.Services;
 using PianoCompanion.Helper;
 using PianoCompanion.Controls;
@@ -16,12 +15,13 @@ namespace PianoCompanion.Screens
     public sealed partial class Scales : BaseUIViewController, IScalesList, IDisposable
     {
         ScalesSplitView _container;
-		UIButton _rootButton;
-		Zendelix.Services.Semitone _root;
+		RootSelector _rootSelector;
 		bool _openDetails = true;
 		bool _selectMode;
 		Scale _autoSelectedScale;
 		UITableView _scalesTable;
+		SectionTable _sections;
+		TableSection _helpRows;
 
 		public bool SelectMode { set { this._selectMode = value; } }
 
@@ -39,7 +39,7 @@ namespace PianoCompanion.Screens
 
 		public event EventHandler<ScaleChangedEventAgrs> ScaleChanged;
 
-		public Zendelix.Services.Semitone RootNote { set { this._root = value; NSUserDefaults.StandardUserDefaults.SetString(value.Name, "ScalesRoot"); this.RefreshScales(); } }
+		public Zendelix.Services.Semitone RootNote { set { this._rootSelector.SetRootNote(value); } }
 
 		public Scale AutoSelectedScale { set { this._autoSelectedScale = value; } }
 
@@ -51,7 +51,7 @@ namespace PianoCompanion.Screens
 			}
 		}
         
-        public new UINavigationController NavigationController
+        public override UINavigationController NavigationController
         {
             get
             {
@@ -66,6 +66,7 @@ namespace PianoCompanion.Screens
         
 		public override void DidReceiveMemoryWarning()
 		{
+			this.DisposeViews();
 			base.DidReceiveMemoryWarning();
 		}
 
@@ -79,6 +80,7 @@ namespace PianoCompanion.Screens
 			DataSource.FavouriteScalesChanged -= HandleFavouriteScalesChanged;
 			InvokeOnMainThread(delegate {
 				this.RefreshScales();
+				ConfigNavBarButtons();
                 DataSource.FavouriteScalesChanged += HandleFavouriteScalesChanged;
 			});
 		}
@@ -91,15 +93,15 @@ namespace PianoCompanion.Screens
 				var optionsSheet = new UIActionSheet(
 				                             "Options",
 				                             null,
-				                             "Cancel",
+				                             LocalizationService.GetMessage("Cancel"),
 				                             null,
-				                             "Add custom scale"
+				                             LocalizationService.GetMessage("Add custom scale")
 				                            );
 				optionsSheet.Clicked += AddCustomScaleDialogHandler;
 
 				UIBarButtonItem uIBarButtonItem = null;
 				uIBarButtonItem = new UIBarButtonItem(
-				                                       "Help",
+				                                       "Help".LocalizedString(),
 				                                       UIBarButtonItemStyle.Plain,
 				                                       delegate(object sender, EventArgs e) { }
 				                                      );
@@ -143,20 +145,37 @@ namespace PianoCompanion.Screens
 			this.AddChildViewController(this._container);
 			this._container.View.Frame = this.View.Bounds;
 			this.View.AddSubview(this._container.View);
-            
 			var list = new UITableViewController();
 			this._container.LeftViewController = list;
 			this.tvChords = list.TableView;
-			this._scalesTable.Source = new ScalesSource(this);
-			this._rootButton = new UIButton();
-			this._rootButton.TouchUpInside += (sender, e) => this.ShowRoots();
-			this.View.AddSubview(this._rootButton);
-			var saved = NSUserDefaults.StandardUserDefaults.StringForKey("ScalesRoot");
-			this._root = Array.Find(Zendelix.Services.Semitone.Values, o => o.Name == saved) ?? Zendelix.Services.Semitone.C;
+            
+			var item = new UITableViewRow().ToSectionTable();
+			var section = item.Sections[0];
+			this._scalesTable.TableHeaderView = null;
+			this._scalesTable.TableFooterView = null;
+			this._scalesTable.Source = item.Table.Source;
+			section.AddNew(new SectionHolderData
+			{
+				Text = "Scale Naming Conventions".LocalizedString(),
+				GroupText = "All scales:",
+				BadgeValue = "."
+			}).AddNew(new SectionHolderData
+			{
+				Text = "TechnicalDetails".LocalizedString(),
+				GroupText = "Technical Details",
+				BadgeValue = "."
+			});
+			this._scalesTable.Source = item.Table.Source;
+			this._sections = item;
+			this._helpRows = section;
+            View.SetCommonBackgroundColor();
+			this._rootSelector = new RootSelector(btnRootSelector, _scalesTable, lblClear, newRoot => this.RefreshScales(), this);
+			this.RootNote = MainServices.mainServices.Settings.LastRootSemitoneForScales;
 			DataSource.FavouriteScalesChanged += HandleFavouriteScalesChanged;
-			NavigationItem.Title = "Scales Dictionary";
+			NavigationItem.Title = "Main_Scales".LocalizedString();
 			UpdateLayout();
 			CreateNavBarRightButtons();
+			ConfigNavBarButtons();
 			RefreshScales();
 			if (this._autoSelectedScale != null)
 			{
@@ -186,65 +205,33 @@ namespace PianoCompanion.Screens
 
 		private void UpdateLayout()
 		{
-			this._container.View.Frame = new CGRect(0f, 0f, this._container.View.Frame.Width, this.View.Bounds.Height);
+            SetCommonBackground(tbl0);
+
+			nfloat topPadding = GetTopContentPadding();
+
+			this._container.View.Frame = new CGRect(0f, topPadding + this.CurrentNavBarAdjustment, this._container.View.Frame.Width, this.View.Bounds.Height - topPadding - this.CurrentNavBarAdjustment);
 		}
         
 		#region Refresh / Select
 		public void RefreshScales(bool selectMode = false)
 		{
 			DataSource.Scales = new List<Scale>();
-			ChordService.AvailableScales(DataSource.Scales, this._root);
-			this._rootButton.SetTitle("Root: " + this._root.Name, UIControlState.Normal);
+			ChordService.AvailableScales(DataSource.Scales, this._rootSelector.Container.Container.Root);
+			MainServices.mainServices.Settings.LastRootSemitoneForScales = this._rootSelector.Container.Container.Root;
+			// The favourites first, then the scales of the root under the help rows' "All scales:".
+			this._sections.Sections.Clear();
+			this._sections.Sections.Add(ScaleRows("Favourites", DataSource.Scales.Where(o => DataSource.ScaleService.FavouriteScales.Any(f => f.Id == o.Id))));
+			this._sections.Sections.Add(this._helpRows);
+			this._sections.Sections.Add(ScaleRows("All scales:", DataSource.Scales));
 			this._scalesTable.ReloadData();
 		}
 
-		/// <summary>The roots to choose from, in an action sheet.</summary>
-		void ShowRoots()
+		TableSection ScaleRows(string group, IEnumerable<Scale> scales)
 		{
-			var roots = Zendelix.Services.Semitone.NotesWithSharps.Concat(Zendelix.Services.Semitone.NotesWithFlats).Distinct().ToArray();
-			var sheet = new UIActionSheet("Root");
-			foreach (var root in roots)
-				sheet.AddButton(root.Name);
-			sheet.Clicked += (sender, e) => {
-				if (e.ButtonIndex < roots.Length)
-					this.RootNote = roots[e.ButtonIndex];
-			};
-			sheet.ShowInView(this.View);
-		}
-
-		/// <summary>The favourite scales first, then the scales of the root.</summary>
-		sealed class ScalesSource : UITableViewSource
-		{
-			readonly Scales _owner;
-
-			public ScalesSource(Scales owner)
-			{
-				_owner = owner;
-			}
-
-			List<Scale> Favourites { get { return DataSource.Scales.Where(o => DataSource.ScaleService.FavouriteScales.Any(f => f.Id == o.Id)).ToList(); } }
-
-			List<Scale> Section(nint section) { return section == 0 && Favourites.Count > 0 ? Favourites : DataSource.Scales; }
-
-			public override nint NumberOfSections(UITableView tableView) { return Favourites.Count > 0 ? 2 : 1; }
-
-			public override nint RowsInSection(UITableView tableview, nint section) { return Section(section).Count; }
-
-			public override string TitleForHeader(UITableView tableView, nint section) { return Section(section) == DataSource.Scales ? "All scales" : "Favourites"; }
-
-			public override UITableViewCell GetCell(UITableView tableView, NSIndexPath indexPath)
-			{
-				var scale = Section(indexPath.Section)[(int)indexPath.Row];
-				var cell = new UITableViewCell(UITableViewCellStyle.Subtitle, "Scale");
-				cell.TextLabel.Text = scale.Name;
-				cell.DetailTextLabel.Text = string.Join(" ", scale.NoteNames);
-				return cell;
-			}
-
-			public override void RowSelected(UITableView tableView, NSIndexPath indexPath)
-			{
-				_owner.HandleRowSelected(Section(indexPath.Section)[(int)indexPath.Row], indexPath);
-			}
+			var rows = new TableSection();
+			foreach (var scale in scales)
+				rows.AddNew(new SectionHolderData { Text = scale.Name, GroupText = group, BadgeValue = string.Join(" ", scale.NoteNames), Selected = path => this.HandleRowSelected(scale, path) });
+			return rows;
 		}
 		#endregion
 
@@ -270,5 +257,12 @@ namespace PianoCompanion.Screens
 		}
         #endregion
 
+		public sealed class PickerViewModelEx : PickerViewModel
+		{
+			private Scales _chords;
+			public override void Selected(UIPickerView picker, nint row, nint component)
+			{
+			}
+		}
 	}
 }

@@ -19,6 +19,10 @@ namespace PianoCompanion.Dto
 
         public bool IsDeleted { get; set; }
 
+        public int Root { get; set; }
+
+        public int Octave { get; set; }
+
         public DateTime CreatedAt { get; set; }
     }
 }

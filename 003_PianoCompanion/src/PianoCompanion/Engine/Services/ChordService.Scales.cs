@@ -6,12 +6,12 @@ namespace PianoCompanion.Engine.Services
 {
 	public sealed partial class ChordService
 	{
-		/// <summary>Fills the list with the scales placed on the root: the popular ones in their order, then the rest by name.</summary>
+		/// <summary>Fills the list with the scales placed on the root (spelled as <see cref="Scale.AtSpelled"/> does): the popular ones in their order, then the rest by name.</summary>
 		public void AvailableScales(List<Scale> scales, Semitone root)
 		{
 			var service = Container.Instance.Get<ScaleService>();
 			var rest = service.Scales.Values.Where(o => !o.IsRemoved && !service.PopularScales.Contains(o)).OrderBy(o => o.Name);
-			scales.AddRange(service.PopularScales.Concat(rest).Select(o => o.At(root)));
+			scales.AddRange(service.PopularScales.Concat(rest).Select(o => o.AtSpelled(root)));
 		}
 	}
 }

@@ -95,13 +95,14 @@ namespace PianoCompanion.Engine.Services
 
         static LocalScale ToLocal(Scale scale)
         {
-            return new LocalScale { Id = scale.Id > 0 ? scale.Id : (int?)null, Name = scale.Name, Intervals = JSONService.Serialize(scale.OpenIntervals), IsDeleted = scale.IsRemoved, CreatedAt = DateTime.UtcNow };
+            return new LocalScale { Id = scale.Id > 0 ? scale.Id : (int?)null, Name = scale.Name, Intervals = JSONService.Serialize(scale.OpenIntervals), IsDeleted = scale.IsRemoved, CreatedAt = DateTime.UtcNow, Root = (int)scale.Root, Octave = scale.OctaveInc };
         }
 
         static Scale FromLocal(LocalScale item)
         {
-            var scale = new Scale(0, item.Name, JSONService.Deserialize<int[]>(item.Intervals), null);
+            var scale = new Scale(0, item.Name, JSONService.Deserialize<int[]>(item.Intervals), null).At((Zendelix.Services.Semitone)item.Root);
             scale.Id = item.Id ?? 0;
+            scale.OctaveInc = item.Octave;
             scale.IsRemoved = item.IsDeleted;
             return scale;
         }

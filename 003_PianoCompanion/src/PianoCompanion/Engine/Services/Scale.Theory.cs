@@ -14,10 +14,20 @@ namespace PianoCompanion.Engine.Services {
 		/// <summary>This scale (same id, name and steps) placed on the given root.</summary>
 		public Scale At (Semitone root)
 		{
-			var scale = new Scale (0, name, OpenIntervals, accidentals, characteristics) { Id = id, IsCustom = IsCustom, Type = TypeOf () };
+			var scale = new Scale (0, name, OpenIntervals, accidentals, characteristics) { Id = id, IsCustom = IsCustom, Type = TypeOf (), OctaveInc = OctaveInc };
 			scale.root = (int)root;
 			scale.rootName = root;
 			return scale;
+		}
+
+		/// <summary>
+		/// This scale on the spelling of the root's pitch class that gives each letter once (B♭ major, not A♯ major);
+		/// between two such, the one of fewer accidentals, else the root as given.
+		/// </summary>
+		public Scale AtSpelled (Semitone root)
+		{
+			return new[] { root, Zendelix.Services.Semitone.NotesWithSharps [(int)root], Zendelix.Services.Semitone.NotesWithFlats [(int)root] }.Select (At)
+				.OrderByDescending (o => o.NoteNames.Select (n => n [0]).Distinct ().Count ()).ThenBy (o => string.Concat (o.NoteNames).Count (c => c == '♯' || c == '♭')).First ();
 		}
 
 		public Semitone Root {
@@ -33,17 +43,18 @@ namespace PianoCompanion.Engine.Services {
 			}
 		}
 
-		/// <summary>Note names: a seven-note scale takes each letter once from the root's letter; others follow the root's accidental.</summary>
+		/// <summary>
+		/// Note names: a seven-note scale takes each letter once from the root's letter; others take the letter of each
+		/// interval's degree (♭7 on C is B♭, ♯4 is F♯). A note a single ♯ or ♭ can't reach follows the root's accidental.
+		/// </summary>
 		public string[] NoteNames {
 			get {
 				var pcs = PitchClasses;
 				var flats = Root.Accidental == AccidentalType.Flat || Root.Name == "F" || (pcs.Contains ((root + 3) % 12) && !pcs.Contains ((root + 4) % 12));
 				return pcs.Select ((pc, i) => {
-					if (pcs.Length == 7) {
-						int letter = (Root.Value + i) % 7, shift = (pc - naturals [letter] + 18) % 12 - 6;
-						if (Math.Abs (shift) <= 1)
-							return "CDEFGAB" [letter] + new string (shift > 0 ? '♯' : '♭', Math.Abs (shift));
-					}
+					int letter = (Root.Value + (pcs.Length == 7 ? i : GetInterval (i).Last () - '1')) % 7, shift = (pc - naturals [letter] + 18) % 12 - 6;
+					if (Math.Abs (shift) <= 1)
+						return "CDEFGAB" [letter] + new string (shift > 0 ? '♯' : '♭', Math.Abs (shift));
 					return (flats ? Zendelix.Services.Semitone.NotesWithFlats : Zendelix.Services.Semitone.NotesWithSharps) [pc].Name.Replace ("#", "♯").Replace ("b", "♭");
 				}).ToArray ();
 			}

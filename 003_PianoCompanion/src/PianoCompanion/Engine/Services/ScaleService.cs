@@ -113,7 +113,7 @@ namespace PianoCompanion.Engine.Services
 		{
 			if (isFavourite)
 			{
-				_favouriteScales.Remove(Scales[scaleId]);
+				_favouriteScales.RemoveAll(o => o.Id == scaleId);
 			}
 			else
 			{
@@ -146,14 +146,16 @@ namespace PianoCompanion.Engine.Services
 		{
 			scale.IsRemoved = true;
 			_localStorage.SaveScale(scale);
+			if (_favouriteScales.Any(o => o.Id == scale.Id))
+				AddRemoveFavouriteScale(scale.Id, true);
 			Scales.Remove(scale.Id);
 		}
 
-		/// <summary>The table's scales on every root whose notes hold all the given pitch classes; none when none are given.</summary>
+		/// <summary>The table's scales on every root (spelled as <see cref="Scale.AtSpelled"/> does) whose notes hold all the given pitch classes; none when none are given.</summary>
 		public List<Scale> FindScales(IEnumerable<int> pitchClasses)
 		{
 			var wanted = pitchClasses.Select(o => o % 12).Distinct().ToArray();
-			return wanted.Length == 0 ? new List<Scale>() : Scales.Values.Where(o => !o.IsRemoved).SelectMany(o => Semitone.NotesWithSharps.Select(r => o.At(r)))
+			return wanted.Length == 0 ? new List<Scale>() : Scales.Values.Where(o => !o.IsRemoved).SelectMany(o => Semitone.NotesWithSharps.Select(o.AtSpelled))
 				.Where(o => wanted.All(o.PitchClasses.Contains)).ToList();
 		}
 

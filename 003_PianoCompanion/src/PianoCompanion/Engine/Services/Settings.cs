@@ -165,8 +165,10 @@ namespace PianoCompanion.Engine.Services
 
     public Semitone LastRootSemitoneForScales
     {
+      get { return (Semitone)int.Parse (_manager.GetString ("LastRootSemitoneForScales", "0")); }
       set
       {
+        _manager.SetString ("LastRootSemitoneForScales", ((int)value).ToString ());
       }
     }
 
