@@ -40,6 +40,7 @@ namespace CoreGraphics
 		public nfloat Width { get => Size.Width; set => Size.Width = value; }
 		public nfloat Height { get => Size.Height; set => Size.Height = value; }
 		public nfloat Left => X;
+		public static readonly CGRect Empty;
 		public nfloat Top => Y;
 		public nfloat Right => X + Width;
 		public nfloat Bottom => Y + Height;

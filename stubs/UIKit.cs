@@ -27,7 +27,7 @@ namespace UIKit
 	public enum UIAlertViewStyle { Default }
 	public enum UIActivityIndicatorViewStyle { WhiteLarge, White }
 	[Flags] public enum UIAccessibilityTrait : long { Selected = 8 }
-	public enum UITableViewCellStyle { Default, Subtitle = 3 }
+	public enum UITableViewCellStyle { Default, Value1, Subtitle = 3 }
 	public enum UITableViewCellEditingStyle { Delete = 1 }
 	public enum UITableViewRowAnimation { Fade, None = 5 }
 	public enum UITableViewStyle { Plain, Grouped }
@@ -969,6 +969,8 @@ namespace UIKit
 		public UITableViewCell CellAt (NSIndexPath path) => Source?.GetCell (this, path);
 		public void RegisterClassForCellReuse (Type cellType, Foundation.NSString reuseIdentifier) { }
 		public UITableViewSource Source { get; set; }
+		public UIView TableHeaderView { get; set; }
+		public UIView TableFooterView { get; set; }
 		public bool AllowsSelectionDuringEditing { get; set; }
 		public UIView BackgroundView { get; set; }
 		public UIColor SeparatorColor { get; set; }
