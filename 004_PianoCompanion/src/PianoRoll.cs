@@ -72,11 +72,11 @@ namespace PianoCompanion
 			this._pianoScroll.CaretPositionChanged += OnPianoScrollPositionChanged;
 			this._pianoView = this._pianoScroll.PianoView;
 			this._pianoView.NoteStateObserver.Subscribe (this);
-			// The key images, as the screen's interface file names them.
-			this._pianoView.WhitePianoKeyImage = "Images/white_key";
-			this._pianoView.WhitePianoKeyImagePressed = "Images/white_key_pressed";
-			this._pianoView.BlackPianoKeyImage = "Images/black_key";
-			this._pianoView.BlackPianoKeyImagePressed = "Images/black_key_pressed";
+			// The key images, the app's own key assets (as PianoKey names them).
+			this._pianoView.WhitePianoKeyImage = "assets/Key_White_0.png";
+			this._pianoView.WhitePianoKeyImagePressed = "assets/Key_White_Pressed_0.png";
+			this._pianoView.BlackPianoKeyImage = "assets/Key_Black_0.png";
+			this._pianoView.BlackPianoKeyImagePressed = "assets/Key_Black_Pressed_0.png";
 			View.AddSubview (this._pianoScroll);
 
 			AddButton ("-", OnMinusTapped);

@@ -170,8 +170,8 @@ namespace PianoCompanion.Tests
 			var c4 = Touch(Key(roll, 60));
 			TextHost.Execute("tap Record");
 			var screen = TextHost.Execute(c4);
-			Assert.Single(Regex.Matches(screen, @"\[PianoKeyView\] Images/white_key_pressed\n"));
-			Assert.Equal(36, Regex.Matches(screen, @"\[PianoKeyView\] Images/black_key\n").Count);
+			Assert.Single(Regex.Matches(screen, @"\[PianoKeyView\] assets/Key_White_Pressed_0\.png\n"));
+			Assert.Equal(36, Regex.Matches(screen, @"\[PianoKeyView\] assets/Key_Black_0\.png\n").Count);
 			Assert.DoesNotContain("pressed", TextHost.Execute("release"));
 
 			Assert.Contains("♪ on 60 100\n", TextHost.Execute("tap Preview"));
