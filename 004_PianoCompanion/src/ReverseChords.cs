@@ -210,16 +210,19 @@ namespace PianoCompanion
             _refreshChordsThrottle.Start();
         }
 
-        /// <summary>A MIDI keyboard's key, while the screen shows: MIDI note 48 is the keyboard's first key. It sounds and lights as a key touched.</summary>
+        /// <summary>A MIDI keyboard's key, while the screen shows: MIDI note 48 is the keyboard's first key. It sounds and lights as a key touched, on the main thread (CoreMIDI raises the event on its own).</summary>
         private void MidiNoteChanged(object sender, NoteChangedEventArgs e)
         {
-            if (View.Window == null) return;
-            _vcPiano.HandleMidiKey(e.MidiCode - 48, e.IsOn);
-            if (e.IsOn)
-                _keysDown.Add(e.MidiCode - 48);
-            else
-                _keysDown.Remove(e.MidiCode - 48);
-            _refreshChordsThrottle.Start();
+            BeginInvokeOnMainThread(() =>
+            {
+                if (View.Window == null) return;
+                _vcPiano.HandleMidiKey(e.MidiCode - 48, e.IsOn);
+                if (e.IsOn)
+                    _keysDown.Add(e.MidiCode - 48);
+                else
+                    _keysDown.Remove(e.MidiCode - 48);
+                _refreshChordsThrottle.Start();
+            });
         }
 
         private void HandleNoteChanged(object sender, NoteChangedEventArgs e)

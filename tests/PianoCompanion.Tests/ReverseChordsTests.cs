@@ -49,8 +49,10 @@ namespace PianoCompanion.Tests
 			Assert.Equal("C | C E G", Rows(screen)[0]);
 			Assert.Contains("Am7 | A C E G", Rows(screen));
 
-			Assert.Equal("C7 | C E G B♭", Rows(TextHost.Execute(Bb))[0]);
-			Assert.Equal("C | C E G", Rows(TextHost.Execute("tap assets/Key_Black_0.png (selected)"))[0]);
+			screen = TextHost.Execute(Bb);
+			Assert.Equal("C7 | C E G B♭", Rows(screen)[0]);
+			Assert.Contains("[PianoKey] assets/Key_White_Pressed_0.png (selected)\n", screen);
+			Assert.Equal("C | C E G", Rows(TextHost.Execute("tap assets/Key_Black_Pressed_0.png (selected)"))[0]);
 			TextHost.Execute("tap Search options");
 			Assert.Equal(new[] { "C | C E G" }, Rows(TextHost.Execute("tap Strict search")));
 			Assert.Empty(Rows(TextHost.Execute("tap ic_undo.png")));

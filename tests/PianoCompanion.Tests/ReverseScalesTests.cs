@@ -43,7 +43,9 @@ namespace PianoCompanion.Tests
 			Assert.DoesNotContain("D Major | D E F♯ G A B C♯", rows);
 			Assert.Contains("Bb Lydian | B♭ C D E F G A", rows);
 			Assert.DoesNotContain(rows, r => r.StartsWith("A# Lydian"));
-			rows = Rows(TextHost.Execute(Black + 8));
+			screen = TextHost.Execute(Black + 8);
+			Assert.Equal(4, screen.Split('\n').Count(l => l.EndsWith("[PianoKey] assets/Key_White_Pressed_0.png (selected)") || l.EndsWith("[PianoKey] assets/Key_Black_Pressed_0.png (selected)")));
+			rows = Rows(screen);
 			Assert.Contains("G Major | G A B C D E F♯", rows);
 			Assert.DoesNotContain("C Major | C D E F G A B", rows);
 		}
@@ -93,6 +95,11 @@ namespace PianoCompanion.Tests
 		public void SortTogglesAlphabeticalAndGroupedAndNeedsScalesPro()
 		{
 			Assert.DoesNotContain("[UIButton] Sort", Open());
+			PressCEG();
+			Assert.Contains("[UIAlertView] Scales Pro", TextHost.Execute("tap UIControl"));
+			Assert.Contains("[Section] Major\n", TextHost.Execute("tap OK"));
+			TextHost.Execute("tap UIControl");
+			Assert.Contains("[Section] Reverse Scales", TextHost.Execute("tap OK"));
 			Open(pro: true);
 			var screen = PressCEG();
 			Assert.Matches(@"\[Section\] Reverse Scales\s+\[UITableViewCell\] A Bebop Dorian \|", screen);

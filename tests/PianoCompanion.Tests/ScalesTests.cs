@@ -88,6 +88,8 @@ namespace PianoCompanion.Tests
 			var lit = Enumerable.Range(0, keys.Count).Where(k => keys[k].EndsWith("(selected)"));
 			Assert.Equal(new[] { 0, 2, 4, 5, 7, 9, 11 }, lit);
 			Assert.Contains("[StaffWebView] var scaleNotes = {\"C/4\": 1,\"D/4\": 1,\"E/4\": 1,\"F/4\": 1,\"G/4\": 1,\"A/4\": 1,\"B/4\": 1,\"C/5\": 1}; draw();\n", screen);
+			screen = TextHost.Execute("tap Locrian bb7 | C D♭ E♭ F G♭ A♭ B𝄫");
+			Assert.Contains("\"Ab/4\": 1,\"Bbb/4\": 1,\"C/5\": 1}", screen);
 		}
 
 		[Fact]
@@ -138,12 +140,15 @@ namespace PianoCompanion.Tests
 			TextHost.Execute("tap My Dorian");
 			TextHost.Execute("tap Add to favourites");
 			TextHost.Execute("tap Edit custom scale");
+			var scales = Zendelix.Services.Container.Instance.Get<ScaleService>().Scales;
+			var removed = scales.Values.Single(o => o.Name == "My Dorian").Id;
 			Assert.Contains("Successfully removed\n", TextHost.Execute("tap Remove"));
 			TextHost.Execute("tap Action");
 			TextHost.Execute("tap Add custom scale");
 			TextHost.Execute("type Next One");
 			screen = TextHost.Execute("tap Add");
 			Assert.Contains("[UITableViewCell] Next One | C D E F G A B\n", screen);
+			Assert.True(scales.Values.Single(o => o.Name == "Next One").Id > removed);
 			Assert.DoesNotContain("[Section] Favourites", screen);
 			Assert.DoesNotContain("My Dorian", Open(folder));
 		}
@@ -158,6 +163,7 @@ namespace PianoCompanion.Tests
 			Assert.Equal("C E♭ F G B♭", string.Join(" ", Table(15, Semitone.C).NoteNames));
 			Assert.Equal("C E G B♭", string.Join(" ", Table(97, Semitone.C).NoteNames));
 			Assert.Equal("A B C D E F G G♯", string.Join(" ", Table(90, Semitone.A).NoteNames));
+			Assert.Equal("C♯ D E♭ F G A B♭", string.Join(" ", Table(59, Semitone.DFlat).AtSpelled(Semitone.DFlat).NoteNames));
 		}
 
 		[Fact]

@@ -51,7 +51,7 @@ namespace PianoCompanion.Controls
             {
                 this.selectedNotes = value;
                 this.ClearNotes();
-                if (this.keys != null) foreach (var key in this.keys) key.IsPressed(false, true);
+                if (this.keys != null) foreach (var key in this.keys) { key.ChangeMode(PianoKeyMode.None); key.IsPressed(false, true); }
                 this.ShowScale(new PianoCompanion.Engine.Services.Scale("Piano Tones Selection"), value.ToArray(), value.Select(v =>
                 {
                     return v % 12;

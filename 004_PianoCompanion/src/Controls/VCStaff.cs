@@ -193,7 +193,7 @@ namespace PianoCompanion.Controls
             int i = 0;
             foreach (int j in notes)
             {
-                string firstNote = names[i % names.Length].Replace("♭", "b").Replace("♯", "#");
+                string firstNote = names[i % names.Length].Replace("♭", "b").Replace("♯", "#").Replace("𝄫", "bb").Replace("𝄪", "##");
 
                 string added = "";
                 hehe += "\"" + firstNote + "/" + ((j - firstNote.Count(c => c == '#') + firstNote.Count(c => c == 'b')) / 12 - 1) + added + "\": 1";

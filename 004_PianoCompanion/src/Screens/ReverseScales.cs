@@ -129,6 +129,7 @@ namespace PianoCompanion.Screens
 				if (favouritesControl != null)
 				{
 					favouritesControl.TouchDown += PromoScalesAction;
+					favouritesControl.TouchDown += BtnSortAlpha_TouchDown;
 				}
 			}
 		}

@@ -18,8 +18,8 @@ namespace PianoCompanion.Engine.Services
 		public List<Chord> GetChordsForScale(Scale scale)
 		{
 			return scale.Triads.Select(triad => {
-				var root = new string(triad.TakeWhile(c => "ABCDEFG♯♭".IndexOf(c) >= 0).ToArray());
-				int pitch = new[] { 9, 11, 0, 2, 4, 5, 7 }[root[0] - 'A'] + root.Count(c => c == '♯') - root.Count(c => c == '♭');
+				var root = triad.TrimEnd('m', '°', '+');
+				int pitch = new[] { 9, 11, 0, 2, 4, 5, 7 }[root[0] - 'A'] + root.Replace("𝄪", "♯♯").Count(c => c == '♯') - root.Replace("𝄫", "♭♭").Count(c => c == '♭');
 				var chord = Build((pitch + 12) % 12, System.Array.IndexOf(new[] { "", "m", "°", "+" }, triad.Substring(root.Length))).SpelledOn(root);
 				chord.setShortName(triad);
 				return chord;

@@ -27,7 +27,7 @@ namespace PianoCompanion.Engine.Services {
 		public Scale AtSpelled (Semitone root)
 		{
 			return new[] { root, Zendelix.Services.Semitone.NotesWithSharps [(int)root], Zendelix.Services.Semitone.NotesWithFlats [(int)root] }.Select (At)
-				.OrderByDescending (o => o.NoteNames.Select (n => n [0]).Distinct ().Count ()).ThenBy (o => string.Concat (o.NoteNames).Count (c => c == '♯' || c == '♭')).First ();
+				.OrderByDescending (o => o.NoteNames.Select (n => n [0]).Distinct ().Count ()).ThenBy (o => string.Concat (o.NoteNames).Replace ("𝄫", "♭♭").Replace ("𝄪", "♯♯").Count (c => c == '♯' || c == '♭')).First ();
 		}
 
 		public Semitone Root {
@@ -45,7 +45,8 @@ namespace PianoCompanion.Engine.Services {
 
 		/// <summary>
 		/// Note names: a seven-note scale takes each letter once from the root's letter; others take the letter of each
-		/// interval's degree (♭7 on C is B♭, ♯4 is F♯). A note a single ♯ or ♭ can't reach follows the root's accidental.
+		/// interval's degree (♭7 on C is B♭, ♯4 is F♯). A seven-note scale's note two steps off its letter takes 𝄪 or 𝄫;
+		/// a note these can't reach follows the root's accidental.
 		/// </summary>
 		public string[] NoteNames {
 			get {
@@ -53,8 +54,8 @@ namespace PianoCompanion.Engine.Services {
 				var flats = Root.Accidental == AccidentalType.Flat || Root.Name == "F" || (pcs.Contains ((root + 3) % 12) && !pcs.Contains ((root + 4) % 12));
 				return pcs.Select ((pc, i) => {
 					int letter = (Root.Value + (pcs.Length == 7 ? i : GetInterval (i).Last () - '1')) % 7, shift = (pc - naturals [letter] + 18) % 12 - 6;
-					if (Math.Abs (shift) <= 1)
-						return "CDEFGAB" [letter] + new string (shift > 0 ? '♯' : '♭', Math.Abs (shift));
+					if (Math.Abs (shift) <= (pcs.Length == 7 ? 2 : 1))
+						return ("CDEFGAB" [letter] + new string (shift > 0 ? '♯' : '♭', Math.Abs (shift))).Replace ("♭♭", "𝄫").Replace ("♯♯", "𝄪");
 					return (flats ? Zendelix.Services.Semitone.NotesWithFlats : Zendelix.Services.Semitone.NotesWithSharps) [pc].Name.Replace ("#", "♯").Replace ("b", "♭");
 				}).ToArray ();
 			}

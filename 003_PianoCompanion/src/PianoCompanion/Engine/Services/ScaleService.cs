@@ -130,7 +130,7 @@ namespace PianoCompanion.Engine.Services
 
 		public void AddCustomScale(Scale scale)
 		{
-			scale.Id = Scales.Keys.Max() + 1;
+			scale.Id = _localStorage.GetScales(includeRemoved: true).Max(o => o.Id) + 1;
 			scale.IsCustom = true;
 			_localStorage.SaveScale(scale);
 			Scales.Add(scale.Id, scale);
