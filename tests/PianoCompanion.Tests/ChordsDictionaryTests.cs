@@ -279,5 +279,20 @@ namespace PianoCompanion.Tests
 			Assert.Equal("C E G B♭ D A", service.GetChords(0, ChordsFilterMode.Thirteenths).First().NotesString);
 			Assert.Equal(19, service.GetChords(0, ChordsFilterMode.All).Count);
 		}
+
+		[Fact]
+		public void TheChordShownFirstCanBeAddedToALibrary()
+		{
+			Open();
+			TextHost.Execute("tap Images/BrowserLibraries");
+			TextHost.Execute("tap Add");
+			TextHost.Execute("type Jazz");
+			TextHost.Execute("tap Save");
+			TextHost.Execute("tap Jazz (0)");
+			TextHost.Execute("tap OK");
+			TextHost.Execute("back");
+			TextHost.Execute("tap Your Song Folders");
+			Assert.Contains("[UITableViewCell] C\n", TextHost.Execute("tap Jazz (1)"));
+		}
 	}
 }

@@ -61,21 +61,23 @@ namespace PianoCompanion.Tests
 		}
 
 		[Fact]
-		public void ARenamedChordKeepsItsNewNameAlone()
+		public void ARenamedChordKeepsItsNewNameAloneInItsPlaceAndInTheRecentChords()
 		{
 			var folder = Folder();
 			Open(folder);
 			Add("Blue Note");
+			Add("Blue Two");
 			ShowRootE();
 			TextHost.Execute("tap Blue Note |");
 			TextHost.Execute("tap Action");
 			TextHost.Execute("tap Edit custom chord");
-			TextHost.Execute("type Blues");
+			TextHost.Execute("type Blue One");
 			Assert.Contains("Successfully updated\n", TextHost.Execute("tap Save"));
 
 			Open(folder);
-			Assert.Equal("E G B D", Service.FindChords("Blues").Single().NotesString);
-			Assert.Empty(Service.FindChords("Blue Note"));
+			Assert.Equal(new[] { "Blue One", "Blue Two" }, Service.FindChords("Blue").Select(c => c.Name));
+			Assert.Equal("E G B D", Service.FindChords("Blue One").Single().NotesString);
+			Assert.Contains(Service.RecentChords, c => c.Name == "Blue One");
 			Assert.DoesNotContain(Service.RecentChords, c => c.Name == "Blue Note");
 		}
 

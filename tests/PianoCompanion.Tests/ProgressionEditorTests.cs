@@ -68,6 +68,13 @@ namespace PianoCompanion.Tests
 			Assert.Contains("Key: G Major", screen);
 			TextHost.Execute("tap Key");
 			Assert.Contains("Key: E♭ Major", TextHost.Execute("tap E♭"));
+			TextHost.Execute("tap Key");
+			Assert.Equal("D♭ G♭ A♭ D♭", Chords(TextHost.Execute("tap D♭")));
+			Assert.Contains("I–IV–V–I: D♭ G♭ A♭ D♭\n", TextHost.Execute("tap Patterns"));
+			TextHost.Execute("back");
+			TextHost.Execute("tap Key");
+			Assert.Equal("F♯ B C♯ F♯", Chords(TextHost.Execute("tap F♯")));
+			Assert.Contains("I–II–I–iv°: F♯ G♯ F♯ B♯dim\n", TextHost.Execute("tap Patterns"));
 		}
 
 		[Fact]

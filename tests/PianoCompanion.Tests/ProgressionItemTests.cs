@@ -141,6 +141,9 @@ namespace PianoCompanion.Tests
 			Assert.Equal("C F Lydian Em C", Track());
 			Assert.DoesNotContain("Common chords of", screen);
 			Assert.Contains("[UILabel] After Em\n", screen);
+			TextHost.Execute("tap Key");
+			TextHost.Execute("tap D");
+			Assert.Equal("D G Lydian F♯m D", Track());
 		}
 
 		[Fact]

@@ -150,6 +150,7 @@ namespace PianoCompanion.Tests
 			TextHost.Execute("tap +#2");
 			TextHost.Execute("tap C");
 			TextHost.Execute("tap Scale: none");
+			TextHost.Execute("tap off");
 			TextHost.Execute("tap C Lydian");
 			Save("Mine");
 
@@ -160,6 +161,8 @@ namespace PianoCompanion.Tests
 			Assert.Matches(@"\[UILabel\] A♯\n.*\n\s+\[UILabel\] C Lydian\n", screen);
 			var item = TrackManager.Track.Items[1];
 			Assert.Equal((2, 2, ChordAccidentalChangeEnum.Sharp), (item.Measure.NoteCount, item.Repeats, item.ChordAccidentalChange));
+			TextHost.Execute("tap off#2");
+			Assert.Contains("♪ on 71 100 at 2.500s\n", TextHost.Execute("tap Play"));
 			Assert.Contains("[StaffView] C D E F♯ G A B\n", TextHost.Execute("tap C Lydian"));
 		}
 

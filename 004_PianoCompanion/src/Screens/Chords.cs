@@ -264,6 +264,8 @@ namespace PianoCompanion.Screens
 			UpdateLayout();
 			CreateNavBarRightButtons();
 			ConfigNavBarButtons();
+			// The buttons above replace the add-to-library button the details shown first set: set it again.
+			(this._container.RightViewController as ChordInfo)?.ConfigActions();
 		}
 
 		public override void ViewDidAppearEx(bool animated, bool isFirstTime)

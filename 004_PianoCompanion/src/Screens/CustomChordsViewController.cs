@@ -20,10 +20,8 @@ namespace PianoCompanion.Screens
 			var service = Container.Instance.Get<ChordService>();
 			var dialog = new CustomChordsDialog(chord);
 			dialog.ChordSaved = saved => {
-				if (chord != null && chord.Name != saved.Name)
-					service.RemoveCustomChord(chord);
-				if (chord != null && chord.Name == saved.Name)
-					service.UpdateCustomChord(saved);
+				if (chord != null)
+					service.UpdateCustomChord(saved, chord.Name);
 				else
 					service.AddCustomChord(saved);
 				Close(navigationController);

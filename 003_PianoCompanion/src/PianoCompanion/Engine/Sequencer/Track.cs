@@ -124,13 +124,23 @@ namespace PianoCompanion.Engine.Sequencer
                 ItemsReloaded?.Invoke(this, EventArgs.Empty);
         }
 
-        /// <summary>Sets the key and moves each catalogue chord by the same interval, so the chords keep their degrees.</summary>
+        /// <summary>
+        /// Sets the key, spelled as it is written (D♭, not C♯), and moves each catalogue chord and each scale item by the same
+        /// interval, so they keep their degrees; a chord on a degree of the key is spelled on that degree's letter (G♭ in D♭).
+        /// </summary>
         public void ChangeKey(PianoCompanion.Engine.Services.Scale key)
         {
             int shift = (int)key - (int)Scale;
+            key = key.AtSpelled(key.Root);
             foreach (var item in _items)
-                if (item.Chord.Chord.TypeIndex >= 0)
-                    item.Chord = new TrackItemChord(PianoCompanion.Engine.Services.ChordService.Build(((item.Chord.Chord.Root + shift) % 12 + 12) % 12, item.Chord.Chord.TypeIndex));
+                if (item is TrackItemScale scaleItem)
+                    scaleItem.Scale = scaleItem.Scale.AtSpelled((Semitone)((int)scaleItem.Scale + shift));
+                else if (item.Chord.Chord.TypeIndex >= 0)
+                {
+                    int root = ((item.Chord.Chord.Root + shift) % 12 + 12) % 12, degree = Array.IndexOf(key.PitchClasses, root);
+                    var chord = PianoCompanion.Engine.Services.ChordService.Build(root, item.Chord.Chord.TypeIndex);
+                    item.Chord = new TrackItemChord(degree < 0 ? chord : chord.SpelledOn(key.NoteNames[degree]));
+                }
             Scale = key;
             _isDirty = true;
             ItemsReloaded?.Invoke(this, EventArgs.Empty);

@@ -27,9 +27,9 @@ namespace PianoCompanion.Engine.Sequencer
         private TrackItemType _type = TrackItemType.PLAY;
         public TrackItemType Type { get { return _type; } set { _type = value; } }
 
-        private TrackItemChord _chord;
-        /// <summary>The item's chord; a chord set is spelled as the item's accidental says.</summary>
-        public TrackItemChord Chord { get { return _chord; } set { _chord = value?.Chord == null ? value : Spelled(value.Chord); _isDirty = true; StateChanged?.Invoke(this, EventArgs.Empty); } }
+        private TrackItemChord _chord, _written;
+        /// <summary>The item's chord; a chord set is spelled as the item's accidental says, else as it is written.</summary>
+        public TrackItemChord Chord { get { return _chord; } set { _written = value; _chord = value?.Chord == null ? value : Spelled(value.Chord); _isDirty = true; StateChanged?.Invoke(this, EventArgs.Empty); } }
 
         public TrackItemChord Item { get { return _chord; } }
 
@@ -41,13 +41,13 @@ namespace PianoCompanion.Engine.Sequencer
 
         private ChordAccidentalChangeEnum _accidental;
         /// <summary>How the chord is spelled; setting it re-spells the chord's name and notes.</summary>
-        public ChordAccidentalChangeEnum ChordAccidentalChange { get { return _accidental; } set { _accidental = value; Chord = _chord; } }
+        public ChordAccidentalChangeEnum ChordAccidentalChange { get { return _accidental; } set { _accidental = value; Chord = _written ?? _chord; } }
 
-        /// <summary>A chord of the item's own like the given one, its root spelled as the accidental says.</summary>
+        /// <summary>A chord of the item's own like the given one, its root spelled as the accidental says (as written by default).</summary>
         private TrackItemChord Spelled(Chord chord)
         {
             var own = chord.Transformed(chord.Root, default(ChordService.Alts));
-            own = own.SpelledOn(_accidental.Spell(Services.Chord.RootName(own.Root)));
+            own = own.SpelledOn(_accidental.Spell(own.RootNoteName));
             return new TrackItemChord(own) { Name = _accidental.Spell(own.Name) };
         }
 

@@ -18,9 +18,8 @@ namespace PianoCompanion.Engine.Services
 		public List<Chord> GetChordsForScale(Scale scale)
 		{
 			return scale.Triads.Select(triad => {
-				var root = new string(triad.TakeWhile(c => "ABCDEFG♯♭".IndexOf(c) >= 0).ToArray());
-				int pitch = new[] { 9, 11, 0, 2, 4, 5, 7 }[root[0] - 'A'] + root.Count(c => c == '♯') - root.Count(c => c == '♭');
-				var chord = Build((pitch + 12) % 12, System.Array.IndexOf(new[] { "", "m", "°", "+" }, triad.Substring(root.Length))).SpelledOn(root);
+				var root = triad.TrimEnd('m', '°', '+');
+				var chord = Build(scale.PitchClasses[System.Array.IndexOf(scale.NoteNames, root)], System.Array.IndexOf(new[] { "", "m", "°", "+" }, triad.Substring(root.Length))).SpelledOn(root);
 				chord.setShortName(triad);
 				return chord;
 			}).ToList();

@@ -98,8 +98,10 @@ namespace PianoCompanion.Engine.Services {
 			localStorage.SetObject ("recentChords", _recentChords.Select (i => JSONService.Serialize (i)).ToArray ());
 		}
 
-		public void UpdateCustomChord (Chord chord)
+		/// <summary>Puts the chord in the place of the custom chord of the given name (its name before a rename), in the list and the recent chords.</summary>
+		public void UpdateCustomChord (Chord chord, string name)
 		{
+			chord.setGroup (ChordGroup.Other);
 			string[] stored;
 			string[] updated;
 			int index;
@@ -108,21 +110,21 @@ namespace PianoCompanion.Engine.Services {
 				updated = new string[stored.Length];
 				index = stored.Length;
 				while (index-- > 0) {
-					if (stored [index].Contains ("\"Name\":\"" + chord.Name + "\""))
+					if (stored [index].Contains ("\"Name\":\"" + name + "\""))
 						updated [index] = JSONService.Serialize (chord);
 					else
 						updated [index] = stored [index];
 				}
 				localStorage.SetObject ("customChords", updated);
 			}
-			allChords = allChords.Select (c => c.IsCustom && c.Name == chord.Name ? chord : c).ToList ();
-			ReplaceRecent (chord.Name, chord);
+			allChords = allChords.Select (c => c.IsCustom && c.Name == name ? chord : c).ToList ();
+			ReplaceRecent (name, chord);
 			if (localStorage.HasKey ("recentChords")) {
 				stored = localStorage.getStringArray ("recentChords");
 				updated = new string[stored.Length];
 				index = stored.Length;
 				while (index-- > 0) {
-					if (stored [index].Contains ("\"Name\":\"" + chord.Name + "\""))
+					if (stored [index].Contains ("\"Name\":\"" + name + "\""))
 						updated [index] = JSONService.Serialize (chord);
 					else
 						updated [index] = stored [index];

@@ -83,10 +83,13 @@ namespace PianoCompanion.Engine.Services
 
     public bool Loop { get; set; }
 
-    /// <summary>The item's notes as MIDI note numbers, rising from its root in the player's octave moved by the item's (C4 = 60).</summary>
+    /// <summary>The item's notes as MIDI note numbers, rising from its root in the player's octave moved by the item's (C4 = 60); a reversed scale item's fall.</summary>
     public int[] NotesOf (PianoCompanion.Engine.Sequencer.TrackItem item)
     {
-      return item.Chord?.Chord?.GetFormulaUsingOctave (Octave + item.Octave - 4) ?? new int[0];
+      var notes = item.Chord?.Chord?.GetFormulaUsingOctave (Octave + item.Octave - 4) ?? new int[0];
+      if (item is TrackItemScale scale && scale.Reverse)
+        Array.Reverse (notes);
+      return notes;
     }
 
     public abstract void NoteOn (Int32 pitch, Int32 velocity);

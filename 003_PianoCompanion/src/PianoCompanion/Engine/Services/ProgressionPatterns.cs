@@ -84,20 +84,17 @@ namespace PianoCompanion.Engine.Services
 			ps.Add(new ProgressionPattern(ModeType.Lydian, 1, 2, 1, 4));
 		}
 
-		/// <summary>The pattern's mode on the key's root (Aeolian in C: C Natural Minor).</summary>
+		/// <summary>The pattern's mode on the key's root as the key writes it (Aeolian in C: C Natural Minor; in the key of D♭ on D♭, not C♯).</summary>
 		public Scale ModeIn(ProgressionPattern pp, Scale key)
 		{
-			return ScaleTable.Scales.ElementAt(new[] { 5, 1, 6, 3, 2, 4, 7 }[(int)pp.Type] - 1).At(key.Root);
+			return ScaleTable.Scales.ElementAt(new[] { 5, 1, 6, 3, 2, 4, 7 }[(int)pp.Type] - 1).At(key.AtSpelled(key.Root).Root);
 		}
 
-		/// <summary>The pattern's chords in a key: the triad on each of its degrees in the pattern's mode on the key's root.</summary>
+		/// <summary>The pattern's chords in a key: the triad on each of its degrees in the pattern's mode, as the scale's chords (<see cref="ChordService.GetChordsForScale"/>), named by their type (G♯dim).</summary>
 		public List<Chord> ChordsIn(ProgressionPattern pp, Scale key)
 		{
-			var pcs = ModeIn(pp, key).PitchClasses;
-			return pp.Chords.Select(d => {
-				int pc = pcs[(d - 1) % pcs.Length], third = (pcs[(d + 1) % pcs.Length] - pc + 12) % 12, fifth = (pcs[(d + 3) % pcs.Length] - pc + 12) % 12;
-				return ChordService.Build(pc, third == 3 ? (fifth == 6 ? 2 : 1) : (fifth == 8 ? 3 : 0));
-			}).ToList();
+			var chords = _chordService.GetChordsForScale(ModeIn(pp, key));
+			return pp.Chords.Select(d => ChordService.Build(chords[d - 1].Root, chords[d - 1].TypeIndex).SpelledOn(chords[d - 1].RootNoteName)).ToList();
 		}
 
 		/// <summary>The pattern's degrees in a key as roman numerals: upper case major, lower case minor (ii–V–I).</summary>
