@@ -19,8 +19,7 @@ namespace PianoCompanion.Engine.Services
 		{
 			return scale.Triads.Select(triad => {
 				var root = triad.TrimEnd('m', '°', '+');
-				int pitch = new[] { 9, 11, 0, 2, 4, 5, 7 }[root[0] - 'A'] + root.Replace("𝄪", "♯♯").Count(c => c == '♯') - root.Replace("𝄫", "♭♭").Count(c => c == '♭');
-				var chord = Build((pitch + 12) % 12, System.Array.IndexOf(new[] { "", "m", "°", "+" }, triad.Substring(root.Length))).SpelledOn(root);
+				var chord = Build(scale.PitchClasses[System.Array.IndexOf(scale.NoteNames, root)], System.Array.IndexOf(new[] { "", "m", "°", "+" }, triad.Substring(root.Length))).SpelledOn(root);
 				chord.setShortName(triad);
 				return chord;
 			}).ToList();
