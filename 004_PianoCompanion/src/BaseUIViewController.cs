@@ -101,6 +101,16 @@ namespace PianoCompanion
                 return 0;
             }
         }
+        /// <summary>The room above the screen's content: none unless the screen has controls there.</summary>
+        protected virtual nfloat GetTopContentPadding()
+        {
+            return 0;
+        }
+        /// <summary>The offset under the navigation bar when the screen is shown with a split viewer.</summary>
+        protected nfloat CurrentNavBarAdjustment
+        {
+            get { return OffsetY; }
+        }
         public virtual BaseSplitViewController SplitContainer
         {
             get

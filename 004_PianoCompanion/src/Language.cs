@@ -25,5 +25,14 @@ namespace PianoCompanion
 		{
 			return UIColor.FromRGBA(color.Red, color.Green, color.Blue, color.Alpha);
 		}
+
+		/// <summary>The screens' common background colour.</summary>
+		public static void SetCommonBackgroundColor(this UIView view)
+		{
+			view.BackgroundColor = Helper.ZendelixTheme.BackgroundColor;
+		}
+
+		/// <summary>No art here: the background stays plain.</summary>
+		public static void MakeGeneralBackgroudGradient(this UIView view) { }
 	}
 }

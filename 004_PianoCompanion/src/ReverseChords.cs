@@ -167,8 +167,8 @@ namespace PianoCompanion
                 _container.DetailsViewController = new ChordInfo(_container);
                 AddChildViewController(_container);
                 _container.View.Frame = View.Bounds;
-                View.AddSubviews(_container.View, _chordChooser.View);
-                _container.View.Hidden = true;
+                View.AddSubview(_container.View);
+                _container.RightViewController.View.Hidden = true;
                 _btnStrictSearch = new UIButton(new CGRect(0, 680, 320, 20));
                 _btnStrictSearch.SetTitle("Search options".LocalizedString(), UIControlState.Normal);
                 _btnStrictSearch.TouchDown += StrictSearchTouchDownHandler;
@@ -227,8 +227,8 @@ namespace PianoCompanion
             Chord chordToSelect = e.Chord;
             if (!_selectMode || _chordSelected == null)
             {
-                _container.View.Hidden = !ChordService.HasOrCanBuy(chordToSelect);
-                if (!_container.View.Hidden)
+                _container.RightViewController.View.Hidden = !ChordService.HasOrCanBuy(chordToSelect);
+                if (!_container.RightViewController.View.Hidden)
                     (_container.RightViewController as ChordInfo)?.ShowChordInfo(chordToSelect, false);
                 if (IsIphone && NavigationController != null && chordToSelect != null)
                 {

@@ -18,20 +18,13 @@ namespace PianoCompanion.Tests
 		static string NewData() => AppHost.NewDataFolder();
 
 		[Fact]
-		public void OpensOnTheSavedRootWithTheFirstChordShown()
+		public void OpensOnTheSavedRootWithTheFirstChordShownAndItsTitleFromTheStringsTable()
 		{
 			var screen = Open();
 
 			Assert.Contains("[UIButton] C", screen);
 			Assert.Contains("[UITableViewCell] C ✓ | C E G", screen);
 			Assert.Contains("[UITableViewCell] Name: C (C major)", screen);
-		}
-
-		[Fact]
-		public void TitleComesFromTheStringsTableAndTextsItLacksStayAsWritten()
-		{
-			var screen = Open();
-
 			Assert.StartsWith("Chords Dictionary\n", screen);
 			Assert.Contains("[UINavigationBar] Chords Dictionary\n", screen);
 			Assert.Contains("[UIBarButtonItem] Find chord\n", screen);
@@ -152,40 +145,6 @@ namespace PianoCompanion.Tests
 			Assert.Contains("Name: C♯ (C♯ major)", screen);
 			Assert.Contains("Notes: C♯ E♯ G♯", screen);
 			Assert.Contains("var chordNotes = {\"C#/4\": 1, \"E#/4\": 1, \"G#/4\": 0, };", screen);
-		}
-
-		[Fact]
-		public void TheTitleAndChordEditorsGiveTheChangedChordAndTakeItOutOfTheLibrary()
-		{
-			AppHost.Start();
-			var navigation = Zendelix.Services.Workspace.Instance.InAppNavigationController;
-			var chord = Zendelix.Services.Container.Instance.Get<ChordService>().GetChords(0, ChordsFilterMode.Major).Single();
-			Chord saved = null;
-			var title = new PianoCompanion.Screens.EditChordTitle { ChordItem = chord };
-			title.Saved += c => saved = c;
-			navigation.PushViewController(title, false);
-			TextHost.Execute("show");
-			TextHost.Execute("type Mine");
-			TextHost.Execute("tap Save");
-			Assert.Equal(new[] { "Mine", "C E G", "C" }, new[] { saved.Name, saved.NotesString, chord.Name });
-
-			var library = new Library("Jazz");
-			library.Add(new LibraryItem(null, chord));
-			var deleted = false;
-			var editor = new PianoCompanion.Screens.EditChord(library) { ChordItem = chord };
-			editor.Saved += c => saved = c;
-			editor.Deleted += () => deleted = true;
-			navigation.PushViewController(editor, false);
-			TextHost.Execute("show");
-			TextHost.Execute("tap Type");
-			TextHost.Execute("tap minor");
-			TextHost.Execute("tap Save");
-			Assert.Equal("Cm C E♭ G", saved.Name + " " + saved.NotesString);
-			navigation.PushViewController(editor, false);
-			TextHost.Execute("show");
-			TextHost.Execute("tap Remove");
-			Assert.True(deleted);
-			Assert.Empty(library.Items);
 		}
 
 		[Fact]

@@ -30,7 +30,7 @@ namespace PianoCompanion.Tests
 		}
 
 		[Fact]
-		public void TouchingAKeyShowsItsScale()
+		public void TouchingAKeyAnywhereOnTheWheelShowsItsScale()
 		{
 			Open();
 
@@ -42,13 +42,6 @@ namespace PianoCompanion.Tests
 			Assert.Contains("[UITableViewCell] G A B C D E F♯\n", screen);
 			screen = Touch(185, 76);
 			Assert.Contains("[UITableViewCell] A B C D E F G\n", screen);
-		}
-
-		[Fact]
-		public void TheWholeWheelLiesInTheView()
-		{
-			Open();
-
 			Assert.Contains("[UITableViewCell] A B C♯ D E F♯ G♯\n", Touch(360, 190));
 			Assert.Contains("[UITableViewCell] E♭ F G A♭ B♭ C D\n", Touch(20, 190));
 		}

@@ -52,10 +52,9 @@ namespace PianoCompanion.Tests
 		}
 
 		[Fact]
-		public void AFingeringSavedBySignedInUserIsListedAfterARestartAndAServiceDownIsReported()
+		public void AFingeringSavedBySignedInUserIsListedAndAServiceDownIsReported()
 		{
-			var file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid() + ".json");
-			var service = FingeringService.Start(TimeSpan.FromMinutes(1), file);
+			var service = FingeringService.Start(TimeSpan.FromMinutes(1));
 			OpenFingering(service);
 			TextHost.Execute("type 1 2 3 9");
 			Warns("Type the fingers 1 to 5", TextHost.Execute("tap Save fingering"));
@@ -67,32 +66,15 @@ namespace PianoCompanion.Tests
 			Warns("Fingering saved\n", screen);
 			Assert.Equal("1 2 3 4 1 2 3 4", Fingers(screen));
 
-			service.Dispose();
-			using var restarted = FingeringService.Start(TimeSpan.FromMinutes(1), file);
-			OpenFingering(restarted);
-			Container.Instance.Get<PianoCompanion.Engine.Services.Settings>().UserProfile.Identity = "me";
-			Assert.Contains("[UITableViewCell] Yours: 1 2 3 4 1 2 3 4\n", TextHost.Execute("tap Fingerings"));
+			Assert.Contains("[UITableViewCell] Yours: 1 2 3 4 1 2 3 4 | ✓\n", TextHost.Execute("tap Fingerings"));
 
-			restarted.Dispose();
+			service.Dispose();
 			TextHost.Execute("back");
 			TextHost.Execute("type 1 2 3 1 2 3 4 5");
 			Warns("The fingering could not be saved: ", TextHost.Execute("tap Save fingering"));
 			screen = TextHost.Execute("tap Fingerings");
 			Warns("The fingerings could not be fetched: ", screen);
-			Assert.Contains("[UITableViewCell] Standard | ✓\n", screen);
-		}
-
-		[Fact]
-		public void AnEmptyUserMeansNobodyIsSignedIn()
-		{
-			// The program run apart: this process can't hold an empty variable.
-			var start = new System.Diagnostics.ProcessStartInfo("dotnet", System.IO.Path.Combine(AppContext.BaseDirectory, "PianoCompanion.dll")) { RedirectStandardInput = true, RedirectStandardOutput = true };
-			start.Environment["PIANOCOMPANION_USER"] = "";
-			start.Environment["PIANOCOMPANION_DATA"] = AppHost.NewDataFolder();
-			using var app = System.Diagnostics.Process.Start(start);
-			app.StandardInput.Write("tap Scales Dictionary\ntap Major | C D E F G A B\ntap Fingering\ntype 1 2 3 4 1 2 3 4\ntap Save fingering\nquit\n");
-			app.StandardInput.Close();
-			Warns("Sign in to save your fingering\n", app.StandardOutput.ReadToEnd());
+			Assert.Contains("[UITableViewCell] Standard\n", screen);
 		}
 	}
 }

@@ -36,7 +36,7 @@ namespace PianoCompanion.Tests
 		}
 
 		[Fact]
-		public void ForegroundEndsTheTaskRestartsAudioServicesAndMenu()
+		public void ForegroundEndsTheTaskRestartsServicesAndMenu()
 		{
 			AppHost.Start();
 			var menu = MainMenu();
@@ -52,7 +52,7 @@ namespace PianoCompanion.Tests
 		}
 
 		[Fact]
-		public void BackgroundWithAnUnsavedSongSavesNothingAndRequestsNoTaskUntilItIsSaved()
+		public void AnUnsavedSongIsNotSavedRequestsNoTaskUntilSavedAndStopsPlayingOnForeground()
 		{
 			var folder = NewFolder();
 			AppHost.Start(folder);
@@ -60,9 +60,11 @@ namespace PianoCompanion.Tests
 			TextHost.Execute("tap Chord Progressions");
 			TextHost.Execute("tap Patterns");
 			TextHost.Execute("tap I–IV–V–I: C F G C");
+			TextHost.Execute("tap off");
+			TextHost.Execute("tap Play");
 
 			Assert.DoesNotContain("background task", TextHost.Execute("background"));
-			TextHost.Execute("foreground");
+			Assert.StartsWith("♪ off 60\n♪ off 64\n♪ off 67\n", TextHost.Execute("foreground"));
 			TextHost.Execute("tap Chord Progressions");
 			TextHost.Execute("tap Save");
 			TextHost.Execute("tap New");

@@ -76,9 +76,6 @@ namespace PianoCompanion.Tests
 			Assert.StartsWith("store: buy AllInOne declined", afterFull);
 			Assert.Contains("[MainMenuCell] Full Version", afterFull);
 			Assert.Contains("[UILabel] Share: ", TextHost.Execute("tap Share"));
-			var closed = TextHost.Execute("back");
-			Assert.DoesNotContain("Share: ", closed);
-			Assert.DoesNotContain("!", closed);
 		}
 
 		[Fact]

@@ -118,7 +118,7 @@ namespace PianoCompanion.Tests
 				TrackManager.Track.removeItem(0);
 			var screen = TextHost.Execute("tap Copy");
 			Assert.Contains("[UITableViewCell] Percentage\n      [UILabel]\n", screen);
-			Assert.Contains(" does not take touches\n", TextHost.Execute("tap + #1"));
+			Assert.Contains("[UITableViewCellEx] Chords\n      [UILabel] 1\n", TextHost.Execute("tap + #1"));
 			Assert.Equal("C C", Chords(TextHost.Execute("tap Copy chords")));
 
 			TextHost.Execute("tap C");

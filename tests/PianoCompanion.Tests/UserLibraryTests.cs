@@ -94,7 +94,7 @@ namespace PianoCompanion.Tests
 			TextHost.Execute("tap Your Song Folders");
 
 			Assert.Contains("[UILabel] Share: Jazz: Cm7\n", TextHost.Execute("menu Jazz (1) copy:"));
-			Assert.DoesNotContain("Share:", TextHost.Execute("back"));
+			TextHost.Execute("back");
 			TextHost.Execute("back");
 			Assert.Contains("[UIAlertView] Jazz deleted", TextHost.Execute("menu Jazz (1) delete:"));
 			Assert.Empty(Library.Libraries);

@@ -20,9 +20,6 @@ namespace PianoCompanion.Controls
 
             /// <summary>Semitones from C to the first key.</summary>
             public int Offset { get; set; }
-
-            /// <summary>Low notes are written an octave lower on the staff.</summary>
-            public bool LowDifferentiate { get; set; }
         }
     }
 }

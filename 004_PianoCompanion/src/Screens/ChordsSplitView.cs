@@ -39,12 +39,22 @@ namespace PianoCompanion.Screens
         public Chord SelectedChord { get { return null; } }
         public bool InSplitViewController { get { return true; } }
         public PianoCompanion.Controls.ChordChooser ChordChooser { get; set; }
-        public PianoCompanion.Controls.VCPiano PianoViewController { get; set; }
-        public PianoCompanion.Controls.ChordsFilter FilterControl { get; set; }
-        public int ControlsRows { get; set; }
-        /// <summary>The middle panel: the views it lists, under the filter and the keyboard.</summary>
+        public PianoCompanion.Controls.VCPiano PianoViewController { set { } }
+        public PianoCompanion.Controls.ChordsFilter FilterControl { set { } }
+        public int ControlsRows { set { } }
+        /// <summary>The middle panel: the views it lists (the filter, the keyboard and the list), laid out at the left of the details.</summary>
         public PanelNavController MiddlePanelNavController { get; } = new PanelNavController();
-        public sealed class PanelNavController { public List<PianoCompanion.Controls.ChordChooser> BaseViewList { get; } = new List<PianoCompanion.Controls.ChordChooser>(); }
+        public sealed class PanelNavController
+        {
+            public List<PianoCompanion.Controls.ChordChooser> BaseViewList { get; } = new List<PianoCompanion.Controls.ChordChooser>();
+        }
+
+        public override void ViewDidLoad()
+        {
+            base.ViewDidLoad();
+            foreach (var panel in MiddlePanelNavController.BaseViewList)
+                View.AddSubview(panel.View);
+        }
 
         public Chord Chord { get; set; }
         public Library Library { get; set; }

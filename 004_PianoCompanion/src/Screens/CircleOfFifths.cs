@@ -97,6 +97,7 @@ namespace PianoCompanion.Screens
 			circleView = new CircleOfFifhtsView();
 			circleView.Selected += CircleViewSelected;
 			_container.LeftViewController.View.AddSubview(circleView);
+			this.View.SetCommonBackgroundColor();
         }
 
         void CircleViewSelected (object sender, CircleOfFifhtsView.SelectedEventArgs e)
@@ -133,7 +134,6 @@ namespace PianoCompanion.Screens
 		{
 			_container.View.Frame = View.Bounds;
 			circleView.Frame = new CGRect(0, 0, circleView.ContentSizeSquare(), circleView.ContentSizeSquare());
-			((UIScrollView)_container.LeftViewController.View).ContentSize = circleView.Frame.Size;
 		}
 
         #region Memory Management

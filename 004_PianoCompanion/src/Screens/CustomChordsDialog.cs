@@ -43,13 +43,13 @@ namespace PianoCompanion.Screens
 		}
 
 		private void Add(Chord chord) {
-			var count = _root.Count;
+			var count = _root[0].Count;
 			OnChordSaved(chord);
 			OnChordChanged();
 			TryShowWarning(Textes.SuccessfullyAdded);
 			var str = new StringElement(String.Empty);
 			Task.Delay(50).ContinueWith((t) => this.BeginInvokeOnMainThread(() => {
-				_root[0].Elements.Insert(Math.Min(count - 1, _root[0].Elements.Count), str);
+				_root[0].Elements.Insert(count - 1, str);
 			}));
 		}
 		private void Update(Chord chord) {

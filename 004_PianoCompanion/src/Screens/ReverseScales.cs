@@ -101,6 +101,8 @@ namespace PianoCompanion.Screens
 
 		void UpdateLayout()
 		{
+            viewPiano.SetCommonBackgroundColor();
+            View.SetCommonBackgroundColor();
 			this.viewPiano.Frame = new CGRect(this.View.Bounds.Width / 2 - this.viewPiano.Bounds.Width / 2, this.View.Bounds.Bottom - this.viewPiano.Bounds.Height, this.viewPiano.Bounds.Width, this.viewPiano.Bounds.Height);
 
 		  	nfloat num = GetTopContentPadding();

@@ -68,7 +68,7 @@ namespace PianoCompanion.Screens
 			sheet.ShowInView(View);
 		}
 
-		nfloat GetTopContentPadding()
+		protected override nfloat GetTopContentPadding()
 		{
 			return btnSortAlpha.Hidden ? 0 : 44;
 		}

@@ -1,7 +1,6 @@
 using System;
 using CoreGraphics;
 using UIKit;
-using PianoCompanion.Helper;
 
 namespace PianoCompanion.Screens
 {
@@ -25,15 +24,9 @@ namespace PianoCompanion.Screens
 		}
 
 		/// <summary>The room above the list and the details: the root button's.</summary>
-		nfloat GetTopContentPadding()
+		protected override nfloat GetTopContentPadding()
 		{
 			return btnRootSelector.Frame.Bottom;
-		}
-
-		/// <summary>The offset under the navigation bar when the screen is shown with a split viewer.</summary>
-		nfloat CurrentNavBarAdjustment
-		{
-			get { return OffsetY; }
 		}
 
 		/// <summary>The list's background lets the screen's show through.</summary>
@@ -53,15 +46,6 @@ namespace PianoCompanion.Screens
 		void DisposeViews()
 		{
 			_scalesTable.ReloadData();
-		}
-	}
-
-	static class ScalesExtensions
-	{
-		/// <summary>The screens' common background colour.</summary>
-		public static void SetCommonBackgroundColor(this UIView view)
-		{
-			view.BackgroundColor = ZendelixTheme.BackgroundColor;
 		}
 	}
 }

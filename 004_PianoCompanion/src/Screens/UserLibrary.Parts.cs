@@ -248,10 +248,4 @@ namespace PianoCompanion.Screens
     {
         public static object ToJsonObject(System.Collections.IEnumerable items, Type type) => items.Cast<object>().ToArray();
     }
-
-    static class ViewBackground
-    {
-        /// <summary>No art here: the background stays plain.</summary>
-        public static void MakeGeneralBackgroudGradient(this UIView view) { }
-    }
 }

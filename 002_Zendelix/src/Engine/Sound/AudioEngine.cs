@@ -15,10 +15,6 @@ namespace Zendelix.Engine.Sound
 	{
 		public static SongSettings SongSettingsDefault { get; } = new SongSettings();
 
-		public static SongSettings Settings { get; private set; } = SongSettingsDefault;
-
-		public static string[] Notes { get; private set; } = NotationHelper.Notes;
-
 		public static void ShutdownStop()
 		{
 			var player = Container.Resolve<Player>();
@@ -28,8 +24,6 @@ namespace Zendelix.Engine.Sound
 
 		public static void Init(SongSettings settings, string[] notes)
 		{
-			Settings = settings;
-			Notes = notes;
 			Container.Resolve<Player>().Init();
 		}
 	}

@@ -18,6 +18,7 @@ namespace PianoCompanion.Engine
     {
         private System.Timers.Timer _timer;
         private Action<T> _action;
+        private ManualResetEvent _flag;
         private SynchronizationContext _context;
         private T _parameter;
 
