@@ -63,7 +63,7 @@ namespace PianoCompanion
 
             if (Reverse)
             {
-                Scale = scale;
+                Scale = CurrentScale.ReverseScale(scale);
                 m_item.Reverse = true;
             }
             else

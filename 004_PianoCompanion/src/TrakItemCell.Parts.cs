@@ -39,16 +39,6 @@ namespace PianoCompanion
             public const string TruncatedName = "{0}";
         }
 
-        static class CurrentScale
-        {
-            public static Scale ReverseScale(Scale scale)
-            {
-                var reversed = (Scale)scale.Clone();
-                reversed.IsDescending = true;
-                return reversed;
-            }
-        }
-
         TitleLabel m_chordTitleLabel = new TitleLabel();
         UILabel m_detailsText = new UILabel(), m_reverseLabel = new UILabel();
         UIButton m_accessoryButton = new UIButton();
@@ -78,5 +68,16 @@ namespace PianoCompanion
         }
 
         static string LocalizeText(string format, object value) => string.Format(format, value);
+    }
+
+    /// <summary>A scale item's scale as it plays reversed.</summary>
+    static class CurrentScale
+    {
+        public static Scale ReverseScale(Scale scale)
+        {
+            var reversed = (Scale)scale.Clone();
+            reversed.IsDescending = true;
+            return reversed;
+        }
     }
 }
