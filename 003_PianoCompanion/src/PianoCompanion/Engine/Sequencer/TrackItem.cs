@@ -27,7 +27,8 @@ namespace PianoCompanion.Engine.Sequencer
         private TrackItemType _type = TrackItemType.PLAY;
         public TrackItemType Type { get { return _type; } set { _type = value; } }
 
-        private TrackItemChord _chord, _written;
+        private TrackItemChord _chord;
+        private TrackItemChord _written;
         /// <summary>The item's chord; a chord set is spelled as the item's accidental says, else as it is written.</summary>
         public TrackItemChord Chord { get { return _chord; } set { _written = value; _chord = value?.Chord == null ? value : Spelled(value.Chord); _isDirty = true; StateChanged?.Invoke(this, EventArgs.Empty); } }
 
