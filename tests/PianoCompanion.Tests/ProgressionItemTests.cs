@@ -147,8 +147,17 @@ namespace PianoCompanion.Tests
 		}
 
 		[Fact]
+		public void TheSuggestionsAndCommonChordsNameAKeysChordsAsTheKeyWritesThem()
+		{
+			Open("D♭");
+			Assert.Matches(@"In Db Major(\n.*){3} Fm(\n.*){3} G♭(\n.*){3} B♭m\n", TextHost.Execute("tap G♭"));
+			Assert.Contains("[Section] Common chords of Db Major\n    [UITableViewCell] D♭\n    [UITableViewCell] E♭m\n    [UITableViewCell] Fm\n    [UITableViewCell] G♭\n", TextHost.Execute("tap Common chords"));
+		}
+
+		[Fact]
 		public void SuggestionsFollowTheDegreeOfTheChordInTheKey()
 		{
+			AppHost.Start();
 			Assert.Equal("C Dm Em F G Am Bdim", string.Join(" ", ChordService.KeyChords(Key(1, Semitone.C)).Select(c => c.Name)));
 			Assert.Equal("G C Dm Bdim", Suggested("F", Key(1, Semitone.C)));
 			Assert.Equal("F G Am Dm Em", Suggested("C", Key(1, Semitone.C)));

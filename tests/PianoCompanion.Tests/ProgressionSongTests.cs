@@ -89,7 +89,7 @@ namespace PianoCompanion.Tests
 			var data = AppHost.NewDataFolder();
 			Open(data, "I–IV–V–I");
 			TextHost.Execute("tap Key");
-			TextHost.Execute("tap D");
+			TextHost.Execute("tap D♭");
 			TextHost.Execute("tap Tempo");
 			TextHost.Execute("tap +");
 			TextHost.Execute("back");
@@ -98,8 +98,8 @@ namespace PianoCompanion.Tests
 			Open(data);
 			Assert.Contains("[UITableViewCell] Untitled", TextHost.Execute("tap Open"));
 			var screen = TextHost.Execute("tap Untitled");
-			Assert.Equal("D G A D", Chords(screen));
-			Assert.Contains("Key: D Major · Tempo: 124", screen);
+			Assert.Equal("D♭ G♭ A♭ D♭", Chords(screen));
+			Assert.Contains("Key: D♭ Major · Tempo: 124", screen);
 		}
 
 		[Fact]

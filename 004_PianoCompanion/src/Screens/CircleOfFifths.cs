@@ -134,6 +134,7 @@ namespace PianoCompanion.Screens
 		{
 			_container.View.Frame = View.Bounds;
 			circleView.Frame = new CGRect(0, 0, circleView.ContentSizeSquare(), circleView.ContentSizeSquare());
+			((UIScrollView)_container.LeftViewController.View).ContentSize = circleView.Frame.Size;
 		}
 
         #region Memory Management

@@ -29,7 +29,7 @@ namespace PianoCompanion.Engine.Sequencer
         public static string FilePath => System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), "songs.json");
 
         /// <summary>A song as stored: its name, times, tempo, key (the root of its major scale), and per item the chord's key (a scale
-        /// item's "scale id@root", r when reversed), octave, duration, repeats, note value and accidental.</summary>
+        /// item's "scale id@root", r when reversed), octave, duration, repeats, note value, accidental and the chord's root as written.</summary>
         private sealed class StoredSong
         {
             public string Name { get; set; }
@@ -49,7 +49,7 @@ namespace PianoCompanion.Engine.Sequencer
         private static StoredSong ToStored(Track track)
         {
             return new StoredSong { Tempo = track.Tempo, Key = track.Scale == null ? null : (int)track.Scale, Items = track.Items.Select(i => new[] { i is TrackItemScale s ? s.Scale.Id + "@" + (int)s.Scale.Root + (s.Reverse ? "r" : "") : i.Chord.Chord.Key,
-                i.Octave.ToString(), i.Duration.ToString(), i.Repeats.ToString(), i.Measure.NoteCount.ToString(), ((int)i.ChordAccidentalChange).ToString() }).ToArray() };
+                i.Octave.ToString(), i.Duration.ToString(), i.Repeats.ToString(), i.Measure.NoteCount.ToString(), ((int)i.ChordAccidentalChange).ToString(), i.Written.Chord.RootNoteName }).ToArray() };
         }
 
         private static Track ToTrack(StoredSong stored)
@@ -60,7 +60,7 @@ namespace PianoCompanion.Engine.Sequencer
             foreach (var i in stored.Items)
             {
                 var scale = i[0].Split('@');
-                var item = scale.Length == 1 ? new TrackItem(new TrackItemChord(new Chord { Key = i[0] })) : new TrackItemScale {
+                var item = scale.Length == 1 ? new TrackItem(new TrackItemChord(new Chord { Key = i[0] }.SpelledOn(i[6]))) : new TrackItemScale {
                     Scale = Container.Resolve<PianoCompanion.Engine.Services.ScaleService>().Scales[int.Parse(scale[0])].At((Semitone)int.Parse(scale[1].TrimEnd('r'))), Reverse = scale[1].EndsWith("r") };
                 item.Octave = int.Parse(i[1]);
                 item.Duration = int.Parse(i[2]);

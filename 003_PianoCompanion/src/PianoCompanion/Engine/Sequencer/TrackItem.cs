@@ -34,6 +34,9 @@ namespace PianoCompanion.Engine.Sequencer
 
         public TrackItemChord Item { get { return _chord; } }
 
+        /// <summary>The item's chord as written, before its accidental spells it.</summary>
+        internal TrackItemChord Written { get { return _written ?? _chord; } }
+
         private Scale _scale;
         /// <summary>The scale the item is read in (its staff); setting it tells TrackItemTypeChanged.</summary>
         public Scale Scale { get { return _scale; } set { _scale = value; _isDirty = true; TrackItemTypeChanged?.Invoke(this, new PianoCompanion.Screens.ScaleChangedEventAgrs(value)); } }

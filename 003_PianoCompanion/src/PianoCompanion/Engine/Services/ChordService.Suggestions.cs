@@ -12,18 +12,10 @@ namespace PianoCompanion.Engine.Services {
 			new[] { 3, 4, 5, 1, 2 }, new[] { 4, 6 }, new[] { 5, 3 }, new[] { 4, 0, 1, 6 }, new[] { 0, 5 }, new[] { 1, 3 }, new[] { 0, 2 }
 		};
 
-		/// <summary>The triads on the degrees of a key: on a seven-note key the third and fifth above each degree; on others
-		/// the first major, minor, diminished or augmented triad whose notes the key holds, on each degree that has one.</summary>
+		/// <summary>The triads on the degrees of a key, as the key's chords (<see cref="GetChordsForScale"/>) named by their type (G♯dim).</summary>
 		public static List<Chord> KeyChords (Scale key)
 		{
-			var pcs = key.PitchClasses;
-			if (pcs.Length != 7)
-				return pcs.Select (pc => Enumerable.Range (0, 4).Select (t => Build (pc, t)).FirstOrDefault (c => c.Notes.All (pcs.Contains))).Where (c => c != null).ToList ();
-			return pcs.Select ((pc, i) => {
-				int third = (pcs [(i + 2) % 7] - pc + 12) % 12, fifth = (pcs [(i + 4) % 7] - pc + 12) % 12;
-				int type = third == 4 ? (fifth == 8 ? 3 : 0) : (fifth == 6 ? 2 : 1);
-				return Build (pc, type);
-			}).ToList ();
+			return Zendelix.Services.Container.Instance.Get<ChordService> ().GetChordsForScale (key).Select (c => Build (c.Root, c.TypeIndex).SpelledOn (c.RootNoteName)).ToList ();
 		}
 
 		/// <summary>Sections of suggestions after a chord: first the key's chords that usually follow its degree, then the
