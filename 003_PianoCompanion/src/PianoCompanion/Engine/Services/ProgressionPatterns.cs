@@ -90,11 +90,11 @@ namespace PianoCompanion.Engine.Services
 			return ScaleTable.Scales.ElementAt(new[] { 5, 1, 6, 3, 2, 4, 7 }[(int)pp.Type] - 1).At(key.AtSpelled(key.Root).Root);
 		}
 
-		/// <summary>The pattern's chords in a key: the triad on each of its degrees in the pattern's mode, as the key's chords (<see cref="ChordService.KeyChords"/>), each a chord of its own.</summary>
+		/// <summary>The pattern's chords in a key: the triad on each of its degrees in the pattern's mode, as the scale's chords (<see cref="ChordService.GetChordsForScale"/>), named by their type (G♯dim).</summary>
 		public List<Chord> ChordsIn(ProgressionPattern pp, Scale key)
 		{
-			var mode = ModeIn(pp, key);
-			return pp.Chords.Select(d => ChordService.KeyChords(mode)[d - 1]).ToList();
+			var chords = _chordService.GetChordsForScale(ModeIn(pp, key));
+			return pp.Chords.Select(d => ChordService.Build(chords[d - 1].Root, chords[d - 1].TypeIndex).SpelledOn(chords[d - 1].RootNoteName)).ToList();
 		}
 
 		/// <summary>The pattern's degrees in a key as roman numerals: upper case major, lower case minor (ii–V–I).</summary>
