@@ -50,7 +50,7 @@ namespace Zendelix
             else
                 NSUserDefaults.StandardUserDefaults.RemoveObject(key);
 
-            if (_backCmpatibilityMode)
+            if (_backCmpatibilityMode && value != null)
                 NSUserDefaults.StandardUserDefaults.SetString(value, key);
         }
         public void SetObject(string key, object value)

@@ -136,10 +136,10 @@ namespace Zendelix.Controls
             if (optionsSheet.CancelButtonIndex <= button) 
                 button++;
 
-            if (button >= MoreItems.Count())
+            if (button >= MoreItems.Count(x => x.Name != null && x.Name.IndexOf("cancel") < 0))
                 return;
 
-            var item = MoreItems.ElementAt(button);
+            var item = MoreItems.Where(x => x.Name != null && x.Name.IndexOf("cancel") < 0).ElementAt(button);
 
             //disable item in navigation bar
             _items.Where(x=>x.Group == item.Group).ToList().ForEach(x=>x.Enabled = false );

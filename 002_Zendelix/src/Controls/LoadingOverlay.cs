@@ -34,6 +34,7 @@ namespace Zendelix.Controls
 			set
 			{
 				loadingLabel.Text = _text = value;
+				CreateLoadingLabel ();
 				SetNeedsLayout();
 			}
 		}
@@ -43,7 +44,6 @@ namespace Zendelix.Controls
 			set
 			{
 				Text = value;
-				CreateLoadingLabel ();
 			}
 		}
 
