@@ -1,5 +1,8 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
+using Foundation;
 using PianoCompanion.Engine.Sequencer;
 using PianoCompanion.Engine.Services;
 using PianoCompanion.Screens.ChordProgression;
@@ -28,6 +31,16 @@ namespace PianoCompanion.Tests
 		internal static string Chords(string screen) =>
 			string.Join(" ", Regex.Matches(screen, @"\[TrackCollectionCell\][^\n]*\n\s+\[UILabel\] (\S+)").Select(m => m.Groups[1].Value));
 
+		static IEnumerable<UIView> Views(UIView view) => new[] { view }.Concat(view.Subviews.SelectMany(Views));
+
+		// The colour of each chord in the track, as red,green,blue.
+		static IEnumerable<string> Colours()
+		{
+			var track = Views(Split.View).OfType<UICollectionView>().First();
+			return Enumerable.Range(0, TrackManager.Track.Count).Select(i => track.CellForItem(NSIndexPath.FromItemSection(i, 0)).BackgroundColor.CGColor)
+				.Select(c => string.Join(",", new[] { c.Red, c.Green, c.Blue }.Select(v => (int)Math.Round((double)v * 255))));
+		}
+
 		[Fact]
 		public void EditorOpensEmptyWithItsToolsAndAChordOpensItsItemScreen()
 		{
@@ -51,6 +64,9 @@ namespace PianoCompanion.Tests
 			Assert.Equal(31, Regex.Matches(patterns, @"\[UITableViewCell\] \S+: ").Count);
 			Assert.Equal("C F G C", Chords(TextHost.Execute("tap I–IV–V–I")));
 			Assert.Equal("Cm Fm Gm Cm", Chords(Fill("i–iv–v–i: Cm Fm Gm Cm")));
+			// Each chord takes the colour of its kind: minor, neither (diminished), major.
+			Fill("i–ii°–VI–v: Cm Ddim A♭ Gm");
+			Assert.Equal(new[] { "90,150,90", "150,100,60", "60,110,170", "90,150,90" }, Colours());
 
 			TextHost.Execute("tap Key");
 			TextHost.Execute("tap A");

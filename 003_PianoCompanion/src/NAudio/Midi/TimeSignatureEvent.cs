@@ -1,7 +1,8 @@
 /*
  * Holds a time signature's numerator, denominator, metronome click ticks and thirty-second notes
  * per quarter note. Export writes them after the base meta event output, preceded by a length byte
- * of 4. TimeSignature formats the stored numerator and denominator directly as text.
+ * of 4. The denominator is stored as a power of two (2 for a quarter), as the file holds it;
+ * TimeSignature shows it as the note value (4/4).
  */
 using System;
 using System.IO;
@@ -35,7 +36,7 @@ namespace NAudio.Midi
         /// </summary>
         public string TimeSignature
         {
-            get { return String.Format("{0}/{1}",numerator,denominator); }
+            get { return String.Format("{0}/{1}",numerator,1 << denominator); }
         }
 
         /// <summary>

@@ -13,7 +13,7 @@ namespace PianoCompanion.Engine.Services {
 
 		Zendelix.Services.AccidentalPosition[] degrees;
 		string buttonName;
-		Zendelix.Services.AccidentalPosition[] accidentals;
+		Zendelix.Services.AccidentalPosition[] accidentals = new Zendelix.Services.AccidentalPosition[0];
 
 		int? rootAdjustment;
 		bool isMajor;
@@ -162,6 +162,7 @@ namespace PianoCompanion.Engine.Services {
 		public Chord (string name, string note, string buttonName, int[] formula, Zendelix.Services.AccidentalPosition[] accidentals, ChordGroup group)
 		{
 			this.name = name;
+			this.formula = formula;
 			this.degrees = formula.createDegrees (accidentals);
 			this.group = group;
 			this.buttonName = buttonName;
@@ -185,6 +186,8 @@ namespace PianoCompanion.Engine.Services {
 		public Chord(string name, string note, int[] formula, Zendelix.Services.AccidentalPosition[] accidentals, int? rootAdjustment, bool isMajor, ChordGroup group) {
 			this.name = name;
 			this.group = group;
+			this.formula = formula;
+			this.accidentals = accidentals ?? this.accidentals;
 			this.rootAdjustment = rootAdjustment;
 			this.isMajor = isMajor;
 			if (accidentals != null)
@@ -217,7 +220,9 @@ namespace PianoCompanion.Engine.Services {
 			this.rootAdjustment = rootAdjustment;
 			this.isMajor = isMajor;
 			this.buttonName = buttonName;
-			if (accidentals != null)
+			this.accidentals = accidentals ?? this.accidentals;
+			this.degrees = degrees;
+			if (degrees == null && accidentals != null)
 				this.degrees = formula.createDegrees (accidentals);
 
 			shortName = afterHyphenName(name);
@@ -268,7 +273,7 @@ namespace PianoCompanion.Engine.Services {
 		/// <value><c>true</c> if this instance is major; otherwise, <c>false</c>.</value>
 		public bool IsMajor {
 			get {
-				return formula [2] == 4 && formula [0] == 0 && formula [4] == 7;
+				return formula [1] == 4 && formula [0] == 0 && formula [2] == 7;
 			}
 		}
 		
@@ -278,7 +283,7 @@ namespace PianoCompanion.Engine.Services {
 		/// <value><c>true</c> if this instance is minor; otherwise, <c>false</c>.</value>
 		public bool IsMinor {
 			get {
-				return formula [2] == 3 && formula [0] == 0 && formula [4] == 7;
+				return formula [1] == 3 && formula [0] == 0 && formula [2] == 7;
 			}
 		}
 		
@@ -288,7 +293,7 @@ namespace PianoCompanion.Engine.Services {
 		/// <value><c>true</c> if this instance is diminished; otherwise, <c>false</c>.</value>
 		public bool IsDiminished {
 			get {
-				return formula [2] == 3 && formula [0] == 0 && formula [4] < 7;
+				return formula [1] == 3 && formula [0] == 0 && formula [2] < 7;
 			}
 		}
 		
@@ -298,7 +303,7 @@ namespace PianoCompanion.Engine.Services {
 		/// <value><c>true</c> if this instance is augmented; otherwise, <c>false</c>.</value>
 		public bool IsAugmented {
 			get {
-				return formula [2] == 4 && formula [0] == 0 && formula [4] > 7;
+				return formula [1] == 4 && formula [0] == 0 && formula [2] > 7;
 			}
 		}
 		

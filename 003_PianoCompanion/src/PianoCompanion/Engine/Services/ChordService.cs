@@ -211,7 +211,7 @@ namespace PianoCompanion.Engine.Services {
 				chord.HasStaticDegrees = true;
 				return;
 			} else if (chord.Formula.Length <= 3) {
-				int deg3 = chord.Formula [0], deg5 = chord.Formula [1], deg7 = chord.Formula [2];
+				int deg3 = chord.Formula [0], deg5 = chord.Formula [1], deg7 = chord.Formula.Length > 2 ? chord.Formula [2] : 11;
 				var modeFactory = TriadModeFactory.Combine (deg3 < 4, deg5 == 8, deg7 < 11);
 				chord.setDegrees (modeFactory);
 				chord.HasStaticDegrees = true;

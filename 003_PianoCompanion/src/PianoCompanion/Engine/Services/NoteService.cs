@@ -113,7 +113,7 @@ namespace PianoCompanion.Engine.Services {
 				notationNotes = INDIAN_HINDUSTANI_SEMITONES;
 				break;
 			case Notation.Japanese:
-				notationNotes = JAPANESE_NOTATION_NOTES;
+				notationNotes = (string[])JAPANESE_NOTATION_NOTES.Clone ();
 				FillStandardNotation (notationNotes, JAPANESE_NOTATION_SHARP, JAPANESE_NOTATION_FLAT, true);
 				break;
 			case Notation.German:
