@@ -272,6 +272,8 @@ namespace UIKit
 
 		// Constraints are kept by no one: views here are placed by their frames.
 		public void AddConstraints (NSLayoutConstraint[] constraints) { }
+		public void RemoveConstraints (NSLayoutConstraint[] constraints) { }
+		public NSLayoutConstraint[] Constraints => new NSLayoutConstraint[0];
 		public bool EndEditing (bool force) => true;
 
 		public void BringSubviewToFront (UIView view)

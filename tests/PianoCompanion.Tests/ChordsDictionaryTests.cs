@@ -138,6 +138,7 @@ namespace PianoCompanion.Tests
 			TextHost.Execute("tap C");
 			var screen = TextHost.Execute("tap D♭");
 			Assert.Single(screen.Split('\n'), l => l.Contains("Images/BrowserLibraries"));
+			Assert.Equal(3, screen.Split('\n').Count(l => l.EndsWith("[PianoKey] assets/Key_Black_Root_0.png (selected)")));
 
 			var spellings = TextHost.Execute("tap Images/Locale");
 			Assert.Contains("[UITableViewCell] D♭ | D♭ F A♭\n    [UITableViewCell] C♯ | C♯ E♯ G♯\n", spellings);

@@ -92,6 +92,7 @@ namespace PianoCompanion.Controls {
         UILabel title;
 
         public override void LayoutSubviews () {
+            base.LayoutSubviews ();
             const int margins = 8;
 
             if (piano == null) {

@@ -42,7 +42,7 @@ namespace PianoCompanion.Controls
                 _whiteKeyPressed[i] = "assets/Key_White_Pressed_" + i + ".png";
                 _blackKey[i] = "assets/Key_Black_" + i + ".png";
                 _blackKeyPressed[i] = "assets/Key_Black_Pressed_" + i + ".png";
-                _blackKeyRoot[i] = "assets/Key_Black_" + i + ".png";
+                _blackKeyRoot[i] = "assets/Key_Black_Root_" + i + ".png";
             }
         }
 
@@ -55,8 +55,8 @@ namespace PianoCompanion.Controls
             nfloat width = _mode == PianoMode.Small ? 28 : _mode == PianoMode.Large ? 56 : 40, height = width * 3.75f;
             Frame = _type == PianoKeyType.WhiteKey ? new CGRect(x, y, width, height) : new CGRect(x, y, width * 0.6f, height * 0.62f);
 
-            ChangeMode(state);
             IsLarge = isLarge;
+            ChangeMode(state);
         }
 		
 		public PianoKeyType Type { get { return _type; } }

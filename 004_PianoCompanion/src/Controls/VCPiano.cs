@@ -462,11 +462,11 @@ namespace PianoCompanion.Controls
             for (int x = 0; x < this.keys.Count; x++)
             {
                 var key = this.keys[x];
-                key.ChangeMode((int)key.Tag % 12 == chord.Root ? PianoKeyMode.RootNotes : PianoKeyMode.None);
+                key.ChangeMode((int)key.Tag % 12 == chord?.Root ? PianoKeyMode.RootNotes : PianoKeyMode.None);
             }
 
-            int[] fingers = chord.Fingerings.Count > 0 ? chord.Fingerings[(int)(chord.Fingerings.Count * 0.4)] : null;
-            if (_touchToPlayChord) this.SelectedFormula(Chord.GetFormulaUsingOctave(chord.BassNote > 12 ? chord.BassNote - 12 : chord.BassNote, showNotes));
+            int[] fingers = chord?.Fingerings.Count > 0 ? chord.Fingerings[(int)(chord.Fingerings.Count * 0.4)] : null;
+            if (_touchToPlayChord) this.SelectedFormula(Chord.GetFormulaUsingOctave(chord == null ? 0 : chord.BassNote > 12 ? chord.BassNote - 12 : chord.BassNote, showNotes));
             int c = 0;
             foreach (var key in this.keys)
             {

@@ -119,10 +119,10 @@ namespace PianoView
 		{
 			set
 			{
-				// Values outside 0 to 20 are dropped without error and the previous count is kept.
+				// Values outside 1 to 20 are dropped without error and the previous count is kept.
 				// A change only marks layout as needed, so key sizes update on the next layout
 				// pass.
-				if (value < 0 || value > 20)
+				if (value < 1 || value > 20)
 				    return;
 				
 				_keysOnScreen = value;
@@ -262,11 +262,11 @@ namespace PianoView
         {
             UIImage normalWhite, pressedWhite, normalBlack, pressedBlack;
 
-            normalWhite = UIImage.FromBundle (_whitePianoKeyImage);
-            pressedWhite = UIImage.FromBundle (_whitePianoKeyImagePressed);
+            normalWhite = _whitePianoKeyImage == null ? null : UIImage.FromBundle (_whitePianoKeyImage);
+            pressedWhite = _whitePianoKeyImagePressed == null ? null : UIImage.FromBundle (_whitePianoKeyImagePressed);
 
-            normalBlack = UIImage.FromBundle (_blackPianoKeyImage);
-            pressedBlack = UIImage.FromBundle (_blackPianoKeyImagePressed);
+            normalBlack = _blackPianoKeyImage == null ? null : UIImage.FromBundle (_blackPianoKeyImage);
+            pressedBlack = _blackPianoKeyImagePressed == null ? null : UIImage.FromBundle (_blackPianoKeyImagePressed);
 
             foreach (var key in _whiteKeys)
             {
@@ -319,6 +319,9 @@ namespace PianoView
 			
 			// Every white key is shown in full: the piano slides to bring the others into view.
 			int whiteKeyCount = _numberOfWhiteKeys;
+
+			// The constraints of the last layout pass give way to this pass's.
+			this.RemoveConstraints(this.Constraints);
 			
 			for (nint key = 0; key < _whiteKeys.LongLength; ++key)
             {
