@@ -140,6 +140,7 @@ namespace PianoCompanion
         [MethodImpl(MethodImplOptions.NoInlining)]
         public sealed override void LayoutSubviews()
         {
+            base.LayoutSubviews();
             UpdateLayout();
         }
 

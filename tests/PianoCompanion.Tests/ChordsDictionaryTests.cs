@@ -74,6 +74,13 @@ namespace PianoCompanion.Tests
 				Assert.Equal(new[] { 0, 3, 7, 10 }.Contains(k % 12), keys[k].EndsWith("(selected)"));
 			Assert.Equal(4, keys.Count(l => l.Contains("Root") && l.EndsWith("(selected)")));
 			Assert.Contains("[StaffWebView] var chordNotes = {\"C/4\": 1, \"Eb/4\": 1, \"G/4\": 1, \"Bb/4\": 0, };", screen);
+
+			// A chord handed in by the chooser is the one the change reports, not the selected one.
+			var chords = (Screens.Chords)((UINavigationController)UIApplication.SharedApplication.KeyWindow.RootViewController).TopViewController;
+			Chord shown = null;
+			chords.ChordChanged += (s, e) => shown = e.Chord;
+			chords.ShowChordInfo(Zendelix.Services.Container.Instance.Get<ChordService>().GetChords(0, ChordsFilterMode.Sevenths)[0], false);
+			Assert.Equal("C7", shown.Name);
 		}
 
 		[Fact]

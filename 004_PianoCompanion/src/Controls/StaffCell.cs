@@ -148,7 +148,7 @@ namespace PianoCompanion.Controls
 				octaveBlock.SetOctave("-");
 				octaveBlock.ScaleIndex = null;
 				var nativeScale = presenter as Scale;
-				foreach (var aItem in nativeScale.Natives)
+				foreach (var aItem in nativeScale?.Natives ?? Enumerable.Empty<ScaleNoteIndexEnum>())
 				{
 					switch (aItem)
 					{

@@ -383,7 +383,7 @@ namespace PianoCompanion.Screens
 
                 var controllers = NavigationController.ViewControllers;
                 NavigationController.PopViewController(false);
-                NavigationController.PushViewController(controllers[0], false);
+                NavigationController.PushViewController(controllers[1], false);
                 NavigationController.PushViewController(ve, false);
                 return;
             }
@@ -546,12 +546,10 @@ namespace PianoCompanion.Screens
                 }
                 if (ChordsContainer != null)
                 {
-                    ChordsContainer.Dispose();
                     ChordsContainer = null;
                 }
                 if (SplitViewContainer != null)
                 {
-                    SplitViewContainer.Dispose();
                     SplitViewContainer = null;
                 }
                 TopContainer = null;

@@ -48,7 +48,7 @@ namespace PianoCompanion.Screens
 			(this._container?.RightViewController as ChordInfo)?.ShowChordInfo(chord, false);
 			ChordService.AddRecentChord(chord);
 			this._recentChords?.Refresh();
-			this.OnChordChanged();
+			this.OnChordChanged(chord);
 		}
 
 		UIActionSheet optionsSheet;
@@ -84,10 +84,10 @@ namespace PianoCompanion.Screens
 			}
 		}
 		public event EventHandler<ChordChangedEventAgrs> ChordChanged;
-        public void OnChordChanged()
+        public void OnChordChanged(Chord chord = null)
 		{
 			var handler = this.ChordChanged;
-			var chord = this.SelectedChord;
+			chord = chord ?? this.SelectedChord;
 			if (handler != null && chord != null)
 			{
 				handler(this._chordsFilter, new ChordChangedEventAgrs(chord));
@@ -336,7 +336,7 @@ namespace PianoCompanion.Screens
       #region Memory Management
 		protected override void Dispose(bool disposing)
 		{
-			this._container.Dispose();
+			this._container?.Dispose();
 			this.ReleaseDesignerOutlets();
 			base.Dispose(disposing);
 		}

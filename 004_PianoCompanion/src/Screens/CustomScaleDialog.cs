@@ -149,7 +149,7 @@ namespace PianoCompanion.Screens
 		private void ScaleChange(object sender, EventArgs e) {
 			if (ActivateSaveBtn(sender as IBadgable)) {
 				var _fingering = _scale.Fingerings == null ? null : _scale.Fingerings.FirstOrDefault();
-				_scale = new Scale (_rootSelector.Root, _typeSelector.Root, ((RadioElement)((Section)_root[1]).Elements [_octaveSelector.Elements.IndexOf(_octaveSelector.Elements.OfType<RadioElement>().FirstOrDefault(c => c.Selected))]).Value);
+				_scale = new Scale (_rootSelector.Root, _typeSelector.Root, ((RadioElement)((Section)_root[1]).Elements [_octaveSelector.Elements.IndexOf(_octaveSelector.Elements.OfType<RadioElement>().FirstOrDefault(c => c.Selected) ?? _toNone)]).Value);
 				_scale.Fingerings = _fingering == null ? null :  new [] { _fingering };
 				_wasChanged = true;
 			}

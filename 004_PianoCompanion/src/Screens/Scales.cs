@@ -238,7 +238,7 @@ namespace PianoCompanion.Screens
         #region Memory Management
 		protected override void Dispose(bool disposing)
 		{
-			this._container.Dispose();
+			this._container?.Dispose();
 			this.ReleaseDesignerOutlets();
 			base.Dispose(disposing);
 		}
