@@ -435,7 +435,7 @@ namespace UIKit
 		public void AddTarget (EventHandler notification, UIControlEvent events) => _targets.Add ((notification, events));
 
 		// Raises the events and the targets registered for any of the given events, each once; a
-		// target for all touch events runs once a tap, at touch-up.
+		// target for all touch events runs at touch-down and again at touch-up, as on iOS.
 		public void SendActionForControlEvents (UIControlEvent events)
 		{
 			if ((events & UIControlEvent.TouchDown) != 0)
@@ -443,7 +443,7 @@ namespace UIKit
 			if ((events & UIControlEvent.TouchUpInside) != 0)
 				TouchUpInside?.Invoke (this, EventArgs.Empty);
 			foreach (var t in _targets.ToArray ())
-				if (t.events == UIControlEvent.AllTouchEvents ? (events & UIControlEvent.TouchUpInside) != 0 : (t.events & events) != 0)
+				if ((t.events & events) != 0)
 					t.handler (this, EventArgs.Empty);
 		}
 

@@ -115,8 +115,8 @@ namespace PianoCompanion
         public sealed override void WillEnterForeground (UIApplication application)
         {
             // The array is moved into previousPizzas and replaced by an empty one.
-            // DidEnterBackground later writes previousPizzas to the current song group and clears
-            // it.
+            // DidEnterBackground later writes previousPizzas, when it holds any, to the current
+            // song group and clears it.
             previousPizzas = ConsoleOnlyBackgroundWork.Pizzas;
             ConsoleOnlyBackgroundWork.Pizzas = new int[0];
 
@@ -170,9 +170,9 @@ namespace PianoCompanion
             if (sgroup.Exists)
                 sgroup.Pizzas = ConsoleOnlyBackgroundWork.Pizzas;
 
-            // When previousPizzas is set, it overwrites the value just assigned. For example, a
-            // stashed [3] with a current [5] leaves the group with [3].
-            if (previousPizzas != null)
+            // When previousPizzas holds any, it overwrites the value just assigned. For example, a
+            // stashed [3] with a current [5] leaves the group with [3]; a stashed [] leaves [5].
+            if (previousPizzas != null && previousPizzas.Length > 0)
                 sgroup.Pizzas = previousPizzas;
 
             previousPizzas = null;
@@ -186,7 +186,7 @@ namespace PianoCompanion
                 return;
             } 
             else if (LastSong != null && LastSong.Exists)
-                LastSong.Pizzas = ConsoleOnlyBackgroundWork.Pizzas;
+                LastSong.Pizzas = sgroup.Pizzas;
 
             // If the last song has unfinished work and no state is recorded yet, its document is
             // deserialized into SavedSongState and the method returns without saving.
@@ -199,9 +199,8 @@ namespace PianoCompanion
             }
 
             // Otherwise a second state request and a background-task request are queued on the
-            // main thread; the task begun is held until WillEnterForeground ends it. The locals
-            // below are captured first, so the continuation uses the group, library, settings and
-            // delegate current at this moment.
+            // main thread. The locals below are captured first, so the continuation uses the
+            // group, library, settings and delegate current at this moment.
             var ui = TaskScheduler.FromCurrentSynchronizationContext();
             Task<SongState> t1 = Task.Factory.StartNew<SongState> (() =>
             {
@@ -217,7 +216,9 @@ namespace PianoCompanion
             var domainsetings = DomainSettings.Current;
             var appDg = this;
             // Runs after both tasks complete. It records t1's state, copies Pizzas produced since to
-            // the group and saves the library with the captured settings.
+            // the group, saves the library with the captured settings, ends the task t2 began and
+            // begins another, held until WillEnterForeground ends it, whose expiration handler ends
+            // it and resets ourTask.
             Task.Factory.ContinueWhenAll
                 (
                     new Task[] {t1, t2},
@@ -229,6 +230,9 @@ namespace PianoCompanion
                             sgroup1.Pizzas = ConsoleOnlyBackgroundWork.Pizzas;
 
                         slibrary.Save (domainsetings.Settings);
+
+                        UIApplication.SharedApplication.EndBackgroundTask (appDg.ourTask);
+                        appDg.ourTask = UIApplication.SharedApplication.BeginBackgroundTask (() => { UIApplication.SharedApplication.EndBackgroundTask (this.ourTask); ourTask = 0; });
 
                     }, default, TaskContinuationOptions.None, ui
                 );

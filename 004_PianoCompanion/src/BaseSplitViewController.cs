@@ -47,6 +47,7 @@ namespace PianoCompanion
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		protected override void Dispose(bool c)
 		{
+			base.Dispose(c);
 		}
 
 

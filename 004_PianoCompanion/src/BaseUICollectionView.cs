@@ -18,6 +18,8 @@ namespace PianoCompanion
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		protected sealed override void Dispose (bool disposing)
 		{
+			_cells = null;
+			base.Dispose (disposing);
 		}
 	}
 }

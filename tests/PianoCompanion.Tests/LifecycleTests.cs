@@ -28,11 +28,17 @@ namespace PianoCompanion.Tests
 
 			var output = TextHost.Execute("background");
 
-			Assert.Contains("background task 1 begun", output);
-			Assert.DoesNotContain("ended", output);
+			Assert.Contains("background task 1 begun\nbackground task 1 ended\nbackground task 2 begun", output);
+			Assert.DoesNotContain("task 2 ended", output);
 			Assert.True(((UIView)Pools()[typeof(VCPiano)].GetObject()).Hidden);
 			AppHost.Start(folder);
 			Assert.Equal(new[] { 3, 5 }, SongLibrary.CurrentGroup.Pizzas);
+			TextHost.Execute("background");
+			TextHost.Execute("foreground");
+			ConsoleOnlyBackgroundWork.Pizzas = new[] { 7 };
+			TextHost.Execute("background");
+			AppHost.Start(folder);
+			Assert.Equal(new[] { 7 }, SongLibrary.CurrentGroup.Pizzas);
 		}
 
 		[Fact]
@@ -41,10 +47,12 @@ namespace PianoCompanion.Tests
 			AppHost.Start();
 			var menu = MainMenu();
 			TextHost.Execute("background");
+			ApiKeyList.Keys["maps"] = "key";
 
 			var output = TextHost.Execute("foreground");
 
-			Assert.Contains("background task 1 ended", output);
+			Assert.Contains("background task 2 ended", output);
+			Assert.Empty(ApiKeyList.Keys);
 			Assert.NotSame(menu, MainMenu());
 			Assert.Contains("[MainMenuCell] Chords Dictionary", output);
 			TextHost.Execute("tap Chords Dictionary");

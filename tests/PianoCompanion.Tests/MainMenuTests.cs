@@ -56,6 +56,8 @@ namespace PianoCompanion.Tests
 		{
 			AppHost.Start();
 
+			Assert.DoesNotContain("open ", TextHost.Execute("touch Images/fb 20 20"));
+			Assert.Equal("open https://www.facebook.com/", TextHost.Execute("release").Split('\n')[0]);
 			Assert.StartsWith("open https://www.facebook.com/", TextHost.Execute("tap Images/fb"));
 			Assert.StartsWith("open https://twitter.com/", TextHost.Execute("tap Images/tw"));
 			Assert.StartsWith("open " + AppSettings.Vars.ItunesAppAddress, TextHost.Execute("tap Images/rate"));

@@ -69,8 +69,7 @@ namespace PianoCompanion.Controls
 
 		public override string AccessibilityLabel {
 			set {
-				// Setting the label requests a redraw, but the key labels are drawn only while no
-				// wheel image is cached.
+				// Setting the label requests a redraw.
 				base.AccessibilityLabel = value;
 
 				InitLabels ();
@@ -332,8 +331,7 @@ namespace PianoCompanion.Controls
 		
 		protected sealed override void Dispose (bool disposing)
 		{
-			// With the cached image dropped, a later Draw would redraw the labels and reload the
-			// wheel.
+			// With the cached image dropped, a later Draw would reload the wheel.
 			wheel = null;
 			
 			selectedSegment = top = 0;

@@ -30,7 +30,7 @@ namespace PianoCompanion.Controls
 			container = new UIView(new CGRect(Frame.Width / 2f - 60f, Frame.Height / 2f - 60f, 120f, 120f));
 
 			// Determine the correct size to start the overlay (depending on device orientation)
-			container.Bounds = new CGRect (Frame.Size.Width, Frame.Size.Height, Frame.Size.Width, Frame.Size.Height);
+			container.Bounds = new CGRect (0, 0, Frame.Size.Width, Frame.Size.Height);
 
 			// Add the spinner and label to the container
 			activitySpinner = new UIActivityIndicatorView (UIActivityIndicatorViewStyle.WhiteLarge);
@@ -38,6 +38,7 @@ namespace PianoCompanion.Controls
 			// 37-point spinner near the centre line, and y sits 40 points above the middle.
 			activitySpinner.Frame = new CGRect (container.Bounds.Size.Width / 2 - 18, container.Bounds.Size.Height / 2 - 40, 37, 37);
 			container.Add (activitySpinner);
+			activitySpinner.StartAnimating ();
 
 			loadingLabel = new UILabel (new CGRect (0, container.Bounds.Size.Height / 3 - 16 + 55, container.Bounds.Size.Width, 30))
 			{

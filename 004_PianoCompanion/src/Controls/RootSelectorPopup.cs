@@ -115,9 +115,9 @@ namespace PianoCompanion.Controls
 			for (int i = 0; i < 2; ++i) {
 				string[] values = (i == 0) ? majorKeyNames : minorKeyNames;
 				
-				// Enum.GetValues returns members in order of their numeric values, so each row's
-				// buttons are created in semitone order.
-				foreach (Semitone tone in Enum.GetValues(typeof(Semitone))) {
+				// NotesWithSharps holds the twelve semitones in order, so each row's buttons are
+				// created in semitone order.
+				foreach (Semitone tone in Semitone.NotesWithSharps) {
 					if (tone == Semitone.None)
 						continue;
 					
@@ -138,9 +138,9 @@ namespace PianoCompanion.Controls
 					btn.SetBackgroundImage (ButtonHighlightedBackground, UIControlState.Highlighted);
 					btn.TouchUpInside += Btn_TouchUpInside;
                     
-					// The rows differ only in y, 5 for major and 45 for minor, and each button is
-					// 50 × 40.
-					btn.Frame = new CGRect (btn.Frame.Left + 5f, (i!=0) ? 45f : 5f, 50f, 40f);
+					// Each button is 50 × 40, placed 50 points right of the one before from x 5;
+					// the rows differ in y, 5 for major and 45 for minor.
+					btn.Frame = new CGRect ((int)tone * 50f + 5f, (i!=0) ? 45f : 5f, 50f, 40f);
 					View.Add (btn);
 
 					_noteButtons.Add (btn);

@@ -214,12 +214,11 @@ namespace PianoCompanion.Screens
 			// Toolbar buttons are 40-point squares at y 25, placed 50 points apart starting at x
 			// 10. The hidden feedback and help buttons both sit at x 260.
 			fbButton.Frame = new CGRect(10, 25, 40, 40);
-			// AllTouchEvents runs the handler on every touch event of the button, not only on a
-			// completed tap. The same applies to the other toolbar buttons.
+			// Each toolbar button runs its handler once, on a completed tap.
 			fbButton.AddTarget((sender, args) =>
 			{
 				UIApplication.SharedApplication.OpenUrl(new NSUrl(AppSettings.Vars.FacebookAddress));
-			}, UIControlEvent.AllTouchEvents);
+			}, UIControlEvent.TouchUpInside);
 			_container.AddSubview(fbButton);
 
 			var twButton = new UIButton();
@@ -230,7 +229,7 @@ namespace PianoCompanion.Screens
 			twButton.AddTarget((sender, args) =>
 			{
 				UIApplication.SharedApplication.OpenUrl(new NSUrl(AppSettings.Vars.TwitterAddress));
-			}, UIControlEvent.AllTouchEvents);
+			}, UIControlEvent.TouchUpInside);
 			_container.AddSubview(twButton);
 
 
@@ -246,7 +245,7 @@ namespace PianoCompanion.Screens
 				workspace.Track("go to ratings");
 
 				UIApplication.SharedApplication.OpenUrl(new NSUrl(AppSettings.Vars.ItunesAppAddress));
-			}, UIControlEvent.AllTouchEvents);
+			}, UIControlEvent.TouchUpInside);
 			_container.AddSubview(rateButton);
 
 			var shareButton = new UIButton();
@@ -256,7 +255,7 @@ namespace PianoCompanion.Screens
 			shareButton.AddTarget((sender, args) =>
 			{
 				ShowShareDialog();
-			}, UIControlEvent.AllTouchEvents);
+			}, UIControlEvent.TouchUpInside);
 
 			_container.AddSubview(shareButton);
 
@@ -266,7 +265,7 @@ namespace PianoCompanion.Screens
 			btnAppleStore.AddTarget((sender, args) =>
 			{
 				UIApplication.SharedApplication.OpenUrl(new NSUrl(AppSettings.Vars.ZendelixItunesAppAddress));
-			}, UIControlEvent.AllTouchEvents);
+			}, UIControlEvent.TouchUpInside);
 			_container.AddSubview(btnAppleStore);
 
 			var btnFeedback = new UIButton();
@@ -276,7 +275,7 @@ namespace PianoCompanion.Screens
 			btnFeedback.AddTarget((sender, args) =>
 			{
 				SendFeedback(sender, args);
-			}, UIControlEvent.AllTouchEvents);
+			}, UIControlEvent.TouchUpInside);
 			_container.AddSubview(btnFeedback);
 
 			var btnHelp = new UIButton();
@@ -286,7 +285,7 @@ namespace PianoCompanion.Screens
 			btnHelp.AddTarget((ob, args) =>
 			{
 				Help(ob, args);
-			}, UIControlEvent.AllTouchEvents);
+			}, UIControlEvent.TouchUpInside);
 
 			_container.AddSubview(btnHelp);
 

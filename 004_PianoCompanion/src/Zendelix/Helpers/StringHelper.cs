@@ -16,10 +16,10 @@ namespace Zendelix.Helpers
 			var range = new Regex ("×|♭|♮|♯|♩|♪|♫|♬").Matches (s.Value);
 			int count = 0;
 			foreach (Match item in range) {
-				int location = item.Index - count;
+				int location = item.Index;
 				++count;
 
-				s.AddAttribute (UIStringAttributeKey.Font, UIFont.FromName (fontName, font.PointSize), new NSRange (location - 1 + offset, 1));
+				s.AddAttribute (UIStringAttributeKey.Font, UIFont.FromName (fontName, font.PointSize), new NSRange (location + offset, 1));
 			}
 				
 		}
