@@ -280,7 +280,7 @@ namespace PianoCompanion
             BackgroundView.Frame = new CoreGraphics.CGRect(ContentView.Bounds.X + 1, ContentView.Bounds.Y + 1,
                 ContentView.Bounds.Width - 2, ContentView.Bounds.Height - 2);
 
-            var setSize = ContentView.Bounds;
+            var setSize = Bounds;
             setSize.Width -= 4;
             setSize.Height -= 4;
 

@@ -57,7 +57,8 @@ namespace PianoCompanion.Controls {
         }
 
         public void SetValueSilent (int value) {
-            Stepper.Value = value;
+            Stepper.Value = value + Offset;
+            UpdateValueText ();
         }
 
         void OnStepperValueChanged (object sender, EventArgs e) {

@@ -101,7 +101,8 @@ namespace PianoCompanion.Screens.ChordProgression
 				this.CollectionView.ShowsHorizontalScrollIndicator = false;
 
 				this.CollectionView.BackgroundColor = StaticResources.Controls.BackgroundControlColor;
-				Track = PianoCompanion.MainController.Instance.ApplicationRootElement.Patterns.SelectedElement.Track;
+				if (PianoCompanion.MainController.Instance.ApplicationRootElement.Patterns.SelectedElement != null)
+					Track = PianoCompanion.MainController.Instance.ApplicationRootElement.Patterns.SelectedElement.Track;
 				this.CollectionView.Delegate = new TrackCollectionDelegate(this, this.CollectionView);
 			}
 			protected override void Dispose(bool disposing)
