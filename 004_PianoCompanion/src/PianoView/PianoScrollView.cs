@@ -31,7 +31,7 @@ namespace PianoView
             set
             {
                 // Both children receive the value, but they handle it differently: the piano
-                // ignores values outside 0 to 20, while the caret stores any value.
+                // ignores values outside 1 to 20, while the caret stores any value.
                 _piano.KeysOnScreen = value;
                 _caret.KeysOnScreen = value;
                 SetNeedsLayout ();

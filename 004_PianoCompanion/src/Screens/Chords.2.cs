@@ -546,10 +546,12 @@ namespace PianoCompanion.Screens
                 }
                 if (ChordsContainer != null)
                 {
+                    ChordsContainer.Dispose();
                     ChordsContainer = null;
                 }
                 if (SplitViewContainer != null)
                 {
+                    SplitViewContainer.Dispose();
                     SplitViewContainer = null;
                 }
                 TopContainer = null;
