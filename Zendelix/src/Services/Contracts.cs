@@ -8,9 +8,9 @@ namespace Zendelix.Services
 {
     public interface IAdProvider
     {
-        Task<bool> TryShow(UIViewController p0);
+        Task<bool> TryShow(UIViewController controller);
 
-        Task<bool> TryShowInMenu(UIViewController p0);
+        Task<bool> TryShowInMenu(UIViewController controller);
 
         Task<bool> AdsAvailable(PopupAdPlacement placement);
 
@@ -29,20 +29,20 @@ namespace Zendelix.Services
 
     public interface ILocalization
     {
-        string GetString(string p0);
+        string GetString(string key);
 
         string Get(string key);
 
         string DefaultLanguage { get; }
         
-        void ChangeLanguage(string p0);
+        void ChangeLanguage(string language);
     }
 
     public interface ILogger
     {
-        void Error(Exception p0);
+        void Error(Exception ex);
 
-        void Error(string p0, params object[] p1);
+        void Error(string format, params object[] args);
     }
 
     public interface INetworkService
@@ -52,20 +52,20 @@ namespace Zendelix.Services
 
     public interface ISerializer
     {
-        string ToString(object p0);
+        string ToString(object value);
 
-        T FromString<T>(string p0);
+        T FromString<T>(string value);
     }
 
     public interface ISettingsManager
     {
-        void SetString(string p0, string p1);
+        void SetString(string key, string value);
 
-        string GetString(string p0, string p1 = null);
+        string GetString(string key, string defaultValue = null);
 
-        void SetObject(string p0, object p1);
+        void SetObject(string key, object value);
 
-        T GetObject<T>(string p0);
+        T GetObject<T>(string key);
 
         PianoCompanion.Engine.Services.Settings Settings { get; set; }
 
