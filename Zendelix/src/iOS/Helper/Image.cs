@@ -6,6 +6,6 @@ namespace Zendelix.iOS.Helper
 {
 	public sealed class Image
 	{
-		static string tallMagic;
+		static string tallImageSuffix;
     }
 }
