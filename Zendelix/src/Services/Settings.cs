@@ -137,9 +137,9 @@ namespace Zendelix.Services
         public AccidentalType PreferableAccidental {
 			[MethodImpl (MethodImplOptions.NoInlining)]
 			set {
-				if (_type == value)
+				if (_preferableAccidental == value)
 					return;
-				_type = value;
+				_preferableAccidental = value;
 			}
 		}
 
@@ -223,7 +223,7 @@ namespace Zendelix.Services
 		string _locale;
 		Notation _notation;
 		ScaleDegreeNotation _scaleDegreeNotation;
-		AccidentalType _type;
+		AccidentalType _preferableAccidental;
 		bool _stayAwake;
 		bool _isFirstRun;
 		ChordsMode _chordsMode;
