@@ -112,7 +112,7 @@ namespace Zendelix.Controls
 			loadingLabel.Text = _text;
 			container.AddSubview (loadingLabel);
 		}
-		private void DebiteLoadingLabel()
+		private void RemoveLoadingLabel()
 		{
 			loadingLabel.RemoveFromSuperview();
 			loadingLabel.Text = "";
