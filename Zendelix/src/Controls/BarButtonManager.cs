@@ -79,8 +79,8 @@ namespace Zendelix.Controls
                     optionsSheet.AddButton(item.Name);
                 }
             }
-            var destType = optionsSheet.AddButton (_cancelName);
-            optionsSheet.CancelButtonIndex = destType;
+            var cancelIndex = optionsSheet.AddButton (_cancelName);
+            optionsSheet.CancelButtonIndex = cancelIndex;
             optionsSheet.Clicked += OnActionSheet;
             
             optionsSheet.ShowInView (_parentView);
@@ -160,13 +160,13 @@ namespace Zendelix.Controls
             var show = _items.Where(x=>x.Group == 0).ToList();
             
             var replacementStart = show.Count > 0 ? show.Min(x=>x.Group) : 0;
-            var nonDispensable = items.Count (x=>x.Type == MenuItemType.Dispensable);
+            var dispensable = items.Count (x=>x.Type == MenuItemType.Dispensable);
 	
             //this is a rule when we want to combine two friquently used buttons to the empty space which was left
-            if (replacementStart == 0 && show.Count < 3 && nonDispensable < 3)
+            if (replacementStart == 0 && show.Count < 3 && dispensable < 3)
             {
-                var nonDispensableItems = items.Where(x=>x.Type == MenuItemType.Dispensable).ToList();
-                foreach (var item in nonDispensableItems)
+                var dispensableItems = items.Where(x=>x.Type == MenuItemType.Dispensable).ToList();
+                foreach (var item in dispensableItems)
                 {
                     if (show.Count > 2)
                         break;
