@@ -1,6 +1,6 @@
 namespace Zendelix
 {
-	/// <summary>The MvvmCross locator as the code calls it: a reader of the app's registry.</summary>
+	/// <summary>The MvvmCross locator: a reader of the app's registry.</summary>
 	public static class Mvx<T>
 	{
 		public static T Instance {

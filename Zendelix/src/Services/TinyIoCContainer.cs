@@ -1,6 +1,6 @@
 namespace Zendelix
 {
-	/// <summary>The TinyIoC locator as the code calls it: a reader of the app's registry.</summary>
+	/// <summary>The TinyIoC locator: a reader of the app's registry.</summary>
 	public sealed class TinyIoCContainer
 	{
 		public static TinyIoCContainer Current { get; } = new TinyIoCContainer ();
