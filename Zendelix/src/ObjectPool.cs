@@ -37,8 +37,8 @@ namespace Zendelix
 		{
 			_cleanFunction.Invoke (obj);
 			
-			bool v;
-			_inUse.TryRemove (obj, out v);	
+			bool inUse;
+			_inUse.TryRemove (obj, out inUse);	
 			
 			_available.Add (obj);
 		}
