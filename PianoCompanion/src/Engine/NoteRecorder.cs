@@ -22,7 +22,7 @@ namespace PianoCompanion.Engine
     /// </summary>
     public sealed class NoteRecorder : IDisposable
     {
-        public delegate void NotePlayerEventHandler(int e, int n, int v);
+        public delegate void NotePlayerEventHandler(int code, int note, int velocity);
         public event NotePlayerEventHandler NotePlayed;
 
         public const int TicksPerQuarterNote = 480;
@@ -123,8 +123,7 @@ namespace PianoCompanion.Engine
             {
                 // OrderBy is a stable sort, so notes with equal times keep the order in which they
                 // were recorded. Every call sorts again and returns a new list.
-                var value = _recordedNotes.OrderBy(v => v.Time).ToList();
-                return value;
+                return _recordedNotes.OrderBy(v => v.Time).ToList();
             }
         }
 
@@ -147,12 +146,12 @@ namespace PianoCompanion.Engine
         {
             while (_playQueue.Count > 0 && _playQueue.Peek().Time <= Ticks)
             {
-                var n = _playQueue.Dequeue();
-                if (n.Code == 0x90 && n.Velocity > 0)
-                    _sounding.Add(n.Note);
+                var midiEvent = _playQueue.Dequeue();
+                if (midiEvent.Code == 0x90 && midiEvent.Velocity > 0)
+                    _sounding.Add(midiEvent.Note);
                 else
-                    _sounding.Remove(n.Note);
-                NotePlayed?.Invoke(n.Code, n.Note, n.Velocity ?? 0);
+                    _sounding.Remove(midiEvent.Note);
+                NotePlayed?.Invoke(midiEvent.Code, midiEvent.Note, midiEvent.Velocity ?? 0);
             }
             if (_playQueue.Count == 0)
                 StopPreview();
@@ -160,14 +159,14 @@ namespace PianoCompanion.Engine
                 _playTimer = NSTimer.CreateScheduledTimer(TimeSpan.FromSeconds((double)_playQueue.Peek().Time / TicksPerSecond - CurrentTime), PlayTimerTick);
         }
 
-        public void NoteOn(int n)
+        public void NoteOn(int note)
         {
-            Note(0x90, (byte)n, 100);
+            Note(0x90, (byte)note, 100);
         }
 
-        public void NoteOff(int n)
+        public void NoteOff(int note)
         {
-            Note(0x80, (byte)n, 0);
+            Note(0x80, (byte)note, 0);
         }
 
         public void Dispose()
