@@ -167,16 +167,16 @@ namespace PianoCompanion.Engine.Services
 			}
 		}
 
-		void sortPopular(int [] neededScales, List<Scale> ps)
+		void sortPopular(int [] neededScales, List<Scale> popular)
 		{
 			foreach (var s in Scales.Values)
 			{
 				if (neededScales.Contains(s.Id))
 				{
-					ps.Add(s);
+					popular.Add(s);
 				}
 			}
-			ps.Sort(new ScaleComparer(neededScales, this));
+			popular.Sort(new ScaleComparer(neededScales, this));
 		}
 
 		/// <summary>The other scales placed on the scale's root that share most of its notes, with their share, most alike first.</summary>
@@ -225,9 +225,9 @@ namespace PianoCompanion.Engine.Services
 			        scale.AddFingering(fingering);
 			}
 
-			var ff = fetchedFingeringCache[scale.Id].Any(o => o.InstrumentId == 34);
+			var hasFingering = fetchedFingeringCache[scale.Id].Any(o => o.InstrumentId == 34);
 
-			var result = ff ? fetchedFingeringCache[scale.Id].FirstOrDefault(o => o.InstrumentId == 34 && o.Identity == socialId) : null;
+			var result = hasFingering ? fetchedFingeringCache[scale.Id].FirstOrDefault(o => o.InstrumentId == 34 && o.Identity == socialId) : null;
 
 			if (result != null)
 			{
@@ -235,24 +235,24 @@ namespace PianoCompanion.Engine.Services
 			}
 			else
 			{
-				return ff ? fetchedFingeringCache[scale.Id].FirstOrDefault(o => o.InstrumentId == 34 && o.Identity == null) : null;
+				return hasFingering ? fetchedFingeringCache[scale.Id].FirstOrDefault(o => o.InstrumentId == 34 && o.Identity == null) : null;
 			}
 		}
 		public sealed class ScaleComparer : IComparer<Scale>
 		{
-			int[] _nf;
-			ScaleService _ss;
+			int[] _neededScales;
+			ScaleService _scaleService;
 
-			public ScaleComparer(int[] neededScales, ScaleService ss)
+			public ScaleComparer(int[] neededScales, ScaleService scaleService)
 			{
-				_nf = neededScales;
-				_ss = ss;
+				_neededScales = neededScales;
+				_scaleService = scaleService;
 			}
 			#region IComparer implementation
 
 			public int Compare(Scale x, Scale y)
 			{
-				return Array.IndexOf(_nf, x.Id).CompareTo(Array.IndexOf(_nf, y.Id));
+				return Array.IndexOf(_neededScales, x.Id).CompareTo(Array.IndexOf(_neededScales, y.Id));
 			}
 
 			#endregion
@@ -260,14 +260,14 @@ namespace PianoCompanion.Engine.Services
 
 		public sealed class WeightedScale
 		{
-			Scale hm;
-			public Scale Scale { set { hm = value; } }
-			float hn;
-			public float Weight { set { hn = value; } }
+			Scale _scale;
+			public Scale Scale { set { _scale = value; } }
+			float _weight;
+			public float Weight { set { _weight = value; } }
 			public WeightedScale(Scale scale, float weight)
 			{
-				hm = scale;
-				hn = weight;
+				_scale = scale;
+				_weight = weight;
 			}
 		}
 	}
