@@ -58,7 +58,7 @@ namespace PianoCompanion.Engine.Services {
 			return formula != null && formula.Length >= 6;
 		}
 
-		string getNote_ ()
+		string getNote ()
 		{
 			return noteNames [note];
 		}

@@ -91,7 +91,7 @@ namespace PianoCompanion.Engine.Services {
 
 		public int TransformedWithInversion {
 			set {
-				formula.inversionTransform_ (value);
+				formula.inversionTransform (value);
 			}
 		}
 
@@ -243,7 +243,7 @@ namespace PianoCompanion.Engine.Services {
 		/// <value>The full name.</value>
 		public string FullName {
 			get {
-				return getNote_ () + " " + Name;
+				return getNote () + " " + Name;
 			}
 		}
 
@@ -310,10 +310,10 @@ namespace PianoCompanion.Engine.Services {
 		/// <summary>
 		/// Sets the short name.
 		/// </summary>
-		/// <param name="sn">Sn.</param>
-		public void setShortName (string sn)
+		/// <param name="shortName">Short name.</param>
+		public void setShortName (string shortName)
 		{
-			shortName = sn;
+			this.shortName = shortName;
 		}
 		
 		/// <summary>
@@ -338,7 +338,7 @@ namespace PianoCompanion.Engine.Services {
 		
 		public void setNewAccidentalPosition (int position, int type)
 		{
-			this.degrees = formula.createDegrees_ (position, type);
+			this.degrees = formula.createDegrees (position, type);
 			if (shortName == name)
 				shortName = afterHyphenName (name);
 			computeShortName ();
@@ -346,7 +346,7 @@ namespace PianoCompanion.Engine.Services {
 		
 		public void shiftAccidental (int offset)
 		{
-			this.degrees = degrees.shift_ (offset);
+			this.degrees = degrees.shift (offset);
 			if (shortName == name)
 				shortName = afterHyphenName (name);
 			computeShortName ();

@@ -30,24 +30,24 @@ namespace PianoCompanion.Engine.Services {
 			return formula.createDegrees (accidentals);
 		}
 
-		public static AccidentalPosition[] createDegrees_ (this int[] formula, int position, int type)
+		public static AccidentalPosition[] createDegrees (this int[] formula, int position, int type)
 		{
 			return formula.createDegrees (new[] { new AccidentalPosition (position, (AccidentalType)type) });
 		}
 
-		public static AccidentalPosition[] shift_ (this AccidentalPosition[] degrees, int offset)
+		public static AccidentalPosition[] shift (this AccidentalPosition[] degrees, int offset)
 		{
 			return degrees.Select (d => new AccidentalPosition (d.position + offset, d.accidental)).ToArray ();
 		}
 
 		/// <summary>Rotates the notes by the given number of inversions.</summary>
-		public static int[] inversionTransform_ (this int[] formula, int inversion)
+		public static int[] inversionTransform (this int[] formula, int inversion)
 		{
 			int n = formula.Length;
 			return n == 0 ? formula : formula.Skip (inversion % n).Concat (formula.Take (inversion % n)).ToArray ();
 		}
 
-		public static List<AccidentalPosition> inversionTransform_ (this List<AccidentalPosition> accidentals, int inversion)
+		public static List<AccidentalPosition> inversionTransform (this List<AccidentalPosition> accidentals, int inversion)
 		{
 			int n = accidentals.Count;
 			return n == 0 ? accidentals : accidentals.Skip (inversion % n).Concat (accidentals.Take (inversion % n)).ToList ();

@@ -270,7 +270,7 @@ namespace PianoCompanion.Engine.Services {
 		void inversionTransform (Chord chord, List<int> intervals, List<AccidentalPosition> accidentals, int note, bool isMinor = false)
 		{
 			if (isMinor == false)
-				accidentals = accidentals.inversionTransform_ (note);
+				accidentals = accidentals.inversionTransform (note);
 
 			int[] formula = chord.Formula;
 			AccidentalPosition[] formattedAccidentals = formatChordAccidentals (chord, note, intervals, accidentals);
