@@ -181,8 +181,8 @@ namespace PianoCompanion.Engine.Services {
 				stored = localStorage.getStringArray ("customChords");
 				int i = 0;
 				for (int count = stored.Length; i < count; i++) {
-					Chord c = JSONService.Deserialize<Chord> (stored [i]);
-					allChords.Add (c);
+					Chord chord = JSONService.Deserialize<Chord> (stored [i]);
+					allChords.Add (chord);
 				}
 			}
 			InitRecentChords ();
@@ -195,8 +195,8 @@ namespace PianoCompanion.Engine.Services {
 				if (localStorage.HasKey ("recentChords")) {
 					string[] stored = localStorage.getStringArray ("recentChords");
 					for (int i = 0; i < stored.Length; i++) {
-						Chord c = JSONService.Deserialize<Chord> (stored [i]);
-						_recentChords.AddItem (c);
+						Chord chord = JSONService.Deserialize<Chord> (stored [i]);
+						_recentChords.AddItem (chord);
 					}
 				}
 			}
@@ -212,8 +212,8 @@ namespace PianoCompanion.Engine.Services {
 				return;
 			} else if (chord.Formula.Length <= 3) {
 				int deg3 = chord.Formula [0], deg5 = chord.Formula [1], deg7 = chord.Formula.Length > 2 ? chord.Formula [2] : 11;
-				var modeFactory = TriadModeFactory.Combine (deg3 < 4, deg5 == 8, deg7 < 11);
-				chord.setDegrees (modeFactory);
+				var degrees = TriadModeFactory.Combine (deg3 < 4, deg5 == 8, deg7 < 11);
+				chord.setDegrees (degrees);
 				chord.HasStaticDegrees = true;
 				return;
 			}
@@ -228,11 +228,11 @@ namespace PianoCompanion.Engine.Services {
 		void AddChord (List<Chord> chords, int baseNote, Alts alts, Chord chord)
 		{
 			allChords.Add (chord);
-			Chord c = chord.Transformed (baseNote, alts);
-			c.setGroup (ChordGroup.Other);
+			Chord transformed = chord.Transformed (baseNote, alts);
+			transformed.setGroup (ChordGroup.Other);
 			if (chord.Formula.Length <= 4)
-				c.setGroup (ChordGroup.CommonChords);
-			chords.Add (c);
+				transformed.setGroup (ChordGroup.CommonChords);
+			chords.Add (transformed);
 		}
 
 		public Chord Major {
