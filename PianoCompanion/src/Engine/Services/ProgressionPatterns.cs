@@ -85,37 +85,37 @@ namespace PianoCompanion.Engine.Services
 		}
 
 		/// <summary>The pattern's mode on the key's root as the key writes it (Aeolian in C: C Natural Minor; in the key of D♭ on D♭, not C♯).</summary>
-		public Scale ModeIn(ProgressionPattern pp, Scale key)
+		public Scale ModeIn(ProgressionPattern pattern, Scale key)
 		{
-			return ScaleTable.Scales.ElementAt(new[] { 5, 1, 6, 3, 2, 4, 7 }[(int)pp.Type] - 1).At(key.AtSpelled(key.Root).Root);
+			return ScaleTable.Scales.ElementAt(new[] { 5, 1, 6, 3, 2, 4, 7 }[(int)pattern.Type] - 1).At(key.AtSpelled(key.Root).Root);
 		}
 
 		/// <summary>The pattern's chords in a key: the triad on each of its degrees in the pattern's mode, as the scale's chords (<see cref="ChordService.GetChordsForScale"/>), named by their type (G♯dim).</summary>
-		public List<Chord> ChordsIn(ProgressionPattern pp, Scale key)
+		public List<Chord> ChordsIn(ProgressionPattern pattern, Scale key)
 		{
-			var chords = _chordService.GetChordsForScale(ModeIn(pp, key));
-			return pp.Chords.Select(d => ChordService.Build(chords[d - 1].Root, chords[d - 1].TypeIndex).SpelledOn(chords[d - 1].RootNoteName)).ToList();
+			var chords = _chordService.GetChordsForScale(ModeIn(pattern, key));
+			return pattern.Chords.Select(d => ChordService.Build(chords[d - 1].Root, chords[d - 1].TypeIndex).SpelledOn(chords[d - 1].RootNoteName)).ToList();
 		}
 
 		/// <summary>The pattern's degrees in a key as roman numerals: upper case major, lower case minor (ii–V–I).</summary>
-		public string Numerals(ProgressionPattern pp, Scale key)
+		public string Numerals(ProgressionPattern pattern, Scale key)
 		{
-			var chords = ChordsIn(pp, key);
-			return string.Join("–", pp.Chords.Select((d, i) => {
-				var n = new[] { "I", "II", "III", "IV", "V", "VI", "VII" }[d - 1];
+			var chords = ChordsIn(pattern, key);
+			return string.Join("–", pattern.Chords.Select((d, i) => {
+				var numeral = new[] { "I", "II", "III", "IV", "V", "VI", "VII" }[d - 1];
 				int type = chords[i].TypeIndex;
-				return type == 1 || type == 2 ? n.ToLower() + (type == 2 ? "°" : "") : n + (type == 3 ? "+" : "");
+				return type == 1 || type == 2 ? numeral.ToLower() + (type == 2 ? "°" : "") : numeral + (type == 3 ? "+" : "");
 			}));
 		}
 
 		/// <summary>Fills the track with the pattern's chords on the track's key, count times over.</summary>
-		public void FillTrack(Track t, ProgressionPattern pp, int count = 1)
+		public void FillTrack(Track track, ProgressionPattern pattern, int count = 1)
 		{
-			t.RemoveAll(true);
+			track.RemoveAll(true);
 			for (int i = 0; i < count; i++)
-				foreach (var chord in ChordsIn(pp, t.Scale))
-					t.AddItem(new TrackItem(new TrackItemChord(chord)));
-			t.MoveTo(0);
+				foreach (var chord in ChordsIn(pattern, track.Scale))
+					track.AddItem(new TrackItem(new TrackItemChord(chord)));
+			track.MoveTo(0);
 		}
 	}
 }
