@@ -29,7 +29,7 @@ namespace PianoCompanion.Engine.Sequencer
         public Song(string name) { _name = name; }
 
         /// <summary>Keeps a copy of the track, which is then no longer dirty.</summary>
-        public void Update(Track song) { _tracks = new List<Track> { SongService.Copy(song) }; _updated = DateTime.Now; song.IsDirty = false; }
+        public void Update(Track track) { _tracks = new List<Track> { SongService.Copy(track) }; _updated = DateTime.Now; track.IsDirty = false; }
 
         /// <summary>A song of a copy of the track, kept by the app's SongService (saved as its last song).</summary>
         public static Song FromMemory(Track track)

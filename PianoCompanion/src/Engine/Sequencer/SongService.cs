@@ -57,16 +57,16 @@ namespace PianoCompanion.Engine.Sequencer
             var track = new Track { Tempo = stored.Tempo };
             if (stored.Key != null)
                 track.Scale = Container.Resolve<PianoCompanion.Engine.Services.ScaleService>().Major.At((Semitone)stored.Key.Value);
-            foreach (var i in stored.Items)
+            foreach (var fields in stored.Items)
             {
-                var scale = i[0].Split('@');
-                var item = scale.Length == 1 ? new TrackItem(new TrackItemChord(new Chord { Key = i[0] }.SpelledOn(i[6]))) : new TrackItemScale {
+                var scale = fields[0].Split('@');
+                var item = scale.Length == 1 ? new TrackItem(new TrackItemChord(new Chord { Key = fields[0] }.SpelledOn(fields[6]))) : new TrackItemScale {
                     Scale = Container.Resolve<PianoCompanion.Engine.Services.ScaleService>().Scales[int.Parse(scale[0])].At((Semitone)int.Parse(scale[1].TrimEnd('r'))), Reverse = scale[1].EndsWith("r") };
-                item.Octave = int.Parse(i[1]);
-                item.Duration = int.Parse(i[2]);
-                item.Repeats = int.Parse(i[3]);
-                item.Measure.NoteCount = int.Parse(i[4]);
-                item.ChordAccidentalChange = (ChordAccidentalChangeEnum)int.Parse(i[5]);
+                item.Octave = int.Parse(fields[1]);
+                item.Duration = int.Parse(fields[2]);
+                item.Repeats = int.Parse(fields[3]);
+                item.Measure.NoteCount = int.Parse(fields[4]);
+                item.ChordAccidentalChange = (ChordAccidentalChangeEnum)int.Parse(fields[5]);
                 track.AddItem(item);
             }
             track.IsDirty = false;

@@ -113,7 +113,7 @@ namespace PianoCompanion.Engine.Sequencer
             ItemRemoved?.Invoke(this, EventArgs.Empty);
         }
 
-        public void Update(Track song) { }
+        public void Update(Track track) { }
 
         public void RemoveAll(bool silent = false)
         {
