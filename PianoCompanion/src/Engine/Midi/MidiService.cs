@@ -2,9 +2,9 @@ using NAudio.Midi;
 
 namespace PianoCompanion.Engine.Midi {
 	public sealed class MidiService {
-		public static void ExportMidi (string path, MidiEventCollection em)
+		public static void ExportMidi (string path, MidiEventCollection events)
 		{
-			MidiFile.Export (path, em);
+			MidiFile.Export (path, events);
 		}
 	}
 }

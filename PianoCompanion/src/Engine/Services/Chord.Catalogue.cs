@@ -24,8 +24,8 @@ namespace PianoCompanion.Engine.Services {
 				if (parts.Length != 2 || int.Parse (parts [1]) < 0)
 					return;
 				var built = ChordService.Build (int.Parse (parts [0]), int.Parse (parts [1]));
-				foreach (var f in typeof (Chord).GetFields (System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic))
-					f.SetValue (this, f.GetValue (built));
+				foreach (var fieldInfo in typeof (Chord).GetFields (System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic))
+					fieldInfo.SetValue (this, fieldInfo.GetValue (built));
 			}
 		}
 

@@ -45,10 +45,10 @@ namespace PianoCompanion.Engine.Services {
 
 		internal static Chord Build (int root, int type)
 		{
-			var t = Catalogue [type];
-			var chord = new Chord (t.Name, t.Suffix, t.Degrees.Split (' ').Select (Semitones).ToArray (), t.Group).Transformed (root, default (Alts));
+			var entry = Catalogue [type];
+			var chord = new Chord (entry.Name, entry.Suffix, entry.Degrees.Split (' ').Select (Semitones).ToArray (), entry.Group).Transformed (root, default (Alts));
 			chord.TypeIndex = type;
-			chord.setShortName (Chord.RootName (root) + t.Suffix);
+			chord.setShortName (Chord.RootName (root) + entry.Suffix);
 			return chord;
 		}
 

@@ -46,9 +46,9 @@ namespace PianoCompanion.Engine.Services
       Path = FilePath;
       var stored = System.IO.File.Exists (Path) ? System.Text.Json.JsonSerializer.Deserialize<Dictionary<string, string[]>[]> (System.IO.File.ReadAllText (Path)) : new Dictionary<string, string[]>[0];
       _libraries = new List<Library> ();
-      foreach (var d in stored) {
-        var library = new Library (d ["Name"] [0]);
-        foreach (var key in d ["Chords"])
+      foreach (var entry in stored) {
+        var library = new Library (entry ["Name"] [0]);
+        foreach (var key in entry ["Chords"])
           library.Items.Add (new LibraryItem (null, key.StartsWith ("{") ? JSONService.Deserialize<Chord> (key) : new Chord { Key = key }));
         _libraries.Add (library);
       }

@@ -13,9 +13,9 @@ namespace PianoCompanion.Engine.Services
         SQLiteConnection _conn;
 		ISerializer _serializer;
 
-        public LocalStorage(ISerializer serializet)
+        public LocalStorage(ISerializer serializer)
         {
-            _serializer = serializet;
+            _serializer = serializer;
             Init();
         }
 
