@@ -142,11 +142,11 @@ namespace PianoCompanion.Engine.Services {
 			this.name = name;
 			this.intervals = intervals;
 			int intervalsLength = intervals.Length;
-			int[] intervals2 = new int[intervalsLength + 1];
-			Array.Copy (intervals, intervals2, intervalsLength);
-			intervals2 [intervalsLength] = 12 - intervals.Sum ();
-			PrepareIntervals (intervals2);
-			Formula = forumlaFromIntervals (note, intervals2);
+			int[] closedIntervals = new int[intervalsLength + 1];
+			Array.Copy (intervals, closedIntervals, intervalsLength);
+			closedIntervals [intervalsLength] = 12 - intervals.Sum ();
+			PrepareIntervals (closedIntervals);
+			Formula = forumlaFromIntervals (note, closedIntervals);
 			this.accidentals = accidentals;
 			this.characteristics = characteristics;
 		}
