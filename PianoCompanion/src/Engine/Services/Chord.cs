@@ -375,9 +375,9 @@ namespace PianoCompanion.Engine.Services {
 			formula.inversionTransformScale (scale);
 		}
 		
-		public void setDegrees (Zendelix.Services.AccidentalPosition[] _degrees)
+		public void setDegrees (Zendelix.Services.AccidentalPosition[] degrees)
 		{
-			degrees = _degrees;
+			this.degrees = degrees;
 			if (shortName == name)
 				shortName = afterHyphenName (name);
 			formula = getRelativeNotes (degrees);
