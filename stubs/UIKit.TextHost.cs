@@ -131,14 +131,14 @@ namespace UIKit
 			// The loaded assemblies and those they reference (a test's app), that build on these stubs.
 			var stubs = typeof (TextHost).Assembly.GetName ().Name;
 			var assemblies = AppDomain.CurrentDomain.GetAssemblies ().ToList ();
-			foreach (var r in assemblies.ToArray ().SelectMany (a => a.GetReferencedAssemblies ()))
-				try { assemblies.Add (Assembly.Load (r)); } catch (Exception) { }
-			foreach (var a in assemblies.Distinct ().Where (a => a.GetReferencedAssemblies ().Any (r => r.Name == stubs))) {
+			foreach (var reference in assemblies.ToArray ().SelectMany (a => a.GetReferencedAssemblies ()))
+				try { assemblies.Add (Assembly.Load (reference)); } catch (Exception) { }
+			foreach (var assembly in assemblies.Distinct ().Where (a => a.GetReferencedAssemblies ().Any (r => r.Name == stubs))) {
 				Type[] types;
-				try { types = a.GetTypes (); } catch (ReflectionTypeLoadException e) { types = e.Types.Where (t => t != null).ToArray (); }
-				foreach (var t in types)
-					if (typeof (UIApplicationDelegate).IsAssignableFrom (t) && t.GetCustomAttribute<RegisterAttribute> ()?.Name == name)
-						return t;
+				try { types = assembly.GetTypes (); } catch (ReflectionTypeLoadException e) { types = e.Types.Where (t => t != null).ToArray (); }
+				foreach (var type in types)
+					if (typeof (UIApplicationDelegate).IsAssignableFrom (type) && type.GetCustomAttribute<RegisterAttribute> ()?.Name == name)
+						return type;
 			}
 			return null;
 		}
@@ -209,8 +209,8 @@ namespace UIKit
 			var screen = Screen ();
 			var sb = new StringBuilder ();
 			lock (_output)
-				foreach (var l in _output)
-					sb.Append (l).Append ('\n');
+				foreach (var line in _output)
+					sb.Append (line).Append ('\n');
 			_output = new List<string> ();
 			return sb.Append (screen).ToString ();
 		}
@@ -220,8 +220,8 @@ namespace UIKit
 			var until = _clock.AddSeconds (2);
 			var started = DateTime.UtcNow;
 			while (true) {
-				while (_queue.TryDequeue (out var a))
-					Perform (a);
+				while (_queue.TryDequeue (out var action))
+					Perform (action);
 				NSTimer due;
 				lock (_timers) {
 					_timers.RemoveAll (t => !t.IsValid);
@@ -243,28 +243,28 @@ namespace UIKit
 			_clock = until;
 		}
 
-		static void Render (UIView v)
+		static void Render (UIView view)
 		{
-			if (v == null || v.Hidden || v.Alpha <= 0)
+			if (view == null || view.Hidden || view.Alpha <= 0)
 				return;
-			if (v.NeedsLayout) {
-				v.NeedsLayout = false;
+			if (view.NeedsLayout) {
+				view.NeedsLayout = false;
 				Perform (() => {
-					v.ViewController?.ViewWillLayoutSubviews ();
-					v.LayoutSubviews ();
-					v.ViewController?.ViewDidLayoutSubviews ();
+					view.ViewController?.ViewWillLayoutSubviews ();
+					view.LayoutSubviews ();
+					view.ViewController?.ViewDidLayoutSubviews ();
 				});
 			}
-			if (v.NeedsDisplay) {
-				v.NeedsDisplay = false;
-				var c = new CGContext ();
-				UIGraphics.PushContext (c);
-				Perform (() => v.Draw (v.Bounds));
+			if (view.NeedsDisplay) {
+				view.NeedsDisplay = false;
+				var context = new CGContext ();
+				UIGraphics.PushContext (context);
+				Perform (() => view.Draw (view.Bounds));
 				UIGraphics.PopContext ();
-				v.DrawnText = c.Texts;
+				view.DrawnText = context.Texts;
 			}
-			foreach (var s in v.Subviews)
-				Render (s);
+			foreach (var subview in view.Subviews)
+				Render (subview);
 		}
 
 		static UIViewController TopController (UIViewController vc)
@@ -288,78 +288,78 @@ namespace UIKit
 			var sb = new StringBuilder ();
 			sb.Append (top?.Title ?? top?.NavigationItem.Title ?? "").Append ('\n');
 			if (window != null)
-				foreach (var v in window.Subviews)
-					Perform (() => Show (v, 0));
+				foreach (var view in window.Subviews)
+					Perform (() => Show (view, 0));
 			foreach (var sheet in _sheets.ToArray ()) {
 				Add (0, sheet.GetType ().Name, sheet.PrintText, sheet);
 				for (int i = 0; i < sheet.Buttons.Count; i++)
 					Add (1, "Button", sheet.Buttons[i], (sheet, i));
 			}
-			foreach (var l in _lines)
-				sb.Append (' ', l.Depth * 2).Append ('[').Append (l.Type).Append (']').Append (string.IsNullOrEmpty (l.Text) ? "" : " " + l.Text).Append ('\n');
+			foreach (var line in _lines)
+				sb.Append (' ', line.Depth * 2).Append ('[').Append (line.Type).Append (']').Append (string.IsNullOrEmpty (line.Text) ? "" : " " + line.Text).Append ('\n');
 			return sb.ToString ();
 		}
 
 		static void Add (int depth, string type, string text, object target) => _lines.Add (new Line { Depth = depth, Type = type, Text = (text ?? "").Replace ('\n', ' '), Target = target });
 
-		static void Show (UIView v, int depth)
+		static void Show (UIView view, int depth)
 		{
-			if (v.Hidden || v.Alpha <= 0)
+			if (view.Hidden || view.Alpha <= 0)
 				return;
-			if (v is UINavigationBar bar && bar.Owner != null) {
+			if (view is UINavigationBar bar && bar.Owner != null) {
 				if (bar.Owner.NavigationBarHidden)
 					return;
 				var item = bar.Owner.TopViewController?.NavigationItem;
-				Add (depth, v.GetType ().Name, bar.Owner.TopViewController?.Title ?? item?.Title, v);
-				foreach (var b in (item?.LeftBarButtonItems ?? new UIBarButtonItem[0]).Concat (item?.RightBarButtonItems ?? new UIBarButtonItem[0]))
-					Add (depth + 1, b.GetType ().Name, b.PrintText, b);
+				Add (depth, view.GetType ().Name, bar.Owner.TopViewController?.Title ?? item?.Title, view);
+				foreach (var barItem in (item?.LeftBarButtonItems ?? new UIBarButtonItem[0]).Concat (item?.RightBarButtonItems ?? new UIBarButtonItem[0]))
+					Add (depth + 1, barItem.GetType ().Name, barItem.PrintText, barItem);
 				return;
 			}
-			Add (depth, v.GetType ().Name, v.PrintText, v);
-			if (v is UITableView tv && tv.Source != null) {
-				var src = tv.Source;
-				for (nint s = 0; s < src.NumberOfSections (tv); s++) {
-					var header = src.TitleForHeader (tv, s);
+			Add (depth, view.GetType ().Name, view.PrintText, view);
+			if (view is UITableView tableView && tableView.Source != null) {
+				var source = tableView.Source;
+				for (nint s = 0; s < source.NumberOfSections (tableView); s++) {
+					var header = source.TitleForHeader (tableView, s);
 					if (!string.IsNullOrEmpty (header))
 						Add (depth + 1, "Section", header, null);
-					for (nint r = 0; r < src.RowsInSection (tv, s); r++) {
+					for (nint r = 0; r < source.RowsInSection (tableView, s); r++) {
 						var path = NSIndexPath.FromRowSection (r, s);
-						var cell = src.GetCell (tv, path);
+						var cell = source.GetCell (tableView, path);
 						if (cell == null)
 							continue;
 						Render (cell);
-						int at = _lines.Count;
+						int first = _lines.Count;
 						Show (cell, depth + 1);
-						if (_lines.Count > at)
-							_lines[at].Target = (tv, path);
+						if (_lines.Count > first)
+							_lines[first].Target = (tableView, path);
 					}
 				}
 			}
-			if (v is UICollectionView cv && cv.DataSource != null) {
-				for (nint s = 0; s < cv.DataSource.NumberOfSections (cv); s++) {
+			if (view is UICollectionView collectionView && collectionView.DataSource != null) {
+				for (nint s = 0; s < collectionView.DataSource.NumberOfSections (collectionView); s++) {
 					// A section's header shows above its items.
-					var header = cv.DataSource.GetViewForSupplementaryElement (cv, new NSString ("UICollectionElementKindSectionHeader"), NSIndexPath.FromItemSection (0, s));
+					var header = collectionView.DataSource.GetViewForSupplementaryElement (collectionView, new NSString ("UICollectionElementKindSectionHeader"), NSIndexPath.FromItemSection (0, s));
 					if (header != null) {
 						Render (header);
 						Show (header, depth + 1);
 					}
-					for (nint i = 0; i < cv.DataSource.GetItemsCount (cv, s); i++) {
+					for (nint i = 0; i < collectionView.DataSource.GetItemsCount (collectionView, s); i++) {
 						var path = NSIndexPath.FromItemSection (i, s);
-						var cell = cv.DataSource.GetCell (cv, path);
+						var cell = collectionView.DataSource.GetCell (collectionView, path);
 						if (cell == null)
 							continue;
-						cell.Selected = path.Equals (cv.SelectedItem);
+						cell.Selected = path.Equals (collectionView.SelectedItem);
 						Render (cell);
-						int at = _lines.Count;
+						int first = _lines.Count;
 						Show (cell, depth + 1);
 						// A tap or drag on what an item shows (but its controls) is one on the item.
-						foreach (var l in _lines.Skip (at).Where (l => !(l.Target is UIControl)))
-							l.Target = (cv, path);
+						foreach (var line in _lines.Skip (first).Where (l => !(l.Target is UIControl)))
+							line.Target = (collectionView, path);
 					}
 				}
 			}
-			foreach (var s in v.Subviews)
-				Show (s, depth + 1);
+			foreach (var subview in view.Subviews)
+				Show (subview, depth + 1);
 		}
 
 		static Line Find (string text) => TryFind (text, out var error) ?? throw new ArgumentException (error);
@@ -367,7 +367,7 @@ namespace UIKit
 		static Line TryFind (string text, out string error)
 		{
 			var m = Regex.Match (text, @"^(.*?)#(\d+)$");
-			int n = m.Success ? int.Parse (m.Groups[2].Value) : 1;
+			int nth = m.Success ? int.Parse (m.Groups[2].Value) : 1;
 			if (m.Success)
 				text = m.Groups[1].Value.Trim ();
 			foreach (var match in new Func<Line, bool>[] {
@@ -378,42 +378,42 @@ namespace UIKit
 				var found = _lines.Where (l => l.Target != null).Where (match).ToList ();
 				error = $"only {found.Count} match '{text}'";
 				if (found.Count > 0)
-					return n <= found.Count ? found[n - 1] : null;
+					return nth <= found.Count ? found[nth - 1] : null;
 			}
 			error = $"nothing shows '{text}'";
 			return null;
 		}
 
-		static UIView TouchTarget (UIView v)
+		static UIView TouchTarget (UIView view)
 		{
-			for (var p = v; p != null; p = p.Superview)
-				if (!p.UserInteractionEnabled && p != v)
-					throw new InvalidOperationException ($"{p.GetType ().Name} does not take touches");
-			while (!v.UserInteractionEnabled && v.Superview != null)
-				v = v.Superview;
-			return v;
+			for (var ancestor = view; ancestor != null; ancestor = ancestor.Superview)
+				if (!ancestor.UserInteractionEnabled && ancestor != view)
+					throw new InvalidOperationException ($"{ancestor.GetType ().Name} does not take touches");
+			while (!view.UserInteractionEnabled && view.Superview != null)
+				view = view.Superview;
+			return view;
 		}
 
-		static void Touch (UIView v, CGPoint windowPoint, int phase)
+		static void Touch (UIView view, CGPoint windowPoint, int phase)
 		{
 			if (phase == 0)
-				_touch = new UITouch { View = v, WindowPoint = windowPoint };
+				_touch = new UITouch { View = view, WindowPoint = windowPoint };
 			else
 				_touch.WindowPoint = windowPoint;
 			var set = new NSSet (_touch);
 			var evt = new UIEvent { AllTouches = set };
 			if (phase == 0)
-				v.TouchesBegan (set, evt);
+				view.TouchesBegan (set, evt);
 			else if (phase == 1)
-				v.TouchesMoved (set, evt);
+				view.TouchesMoved (set, evt);
 			else
-				v.TouchesEnded (set, evt);
+				view.TouchesEnded (set, evt);
 		}
 
-		static CGPoint Point (UIView v, string x, string y)
+		static CGPoint Point (UIView view, string x, string y)
 		{
-			var o = v.WindowOrigin;
-			return new CGPoint (o.X + double.Parse (x), o.Y + double.Parse (y));
+			var origin = view.WindowOrigin;
+			return new CGPoint (origin.X + double.Parse (x), origin.Y + double.Parse (y));
 		}
 
 		static (UITableView, NSIndexPath) Row (string text) => Find (text).Target is ValueTuple<UITableView, NSIndexPath> row ? row : throw new ArgumentException ($"'{text}' is not a table row");
@@ -430,11 +430,11 @@ namespace UIKit
 				return;
 			case "tap":
 				switch (Find (rest).Target) {
-				case UIView v:
-					var t = TouchTarget (v);
-					var c = v.ConvertPointToView (new CGPoint (v.Bounds.Width / 2, v.Bounds.Height / 2), null);
-					Touch (t, c, 0);
-					Touch (t, c, 2);
+				case UIView view:
+					var target = TouchTarget (view);
+					var centre = view.ConvertPointToView (new CGPoint (view.Bounds.Width / 2, view.Bounds.Height / 2), null);
+					Touch (target, centre, 0);
+					Touch (target, centre, 2);
 					return;
 				case ValueTuple<UITableView, NSIndexPath> row:
 					row.Item1.Source.RowSelected (row.Item1, row.Item2);
@@ -453,16 +453,16 @@ namespace UIKit
 			case "touch":
 				if (words.Length < 4)
 					break;
-				var at = Find (string.Join (" ", words.Skip (1).Take (words.Length - 3))).Target as UIView ?? throw new ArgumentException ("not a view");
-				_touchView = TouchTarget (at);
-				Touch (_touchView, Point (at, words[^2], words[^1]), 0);
+				var touched = Find (string.Join (" ", words.Skip (1).Take (words.Length - 3))).Target as UIView ?? throw new ArgumentException ("not a view");
+				_touchView = TouchTarget (touched);
+				Touch (_touchView, Point (touched, words[^2], words[^1]), 0);
 				return;
 			case "move":
 			case "release":
 				if (_touchView == null)
 					throw new InvalidOperationException ("no touch");
-				var p = verb == "move" && words.Length == 3 ? Point (_touch.View, words[1], words[2]) : _touch.WindowPoint;
-				Touch (_touchView, p, verb == "move" ? 1 : 2);
+				var point = verb == "move" && words.Length == 3 ? Point (_touch.View, words[1], words[2]) : _touch.WindowPoint;
+				Touch (_touchView, point, verb == "move" ? 1 : 2);
 				if (verb == "release")
 					_touchView = null;
 				return;
@@ -473,8 +473,8 @@ namespace UIKit
 				field.EnterText (rest);
 				return;
 			case "delete":
-				var del = Row (rest);
-				del.Item1.Source.CommitEditingStyle (del.Item1, UITableViewCellEditingStyle.Delete, del.Item2);
+				var rowToDelete = Row (rest);
+				rowToDelete.Item1.Source.CommitEditingStyle (rowToDelete.Item1, UITableViewCellEditingStyle.Delete, rowToDelete.Item2);
 				return;
 			case "drag":
 				var split = Enumerable.Range (1, Math.Max (words.Length - 2, 0)).Select (i => (string.Join (" ", words.Skip (1).Take (i)), string.Join (" ", words.Skip (1 + i))))
@@ -482,9 +482,9 @@ namespace UIKit
 						|| TryFind (s.Item1, out _)?.Target is ValueTuple<UICollectionView, NSIndexPath> && TryFind (s.Item2, out _)?.Target is ValueTuple<UICollectionView, NSIndexPath>);
 				if (split.Item1 == null)
 					throw new ArgumentException ("drag needs two rows or items shown");
-				if (Find (split.Item1).Target is ValueTuple<UICollectionView, NSIndexPath> item1) {
-					item1.Item1.DataSource.MoveItem (item1.Item1, item1.Item2, (((UICollectionView, NSIndexPath))Find (split.Item2).Target).Item2);
-					item1.Item1.ReloadData ();
+				if (Find (split.Item1).Target is ValueTuple<UICollectionView, NSIndexPath> dragged) {
+					dragged.Item1.DataSource.MoveItem (dragged.Item1, dragged.Item2, (((UICollectionView, NSIndexPath))Find (split.Item2).Target).Item2);
+					dragged.Item1.ReloadData ();
 					return;
 				}
 				var from = Row (split.Item1);
@@ -495,11 +495,11 @@ namespace UIKit
 				// A presented controller with no navigation controller of its own (a share sheet, a
 				// popover) is dismissed, as a tap outside it does; else the navigation bar goes back.
 				var top = TopController (app.KeyWindow?.RootViewController);
-				var own = top;
-				while (own != null && !(own is UINavigationController) && own.PresentingViewController == null)
-					own = own.ParentViewController;
-				if (own != null && !(own is UINavigationController)) {
-					own.DismissViewController (true, null);
+				var owner = top;
+				while (owner != null && !(owner is UINavigationController) && owner.PresentingViewController == null)
+					owner = owner.ParentViewController;
+				if (owner != null && !(owner is UINavigationController)) {
+					owner.DismissViewController (true, null);
 					return;
 				}
 				var nav = top?.NavigationController ?? throw new InvalidOperationException ("no navigation controller");
