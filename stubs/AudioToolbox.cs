@@ -33,7 +33,7 @@ namespace AudioUnit
 
 	public class AUGraph
 	{
-		readonly System.Collections.Generic.List<AudioUnit> _units = new System.Collections.Generic.List<AudioUnit> ();
+		readonly List<AudioUnit> _units = new List<AudioUnit> ();
 		public int AddNode (AudioComponentDescription description) { _units.Add (new AudioUnit ()); return _units.Count - 1; }
 		public int Open () => 0;
 		public AudioUnit GetNodeInfo (int node) => _units[node];
@@ -50,9 +50,9 @@ namespace AudioToolbox
 		public MusicSequence MusicSequence { get; set; }
 		public int Start ()
 		{
-			var spb = 60 / MusicSequence.GetTempoTrack ().Tempo;
-			foreach (var e in MusicSequence.Tracks.SelectMany (t => t.Notes).SelectMany (n => new[] { (n.Beat, n.Message.Velocity, n.Message.Note), (n.Beat + n.Message.Duration, (byte)0, n.Message.Note) }).OrderBy (e => e.Item1).ThenBy (e => e.Item2))
-				TextHost.Print (e.Item2 > 0 ? $"♪ on {e.Item3} {e.Item2} at {e.Item1 * spb:0.000}s" : $"♪ off {e.Item3} at {e.Item1 * spb:0.000}s");
+			var secondsPerBeat = 60 / MusicSequence.GetTempoTrack ().Tempo;
+			foreach (var e in MusicSequence.Tracks.SelectMany (t => t.Notes).SelectMany (n => new[] { (Beat: n.Beat, Velocity: n.Message.Velocity, Note: n.Message.Note), (Beat: n.Beat + n.Message.Duration, Velocity: (byte)0, Note: n.Message.Note) }).OrderBy (e => e.Beat).ThenBy (e => e.Velocity))
+				TextHost.Print (e.Velocity > 0 ? $"♪ on {e.Note} {e.Velocity} at {e.Beat * secondsPerBeat:0.000}s" : $"♪ off {e.Note} at {e.Beat * secondsPerBeat:0.000}s");
 			return 0;
 		}
 		public int Stop () => 0;

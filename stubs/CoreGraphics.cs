@@ -34,7 +34,7 @@ namespace CoreGraphics
 		public CGRect (nfloat x, nfloat y, nfloat width, nfloat height) { Location = new CGPoint (x, y); Size = new CGSize (width, height); }
 		public CGRect (double x, double y, double width, double height) : this ((nfloat)x, (nfloat)y, (nfloat)width, (nfloat)height) { }
 		public CGRect (CGPoint location, CGSize size) { Location = location; Size = size; }
-		public static implicit operator CGRect (System.Drawing.RectangleF r) => new CGRect (r.X, r.Y, r.Width, r.Height);
+		public static implicit operator CGRect (System.Drawing.RectangleF rect) => new CGRect (rect.X, rect.Y, rect.Width, rect.Height);
 		public nfloat X { get => Location.X; set => Location.X = value; }
 		public nfloat Y { get => Location.Y; set => Location.Y = value; }
 		public nfloat Width { get => Size.Width; set => Size.Width = value; }
@@ -48,7 +48,7 @@ namespace CoreGraphics
 		public nfloat GetMidX () => X + Width / 2;
 		public static CGRect FromLTRB (nfloat left, nfloat top, nfloat right, nfloat bottom) => new CGRect (left, top, right - left, bottom - top);
 		public void Offset (nfloat dx, nfloat dy) { X += dx; Y += dy; }
-		public bool Contains (CGPoint p) => p.X >= X && p.X < Right && p.Y >= Y && p.Y < Bottom;
+		public bool Contains (CGPoint point) => point.X >= X && point.X < Right && point.Y >= Y && point.Y < Bottom;
 		public CGRect Inset (nfloat dx, nfloat dy) => new CGRect (X + dx, Y + dy, Width - 2 * dx, Height - 2 * dy);
 	}
 

@@ -67,10 +67,10 @@ namespace CoreMidi
 
 		internal static MidiPort Input (string name)
 		{
-			var p = new MidiPort ();
+			var port = new MidiPort ();
 			lock (_inputs)
-				_inputs.Add (p);
-			return p;
+				_inputs.Add (port);
+			return port;
 		}
 
 		internal static void Reset ()
@@ -84,8 +84,8 @@ namespace CoreMidi
 			MidiPort[] ports;
 			lock (_inputs)
 				ports = _inputs.ToArray ();
-			foreach (var p in ports)
-				p.MessageReceived?.Invoke (p, new MidiPacketsEventArgs { Packets = new[] { new MidiPacket (0, bytes) } });
+			foreach (var port in ports)
+				port.MessageReceived?.Invoke (port, new MidiPacketsEventArgs { Packets = new[] { new MidiPacket (0, bytes) } });
 		}
 
 		public void Connect (MidiEndpoint endpoint) { }

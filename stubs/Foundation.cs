@@ -66,8 +66,8 @@ namespace Foundation
 		public NSUrl (string url) { AbsoluteString = url; }
 		public NSUrl (string path, bool isDir) { AbsoluteString = "file://" + path; }
 		public string AbsoluteString { get; }
-		public string Scheme => Uri.TryCreate (AbsoluteString, UriKind.Absolute, out var u) ? u.Scheme : null;
-		public string Host => Uri.TryCreate (AbsoluteString, UriKind.Absolute, out var u) ? u.Host : null;
+		public string Scheme => Uri.TryCreate (AbsoluteString, UriKind.Absolute, out var uri) ? uri.Scheme : null;
+		public string Host => Uri.TryCreate (AbsoluteString, UriKind.Absolute, out var uri) ? uri.Host : null;
 		public string Query {
 			get {
 				int i = AbsoluteString == null ? -1 : AbsoluteString.IndexOf ('?');
@@ -102,7 +102,7 @@ namespace Foundation
 		public static NSIndexPath FromRowSection (nint row, nint section) => new NSIndexPath { Row = (int)row, Section = section };
 		public int Item => Row;
 		public static NSIndexPath FromItemSection (nint item, nint section) => FromRowSection (item, section);
-		public override bool Equals (object o) => o is NSIndexPath p && p.Row == Row && p.Section == Section;
+		public override bool Equals (object obj) => obj is NSIndexPath other && other.Row == Row && other.Section == Section;
 		public override int GetHashCode () => (int)(Row * 1000 + Section);
 	}
 
@@ -135,9 +135,9 @@ namespace Foundation
 		public bool IsValid { get; private set; } = true;
 		public static NSTimer CreateScheduledTimer (TimeSpan when, Action<NSTimer> action)
 		{
-			var t = new NSTimer { Action = action, Interval = when.TotalSeconds };
-			TextHost.AddTimer (t);
-			return t;
+			var timer = new NSTimer { Action = action, Interval = when.TotalSeconds };
+			TextHost.AddTimer (timer);
+			return timer;
 		}
 		public void Invalidate () { IsValid = false; }
 	}
@@ -155,13 +155,13 @@ namespace Foundation
 
 		static NSUserDefaults Load ()
 		{
-			var d = new NSUserDefaults { _file = Path.Combine (TextHost.DataFolder, "userdefaults.json") };
-			if (File.Exists (d._file)) {
-				var read = JsonSerializer.Deserialize<Dictionary<string, string>> (File.ReadAllText (d._file));
+			var defaults = new NSUserDefaults { _file = Path.Combine (TextHost.DataFolder, "userdefaults.json") };
+			if (File.Exists (defaults._file)) {
+				var read = JsonSerializer.Deserialize<Dictionary<string, string>> (File.ReadAllText (defaults._file));
 				foreach (var kv in read)
-					d._values[kv.Key] = kv.Value;
+					defaults._values[kv.Key] = kv.Value;
 			}
-			return d;
+			return defaults;
 		}
 
 		void Set (string key, string value)
@@ -180,7 +180,7 @@ namespace Foundation
 			return true;
 		}
 
-		public string StringForKey (string key) => _values.TryGetValue (key, out var v) ? v : null;
+		public string StringForKey (string key) => _values.TryGetValue (key, out var value) ? value : null;
 		public void SetString (string value, string key) => Set (key, value);
 		public bool BoolForKey (string key) => StringForKey (key) == "True";
 		public void RemoveObject (string key) => Set (key, null);

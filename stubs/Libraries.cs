@@ -53,13 +53,13 @@ namespace MTSplitViewLib
 
 		void LayoutChildren ()
 		{
-			var b = View.Bounds;
+			var bounds = View.Bounds;
 			if (_left != null) {
-				_left.View.Frame = new CGRect (0, 0, SplitWidth, b.Height);
+				_left.View.Frame = new CGRect (0, 0, SplitWidth, bounds.Height);
 				View.AddSubview (_left.View);
 			}
 			if (_right != null) {
-				_right.View.Frame = new CGRect (SplitWidth + 1, 0, b.Width - SplitWidth - 1, b.Height);
+				_right.View.Frame = new CGRect (SplitWidth + 1, 0, bounds.Width - SplitWidth - 1, bounds.Height);
 				View.AddSubview (_right.View);
 			}
 		}

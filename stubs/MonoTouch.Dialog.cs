@@ -18,7 +18,7 @@ namespace MonoTouch.Dialog
 		public Element (string caption) { Caption = caption; }
 		public string Caption { get; set; }
 		public Element Parent { get; set; }
-		public NSIndexPath IndexPath => Parent is Section s && s.Parent is RootElement r ? NSIndexPath.FromRowSection (s.Elements.IndexOf (this), r.Sections.IndexOf (s)) : null;
+		public NSIndexPath IndexPath => Parent is Section section && section.Parent is RootElement root ? NSIndexPath.FromRowSection (section.Elements.IndexOf (this), root.Sections.IndexOf (section)) : null;
 		public UITableView GetContainerTableView () => (Parent?.Parent as RootElement)?.TableView;
 		// The size of a row of the given width (called on a section).
 		public CoreGraphics.CGSize GetHeight (UITableView tableView, NSIndexPath indexPath, nfloat width) => new CoreGraphics.CGSize (width, 44);
@@ -58,7 +58,7 @@ namespace MonoTouch.Dialog
 		public void RemoveAt (nint index) => Elements.RemoveAt ((int)index);
 		public void RemoveRange (int start, int count, UITableViewRowAnimation animation) => Elements.RemoveRange (start, count);
 		public void Clear () => Elements.Clear ();
-		public void AddAll (IEnumerable<Element> elements) { foreach (var e in elements) Add (e); }
+		public void AddAll (IEnumerable<Element> elements) { foreach (var element in elements) Add (element); }
 		public void AddAll (Element element) => Add (element);
 	}
 
@@ -115,7 +115,7 @@ namespace MonoTouch.Dialog
 
 	public class RootElement : Element, IEnumerable<Section>
 	{
-		public void Add (IEnumerable<Section> sections) { foreach (var s in sections) Add (s); }
+		public void Add (IEnumerable<Section> sections) { foreach (var section in sections) Add (section); }
 		public void Insert (int index, Section section) { section.Parent = this; Sections.Insert (index, section); }
 		public void Clear () => Sections.Clear ();
 		public void Reload (Element element, UITableViewRowAnimation animation) { }
@@ -222,7 +222,7 @@ namespace MonoTouch.Dialog
 			public DialogViewController Container { get; }
 			public DialogViewController Controller => Container;
 			Section SectionAt (nint section) => Container.Root.Sections[(int)section];
-			Element ElementAt (NSIndexPath path) => SectionAt (path.Section).Elements[(int)path.Row];
+			Element ElementAt (NSIndexPath path) => SectionAt (path.Section).Elements[path.Row];
 			public override nint NumberOfSections (UITableView tableView) => Container.Root?.Count ?? 0;
 			public override nint RowsInSection (UITableView tableview, nint section) => SectionAt (section).Count;
 			public override string TitleForHeader (UITableView tableView, nint section) => SectionAt (section).Caption;

@@ -45,9 +45,9 @@ namespace UIKit
 
 	public static class UIDeviceOrientationExtensions
 	{
-		public static bool IsPortrait (this UIDeviceOrientation o) => o == UIDeviceOrientation.Portrait || o == UIDeviceOrientation.PortraitUpsideDown;
-		public static bool IsPortrait (this UIInterfaceOrientation o) => o == UIInterfaceOrientation.Portrait || o == UIInterfaceOrientation.PortraitUpsideDown;
-		public static bool IsLandscape (this UIInterfaceOrientation o) => o == UIInterfaceOrientation.LandscapeLeft || o == UIInterfaceOrientation.LandscapeRight;
+		public static bool IsPortrait (this UIDeviceOrientation orientation) => orientation == UIDeviceOrientation.Portrait || orientation == UIDeviceOrientation.PortraitUpsideDown;
+		public static bool IsPortrait (this UIInterfaceOrientation orientation) => orientation == UIInterfaceOrientation.Portrait || orientation == UIInterfaceOrientation.PortraitUpsideDown;
+		public static bool IsLandscape (this UIInterfaceOrientation orientation) => orientation == UIInterfaceOrientation.LandscapeLeft || orientation == UIInterfaceOrientation.LandscapeRight;
 	}
 
 	public static class UIStringDrawing
@@ -56,8 +56,8 @@ namespace UIKit
 		// One line as wide as the text, then as many lines as the width allows.
 		public static CGSize StringSize (this string text, UIFont font, CGSize constrainedToSize)
 		{
-			var one = text.StringSize (font);
-			return one.Width <= constrainedToSize.Width ? one : new CGSize (constrainedToSize.Width, one.Height * Math.Ceiling ((double)(one.Width / constrainedToSize.Width)));
+			var oneLine = text.StringSize (font);
+			return oneLine.Width <= constrainedToSize.Width ? oneLine : new CGSize (constrainedToSize.Width, oneLine.Height * Math.Ceiling (oneLine.Width / constrainedToSize.Width));
 		}
 		public static CGSize StringSize (this UIView view, string text, UIFont font, CGSize constrainedToSize) => text.StringSize (font, constrainedToSize);
 		public static CGSize DrawString (this string text, CGRect rect, UIFont font)
@@ -178,7 +178,7 @@ namespace UIKit
 	{
 		[ThreadStatic] static Stack<CGContext> _contexts;
 		static Stack<CGContext> Contexts => _contexts ??= new Stack<CGContext> ();
-		internal static void PushContext (CGContext c) => Contexts.Push (c);
+		internal static void PushContext (CGContext context) => Contexts.Push (context);
 		internal static void PopContext () => Contexts.Pop ();
 		public static CGContext GetCurrentContext () => Contexts.Count == 0 ? null : Contexts.Peek ();
 		public static void BeginImageContextWithOptions (CGSize size, bool opaque, nfloat scale) => PushContext (new CGContext { Size = size });
@@ -250,14 +250,14 @@ namespace UIKit
 		public virtual UIAccessibilityTrait AccessibilityTraits { get; set; }
 		public UIWindow Window {
 			get {
-				var v = this;
-				while (v.Superview != null)
-					v = v.Superview;
-				return v as UIWindow;
+				var root = this;
+				while (root.Superview != null)
+					root = root.Superview;
+				return root as UIWindow;
 			}
 		}
 
-		public void AddSubviews (params UIView[] views) { foreach (var v in views) AddSubview (v); }
+		public void AddSubviews (params UIView[] views) { foreach (var view in views) AddSubview (view); }
 		// A view is told when its superview changes, once a move.
 		public void AddSubview (UIView view)
 		{
@@ -318,29 +318,29 @@ namespace UIKit
 		internal CGPoint WindowOrigin {
 			get {
 				nfloat x = 0, y = 0;
-				for (var v = this; v != null; v = v.Superview) {
-					x += v._frame.X;
-					y += v._frame.Y;
-					if (v.Superview != null) {
-						x -= v.Superview.ContentOrigin.X;
-						y -= v.Superview.ContentOrigin.Y;
+				for (var view = this; view != null; view = view.Superview) {
+					x += view._frame.X;
+					y += view._frame.Y;
+					if (view.Superview != null) {
+						x -= view.Superview.ContentOrigin.X;
+						y -= view.Superview.ContentOrigin.Y;
 					}
 				}
 				return new CGPoint (x, y);
 			}
 		}
 
-		internal CGPoint ConvertPointFromWindow (CGPoint p)
+		internal CGPoint ConvertPointFromWindow (CGPoint point)
 		{
-			var o = WindowOrigin;
-			return new CGPoint (p.X - o.X, p.Y - o.Y);
+			var origin = WindowOrigin;
+			return new CGPoint (point.X - origin.X, point.Y - origin.Y);
 		}
 
 		public CGPoint ConvertPointToView (CGPoint point, UIView toView)
 		{
-			var o = WindowOrigin;
-			var w = new CGPoint (point.X + o.X, point.Y + o.Y);
-			return toView == null ? w : toView.ConvertPointFromWindow (w);
+			var origin = WindowOrigin;
+			var inWindow = new CGPoint (point.X + origin.X, point.Y + origin.Y);
+			return toView == null ? inWindow : toView.ConvertPointFromWindow (inWindow);
 		}
 
 		public static void Animate (double duration, Action animation, Action completion) { animation (); completion?.Invoke (); }
@@ -444,9 +444,9 @@ namespace UIKit
 				TouchDown?.Invoke (this, EventArgs.Empty);
 			if ((events & UIControlEvent.TouchUpInside) != 0)
 				TouchUpInside?.Invoke (this, EventArgs.Empty);
-			foreach (var t in _targets.ToArray ())
-				if ((t.events & events) != 0)
-					t.handler (this, EventArgs.Empty);
+			foreach (var target in _targets.ToArray ())
+				if ((target.events & events) != 0)
+					target.handler (this, EventArgs.Empty);
 		}
 
 		public override void TouchesBegan (NSSet touches, UIEvent evt)
@@ -481,23 +481,23 @@ namespace UIKit
 		public UIFont Font { get; set; }
 		public UIEdgeInsets ImageEdgeInsets { get; set; }
 		public void SetTitleColor (UIColor color, UIControlState forState) { }
-		public string Title (UIControlState state) => _titles.TryGetValue (state, out var t) ? t : null;
+		public string Title (UIControlState state) => _titles.TryGetValue (state, out var title) ? title : null;
 		public string CurrentTitle => Title (State) ?? Title (UIControlState.Normal);
-		public UIImage CurrentImage => (_images.TryGetValue (State, out var i) ? i : null) ?? (_images.TryGetValue (UIControlState.Normal, out var n) ? n : null);
+		public UIImage CurrentImage => (_images.TryGetValue (State, out var image) ? image : null) ?? (_images.TryGetValue (UIControlState.Normal, out var normal) ? normal : null);
 		internal override string PrintText => (CurrentTitle ?? CurrentImage?.Name ?? "") + (Selected ? " (selected)" : "");
 	}
 
 	// Each segment is a child view showing its title: tapping it selects it and raises ValueChanged.
 	public class UISegmentedControl : UIControl
 	{
-		public UISegmentedControl (params string[] items) { foreach (var t in items) AddSubview (new Segment { Text = t }); }
+		public UISegmentedControl (params string[] items) { foreach (var title in items) AddSubview (new Segment { Text = title }); }
 		public UISegmentedControl (CGRect frame) : base (frame) { }
 		public nint SelectedSegment { get; set; } = -1;
 		public void SetTitleTextAttributes (UITextAttributes attributes, UIControlState state) { }
 		public UIColor TintColor { get; set; }
 		public event EventHandler ValueChanged;
 		internal override string PrintText => string.Join (" ", Subviews.OfType<Segment> ().Select ((s, i) => i == SelectedSegment ? "[" + s.Text + "]" : s.Text));
-		public void RemoveAllSegments () { foreach (var s in Subviews.OfType<Segment> ().ToArray ()) s.RemoveFromSuperview (); }
+		public void RemoveAllSegments () { foreach (var segment in Subviews.OfType<Segment> ().ToArray ()) segment.RemoveFromSuperview (); }
 		public void InsertSegment (string title, nint pos, bool animated) => AddSubview (new Segment { Text = title });
 		sealed class Segment : UILabel
 		{
@@ -649,10 +649,10 @@ namespace UIKit
 		public override void LoadView ()
 		{
 			View = new UIView (UIScreen.MainScreen.Bounds);
-			foreach (var a in _actions) {
+			foreach (var action in _actions) {
 				var button = new UIButton ();
-				button.SetTitle (a.Title, UIControlState.Normal);
-				button.TouchUpInside += (s, e) => DismissViewController (true, () => a.Handler?.Invoke (a));
+				button.SetTitle (action.Title, UIControlState.Normal);
+				button.TouchUpInside += (s, e) => DismissViewController (true, () => action.Handler?.Invoke (action));
 				View.AddSubview (button);
 			}
 		}
@@ -668,8 +668,8 @@ namespace UIKit
 		public UIActionSheet (string title, object sheetDelegate, string cancelTitle, string destroy, params string[] otherTitles)
 		{
 			Title = title;
-			foreach (var t in otherTitles)
-				AddButton (t);
+			foreach (var otherTitle in otherTitles)
+				AddButton (otherTitle);
 			if (cancelTitle != null)
 				CancelButtonIndex = AddButton (cancelTitle);
 		}
@@ -767,9 +767,9 @@ namespace UIKit
 		public UIViewController PresentingViewController { get; private set; }
 		public virtual UINavigationController NavigationController {
 			get {
-				for (var p = _parent; p != null; p = p._parent)
-					if (p is UINavigationController n)
-						return n;
+				for (var ancestor = _parent; ancestor != null; ancestor = ancestor._parent)
+					if (ancestor is UINavigationController navigation)
+						return navigation;
 				return PresentingViewController?.NavigationController;
 			}
 		}
@@ -789,9 +789,9 @@ namespace UIKit
 		public UIInterfaceOrientation InterfaceOrientation => UIApplication.SharedApplication.StatusBarOrientation;
 		public UIViewController SplitViewController {
 			get {
-				for (var p = _parent; p != null; p = p._parent)
-					if (p is MTSplitViewLib.MTSplitViewController)
-						return p;
+				for (var ancestor = _parent; ancestor != null; ancestor = ancestor._parent)
+					if (ancestor is MTSplitViewLib.MTSplitViewController)
+						return ancestor;
 				return null;
 			}
 		}
@@ -804,16 +804,16 @@ namespace UIKit
 		internal void Appear ()
 		{
 			ViewWillAppear (false);
-			foreach (var c in ShownChildren.ToArray ())
-				c.Appear ();
+			foreach (var child in ShownChildren.ToArray ())
+				child.Appear ();
 			ViewDidAppear (false);
 		}
 
 		internal void Disappear ()
 		{
 			ViewWillDisappear (false);
-			foreach (var c in ShownChildren.ToArray ())
-				c.Disappear ();
+			foreach (var child in ShownChildren.ToArray ())
+				child.Disappear ();
 			ViewDidDisappear (false);
 		}
 
@@ -882,11 +882,11 @@ namespace UIKit
 				Show (TopViewController);
 		}
 
-		void Show (UIViewController vc)
+		void Show (UIViewController controller)
 		{
 			var y = NavigationBar.Frame.Bottom;
-			vc.View.Frame = new CGRect (0, y, View.Frame.Width, View.Frame.Height - y);
-			View.AddSubview (vc.View);
+			controller.View.Frame = new CGRect (0, y, View.Frame.Width, View.Frame.Height - y);
+			View.AddSubview (controller.View);
 		}
 
 		public void PushViewController (UIViewController viewController, bool animated)
