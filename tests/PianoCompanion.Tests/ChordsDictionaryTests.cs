@@ -15,8 +15,6 @@ namespace PianoCompanion.Tests
 			return TextHost.Execute("tap Chords Dictionary");
 		}
 
-		static string NewData() => AppHost.NewDataFolder();
-
 		[Fact]
 		public void OpensOnTheSavedRootWithTheFirstChordShownAndItsTitleFromTheStringsTable()
 		{
@@ -33,7 +31,7 @@ namespace PianoCompanion.Tests
 		[Fact]
 		public void ChosenRootReachesTheListAndIsRemembered()
 		{
-			var data = NewData();
+			var data = AppHost.NewDataFolder();
 			Open(data);
 			TextHost.Execute("tap C");
 			var screen = TextHost.Execute("tap E");
@@ -47,7 +45,7 @@ namespace PianoCompanion.Tests
 		[Fact]
 		public void FilterNarrowsTheListAndIsSaved()
 		{
-			var data = NewData();
+			var data = AppHost.NewDataFolder();
 			Open(data);
 			var screen = TextHost.Execute("tap 7th");
 
@@ -172,7 +170,7 @@ namespace PianoCompanion.Tests
 		[Fact]
 		public void OpenedChordsAreRecentNewestFirstAfterARestart()
 		{
-			var data = NewData();
+			var data = AppHost.NewDataFolder();
 			Open(data);
 			TextHost.Execute("tap Am");
 			var screen = Open(data);
@@ -225,7 +223,7 @@ namespace PianoCompanion.Tests
 		[InlineData(0, ChordsFilterMode.Augmented, "Caug", "C E G♯")]
 		[InlineData(4, ChordsFilterMode.Major, "E", "E G♯ B")]
 		[InlineData(3, ChordsFilterMode.Minor, "E♭m", "E♭ G♭ B♭")]
-		public void TriadFormulas(int root, ChordsFilterMode mode, string name, string notes)
+		public void TriadsHaveTheirNamesAndNotes(int root, ChordsFilterMode mode, string name, string notes)
 		{
 			AppHost.Start();
 			var chord = Zendelix.Services.Container.Instance.Get<ChordService>().GetChords(root, mode).Single();

@@ -10,8 +10,6 @@ namespace PianoCompanion.Tests
 {
 	public class CustomChordsTests
 	{
-		static string Folder() => AppHost.NewDataFolder();
-
 		static string Open(string folder)
 		{
 			AppHost.Start(folder);
@@ -42,7 +40,7 @@ namespace PianoCompanion.Tests
 		[Fact]
 		public void AddedChordShowsInTheListOfItsRoot()
 		{
-			Open(Folder());
+			Open(AppHost.NewDataFolder());
 			Assert.Contains("Successfully added\n", Add("My Chord"));
 			Assert.Contains("[UITableViewCell] My Chord | E G B D\n", ShowRootE());
 			Assert.Equal(ChordGroup.Other, Service.FindChords("My Chord").Single().ChordGroup);
@@ -52,7 +50,7 @@ namespace PianoCompanion.Tests
 		[Fact]
 		public void ACustomChordIsInGroupOtherAndUnderTheFilterOfItsType()
 		{
-			Open(Folder());
+			Open(AppHost.NewDataFolder());
 			Add("My Chord", "major");
 			ShowRootE();
 			Assert.Contains("Group: Other", TextHost.Execute("tap My Chord |"));
@@ -63,7 +61,7 @@ namespace PianoCompanion.Tests
 		[Fact]
 		public void ARenamedChordKeepsItsNewNameAloneInItsPlaceAndInTheRecentChords()
 		{
-			var folder = Folder();
+			var folder = AppHost.NewDataFolder();
 			Open(folder);
 			Add("Blue Note");
 			Add("Blue Two");
@@ -84,7 +82,7 @@ namespace PianoCompanion.Tests
 		[Fact]
 		public void EditedChordChangesInPlaceAndInTheRecentChords()
 		{
-			var folder = Folder();
+			var folder = AppHost.NewDataFolder();
 			Open(folder);
 			Add("My Chord");
 			ShowRootE();
@@ -106,7 +104,7 @@ namespace PianoCompanion.Tests
 		[Fact]
 		public void RemovedChordLeavesTheListAndTheRecentChords()
 		{
-			Open(Folder());
+			Open(AppHost.NewDataFolder());
 			Add("My Chord");
 			ShowRootE();
 			TextHost.Execute("tap My Chord |");
@@ -121,7 +119,7 @@ namespace PianoCompanion.Tests
 		[Fact]
 		public void CustomChordsAreKeptAfterARestart()
 		{
-			var folder = Folder();
+			var folder = AppHost.NewDataFolder();
 			Open(folder);
 			Add("My Chord");
 			Open(folder);
@@ -131,7 +129,7 @@ namespace PianoCompanion.Tests
 		[Fact]
 		public void ChordWithoutNameOrRootIsRefusedAndNotStored()
 		{
-			var folder = Folder();
+			var folder = AppHost.NewDataFolder();
 			Open(folder);
 			var screen = Add(null);
 			Assert.Contains("A chord needs a name\n", screen);
@@ -148,7 +146,7 @@ namespace PianoCompanion.Tests
 		[Fact]
 		public void TheStoreKeepsTheTenNewestCustomChords()
 		{
-			var folder = Folder();
+			var folder = AppHost.NewDataFolder();
 			Open(folder);
 			for (int i = 1; i <= 11; i++)
 				Add("Mine " + i);

@@ -12,8 +12,6 @@ namespace PianoCompanion.Tests
 {
 	public class LifecycleTests
 	{
-		static string NewFolder() => AppHost.NewDataFolder();
-
 		static Screens.Main MainMenu() => (Screens.Main)((UINavigationController)UIApplication.SharedApplication.KeyWindow.RootViewController).TopViewController;
 
 		static Dictionary<Type, ObjectPool> Pools() => ((AppDelegate)UIApplication.SharedApplication.Delegate).BrowserObjectsPoolByType;
@@ -21,7 +19,7 @@ namespace PianoCompanion.Tests
 		[Fact]
 		public void BackgroundParksPoolsSavesLibraryAndHoldsATask()
 		{
-			var folder = NewFolder();
+			var folder = AppHost.NewDataFolder();
 			AppHost.Start(folder);
 			TextHost.Execute("memory");
 			ConsoleOnlyBackgroundWork.Pizzas = new[] { 3, 5 };
@@ -62,7 +60,7 @@ namespace PianoCompanion.Tests
 		[Fact]
 		public void AnUnsavedSongIsNotSavedRequestsNoTaskUntilSavedAndStopsPlayingOnForeground()
 		{
-			var folder = NewFolder();
+			var folder = AppHost.NewDataFolder();
 			AppHost.Start(folder);
 			ConsoleOnlyBackgroundWork.Pizzas = new[] { 7 };
 			TextHost.Execute("tap Chord Progressions");

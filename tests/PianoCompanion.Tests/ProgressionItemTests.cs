@@ -29,7 +29,7 @@ namespace PianoCompanion.Tests
 			return TextHost.Execute("tap I–IV–V–I");
 		}
 
-		static string Track() => string.Join(" ", TrackManager.Track.Items.Select(i => i.Item.Chord.Name));
+		static string TrackChords() => string.Join(" ", TrackManager.Track.Items.Select(i => i.Item.Chord.Name));
 
 		[Fact]
 		public void ItemScreenSuggestsChordsThatReplaceTheItemsChordAndEditChordRemovesIt()
@@ -40,7 +40,7 @@ namespace PianoCompanion.Tests
 			Assert.Contains("[StaffView] F A C\n", screen);
 			Assert.Matches("After F\n(.*\n){2}.*G\n(.*\n){2}.*C\n(.*\n){2}.*Dm\n(.*\n){2}.*Bdim\n", screen);
 			Assert.Contains("After Dm", TextHost.Execute("tap Dm"));
-			Assert.Equal("C Dm G C", Track());
+			Assert.Equal("C Dm G C", TrackChords());
 
 			Assert.StartsWith("Edit Chord\n", TextHost.Execute("tap G#2"));
 			screen = TextHost.Execute("tap View Suggestions");
@@ -48,11 +48,11 @@ namespace PianoCompanion.Tests
 			Assert.Contains("G7\n", screen);
 			Assert.DoesNotContain("G9\n", screen);
 			Assert.Contains("[StaffView] G B D F\n", TextHost.Execute("tap G7"));
-			Assert.Equal("C Dm G7 C", Track());
+			Assert.Equal("C Dm G7 C", TrackChords());
 
 			TextHost.Execute("tap G7#2");
 			screen = TextHost.Execute("tap Remove from Track");
-			Assert.Equal("C Dm C", Track());
+			Assert.Equal("C Dm C", TrackChords());
 			Assert.DoesNotContain("ChordSuggester", screen);
 		}
 
@@ -74,7 +74,7 @@ namespace PianoCompanion.Tests
 			Assert.Equal(ChordAccidentalChangeEnum.Sharp, TrackManager.Track.Items[1].ChordAccidentalChange);
 			TextHost.Execute("tap Chart");
 			TextHost.Execute("tap C | C E G");
-			Assert.Equal("F C C F", Track());
+			Assert.Equal("F C C F", TrackChords());
 		}
 
 		[Fact]
@@ -102,8 +102,8 @@ namespace PianoCompanion.Tests
 			{
 				var chord = TrackManager.Track.Items[0].Item.Chord.Name;
 				TextHost.Execute("tap " + chord);
-				var strip = "#" + (TrackManager.Track.Items.Count(i => i.Item.Chord.Name == chord) + 1);
-				Assert.DoesNotContain("! ", TextHost.Execute("tap " + chord + strip) + TextHost.Execute("tap Remove from Track"));
+				var pastTheTrack = "#" + (TrackManager.Track.Items.Count(i => i.Item.Chord.Name == chord) + 1);
+				Assert.DoesNotContain("! ", TextHost.Execute("tap " + chord + pastTheTrack) + TextHost.Execute("tap Remove from Track"));
 			}
 			Assert.Empty(TrackManager.Track.Items);
 			Assert.DoesNotContain("TrackCollectionCell", TextHost.Execute("show"));
@@ -119,7 +119,7 @@ namespace PianoCompanion.Tests
 			TextHost.Execute("tap off");
 			TextHost.Execute("tap +");
 			screen = TextHost.Execute("tap F Lydian");
-			Assert.Equal("C F Lydian G C", Track());
+			Assert.Equal("C F Lydian G C", TrackChords());
 			var item = Assert.IsType<TrackItemScale>(TrackManager.Track.Items[1]);
 			Assert.True(item.Reverse);
 			Assert.Equal(5, item.Octave);
@@ -138,12 +138,12 @@ namespace PianoCompanion.Tests
 			System.Threading.Thread.Sleep(200);
 			Assert.Contains("[Section] Common chords of F Lydian\n", TextHost.Execute("show"));
 			screen = TextHost.Execute("tap Em#2");
-			Assert.Equal("C F Lydian Em C", Track());
+			Assert.Equal("C F Lydian Em C", TrackChords());
 			Assert.DoesNotContain("Common chords of", screen);
 			Assert.Contains("[UILabel] After Em\n", screen);
 			TextHost.Execute("tap Key");
 			TextHost.Execute("tap D");
-			Assert.Equal("D G Lydian F♯m D", Track());
+			Assert.Equal("D G Lydian F♯m D", TrackChords());
 		}
 
 		[Fact]

@@ -194,7 +194,7 @@ namespace PianoCompanion.Tests
 			Assert.DoesNotContain("♪", TextHost.Execute("tap Stop"));
 		}
 
-		static Track Short()
+		static Track ShortTrack()
 		{
 			var track = new Track { Tempo = 60 };
 			track.AddItem(new TrackItem(new TrackItemChord(new Chord { Key = "0:0" }), 4, 2, 1));
@@ -206,7 +206,7 @@ namespace PianoCompanion.Tests
 		public void ASongStoreKeepsNameKeyTempoAndItemsThroughARestart()
 		{
 			AppHost.Start();
-			var track = Short();
+			var track = ShortTrack();
 			track.Scale = Zendelix.Services.Container.Resolve<ScaleService>().Major.At(Zendelix.Services.Semitone.G);
 			Song.FromMemory(track).Name = "Mine";
 
@@ -222,7 +222,7 @@ namespace PianoCompanion.Tests
 		public void ATrackIsRecordedInOrderWithItsBeatsAtTheTempoAndRepeats()
 		{
 			AppHost.Start();
-			new Foundation.NSObject().BeginInvokeOnMainThread(() => Zendelix.Services.Container.Instance.Get<Player>().PlayTrack(Short(), 60));
+			new Foundation.NSObject().BeginInvokeOnMainThread(() => Zendelix.Services.Container.Instance.Get<Player>().PlayTrack(ShortTrack(), 60));
 			var sound = TextHost.Execute("show");
 			Assert.StartsWith(string.Join("\n",
 				"♪ on 60 100 at 0.000s", "♪ on 64 100 at 0.000s", "♪ on 67 100 at 0.000s",

@@ -12,15 +12,13 @@ namespace PianoCompanion.Tests
 {
 	public class ScalesTests
 	{
-		static string Folder() => AppHost.NewDataFolder();
-
 		static string Open(string folder = null)
 		{
-			AppHost.Start(folder ?? Folder());
+			AppHost.Start(folder ?? AppHost.NewDataFolder());
 			return TextHost.Execute("tap Scales Dictionary");
 		}
 
-		static Scale Table(int id, Semitone root) => ScaleTable.Scales.ElementAt(id - 1).At(root);
+		static Scale TableScale(int id, Semitone root) => ScaleTable.Scales.ElementAt(id - 1).At(root);
 
 		[Fact]
 		public void TheScalesOfTheRootComePopularFirst()
@@ -38,7 +36,7 @@ namespace PianoCompanion.Tests
 		[Fact]
 		public void AnotherRootChangesTheListAndIsRemembered()
 		{
-			var folder = Folder();
+			var folder = AppHost.NewDataFolder();
 			Open(folder);
 			TextHost.Execute("tap C");
 			var screen = TextHost.Execute("tap D");
@@ -95,7 +93,7 @@ namespace PianoCompanion.Tests
 		[Fact]
 		public void FavouritesAreListedFirstAndKeptAfterARestart()
 		{
-			var folder = Folder();
+			var folder = AppHost.NewDataFolder();
 			Open(folder);
 			TextHost.Execute("tap Dorian | C D E♭ F G A B♭");
 			var screen = TextHost.Execute("tap Add to favourites");
@@ -113,7 +111,7 @@ namespace PianoCompanion.Tests
 		[Fact]
 		public void CustomScalesAreAddedEditedAndRemovedAndKept()
 		{
-			var folder = Folder();
+			var folder = AppHost.NewDataFolder();
 			Open(folder);
 			TextHost.Execute("tap Action");
 			TextHost.Execute("tap Add custom scale");
@@ -156,31 +154,31 @@ namespace PianoCompanion.Tests
 		[Fact]
 		public void NotesAreSpelledFromTheIntervals()
 		{
-			Assert.Equal("C D E F G A B", string.Join(" ", Table(1, Semitone.C).NoteNames));
-			Assert.Equal("A B C D E F G", string.Join(" ", Table(2, Semitone.A).NoteNames));
-			Assert.Equal("C D E♭ F G A♭ B", string.Join(" ", Table(22, Semitone.C).NoteNames));
-			Assert.Equal("E♭ F G A♭ B♭ C D", string.Join(" ", Table(1, Semitone.EFlat).NoteNames));
-			Assert.Equal("C E♭ F G B♭", string.Join(" ", Table(15, Semitone.C).NoteNames));
-			Assert.Equal("C E G B♭", string.Join(" ", Table(97, Semitone.C).NoteNames));
-			Assert.Equal("A B C D E F G G♯", string.Join(" ", Table(90, Semitone.A).NoteNames));
-			Assert.Equal("C♯ D E♭ F G A B♭", string.Join(" ", Table(59, Semitone.DFlat).AtSpelled(Semitone.DFlat).NoteNames));
+			Assert.Equal("C D E F G A B", string.Join(" ", TableScale(1, Semitone.C).NoteNames));
+			Assert.Equal("A B C D E F G", string.Join(" ", TableScale(2, Semitone.A).NoteNames));
+			Assert.Equal("C D E♭ F G A♭ B", string.Join(" ", TableScale(22, Semitone.C).NoteNames));
+			Assert.Equal("E♭ F G A♭ B♭ C D", string.Join(" ", TableScale(1, Semitone.EFlat).NoteNames));
+			Assert.Equal("C E♭ F G B♭", string.Join(" ", TableScale(15, Semitone.C).NoteNames));
+			Assert.Equal("C E G B♭", string.Join(" ", TableScale(97, Semitone.C).NoteNames));
+			Assert.Equal("A B C D E F G G♯", string.Join(" ", TableScale(90, Semitone.A).NoteNames));
+			Assert.Equal("C♯ D E♭ F G A B♭", string.Join(" ", TableScale(59, Semitone.DFlat).AtSpelled(Semitone.DFlat).NoteNames));
 		}
 
 		[Fact]
 		public void ChordsOfAScaleAreTheTriadsOnItsDegrees()
 		{
-			Assert.Equal(new[] { "C", "Dm", "Em", "F", "G", "Am", "B°" }, Table(1, Semitone.C).Triads);
-			Assert.Equal(new[] { "A", "B", "C♯m", "D♯°", "E", "F♯m", "G♯m" }, Table(5, Semitone.A).Triads.Take(7));
-			Assert.Equal(new[] { "Am", "B°", "C+", "Dm", "E", "F", "G♯°" }, Table(22, Semitone.A).Triads);
-			Assert.Equal(new[] { "C", "D", "E", "F♯", "A♭", "B♭" }.Select(n => n + "+"), Table(20, Semitone.C).Triads);
+			Assert.Equal(new[] { "C", "Dm", "Em", "F", "G", "Am", "B°" }, TableScale(1, Semitone.C).Triads);
+			Assert.Equal(new[] { "A", "B", "C♯m", "D♯°", "E", "F♯m", "G♯m" }, TableScale(5, Semitone.A).Triads.Take(7));
+			Assert.Equal(new[] { "Am", "B°", "C+", "Dm", "E", "F", "G♯°" }, TableScale(22, Semitone.A).Triads);
+			Assert.Equal(new[] { "C", "D", "E", "F♯", "A♭", "B♭" }.Select(n => n + "+"), TableScale(20, Semitone.C).Triads);
 		}
 
 		[Fact]
 		public void SimilarityIsTheShareOfNotesOutOfTheLargerScale()
 		{
-			var major = Table(1, Semitone.C);
-			Assert.Equal(85, major.SharedPercent(Table(5, Semitone.C)));
-			Assert.Equal(71, major.SharedPercent(Table(19, Semitone.C)));
+			var major = TableScale(1, Semitone.C);
+			Assert.Equal(85, major.SharedPercent(TableScale(5, Semitone.C)));
+			Assert.Equal(71, major.SharedPercent(TableScale(19, Semitone.C)));
 			Assert.Equal(100, major.SharedPercent(major));
 		}
 	}

@@ -8,8 +8,6 @@ namespace PianoCompanion.Tests
 {
 	public class UserLibraryTests
 	{
-		static string Folder() => AppHost.NewDataFolder();
-
 		static string Open(string folder, params string[] names)
 		{
 			AppHost.Start(folder);
@@ -23,7 +21,7 @@ namespace PianoCompanion.Tests
 			return screen;
 		}
 
-		static void AddCm7To(string library, string chord = "Cm7")
+		static void AddChordTo(string library, string chord = "Cm7")
 		{
 			TextHost.Execute("back");
 			TextHost.Execute("tap Chords Dictionary");
@@ -37,7 +35,7 @@ namespace PianoCompanion.Tests
 		[Fact]
 		public void ListsTheUsersLibraries()
 		{
-			var screen = Open(Folder(), "Jazz", "Blues");
+			var screen = Open(AppHost.NewDataFolder(), "Jazz", "Blues");
 
 			Assert.Contains("[UITableViewCellEx] Jazz (0)\n    [UITableViewCellEx] Blues (0)", screen);
 		}
@@ -45,7 +43,7 @@ namespace PianoCompanion.Tests
 		[Fact]
 		public void AddsRenamesAndDeletesALibraryAndRefusesAnEmptyName()
 		{
-			Open(Folder());
+			Open(AppHost.NewDataFolder());
 			TextHost.Execute("tap Add");
 			Assert.Contains("[UIAlertView] Enter a name", TextHost.Execute("tap Save"));
 			TextHost.Execute("tap OK");
@@ -66,8 +64,8 @@ namespace PianoCompanion.Tests
 		[Fact]
 		public void AChordFromItsDetailsLandsInThePickedLibrary()
 		{
-			Open(Folder(), "Jazz", "Blues");
-			AddCm7To("Blues (0)");
+			Open(AppHost.NewDataFolder(), "Jazz", "Blues");
+			AddChordTo("Blues (0)");
 
 			var screen = TextHost.Execute("tap Your Song Folders");
 
@@ -78,8 +76,8 @@ namespace PianoCompanion.Tests
 		[Fact]
 		public void ALibraryListsItsItemsAndShowsTheirDetails()
 		{
-			Open(Folder(), "Jazz");
-			AddCm7To("Jazz (0)");
+			Open(AppHost.NewDataFolder(), "Jazz");
+			AddChordTo("Jazz (0)");
 			TextHost.Execute("tap Your Song Folders");
 			Assert.Contains("[UITableViewCell] Cm7", TextHost.Execute("tap Jazz (1)"));
 
@@ -89,8 +87,8 @@ namespace PianoCompanion.Tests
 		[Fact]
 		public void TheRowMenuSharesALibrarysChordsAndDeletesIt()
 		{
-			Open(Folder(), "Jazz");
-			AddCm7To("Jazz (0)");
+			Open(AppHost.NewDataFolder(), "Jazz");
+			AddChordTo("Jazz (0)");
 			TextHost.Execute("tap Your Song Folders");
 
 			Assert.Contains("[UILabel] Share: Jazz: Cm7\n", TextHost.Execute("menu Jazz (1) copy:"));
@@ -120,9 +118,9 @@ namespace PianoCompanion.Tests
 		[Fact]
 		public void ItemsAreDraggedAndRemovedOnTheLibraryScreen()
 		{
-			Open(Folder(), "Jazz");
-			AddCm7To("Jazz (0)");
-			AddCm7To("Jazz (1)", "C7");
+			Open(AppHost.NewDataFolder(), "Jazz");
+			AddChordTo("Jazz (0)");
+			AddChordTo("Jazz (1)", "C7");
 			TextHost.Execute("tap Your Song Folders");
 			TextHost.Execute("tap Jazz (2)");
 
@@ -135,7 +133,7 @@ namespace PianoCompanion.Tests
 		[Fact]
 		public void ACustomChordInALibraryKeepsItsNameAfterARestart()
 		{
-			var folder = Folder();
+			var folder = AppHost.NewDataFolder();
 			Open(folder, "Jazz");
 			TextHost.Execute("back");
 			TextHost.Execute("tap Chords Dictionary");
@@ -143,9 +141,9 @@ namespace PianoCompanion.Tests
 			TextHost.Execute("tap Add custom chord");
 			TextHost.Execute("type Zed");
 			TextHost.Execute("tap Add");
-			AddCm7To("Jazz (0)", "Zed |");
+			AddChordTo("Jazz (0)", "Zed |");
 
-			Open(Folder()); // another folder in between: the libraries are read again from the file
+			Open(AppHost.NewDataFolder()); // another folder in between: the libraries are read again from the file
 			Open(folder);
 			TextHost.Execute("tap Jazz (1)");
 			var screen = TextHost.Execute("tap Zed");
@@ -156,9 +154,9 @@ namespace PianoCompanion.Tests
 		[Fact]
 		public void LibrariesAndTheirChordsAreKeptAfterARestart()
 		{
-			var folder = Folder();
+			var folder = AppHost.NewDataFolder();
 			Open(folder, "Jazz");
-			AddCm7To("Jazz (0)");
+			AddChordTo("Jazz (0)");
 
 			var screen = Open(folder);
 
