@@ -145,12 +145,12 @@ namespace PianoCompanion
             // Both are queued on the main thread (InitServices asks for its synchronization
             // context, InitViewController builds views) and not awaited, so this method returns
             // before either runs.
-            Action t1 = InitServices;
-            Func<Task> t2 = InitViewController;
+            Action initServices = InitServices;
+            Func<Task> initViewController = InitViewController;
             var ui = TaskScheduler.FromCurrentSynchronizationContext();
 
-            Task.Factory.StartNew (t1, default, TaskCreationOptions.None, ui);
-            Task.Factory.StartNew (t2, default, TaskCreationOptions.None, ui);
+            Task.Factory.StartNew (initServices, default, TaskCreationOptions.None, ui);
+            Task.Factory.StartNew (initViewController, default, TaskCreationOptions.None, ui);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -202,32 +202,32 @@ namespace PianoCompanion
             // main thread. The locals below are captured first, so the continuation uses the
             // group, library, settings and delegate current at this moment.
             var ui = TaskScheduler.FromCurrentSynchronizationContext();
-            Task<SongState> t1 = Task.Factory.StartNew<SongState> (() =>
+            Task<SongState> stateRequest = Task.Factory.StartNew<SongState> (() =>
             {
                 return (SongState)PianoSong.Design.Run (new CommandRequestActualState());
             }, default, TaskCreationOptions.None, ui);
-            Task t2 = Task.Factory.StartNew (() =>
+            Task backgroundTaskRequest = Task.Factory.StartNew (() =>
             {
                 UIApplication app = UIApplication.SharedApplication;
                 this.ourTask = app.BeginBackgroundTask (() => { app.EndBackgroundTask (this.ourTask); ourTask = 0; });
             }, default, TaskCreationOptions.None, ui);
-            var sgroup1 = SongLibrary.CurrentGroup;
+            var capturedGroup = SongLibrary.CurrentGroup;
             var slibrary = SongLibrary.Instance;
             var domainsetings = DomainSettings.Current;
             var appDg = this;
-            // Runs after both tasks complete. It records t1's state, copies Pizzas produced since to
-            // the group, saves the library with the captured settings, ends the task t2 began and
-            // begins another, held until WillEnterForeground ends it, whose expiration handler ends
-            // it and resets ourTask.
+            // Runs after both tasks complete. It records stateRequest's state, copies Pizzas
+            // produced since to the group, saves the library with the captured settings, ends the
+            // task backgroundTaskRequest began and begins another, held until WillEnterForeground
+            // ends it, whose expiration handler ends it and resets ourTask.
             Task.Factory.ContinueWhenAll
                 (
-                    new Task[] {t1, t2},
+                    new Task[] {stateRequest, backgroundTaskRequest},
                     (tasks) =>
                     {
                         LastSong = null;
-                        LastState = t1.Result;
-                        if (sgroup1.Exists && ConsoleOnlyBackgroundWork.Pizzas.Length > 0)
-                            sgroup1.Pizzas = ConsoleOnlyBackgroundWork.Pizzas;
+                        LastState = stateRequest.Result;
+                        if (capturedGroup.Exists && ConsoleOnlyBackgroundWork.Pizzas.Length > 0)
+                            capturedGroup.Pizzas = ConsoleOnlyBackgroundWork.Pizzas;
 
                         slibrary.Save (domainsetings.Settings);
 
@@ -244,12 +244,12 @@ namespace PianoCompanion
             // Notifications are fetched only after the download init finishes, on the
             // synchronization context current when InitServices runs, and errors are logged as
             // non-fatal. ApiKeyList.Initialize runs immediately without waiting.
-            string ServiceUrl = AppSettings.Instance.MasterServerURL;
+            string serviceUrl = AppSettings.Instance.MasterServerURL;
 
-            Task t1 = SongDownload.Init (ServiceUrl);
+            Task downloadInit = SongDownload.Init (serviceUrl);
 
-            t1.ContinueWith (delegate {
-                NotificationController.Instance.GetNotifications ((r, ex) => {
+            downloadInit.ContinueWith (delegate {
+                NotificationController.Instance.GetNotifications ((notifications, ex) => {
                     if (ex != null)
                         GAIController.LogError (ex, GAIErrorFatality.NonFatal, null);
                 });
@@ -259,19 +259,19 @@ namespace PianoCompanion
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        void CleanView (UIView v)
+        void CleanView (UIView view)
         {
             // Walks the view tree depth first. Staff views and pianos leave the sitting state,
             // pianos also drop their references, and each child's own subviews are then visited.
-            foreach (UIView subv in v.Subviews)
+            foreach (UIView subview in view.Subviews)
             {
-                if (subv is Controls.VCStaff)
-                    ((Controls.VCStaff)subv).Sitting (false);
+                if (subview is Controls.VCStaff)
+                    ((Controls.VCStaff)subview).Sitting (false);
 
-                if (subv is Controls.VCPiano)
-                    CleanPiano (subv as Controls.VCPiano);
+                if (subview is Controls.VCPiano)
+                    CleanPiano (subview as Controls.VCPiano);
 
-                this.CleanView (subv);
+                this.CleanView (subview);
             }
         }
         [MethodImpl(MethodImplOptions.NoInlining)]

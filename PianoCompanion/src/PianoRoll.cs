@@ -104,7 +104,7 @@ namespace PianoCompanion
 		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
-		public sealed override void DidRotate(UIInterfaceOrientation c)
+		public sealed override void DidRotate(UIInterfaceOrientation fromInterfaceOrientation)
 		{
 			PositionChildren ();
 		}
@@ -204,7 +204,7 @@ namespace PianoCompanion
 		public void NoteOn (int note, int velocity)
 		{
 			int code = (velocity == 0) ? (0x80) : (0x90);
-			this.go(code, note, velocity);
+			this.SendNote(code, note, velocity);
 		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
@@ -212,7 +212,7 @@ namespace PianoCompanion
 		{
 			int code = 0x80;
 			int velocity = 0;
-			this.go(code, note, velocity);
+			this.SendNote(code, note, velocity);
 		}
 
 
@@ -234,7 +234,7 @@ namespace PianoCompanion
 		// Observer
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
-		private void go (int code, int note, int velocity)
+		private void SendNote (int code, int note, int velocity)
 		{
 			if (velocity == 0) {
 				code = 0x80;

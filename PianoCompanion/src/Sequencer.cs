@@ -43,8 +43,8 @@ namespace PianoCompanion
 
         public void OnTrackEnded(EventArgs e)
         {
-            var t = TrackEnded;
-            t?.Invoke(this, e);
+            var handler = TrackEnded;
+            handler?.Invoke(this, e);
         }
 
         public event EventHandler<EventArgs> TrackEnded;
