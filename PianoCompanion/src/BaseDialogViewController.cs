@@ -28,9 +28,9 @@ namespace PianoCompanion
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            protected sealed override void Dispose(bool c)
+            protected sealed override void Dispose(bool disposing)
 			{
-				base.Dispose (c);
+				base.Dispose (disposing);
 			}
 		}
 
@@ -42,19 +42,19 @@ namespace PianoCompanion
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            public sealed override void AccessoryButtonTapped(UITableView c, NSIndexPath e)
+            public sealed override void AccessoryButtonTapped(UITableView tableView, NSIndexPath indexPath)
 			{
                 try
 				{
-                    base.AccessoryButtonTapped(c, e);
+                    base.AccessoryButtonTapped(tableView, indexPath);
 				}
 				catch { }
 			}
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            protected sealed override void Dispose(bool c)
+            protected sealed override void Dispose(bool disposing)
 			{
-				base.Dispose (c);
+				base.Dispose (disposing);
 			}
 		}
 
@@ -62,32 +62,32 @@ namespace PianoCompanion
 		sealed class SearchDelegate : UISearchBarDelegate
 		{
             [MethodImpl(MethodImplOptions.NoInlining)]
-            public SearchDelegate(BaseDialogViewController s)
+            public SearchDelegate(BaseDialogViewController dialog)
 			{
 			}
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            public sealed override void OnEditingStarted(UISearchBar c)
+            public sealed override void OnEditingStarted(UISearchBar searchBar)
 			{
 			}
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            public sealed override void OnEditingStopped(UISearchBar c)
+            public sealed override void OnEditingStopped(UISearchBar searchBar)
 			{
 			}
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            public sealed override void TextChanged(UISearchBar c, string e)
+            public sealed override void TextChanged(UISearchBar searchBar, string searchText)
 			{
 			}
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            public sealed override void CancelButtonClicked(UISearchBar c)
+            public sealed override void CancelButtonClicked(UISearchBar searchBar)
 			{
 			}
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            public sealed override void SearchButtonClicked(UISearchBar c)
+            public sealed override void SearchButtonClicked(UISearchBar searchBar)
 			{
 			}
 		}
@@ -203,29 +203,29 @@ set
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected virtual void PerformFilter(string s)
+        protected virtual void PerformFilter(string filter)
         {
 		}
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public override void ViewWillAppear(bool a)
+        public override void ViewWillAppear(bool animated)
         {
-            base.ViewWillAppear(a);
-            ViewWillAppearEx(a, CustomSearch);
+            base.ViewWillAppear(animated);
+            ViewWillAppearEx(animated, CustomSearch);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void ViewWillAppearEx(bool a, bool hideSearchBar)
+        public void ViewWillAppearEx(bool animated, bool hideSearchBar)
         {
 
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public override void ViewDidAppear(bool a)
+        public override void ViewDidAppear(bool animated)
         {
-            base.ViewDidAppear(a);
-            ViewDidAppearEx(a, CustomSearch);
+            base.ViewDidAppear(animated);
+            ViewDidAppearEx(animated, CustomSearch);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void ViewDidAppearEx(bool a, bool hideSearchBar)
+        public void ViewDidAppearEx(bool animated, bool hideSearchBar)
         {
 
         }
@@ -278,13 +278,13 @@ set;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public sealed override void DidMoveToParentViewController(UIViewController c)
+        public sealed override void DidMoveToParentViewController(UIViewController parent)
         {
-            base.DidMoveToParentViewController(c);
+            base.DidMoveToParentViewController(parent);
 
             if (BarButtonManager != null)
             {
-                if (c == null)
+                if (parent == null)
                     BarButtonManager.Clear();
             }
         }
@@ -294,11 +294,11 @@ set;
         {
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected override void Dispose(bool c)
+        protected override void Dispose(bool disposing)
         {
 			UnbindEvents();
 
-            base.Dispose(c);
+            base.Dispose(disposing);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -32,7 +32,7 @@ namespace PianoCompanion
 		// PUBLIC
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
-		public sealed override void DidMoveToParentViewController(UIViewController c)
+		public sealed override void DidMoveToParentViewController(UIViewController parent)
 		{
 		}
 
@@ -45,9 +45,9 @@ namespace PianoCompanion
 		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
-		protected override void Dispose(bool c)
+		protected override void Dispose(bool disposing)
 		{
-			base.Dispose(c);
+			base.Dispose(disposing);
 		}
 
 

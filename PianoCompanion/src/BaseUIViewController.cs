@@ -64,7 +64,7 @@ namespace PianoCompanion
             return UIDevice.CurrentDevice.CheckSystemVersion(8, 0);
         }
 
-        public BaseUIViewController(string iosTitle, NSBundle nssb)
+        public BaseUIViewController(string iosTitle, NSBundle bundle)
         {
             Title = iosTitle;
 

@@ -24,9 +24,9 @@ namespace PianoCompanion
         public event Action ScaleSelected;
         public event EventHandler EditScale;
 
-        public ChooseScaleDialog(Track t, Action closeAction)
+        public ChooseScaleDialog(Track track, Action closeAction)
         {
-            m_track = t;
+            m_track = track;
             m_item = new TrackItemScale();
             SelectMode = true;
             NavigationItem.RightBarButtonItem = new UIKit.UIBarButtonItem(UIKit.UIBarButtonSystemItem.Done, (s, e) => DoneDelegate());
@@ -88,16 +88,16 @@ namespace PianoCompanion
             TableView.SeparatorStyle = UIKit.UITableViewCellSeparatorStyle.None;
         }
 
-        protected sealed override void Dispose(bool c)
+        protected sealed override void Dispose(bool disposing)
         {
-            if (c)
+            if (disposing)
             {
                 ScaleSelected = null;
             }
-            base.Dispose(c);
+            base.Dispose(disposing);
         }
 
-        private void OnEditScale(object c, EventArgs e)
+        private void OnEditScale(object sender, EventArgs e)
         {
             NavigationController.PopViewController(true);
             EditScale?.Invoke(null, e);

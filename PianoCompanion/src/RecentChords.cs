@@ -92,9 +92,9 @@ public void Reload()
 		}
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-protected sealed override void Dispose (bool c)
+protected sealed override void Dispose (bool disposing)
 		{
-			base.Dispose (c);
+			base.Dispose (disposing);
 		}
 	}
 }

@@ -41,14 +41,14 @@ namespace PianoCompanion
 				}
 
                 [MethodImpl(MethodImplOptions.NoInlining)]
-                public sealed override void Selected (DialogViewController tableview, UITableView tableView, NSIndexPath path)
+                public sealed override void Selected (DialogViewController dvc, UITableView tableView, NSIndexPath path)
 				{
 				}
 
                 [MethodImpl(MethodImplOptions.NoInlining)]
-                protected sealed override void Dispose (bool c)
+                protected sealed override void Dispose (bool disposing)
 				{
-					base.Dispose (c);
+					base.Dispose (disposing);
 				}
 			}
 
@@ -75,9 +75,9 @@ set
 			}
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            protected sealed override void Dispose (bool c)
+            protected sealed override void Dispose (bool disposing)
 			{
-				base.Dispose (c);
+				base.Dispose (disposing);
 			}
 		}
 	}
