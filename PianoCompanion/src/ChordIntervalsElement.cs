@@ -8,9 +8,9 @@ namespace PianoCompanion
 {
     public sealed partial class ChordIntervalsElement : Element, IElementSizing
     {
-        public static void RegisterClassForCellReuse(UITableView c)
+        public static void RegisterClassForCellReuse(UITableView tableView)
         {
-            c.RegisterClassForCellReuse(typeof(UITableViewCellEx), new NSString(nameof(UITableViewCellEx)));
+            tableView.RegisterClassForCellReuse(typeof(UITableViewCellEx), new NSString(nameof(UITableViewCellEx)));
         }
 
         public sealed partial class UITableViewCellEx : UITableViewCell
@@ -28,11 +28,11 @@ namespace PianoCompanion
                 m_label.LayoutSubviews();
             }
 
-            public void Bind(Chord c)
+            public void Bind(Chord chord)
             {
-                if (c.ChordGroup == ChordGroup.Custom)
+                if (chord.ChordGroup == ChordGroup.Custom)
                 {
-                    m_label.Text = c.IntervalsString;
+                    m_label.Text = chord.IntervalsString;
                 }
                 else
                 {
@@ -40,14 +40,14 @@ namespace PianoCompanion
                 }
             }
 
-            protected sealed override void Dispose(bool c)
+            protected sealed override void Dispose(bool disposing)
             {
-                if (c)
+                if (disposing)
                 {
                     m_label?.Dispose();
                     m_label = null;
                 }
-                base.Dispose(c);
+                base.Dispose(disposing);
             }
         }
     }

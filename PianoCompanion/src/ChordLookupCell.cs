@@ -77,52 +77,51 @@ namespace PianoCompanion
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void Bind(Chord c, UITableView tableView, string info = null, string strIntervals = null, bool CanMark = false, ChordLookupCellMarkMode markMode = ChordLookupCellMarkMode.None, Action<NSIndexPath> markAction = null)
+        public void Bind(Chord chord, UITableView tableView, string info = null, string strIntervals = null, bool CanMark = false, ChordLookupCellMarkMode markMode = ChordLookupCellMarkMode.None, Action<NSIndexPath> markAction = null)
         {
             // extended chords only
-            var chord = c.IsExtended ? c : null;
+            var extendedChord = chord.IsExtended ? chord : null;
 
             if (info == null)
-                info = (chord == null) ? c.Provider.GetDisplayName(c) : chord.Provider.GetChordProviderName(chord);
+                info = (extendedChord == null) ? chord.Provider.GetDisplayName(chord) : extendedChord.Provider.GetChordProviderName(extendedChord);
 
-            if (chord != null)
-                strIntervals = chord.IntervalsString;
+            if (extendedChord != null)
+                strIntervals = extendedChord.IntervalsString;
 
             AccessoryButtonTouched = markAction;
-            SetChordNameText(c.Name, strIntervals != null, strIntervals);
+            SetChordNameText(chord.Name, strIntervals != null, strIntervals);
             SetDetailsText(info);
             UpdateLayout();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void BindReverse(Chord c, UITableView tableView, bool CanMark = false, ChordLookupCellMarkMode markMode = ChordLookupCellMarkMode.None, Action<NSIndexPath> markAction = null)
+        public void BindReverse(Chord chord, UITableView tableView, bool CanMark = false, ChordLookupCellMarkMode markMode = ChordLookupCellMarkMode.None, Action<NSIndexPath> markAction = null)
         {
-            var chord = c.IsExtended ? c : null;
-            var info = (chord == null) ? c.Provider.GetReverseName(c) : chord.Provider.GetChordProviderName(chord);
+            var extendedChord = chord.IsExtended ? chord : null;
+            var info = (extendedChord == null) ? chord.Provider.GetReverseName(chord) : extendedChord.Provider.GetChordProviderName(extendedChord);
 
-            Bind(c, tableView, info, null, CanMark, markMode, markAction);
+            Bind(chord, tableView, info, null, CanMark, markMode, markAction);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void Bind(Scale c, UITableView tableView, Action<NSIndexPath> markAction = null)
+        public void Bind(Scale scale, UITableView tableView, Action<NSIndexPath> markAction = null)
         {
             var strIntervals = default(string);
-            var scale = c;
 
             if (scale != null)
                 strIntervals = string.Join(" ", scale.FormulaAsInts);
 
             AccessoryButtonTouched = markAction;
-            SetChordNameText(c.GetScaleName(), strIntervals != null, strIntervals);
+            SetChordNameText(scale.GetScaleName(), strIntervals != null, strIntervals);
             UpdateLayout();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void BindReverse(Scale c, UITableView tableView, Action<NSIndexPath> markAction = null)
+        public void BindReverse(Scale scale, UITableView tableView, Action<NSIndexPath> markAction = null)
         {
             AccessoryButtonTouched = markAction;
-            SetChordNameText(c.GetScaleName());
-            SetDetailsText(c.FillChordsDescription());
+            SetChordNameText(scale.GetScaleName());
+            SetDetailsText(scale.FillChordsDescription());
             UpdateLayout();
         }
 
@@ -133,7 +132,7 @@ namespace PianoCompanion
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void Bind(Screens.ChordProgression.ChordProgression c, UITableView tableView, TrackItem trackItem)
+        public void Bind(Screens.ChordProgression.ChordProgression progression, UITableView tableView, TrackItem trackItem)
         {
         }
 
@@ -150,9 +149,9 @@ namespace PianoCompanion
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected sealed override void Dispose(bool c)
+        protected sealed override void Dispose(bool disposing)
         {
-            base.Dispose(c);
+            base.Dispose(disposing);
         }
     }
 }

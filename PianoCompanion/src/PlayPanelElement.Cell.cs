@@ -24,12 +24,12 @@ namespace PianoCompanion
 
     public static class Utility
     {
-        public static int MinRangeItemsCount(Chord c) => 2;
+        public static int MinRangeItemsCount(Chord chord) => 2;
 
-        public static int MaxRangeItemsCount(Chord c) => 6;
+        public static int MaxRangeItemsCount(Chord chord) => 6;
 
-        public static int MinRangeItemsCount(Scale c) => 2;
+        public static int MinRangeItemsCount(Scale scale) => 2;
 
-        public static int MaxRangeItemsCount(Scale c) => 6;
+        public static int MaxRangeItemsCount(Scale scale) => 6;
     }
 }

@@ -25,14 +25,14 @@ namespace PianoCompanion
 
         public Scale Scale { set => m_cell.Update(value, OctaveChanged); }
 
-        public static void RegisterClassForCellReuse(UITableView c)
+        public static void RegisterClassForCellReuse(UITableView tableView)
         {
-            c.RegisterClassForCellReuse(typeof(UITableViewCellEx), new NSString(nameof(UITableViewCellEx)));
+            tableView.RegisterClassForCellReuse(typeof(UITableViewCellEx), new NSString(nameof(UITableViewCellEx)));
         }
 
-        protected sealed override void Dispose(bool c)
+        protected sealed override void Dispose(bool disposing)
         {
-            if (c)
+            if (disposing)
             {
                 m_cell = null;
             }
@@ -42,31 +42,31 @@ namespace PianoCompanion
         {
             public void NeedStopPlayer() => m_playPanel.NeedStopPlayer();
 
-            public void Update(Chord c, Action e)
+            public void Update(Chord chord, Action octaveChanged)
             {
-                m_playPanel.OctaveMax = Utility.MaxRangeItemsCount(c);
-                m_playPanel.OctaveMin = Utility.MinRangeItemsCount(c);
+                m_playPanel.OctaveMax = Utility.MaxRangeItemsCount(chord);
+                m_playPanel.OctaveMin = Utility.MinRangeItemsCount(chord);
 
-                m_playPanel.Octave = c.Octave == 0 ? Utility.MinRangeItemsCount(c) : c.Octave;
+                m_playPanel.Octave = chord.Octave == 0 ? Utility.MinRangeItemsCount(chord) : chord.Octave;
                 m_playPanel.OctaveChanged = () =>
                 {
-                    c.Octave = (int)m_playPanel.Octave;
-                    c.PlayChordOnce();
-                    e?.Invoke();
+                    chord.Octave = (int)m_playPanel.Octave;
+                    chord.PlayChordOnce();
+                    octaveChanged?.Invoke();
                 };
             }
 
-            public void Update(Scale c, Action e)
+            public void Update(Scale scale, Action octaveChanged)
             {
-                m_playPanel.OctaveMax = Utility.MaxRangeItemsCount(c);
-                m_playPanel.OctaveMin = Utility.MinRangeItemsCount(c);
+                m_playPanel.OctaveMax = Utility.MaxRangeItemsCount(scale);
+                m_playPanel.OctaveMin = Utility.MinRangeItemsCount(scale);
 
-                m_playPanel.Octave = c.Octave == 0 ? Utility.MinRangeItemsCount(c) : c.Octave;
+                m_playPanel.Octave = scale.Octave == 0 ? Utility.MinRangeItemsCount(scale) : scale.Octave;
                 m_playPanel.OctaveChanged = () =>
                 {
-                    c.Octave = (int)m_playPanel.Octave;
-                    c.PlayOnce();
-                    e?.Invoke();
+                    scale.Octave = (int)m_playPanel.Octave;
+                    scale.PlayOnce();
+                    octaveChanged?.Invoke();
                 };
             }
 
@@ -77,9 +77,9 @@ namespace PianoCompanion
                 m_playPanel.LayoutSubviews();
             }
 
-            protected sealed override void Dispose(bool c)
+            protected sealed override void Dispose(bool disposing)
             {
-                if(c)
+                if(disposing)
                 {
                     if (ContentView != null)
                     {
@@ -96,7 +96,7 @@ namespace PianoCompanion
                         m_playPanel = null;
                     }
                 }
-                base.Dispose(c);
+                base.Dispose(disposing);
             }
         }
     }

@@ -31,17 +31,17 @@ namespace PianoCompanion
 			}
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            public void Bind(Scale e)
+            public void Bind(Scale scale)
 			{
 				if (_intervals == null)
 					ContentView.AddSubview(_intervals = new ScaleIntervals());
-				_intervals.ShowScale(e);
+				_intervals.ShowScale(scale);
 			}
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            protected sealed override void Dispose (bool c)
+            protected sealed override void Dispose (bool disposing)
 			{
-				base.Dispose (c);
+				base.Dispose (disposing);
 			}
 		}
 

@@ -38,9 +38,9 @@ namespace PianoCompanion
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            protected sealed override void Dispose(bool c)
+            protected sealed override void Dispose(bool disposing)
             {
-                base.Dispose(c);
+                base.Dispose(disposing);
             }
         }
     }

@@ -22,9 +22,9 @@ set;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public ToggleElementEventArgs(bool val)
+        public ToggleElementEventArgs(bool value)
 		{
-			Value = val;
+			Value = value;
 		}
 	}
 
@@ -103,17 +103,17 @@ remove { _valueChanged -= value; }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        void OnSwitchValueChanged(object c, EventArgs e)
+        void OnSwitchValueChanged(object sender, EventArgs e)
         {
             if (_valueChanged != null)
                 _valueChanged(this, new ToggleElementEventArgs(Value));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected sealed override void Dispose(bool c)
+        protected sealed override void Dispose(bool disposing)
         {
 
-            base.Dispose(c);
+            base.Dispose(disposing);
 
         }
     }

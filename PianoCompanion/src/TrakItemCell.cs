@@ -32,7 +32,7 @@ namespace PianoCompanion
 
         private Action<NSIndexPath> AccessoryButtonTouched { set; get; }
 
-        private void Init(MenuItemType t,
+        private void Init(MenuItemType itemType,
             bool showAccessoryButton = false,
             ChordLookupCellMarkMode LookupMarkMode = ChordLookupCellMarkMode.None,
             Action<NSIndexPath> handler = null)
@@ -51,7 +51,7 @@ namespace PianoCompanion
             m_additionImageView.Image = null;
             m_additionImageView.AccessibilityValue = "add";
 
-            var res = TrackLayoutBounds.Get(t);
+            var res = TrackLayoutBounds.Get(itemType);
             BackgroundColor = res.BackgroundColor;
             BackgroundView.BackgroundColor = res.BackgroundColor;
             BackgroundView.Layer.BorderColor = res.BorderColor;
@@ -106,7 +106,7 @@ namespace PianoCompanion
             AccessoryButtonTouched?.Invoke(IndexPath);
         }
 
-        private void SetChordNameText(string c, bool divideLine = false, string divideString = null)
+        private void SetChordNameText(string chordName, bool divideLine = false, string divideString = null)
         {
             if (string.IsNullOrWhiteSpace(divideString))
             {
@@ -115,25 +115,25 @@ namespace PianoCompanion
 
             if (!divideLine)
             {
-                if (!string.IsNullOrWhiteSpace(c) && c.Contains(divideString))
+                if (!string.IsNullOrWhiteSpace(chordName) && chordName.Contains(divideString))
                 {
-                    var pieces = c.Split(new[] { divideString }, StringSplitOptions.RemoveEmptyEntries);
-                    m_chordTitleLabel.Text = pieces.Length > 1 ? pieces[0] : c;
+                    var pieces = chordName.Split(new[] { divideString }, StringSplitOptions.RemoveEmptyEntries);
+                    m_chordTitleLabel.Text = pieces.Length > 1 ? pieces[0] : chordName;
                     m_detailsText.Text = pieces.Length > 1 ? pieces[1] : "";
                     return;
                 }
 
                 m_detailsText.Text = "";
             }
-            m_chordTitleLabel.Text = c;
+            m_chordTitleLabel.Text = chordName;
         }
 
-        private void SetDetailsText(string c)
+        private void SetDetailsText(string text)
         {
-            m_detailsText.Text = c;
+            m_detailsText.Text = text;
         }
 
-        public void Bind(Chord c,
+        public void Bind(Chord chord,
             UICollectionView collection,
             string customTitle = null,
             string customDetailsText = null,
@@ -141,7 +141,7 @@ namespace PianoCompanion
             ChordLookupCellMarkMode LookupMarkMode = ChordLookupCellMarkMode.None,
             Action<NSIndexPath> handler = null)
         {
-            OriginChordItem = c;
+            OriginChordItem = chord;
 
             Init(MenuItemType.Cell, showAccessoryButton, LookupMarkMode, handler);
 
@@ -151,12 +151,12 @@ namespace PianoCompanion
             m_chordTitleLabel.ShowKeyboardAndStaff = showAccessoryButton;
 
             var setName = string.IsNullOrWhiteSpace(customTitle) ?
-                Constants.CHORD_PREFFIX + c.ChordGroupIntervalsString : customTitle;
-            m_chordTitleLabel.Text = c.ChordGroupIntervalsString;
+                Constants.CHORD_PREFFIX + chord.ChordGroupIntervalsString : customTitle;
+            m_chordTitleLabel.Text = chord.ChordGroupIntervalsString;
             SetChordNameText(setName, divideLine: true);
 
             var setDetails = string.IsNullOrWhiteSpace(customDetailsText) ?
-                c.ChordGroupName + "\n" + c.DegreesAllString : customDetailsText;
+                chord.ChordGroupName + "\n" + chord.DegreesAllString : customDetailsText;
 
             if(!string.IsNullOrWhiteSpace(setDetails))
             {
@@ -169,39 +169,39 @@ namespace PianoCompanion
             Scale(collection);
         }
 
-        public void BindReverse(Chord c,
+        public void BindReverse(Chord chord,
             UICollectionView collection,
             bool showAccessoryButton = false,
             ChordLookupCellMarkMode LookupMarkMode = ChordLookupCellMarkMode.None,
             Action<NSIndexPath> handler = null)
         {
-            OriginChordItem = c;
+            OriginChordItem = chord;
 
             Init(MenuItemType.Cell, showAccessoryButton, LookupMarkMode, handler);
 
-            ReverseChord = c;
-            ReverseChord.Reverse = c.Reverse;
-            m_reverseLabel.IsAccessibilityElement = c.Reverse;
-            m_reverseLabel.Text = c.Reverse ? "-R-" : "";
+            ReverseChord = chord;
+            ReverseChord.Reverse = chord.Reverse;
+            m_reverseLabel.IsAccessibilityElement = chord.Reverse;
+            m_reverseLabel.Text = chord.Reverse ? "-R-" : "";
 
-            SetChordNameText(c.Name, true);
+            SetChordNameText(chord.Name, true);
 
             Scale(collection);
         }
 
-        public void Bind(Scale s, UICollectionView collection, Action<NSIndexPath> handler = null)
+        public void Bind(Scale scale, UICollectionView collection, Action<NSIndexPath> handler = null)
         {
-            if (s == null)
+            if (scale == null)
             {
                 return;
             }
 
-            Init(MenuItemType.Cell, LookupMarkMode: s.LookupMarkMode, handler: handler);
+            Init(MenuItemType.Cell, LookupMarkMode: scale.LookupMarkMode, handler: handler);
 
-            OriginScaleItem = (Scale)s.Clone();
+            OriginScaleItem = (Scale)scale.Clone();
             LastScaleItemReversed = false;
 
-            SetChordNameText(!string.IsNullOrWhiteSpace(OriginScaleItem.CustomName) ? OriginScaleItem.CustomName : $"{LocalizeText(Notes.TruncatedName, s.RootNote)}{LocalizeText(NavBar.ScaleAppendedName, s.Name)}");
+            SetChordNameText(!string.IsNullOrWhiteSpace(OriginScaleItem.CustomName) ? OriginScaleItem.CustomName : $"{LocalizeText(Notes.TruncatedName, scale.RootNote)}{LocalizeText(NavBar.ScaleAppendedName, scale.Name)}");
 
             Reverse = OriginScaleItem.IsReversable;
 
@@ -211,20 +211,20 @@ namespace PianoCompanion
             Scale(collection);
         }
 
-        public void BindReverse(Scale s, UICollectionView collection, Action<NSIndexPath> handler = null)
+        public void BindReverse(Scale scale, UICollectionView collection, Action<NSIndexPath> handler = null)
         {
-            if (s == null)
+            if (scale == null)
             {
                 return;
             }
 
-            Init(MenuItemType.Cell, LookupMarkMode: s.LookupMarkMode, handler: handler);
+            Init(MenuItemType.Cell, LookupMarkMode: scale.LookupMarkMode, handler: handler);
 
-            OriginScaleItem = (Scale)s.Clone();
+            OriginScaleItem = (Scale)scale.Clone();
             ReverseScaleItem = CurrentScale.ReverseScale(OriginScaleItem);
             LastScaleItemReversed = true;
 
-            SetChordNameText(!string.IsNullOrWhiteSpace(ReverseScaleItem.CustomName) ? ReverseScaleItem.CustomName : $"{LocalizeText(Notes.TruncatedName, s.RootNote)}{LocalizeText(NavBar.ScaleAppendedName, s.Name)}");
+            SetChordNameText(!string.IsNullOrWhiteSpace(ReverseScaleItem.CustomName) ? ReverseScaleItem.CustomName : $"{LocalizeText(Notes.TruncatedName, scale.RootNote)}{LocalizeText(NavBar.ScaleAppendedName, scale.Name)}");
 
             Reverse = ReverseScaleItem.IsReversable;
 
@@ -234,7 +234,7 @@ namespace PianoCompanion
             Scale(collection);
         }
 
-        public void Bind(Library c, LibraryItem item, UICollectionView collection, Action<NSIndexPath> handler = null)
+        public void Bind(Library library, LibraryItem item, UICollectionView collection, Action<NSIndexPath> handler = null)
         {
             Tag = item.Id;
             var scales = new string[] {
@@ -258,17 +258,17 @@ namespace PianoCompanion
             };
             var lexisType = Zendelix.Lexis.Library.LexisType;
             var title = !string.IsNullOrWhiteSpace(Zendelix.Lexis.Library.LexisType) ? lexisType == "en" ?
-                c.Name : scales[(int)c.LibraryType] : scales[(int)c.LibraryType];
+                library.Name : scales[(int)library.LibraryType] : scales[(int)library.LibraryType];
 
             SetChordNameText(title, item.MultiLineValue);
         }
 
-        public void Bind(PianoCompanion.Screens.ChordProgression.ChordProgression c, UICollectionView collection, TrackItem trackItem)
+        public void Bind(PianoCompanion.Screens.ChordProgression.ChordProgression progression, UICollectionView collection, TrackItem trackItem)
         {
-            Tag = c.Id;
-            var title =  string.IsNullOrWhiteSpace(c.Name)
+            Tag = progression.Id;
+            var title =  string.IsNullOrWhiteSpace(progression.Name)
                                 ? Zendelix.Lexis.Library.ChordProgressionTitle
-                                : c.Name;
+                                : progression.Name;
 
             SetChordNameText(title);
         }
@@ -301,9 +301,9 @@ namespace PianoCompanion
             m_additionImageView.RelocateView(new CoreGraphics.CGRect(ContentView.Bounds.Width - 45, 5, 40, 40));
         }
 
-        protected sealed override void Dispose(bool c)
+        protected sealed override void Dispose(bool disposing)
         {
-            if (c)
+            if (disposing)
             {
                 OnTapGestureRecognized = null;
                 if (m_tap_gestrure != null)
@@ -338,7 +338,7 @@ namespace PianoCompanion
                 OriginScaleItem = null;
                 AccessoryButtonTouched = null;
             }
-            base.Dispose(c);
+            base.Dispose(disposing);
         }
     }
 }
