@@ -3,12 +3,12 @@ using global::System.Collections.Generic;
 using global::System.Linq;
 #if IFDEF2
 using NativeUITableViewCell = global::UIKit.UITableViewCell;
-using NativeXView = global::UIKit.UITableView;
+using NativeUITableView = global::UIKit.UITableView;
 #endif
 
 namespace PianoCompanion
 {
-    public sealed class UITableViewTracked : NativeXView
+    public sealed class UITableViewTracked : NativeUITableView
     {
         public HashSet<NativeUITableViewCell> _cells;
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

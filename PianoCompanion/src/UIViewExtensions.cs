@@ -53,12 +53,12 @@ namespace PianoCompanion
         /// <exception cref="System.NullReferenceException">If the object is null</exception>
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static void AdjustX(this UIView obj, nfloat adjustX) {
+        public static void AdjustX(this UIView view, nfloat adjustX) {
             // For example, X 10 with adjustX -4 ends at X 6, while Y, width and height stay the
             // same.
-            CGRect newFrame = obj.Frame;
+            CGRect newFrame = view.Frame;
             newFrame.X = newFrame.X + adjustX;
-            obj.Frame = newFrame;
+            view.Frame = newFrame;
         }
 
         /// <summary>
@@ -66,11 +66,11 @@ namespace PianoCompanion
         /// <exception cref="System.NullReferenceException">If the object is null</exception>
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static void AdjustY(this UIView obj, nfloat adjustY) {
+        public static void AdjustY(this UIView view, nfloat adjustY) {
             // Y grows downward in UIKit coordinates, so adjustY 8 on Y 20 gives Y 28.
-            CGRect newFrame = obj.Frame;
+            CGRect newFrame = view.Frame;
             newFrame.Y = newFrame.Y + adjustY;
-            obj.Frame = newFrame;
+            view.Frame = newFrame;
         }
 
         /// <summary>
@@ -78,13 +78,13 @@ namespace PianoCompanion
         /// <exception cref="System.NullReferenceException">If the object is null</exception>
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static void AdjustXY(this UIView obj, nfloat adjustX, nfloat adjustY) {
+        public static void AdjustXY(this UIView view, nfloat adjustX, nfloat adjustY) {
             // Both offsets go into the same copy, and the frame is assigned once, so the view
             // changes in a single set.
-            CGRect newFrame = obj.Frame;
+            CGRect newFrame = view.Frame;
             newFrame.X = newFrame.X + adjustX;
             newFrame.Y = newFrame.Y + adjustY; 
-            obj.Frame = newFrame; 
+            view.Frame = newFrame; 
         }
 
         /// <summary>
@@ -92,15 +92,15 @@ namespace PianoCompanion
         /// <exception cref="System.NullReferenceException">If the object is null</exception>
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static void AdjustYSize(this UIView obj, nfloat adjustY, nfloat width, nfloat change) {
-            // The width and change parameters are deltas added to the current width and height,
+        public static void AdjustYSize(this UIView view, nfloat adjustY, nfloat adjustWidth, nfloat adjustHeight) {
+            // The adjustWidth and adjustHeight parameters are deltas added to the current width and height,
             // not new sizes. For example, (0, 10, 100, 40) with 5, 20 and -10 becomes (0, 15, 120,
             // 30).
-            CGRect newFrame = obj.Frame;
+            CGRect newFrame = view.Frame;
             newFrame.Y = newFrame.Y + adjustY;
-            newFrame.Width = newFrame.Width + width;
-            newFrame.Height = newFrame.Height + change;
-            obj.Frame = newFrame;
+            newFrame.Width = newFrame.Width + adjustWidth;
+            newFrame.Height = newFrame.Height + adjustHeight;
+            view.Frame = newFrame;
         }
 
         /// <summary>
@@ -108,14 +108,14 @@ namespace PianoCompanion
         /// <exception cref="System.NullReferenceException">If the object is null</exception>
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static void AdjustXYWidth(this UIView obj, nfloat adjustX, nfloat adjustY, nfloat adjustWidth) {
+        public static void AdjustXYWidth(this UIView view, nfloat adjustX, nfloat adjustY, nfloat adjustWidth) {
             // Height is left unchanged. For example, (5, 5, 50, 20) with 3, -2 and 10 becomes (8,
             // 3, 60, 20).
-            CGRect newFrame = obj.Frame;
+            CGRect newFrame = view.Frame;
             newFrame.X = newFrame.X + adjustX;
             newFrame.Y = newFrame.Y + adjustY;
             newFrame.Width = newFrame.Width + adjustWidth;
-            obj.Frame = newFrame;
+            view.Frame = newFrame;
         }
 
         /// <summary>
@@ -123,12 +123,12 @@ namespace PianoCompanion
         /// <exception cref="System.NullReferenceException">If the object is null</exception>
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static void AdjustWidth(this UIView obj, nfloat adjustWidth) {
+        public static void AdjustWidth(this UIView view, nfloat adjustWidth) {
             // Only the width changes, so the left edge stays put. A delta of -30 on width 100
             // gives 70.
-            CGRect newFrame = obj.Frame;
+            CGRect newFrame = view.Frame;
             newFrame.Width = newFrame.Width + adjustWidth;
-            obj.Frame = newFrame;
+            view.Frame = newFrame;
         }
 
         /// <summary>
@@ -144,11 +144,11 @@ namespace PianoCompanion
             {
                 // The text is measured with the label's own font, constrained to the target width
                 // and an unbounded height, so the result is the height the wrapped text needs.
-                CGSize nsize = label.Text.StringSize (label.Font, constrainedToSize: new CGSize (adjustWidth, nfloat.MaxValue));
+                CGSize textSize = label.Text.StringSize (label.Font, constrainedToSize: new CGSize (adjustWidth, nfloat.MaxValue));
                 // The origin is kept, the width becomes exactly adjustWidth and the height becomes
                 // the measured height. For example, a 300-wide label with a limit of 200 becomes
                 // 200 wide and as tall as its wrapped text.
-                CGRect newFrame = new CGRect (srcFrame.X, srcFrame.Y, adjustWidth, nsize.Height);
+                CGRect newFrame = new CGRect (srcFrame.X, srcFrame.Y, adjustWidth, textSize.Height);
                 label.Frame = newFrame;
             }
         }
@@ -157,8 +157,8 @@ namespace PianoCompanion
         /// Moves and resizes the view to the given frame.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static void RelocateView(this UIView obj, CGRect frame) {
-            obj.Frame = frame;
+        public static void RelocateView(this UIView view, CGRect frame) {
+            view.Frame = frame;
         }
 
         /// <summary>

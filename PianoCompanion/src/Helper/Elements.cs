@@ -22,7 +22,7 @@ namespace PianoCompanion.Helper
 		/// writes from several threads without a separate lock. It holds strong references, so a
 		/// stored image stays alive until its entry is removed.
 		/// </summary>
-		public static readonly ConcurrentDictionary<string, UIImage> _imageWeakTable = new ConcurrentDictionary<string, UIImage>();
+		public static readonly ConcurrentDictionary<string, UIImage> _imageCache = new ConcurrentDictionary<string, UIImage>();
 
 		#region icon_chevron_right2
 
@@ -32,7 +32,7 @@ namespace PianoCompanion.Helper
 		/// attribute.
 		/// </summary>
 		[MethodImpl (MethodImplOptions.NoInlining)]
-		static void icon_chevron_right2 (CGContext c)
+		static void icon_chevron_right2 (CGContext context)
 		{
 		}
 		#endregion
@@ -40,7 +40,7 @@ namespace PianoCompanion.Helper
 		#region icon_search
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
-		static void icon_search (CGContext c)
+		static void icon_search (CGContext context)
 		{
 		}
 		#endregion
@@ -52,7 +52,7 @@ namespace PianoCompanion.Helper
 		/// menu icons below that are internal are exposed for the same kind of use.
 		/// </summary>
 		[MethodImpl (MethodImplOptions.NoInlining)]
-		internal static void icon_star (CGContext c)
+		internal static void icon_star (CGContext context)
 		{
 		}
 		#endregion
@@ -60,7 +60,7 @@ namespace PianoCompanion.Helper
 		#region icon_star_empty
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
-		static void icon_star_empty (CGContext c)
+		static void icon_star_empty (CGContext context)
 		{
 		}
 		#endregion
@@ -68,7 +68,7 @@ namespace PianoCompanion.Helper
 		#region icon_ok
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
-		static void icon_ok (CGContext c)
+		static void icon_ok (CGContext context)
 		{
 		}
 		#endregion
@@ -76,7 +76,7 @@ namespace PianoCompanion.Helper
 		#region icon_edit
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
-		static void icon_edit (CGContext c)
+		static void icon_edit (CGContext context)
 		{
 		}
 		#endregion
@@ -84,7 +84,7 @@ namespace PianoCompanion.Helper
 		#region icon_move
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
-		static void icon_move (CGContext c)
+		static void icon_move (CGContext context)
 		{
 		}
 		#endregion
@@ -92,7 +92,7 @@ namespace PianoCompanion.Helper
 		#region icon_play
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
-		static void icon_play (CGContext c)
+		static void icon_play (CGContext context)
 		{
 		}
 		#endregion
@@ -100,7 +100,7 @@ namespace PianoCompanion.Helper
 		#region icon_stop
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
-		static void icon_stop (CGContext c)
+		static void icon_stop (CGContext context)
 		{
 		}
 		#endregion
@@ -108,7 +108,7 @@ namespace PianoCompanion.Helper
 		#region icon_plus_sign
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
-		static void icon_plus_sign (CGContext c)
+		static void icon_plus_sign (CGContext context)
 		{
 		}
 		#endregion
@@ -116,7 +116,7 @@ namespace PianoCompanion.Helper
 		#region icon_question_sign
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
-		static void icon_question_sign (CGContext c)
+		static void icon_question_sign (CGContext context)
 		{
 		}
 		#endregion
@@ -124,7 +124,7 @@ namespace PianoCompanion.Helper
 		#region icon_screenshot
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
-		static void icon_screenshot (CGContext c)
+		static void icon_screenshot (CGContext context)
 		{
 		}
 		#endregion
@@ -132,7 +132,7 @@ namespace PianoCompanion.Helper
 		#region icon_plus
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
-		static void icon_plus (CGContext c)
+		static void icon_plus (CGContext context)
 		{
 		}
 		#endregion
@@ -140,7 +140,7 @@ namespace PianoCompanion.Helper
 		#region icon_minus
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
-		static void icon_minus (CGContext c)
+		static void icon_minus (CGContext context)
 		{
 		}
 		#endregion
@@ -151,7 +151,7 @@ namespace PianoCompanion.Helper
 		/// Supplies the icon for the Full Version menu item.
 		/// </summary>
 		[MethodImpl (MethodImplOptions.NoInlining)]
-		internal static void icon_unlock (CGContext c)
+		internal static void icon_unlock (CGContext context)
 		{
 		}
 		#endregion
@@ -159,7 +159,7 @@ namespace PianoCompanion.Helper
 		#region icon_undo
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
-		static void icon_undo (CGContext c)
+		static void icon_undo (CGContext context)
 		{
 		}
 		#endregion
@@ -167,7 +167,7 @@ namespace PianoCompanion.Helper
 		#region icon_sortalph
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
-		static void icon_sortalph (CGContext c)
+		static void icon_sortalph (CGContext context)
 		{
 		}
 		#endregion
@@ -175,7 +175,7 @@ namespace PianoCompanion.Helper
 		#region icon_bin
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
-		static void icon_bin (CGContext c)
+		static void icon_bin (CGContext context)
 		{
 		}
 		#endregion
@@ -183,7 +183,7 @@ namespace PianoCompanion.Helper
 		#region icon_record
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
-		static void icon_record (CGContext c)
+		static void icon_record (CGContext context)
 		{
 		}
 		#endregion
@@ -191,7 +191,7 @@ namespace PianoCompanion.Helper
 		#region icon_aboutus
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
-		internal static void icon_aboutus (CGContext c)
+		internal static void icon_aboutus (CGContext context)
 		{
 		}
 		#endregion
@@ -199,7 +199,7 @@ namespace PianoCompanion.Helper
 		#region icon_chord_progression
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
-		internal static void icon_chord_progression (CGContext c)
+		internal static void icon_chord_progression (CGContext context)
 		{
 		}
 		#endregion
@@ -207,7 +207,7 @@ namespace PianoCompanion.Helper
 		#region icon_chords_dictionary
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
-		internal static void icon_chords_dictionary (CGContext c)
+		internal static void icon_chords_dictionary (CGContext context)
 		{
 		}
 		#endregion
@@ -215,7 +215,7 @@ namespace PianoCompanion.Helper
 		#region icon_circle_of_fifths
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
-		internal static void icon_circle_of_fifths (CGContext c)
+		internal static void icon_circle_of_fifths (CGContext context)
 		{
 		}
 		#endregion
@@ -223,7 +223,7 @@ namespace PianoCompanion.Helper
 		#region icon_piano2
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
-		internal static void icon_piano2 (CGContext c)
+		internal static void icon_piano2 (CGContext context)
 		{
 		}
 		#endregion
@@ -231,7 +231,7 @@ namespace PianoCompanion.Helper
 		#region icon_quiz
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
-		internal static void icon_quiz (CGContext c)
+		internal static void icon_quiz (CGContext context)
 		{
 		}
 		#endregion
@@ -239,7 +239,7 @@ namespace PianoCompanion.Helper
 		#region icon_reverse_chord_lookup
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
-		internal static void icon_reverse_chord_lookup (CGContext c)
+		internal static void icon_reverse_chord_lookup (CGContext context)
 		{
 		}
 		#endregion
@@ -247,7 +247,7 @@ namespace PianoCompanion.Helper
 		#region icon_reverse_scale_lookup
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
-		internal static void icon_reverse_scale_lookup (CGContext c)
+		internal static void icon_reverse_scale_lookup (CGContext context)
 		{
 		}
 		#endregion
@@ -255,7 +255,7 @@ namespace PianoCompanion.Helper
 		#region icon_scales_dictionary
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
-		internal static void icon_scales_dictionary (CGContext c)
+		internal static void icon_scales_dictionary (CGContext context)
 		{
 		}
 		#endregion
@@ -263,7 +263,7 @@ namespace PianoCompanion.Helper
 		#region icon_settings
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
-		internal static void icon_settings (CGContext c)
+		internal static void icon_settings (CGContext context)
 		{
 		}
 		#endregion
@@ -271,7 +271,7 @@ namespace PianoCompanion.Helper
 		#region icon_share3
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
-		internal static void icon_share3 (CGContext c)
+		internal static void icon_share3 (CGContext context)
 		{
 		}
 		#endregion
@@ -279,7 +279,7 @@ namespace PianoCompanion.Helper
 		#region icon_shop2
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
-		static void icon_shop2 (CGContext c)
+		static void icon_shop2 (CGContext context)
 		{
 		}
 		#endregion
@@ -287,7 +287,7 @@ namespace PianoCompanion.Helper
 		#region icon_user_library
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
-		internal static void icon_user_library (CGContext c)
+		internal static void icon_user_library (CGContext context)
 		{
 		}
 		#endregion
@@ -300,7 +300,7 @@ namespace PianoCompanion.Helper
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public static UIImage GetImage (System.Action<CGContext> icon, nfloat size)
 		{
-			return _imageWeakTable.GetOrAdd (icon.Method.Name + size, key => {
+			return _imageCache.GetOrAdd (icon.Method.Name + size, key => {
 				UIGraphics.BeginImageContextWithOptions (new CGSize (size, size), false, 0);
 				icon (UIGraphics.GetCurrentContext ());
 				var image = UIGraphics.GetImageFromCurrentImageContext ();

@@ -54,10 +54,10 @@ namespace PianoCompanion.Helper
 
 		#region Constructor
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public MidiKeyboardService(ILocalization localization, Workspace w)
+		public MidiKeyboardService(ILocalization localization, Workspace workspace)
 		{
 			_localization = localization;
-			_workspace = w;
+			_workspace = workspace;
 			SafeInit();
 		}
 		#endregion
@@ -185,8 +185,8 @@ namespace PianoCompanion.Helper
 					continue;
 				// The second byte is read as the MIDI note number. Subtracting 21 maps note 21,
 				// the lowest piano key, to 0, so middle C (60) becomes 39.
-				var k = packet.Bytes[1] - 21;
-				OnNoteChanged(new NoteChangedEventArgs(k, packet.Bytes[1], packet.Bytes[2], status == 0x90 && packet.Bytes[2] > 0));
+				var key = packet.Bytes[1] - 21;
+				OnNoteChanged(new NoteChangedEventArgs(key, packet.Bytes[1], packet.Bytes[2], status == 0x90 && packet.Bytes[2] > 0));
 			}
 		}
 		#endregion

@@ -96,7 +96,7 @@ namespace PianoView
 
         void OnActivated(int keyID, bool forceNotify, int velocity)
         {
-            Action d = delegate {
+            Action notify = delegate {
                 if (_noteState != null)
                     _noteState.NotifyNoteOn (keyID, velocity);
             };
@@ -104,12 +104,12 @@ namespace PianoView
             if (IsOS9Plus) {
                 _pressed = true;
                 UpdateKeyImage ();
-                d ();
+                notify ();
             }
             else {
                 // The notify delegate runs as the animations block of a 0.06 second animation with
                 // no delay.
-                UIView.Animate(0.06, 0, UIViewAnimationOptions.TransitionNone, d, null);
+                UIView.Animate(0.06, 0, UIViewAnimationOptions.TransitionNone, notify, null);
             }
         }
         
@@ -129,19 +129,19 @@ namespace PianoView
 
         void OnDeactivated()
         {
-            Action d = () => {
+            Action release = () => {
                 _pressed = false;
 
                 UpdateKeyImage();
             };
 
             if (IsOS9Plus) {
-                d();
+                release();
             }
             else {
                 // Release animates over 0.2 seconds after a 0.05 second delay, starting from the
                 // view's current presentation state.
-                UIView.Animate(0.2, 0.05, UIViewAnimationOptions.BeginFromCurrentState, d, null);
+                UIView.Animate(0.2, 0.05, UIViewAnimationOptions.BeginFromCurrentState, release, null);
             }
         }
 

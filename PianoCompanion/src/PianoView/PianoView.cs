@@ -541,8 +541,8 @@ namespace PianoView
 		void DeactivateAllKeys()
 		{
 			// Subviews may hold views that are not keys, and the as cast makes the loop skip them.
-			foreach (UIView v in Subviews) {
-				PianoKeyView key = v as PianoKeyView;
+			foreach (UIView view in Subviews) {
+				PianoKeyView key = view as PianoKeyView;
 				key?.Deactivate ();
 			}
 		}

@@ -11,15 +11,15 @@ namespace Zendelix.Helpers
 {
 	public static class StringHelper
 	{
-		static void ApplySharpFlatFont (NSMutableAttributedString s, UIFont font, string fontName, UIColor c, int offset = 0)
+		static void ApplySharpFlatFont (NSMutableAttributedString attributedString, UIFont font, string fontName, UIColor color, int offset = 0)
 		{
-			var range = new Regex ("×|♭|♮|♯|♩|♪|♫|♬").Matches (s.Value);
+			var matches = new Regex ("×|♭|♮|♯|♩|♪|♫|♬").Matches (attributedString.Value);
 			int count = 0;
-			foreach (Match item in range) {
+			foreach (Match item in matches) {
 				int location = item.Index;
 				++count;
 
-				s.AddAttribute (UIStringAttributeKey.Font, UIFont.FromName (fontName, font.PointSize), new NSRange (location + offset, 1));
+				attributedString.AddAttribute (UIStringAttributeKey.Font, UIFont.FromName (fontName, font.PointSize), new NSRange (location + offset, 1));
 			}
 				
 		}
