@@ -49,7 +49,7 @@ namespace PianoCompanion
 
         private void RefreshScale()
         {
-            TrackItemScale item = (TrackItemScale)m_item;
+            TrackItemScale item = m_item;
             if ((item.TrackItemType & TrackItemType.Scale) == TrackItemType.Scale)
             {
                 Reverse = false;

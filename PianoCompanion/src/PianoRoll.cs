@@ -246,7 +246,7 @@ namespace PianoCompanion
 				Helpers.GetProperCode (code, out channel, out realCode);
 
 				this._player?.SendMidiMessage ((byte)(realCode | channel), (byte)note, (byte)velocity);
-				this._noteRecorder.Note ((byte)realCode, (byte)note, (byte)velocity);
+				this._noteRecorder.Note (realCode, (byte)note, (byte)velocity);
 			});
 		}
 	}

@@ -184,15 +184,14 @@ namespace PianoCompanion
             }
             else
             {
-                var str = $"Assertion failed: View Controller {this} must be embedded in a SplitViewController.";
-                throw new Exception(str);
+                throw new Exception($"Assertion failed: View Controller {this} must be embedded in a SplitViewController.");
             }
 
             _chordsFilter.ChordsFilterChanged += ChordsFilterChanged;
         }
         private void StrictSearchTouchDownHandler(object sender, EventArgs e)
         {
-            optionsSheet.ShowFromRect(new CGRect((nfloat)(Workspace.Instance.Context.MetricUtils.ScreenWidth - 150), 5, 150, 30), View, true);
+            optionsSheet.ShowFromRect(new CGRect(Workspace.Instance.Context.MetricUtils.ScreenWidth - 150, 5, 150, 30), View, true);
         }
         public sealed override void ViewDidLayoutSubviews()
         {

@@ -304,13 +304,13 @@ namespace PianoView
             WhiteKeyWidth = (float)whiteDim;
             ContentSize = new CGSize(whiteDim * _numberOfWhiteKeys, Frame.Height);
             
-            var whiteKeyCenterProvider = (IScalarValueProvider<UIView>)InitialStepValueProvider.Create(
+            var whiteKeyCenterProvider = InitialStepValueProvider.Create(
                 initialOffsetProvider: ConstantValueProvider<nfloat>.Create(whiteDim * 0.5f), 
                 stepProvider: ConstantValueProvider<nfloat>.Create(whiteDim), 
                 count: _numberOfWhiteKeys, 
                 reference: this,
                 resultsSelector: vw => vw.CenterX);
-			var blackKeyCenterProvider = (IScalarValueProvider<UIView>)InitialStepValueProvider.Create(
+			var blackKeyCenterProvider = InitialStepValueProvider.Create(
                 initialOffsetProvider: ConstantValueProvider<nfloat>.Create(blackOffset),
                 stepProvider: UniformInertialValueProvider.Create((nint _) => blackDim, (nint _) => 5.0f),
                 count: _blackKeys.Length,
@@ -351,13 +351,13 @@ namespace PianoView
                         view2: null,
                         attribute2: NSLayoutAttribute.NoAttribute,
                         multiplier: 1,
-                        constant: (nfloat)whiteDim)
+                        constant: whiteDim)
                 };
                 // Only the first whiteKeyCount keys get full opacity and the white width. The
                 // later keys get half alpha and a width constant of 0.
                 if (key < whiteKeyCount) {
                     pianoKey.Alpha = new nfloat (1.0f);
-                    constraints[2].Constant = (nfloat)whiteDim;
+                    constraints[2].Constant = whiteDim;
                 } else {
                     pianoKey.Alpha = new nfloat (0.5f);
                     constraints[2].Constant = 0;
@@ -393,7 +393,7 @@ namespace PianoView
                         view2: null,
                         attribute2: NSLayoutAttribute.NoAttribute,
                         multiplier: 1,
-                        constant: (nfloat)(blackDim))
+                        constant: blackDim)
                 });
 			}
 
