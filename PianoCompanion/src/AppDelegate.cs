@@ -1,6 +1,6 @@
 /*
  * The start of the app delegate: FinishedLaunching creates each service once and registers it in
- * the project's registry (002's Container), which every locator reads, then shows the main menu in
+ * the project's registry (Zendelix's Container), which every locator reads, then shows the main menu in
  * a navigation controller. The fields below carry state between the lifecycle callbacks in
  * Application.cs.
  */

@@ -78,8 +78,8 @@ namespace PianoCompanion
             base.ViewDidLoad();
             var root = (Zendelix.Services.Semitone)m_track.TrackItem.Item.Chord.Root;
             var scales = new Section("Scales");
-            foreach (var other in Zendelix.Services.Container.Instance.Get<ScaleService>().PopularScales.Select(o => o.At(root)))
-                scales.Add(new StringElement(other.ToString(), () => { m_track.TrackItem.Scale = other; ScaleSelectedHandler(this, EventArgs.Empty); DoneDelegate(); }));
+            foreach (var scale in Zendelix.Services.Container.Instance.Get<ScaleService>().PopularScales.Select(popular => popular.At(root)))
+                scales.Add(new StringElement(scale.ToString(), () => { m_track.TrackItem.Scale = scale; ScaleSelectedHandler(this, EventArgs.Empty); DoneDelegate(); }));
             Root = new RootElement("Scale of " + m_track.TrackItem.Item.Chord.Name) { new Section() { m_reverseItem, m_octaveItem }, scales };
             Title = Root.Caption;
             TableView.BackgroundView = null;

@@ -170,8 +170,8 @@ namespace PianoCompanion
 			events.AddEvent (new TempoEvent (500000, 0), 0);
 			events.AddEvent (new TimeSignatureEvent (0, 4, 2, 24, 8), 0);
 			long time = 0;
-			foreach (var n in this._noteRecorder.OrderedNotes)
-				events.AddEvent (new NoteEvent (time = n.Time, 1, (MidiCommandCode)n.Code, n.Note, n.Velocity ?? 0), 0);
+			foreach (var recorded in this._noteRecorder.OrderedNotes)
+				events.AddEvent (new NoteEvent (time = recorded.Time, 1, (MidiCommandCode)recorded.Code, recorded.Note, recorded.Velocity ?? 0), 0);
 			events.AddEvent (new MetaEvent (MetaEventType.EndTrack, 0, time), 0);
 			var path = Path.Combine (Environment.GetFolderPath (Environment.SpecialFolder.MyDocuments), "Recording.mid");
 			MidiService.ExportMidi (path, events);

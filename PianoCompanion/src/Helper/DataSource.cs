@@ -28,7 +28,7 @@ namespace PianoCompanion.Helper
 		/// <summary>Orders the listed scales by name, or by type and then name.</summary>
 		public static void SortFavouriteScales()
 		{
-			Scales = (ScalesSortOrder == ScalesSortOrder.Alpha ? Scales.OrderBy(o => o.ToString()) : Scales.OrderBy(o => o.Name).ThenBy(o => o.ToString())).ToList();
+			Scales = (ScalesSortOrder == ScalesSortOrder.Alpha ? Scales.OrderBy(scale => scale.ToString()) : Scales.OrderBy(scale => scale.Name).ThenBy(scale => scale.ToString())).ToList();
 		}
 
 		public static event EventHandler<EventArgs> FavouriteScalesChanged

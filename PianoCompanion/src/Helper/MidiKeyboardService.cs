@@ -144,7 +144,7 @@ namespace PianoCompanion.Helper
 				var source = MidiEndpoint.FromSource(client.GetSource(i));
 				// Offline sources are skipped. A name already in _sources is not connected again,
 				// so two devices sharing a name get one connection.
-				if (!source.IsOffline && !_sources.Any((n) => n == source.Name))
+				if (!source.IsOffline && !_sources.Any((name) => name == source.Name))
 				{
 					_sources.Add(source.Name);
 					inputPort.Connect(source);

@@ -1,6 +1,6 @@
 /*
  * The app's service entry: the user's preferences, and the workspace's tracking and error
- * reporting, with lookups in the project's registry (002's Container), so that it hands out the
+ * reporting, with lookups in the project's registry (Zendelix's Container), so that it hands out the
  * same instances as every other locator.
  */
 using System;
@@ -36,7 +36,7 @@ namespace PianoCompanion.Helper
 	}
 
 	/// <summary>
-	/// Reads the project's registry (002's Container) for the screens that ask it by type.
+	/// Reads the project's registry (Zendelix's Container) for the screens that ask it by type.
 	/// </summary>
 	public static class DIContainer
 	{
@@ -53,7 +53,7 @@ namespace PianoCompanion.Helper
 
 	/// <summary>
 	/// The user's preferences: the words added since the last prompt and the rate prompt, decided
-	/// by 002's AppRater.
+	/// by Zendelix's AppRater.
 	/// </summary>
 	public sealed class UserPreferences
 	{
