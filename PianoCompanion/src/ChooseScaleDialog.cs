@@ -24,9 +24,9 @@ namespace PianoCompanion
         public event Action ScaleSelected;
         public event EventHandler EditScale;
 
-        public ChooseScaleDialog(Track t, Action closeAction)
+        public ChooseScaleDialog(Track track, Action closeAction)
         {
-            m_track = t;
+            m_track = track;
             m_item = new TrackItemScale();
             SelectMode = true;
             NavigationItem.RightBarButtonItem = new UIKit.UIBarButtonItem(UIKit.UIBarButtonSystemItem.Done, (s, e) => DoneDelegate());
@@ -49,7 +49,7 @@ namespace PianoCompanion
 
         private void RefreshScale()
         {
-            TrackItemScale item = (TrackItemScale)m_item;
+            TrackItemScale item = m_item;
             if ((item.TrackItemType & TrackItemType.Scale) == TrackItemType.Scale)
             {
                 Reverse = false;
@@ -78,8 +78,8 @@ namespace PianoCompanion
             base.ViewDidLoad();
             var root = (Zendelix.Services.Semitone)m_track.TrackItem.Item.Chord.Root;
             var scales = new Section("Scales");
-            foreach (var other in Zendelix.Services.Container.Instance.Get<ScaleService>().PopularScales.Select(o => o.At(root)))
-                scales.Add(new StringElement(other.ToString(), () => { m_track.TrackItem.Scale = other; ScaleSelectedHandler(this, EventArgs.Empty); DoneDelegate(); }));
+            foreach (var scale in Zendelix.Services.Container.Instance.Get<ScaleService>().PopularScales.Select(popular => popular.At(root)))
+                scales.Add(new StringElement(scale.ToString(), () => { m_track.TrackItem.Scale = scale; ScaleSelectedHandler(this, EventArgs.Empty); DoneDelegate(); }));
             Root = new RootElement("Scale of " + m_track.TrackItem.Item.Chord.Name) { new Section() { m_reverseItem, m_octaveItem }, scales };
             Title = Root.Caption;
             TableView.BackgroundView = null;
@@ -88,16 +88,16 @@ namespace PianoCompanion
             TableView.SeparatorStyle = UIKit.UITableViewCellSeparatorStyle.None;
         }
 
-        protected sealed override void Dispose(bool c)
+        protected sealed override void Dispose(bool disposing)
         {
-            if (c)
+            if (disposing)
             {
                 ScaleSelected = null;
             }
-            base.Dispose(c);
+            base.Dispose(disposing);
         }
 
-        private void OnEditScale(object c, EventArgs e)
+        private void OnEditScale(object sender, EventArgs e)
         {
             NavigationController.PopViewController(true);
             EditScale?.Invoke(null, e);

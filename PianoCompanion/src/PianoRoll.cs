@@ -104,7 +104,7 @@ namespace PianoCompanion
 		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
-		public sealed override void DidRotate(UIInterfaceOrientation c)
+		public sealed override void DidRotate(UIInterfaceOrientation fromInterfaceOrientation)
 		{
 			PositionChildren ();
 		}
@@ -170,8 +170,8 @@ namespace PianoCompanion
 			events.AddEvent (new TempoEvent (500000, 0), 0);
 			events.AddEvent (new TimeSignatureEvent (0, 4, 2, 24, 8), 0);
 			long time = 0;
-			foreach (var n in this._noteRecorder.OrderedNotes)
-				events.AddEvent (new NoteEvent (time = n.Time, 1, (MidiCommandCode)n.Code, n.Note, n.Velocity ?? 0), 0);
+			foreach (var recorded in this._noteRecorder.OrderedNotes)
+				events.AddEvent (new NoteEvent (time = recorded.Time, 1, (MidiCommandCode)recorded.Code, recorded.Note, recorded.Velocity ?? 0), 0);
 			events.AddEvent (new MetaEvent (MetaEventType.EndTrack, 0, time), 0);
 			var path = Path.Combine (Environment.GetFolderPath (Environment.SpecialFolder.MyDocuments), "Recording.mid");
 			MidiService.ExportMidi (path, events);
@@ -204,7 +204,7 @@ namespace PianoCompanion
 		public void NoteOn (int note, int velocity)
 		{
 			int code = (velocity == 0) ? (0x80) : (0x90);
-			this.go(code, note, velocity);
+			this.SendNote(code, note, velocity);
 		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
@@ -212,7 +212,7 @@ namespace PianoCompanion
 		{
 			int code = 0x80;
 			int velocity = 0;
-			this.go(code, note, velocity);
+			this.SendNote(code, note, velocity);
 		}
 
 
@@ -234,7 +234,7 @@ namespace PianoCompanion
 		// Observer
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
-		private void go (int code, int note, int velocity)
+		private void SendNote (int code, int note, int velocity)
 		{
 			if (velocity == 0) {
 				code = 0x80;
@@ -246,7 +246,7 @@ namespace PianoCompanion
 				Helpers.GetProperCode (code, out channel, out realCode);
 
 				this._player?.SendMidiMessage ((byte)(realCode | channel), (byte)note, (byte)velocity);
-				this._noteRecorder.Note ((byte)realCode, (byte)note, (byte)velocity);
+				this._noteRecorder.Note (realCode, (byte)note, (byte)velocity);
 			});
 		}
 	}
