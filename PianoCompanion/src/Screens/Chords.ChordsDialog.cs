@@ -71,9 +71,9 @@ namespace PianoCompanion.Screens
                 };
             }
 
-            protected sealed override void Dispose(bool c)
+            protected sealed override void Dispose(bool disposing)
             {
-                if (c)
+                if (disposing)
                 {
                     ChordItem = null;
                     if (m_entryElement != null)
@@ -118,27 +118,27 @@ namespace PianoCompanion.Screens
                         m_customChords = null;
                     }
                 }
-                base.Dispose(c);
+                base.Dispose(disposing);
             }
 
             public sealed partial class ChordItemElement : Element
             {
-                public static void RegisterClassForCellReuse(UITableView c)
+                public static void RegisterClassForCellReuse(UITableView tableView)
                 {
-                    c.RegisterClassForCellReuse(typeof(TrakItemCell), new NSString(nameof(TrakItemCell)));
+                    tableView.RegisterClassForCellReuse(typeof(TrakItemCell), new NSString(nameof(TrakItemCell)));
                 }
 
-                public void AccessoryTapped(NSIndexPath c)
+                public void AccessoryTapped(NSIndexPath indexPath)
                 {
-                    if (c.Row == ChordItem.Chords.Length - 1)
+                    if (indexPath.Row == ChordItem.Chords.Length - 1)
                     {
                         m_item.OnAccessoryButton(null);
                         return;
                     }
 
-                    var chord = ChordItem.Chords[c.Row];
+                    var chord = ChordItem.Chords[indexPath.Row];
 
-                    chord.LookupRootNote = Plain.RootNote;
+                    chord.LookupRootNote = ChordItem.RootNote;
                     ChordItem.OnAccessoryButton(chord);
                 }
 
@@ -156,13 +156,13 @@ namespace PianoCompanion.Screens
                     tableView.MarkDeselectable();
 
                     var chord = ChordItem.Chords[indexPath.Row];
-                    chord.LookupRootNote = Plain.RootNote;
+                    chord.LookupRootNote = ChordItem.RootNote;
                     ChordItem.OnSelected(chord);
                 }
 
-                protected sealed override void Dispose(bool c)
+                protected sealed override void Dispose(bool disposing)
                 {
-                    if (c)
+                    if (disposing)
                     {
                         if (m_chordTitleLabel != null)
                         {
@@ -182,7 +182,7 @@ namespace PianoCompanion.Screens
                         IsCustom = null;
                         RootNote = null;
                     }
-                    base.Dispose(c);
+                    base.Dispose(disposing);
                 }
             }
         }
@@ -340,12 +340,12 @@ namespace PianoCompanion.Screens
             if (m_browserItem.SelectMode && NavigationController.ViewControllers.Length == 2)
             {
                 var controllers = NavigationController.ViewControllers;
-                var c = controllers[0] as UserLibrary;
-                if (c != null)
+                var userLibrary = controllers[0] as UserLibrary;
+                if (userLibrary != null)
                 {
                     SelectMode = false;
                     ChordItem.LookupRootNote = Track.Instance.Scale.RootNote;
-                    c.OnSelected(Library);
+                    userLibrary.OnSelected(Library);
                 }
             }
             else if (m_browserItem.SelectMode)
@@ -359,11 +359,11 @@ namespace PianoCompanion.Screens
 
         private void AddToLibraryHandler(object sender, EventArgs e)
         {
-            var ve = new UserLibrary(true);
+            var userLibrary = new UserLibrary(true);
 
-            ve.Selected += j =>
+            userLibrary.Selected += library =>
             {
-                Library = j;
+                Library = library;
                 UpdateChords(true);
                 LibraryItem = ChordsContainer?.LibraryItem ?? LibraryItem;
 
@@ -384,7 +384,7 @@ namespace PianoCompanion.Screens
                 var controllers = NavigationController.ViewControllers;
                 NavigationController.PopViewController(false);
                 NavigationController.PushViewController(controllers[1], false);
-                NavigationController.PushViewController(ve, false);
+                NavigationController.PushViewController(userLibrary, false);
                 return;
             }
 
@@ -392,11 +392,11 @@ namespace PianoCompanion.Screens
             {
                 NavigationController.PopViewController(false);
                 NavigationController.PopViewController(false);
-                NavigationController.PushViewController(ve, false);
+                NavigationController.PushViewController(userLibrary, false);
                 return;
             }
 
-            NavigationController.PushViewController(ve, true);
+            NavigationController.PushViewController(userLibrary, true);
         }
 
         public void ConfigActions()
@@ -416,11 +416,11 @@ namespace PianoCompanion.Screens
 
         private void EditChordTitleHandler(object sender, EventArgs e)
         {
-            var ve = new EditChordTitle();
-            ve.ChordItem = ChordItem;
-            ve.Saved += OnChordSaved;
+            var editChordTitle = new EditChordTitle();
+            editChordTitle.ChordItem = ChordItem;
+            editChordTitle.Saved += OnChordSaved;
 
-            NavigationController.PushViewController(ve, true);
+            NavigationController.PushViewController(editChordTitle, true);
         }
 
         private void EditChordHandler(object sender, EventArgs e)
@@ -430,19 +430,19 @@ namespace PianoCompanion.Screens
 
         private void ShowEditChordDialog()
         {
-            var ve = new EditChord(Library);
-            ve.ChordItem = ChordItem;
-            ve.Saved += OnChordSaved;
-            ve.Deleted += OnChordRemoved;
+            var editChord = new EditChord(Library);
+            editChord.ChordItem = ChordItem;
+            editChord.Saved += OnChordSaved;
+            editChord.Deleted += OnChordRemoved;
 
-            NavigationController.PushViewController(ve, true);
+            NavigationController.PushViewController(editChord, true);
         }
 
-        private void OnChordSaved(Chord c)
+        private void OnChordSaved(Chord chord)
         {
             UpdateChords();
-            ChordItem = c;
-            ShowChordInfo(c, false);
+            ChordItem = chord;
+            ShowChordInfo(chord, false);
 
             ChordPlayer.IsChordLookup = true;
             var alertView = new Zendelix.Controls.InfoAlert();
@@ -459,10 +459,10 @@ namespace PianoCompanion.Screens
             {
                 var controllers = NavigationController.ViewControllers;
 
-                var c = controllers[0] as UserLibrary;
-                if (c != null)
+                var userLibrary = controllers[0] as UserLibrary;
+                if (userLibrary != null)
                 {
-                    c.Refresh();
+                    userLibrary.Refresh();
                 }
             }
         }
@@ -478,8 +478,8 @@ namespace PianoCompanion.Screens
             ConfigActions();
             if (TopContainer is Zendelix.Controls.IStaffViewer)
             {
-                var c = (Zendelix.Controls.IStaffViewer)TopContainer;
-                m_barButtonManager.Staff = c.ShowStaff;
+                var staffViewer = (Zendelix.Controls.IStaffViewer)TopContainer;
+                m_barButtonManager.Staff = staffViewer.ShowStaff;
             }
 
             PlayChordNotes.IsLookupChord = true;
@@ -533,9 +533,9 @@ namespace PianoCompanion.Screens
 
         private void PlayChord() => ChordItem.PlayChordOnce();
 
-        protected sealed override void Dispose(bool c)
+        protected sealed override void Dispose(bool disposing)
         {
-            if (c)
+            if (disposing)
             {
                 ChordItem = null;
                 ReleaseDesignerOutlets();
@@ -569,7 +569,7 @@ namespace PianoCompanion.Screens
                 }
                 m_onSelected = null;
             }
-            base.Dispose(c);
+            base.Dispose(disposing);
         }
 
         [Outlet]

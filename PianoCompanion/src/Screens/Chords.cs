@@ -245,9 +245,9 @@ namespace PianoCompanion.Screens
 					}
 					this.ShowChordInfo(this._chordsFilter.GetSelectedChord(), true);
 				},
-				                               delegate(Chord c)
+				                               delegate(Chord chord)
 				{
-					this.ShowChordInfo(c, false);
+					this.ShowChordInfo(chord, false);
 				},
 				                               this.View);
 			this._chordChooser.SetHasChord(this._chordsFilter.HasSelectedChord());

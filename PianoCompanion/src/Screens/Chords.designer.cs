@@ -220,10 +220,6 @@ namespace PianoCompanion.Screens
 				}
 
 				Item ChordItem { get; set; }
-
-				Item Plain {
-					get { return ChordItem; }
-				}
 			}
 		}
 	}
