@@ -202,10 +202,10 @@ namespace PianoCompanion.Screens
 
 
 			};
-			var scSize=Workspace.ScreenSize;
+			var screenSize=Workspace.ScreenSize;
 			// The container takes the left half of the screen, less 20 points of height. A 768 by
 			// 1024 screen gives a 384 by 1004 container.
-			_container.Frame = new CGRect(0, 0, scSize.Width / 2, scSize.Height-20);
+			_container.Frame = new CGRect(0, 0, screenSize.Width / 2, screenSize.Height-20);
 			
 
 			var fbButton = new UIButton();
@@ -282,9 +282,9 @@ namespace PianoCompanion.Screens
 			btnHelp.SetImage(UIImage.FromBundle("help"), UIControlState.Normal);
 			btnHelp.Frame = new CGRect(260, 25, 40, 40);
 			btnHelp.Hidden = true;
-			btnHelp.AddTarget((ob, args) =>
+			btnHelp.AddTarget((sender, args) =>
 			{
-				Help(ob, args);
+				Help(sender, args);
 			}, UIControlEvent.TouchUpInside);
 
 			_container.AddSubview(btnHelp);
@@ -396,7 +396,7 @@ namespace PianoCompanion.Screens
 			// The Share cell is built directly with MenuItemType.Share instead of through the
 			// description lookup in AddMenuItem, and is also kept in _shareCell. Its icon function
 			// calls Elements.GetImage each time it is invoked.
-			cells.Add(_shareCell = new MainMenuCell(MenuItemType.Share, "Share".Localized(), z => Elements.GetImage(Elements.icon_share3, 33), new UITouchEventArgs(MenuCellClickHandler)));
+			cells.Add(_shareCell = new MainMenuCell(MenuItemType.Share, "Share".Localized(), size => Elements.GetImage(Elements.icon_share3, 33), new UITouchEventArgs(MenuCellClickHandler)));
 
 			// Iterating over a copy lets cells be removed from the list inside the loop without
 			// breaking the enumeration.
@@ -552,12 +552,12 @@ namespace PianoCompanion.Screens
 		}
 
 		/// <summary>
-		/// The menu type comes from matching str against the enum descriptions. The icon function
+		/// The menu type comes from matching text against the enum descriptions. The icon function
 		/// ignores its size argument and always returns the image passed in.
 		/// </summary>
-		private void AddMenuItem(string str, UIImage img)
+		private void AddMenuItem(string text, UIImage image)
 		{
-			var item = new MainMenuCell(EnumHelper<MenuItemType>.ParseByDescription(str), str, z => img,
+			var item = new MainMenuCell(EnumHelper<MenuItemType>.ParseByDescription(text), text, size => image,
 																  new UITouchEventArgs(MenuCellClickHandler));
 			cells.Add(item);
 		}
@@ -588,7 +588,7 @@ namespace PianoCompanion.Screens
 				try
 				{
 					((LoadingOverlay)UIApplication.SharedApplication.Delegate
-						.GetWindow().Subviews.FirstOrDefault((vs) => vs.GetType() == typeof(LoadingOverlay))).Hide();
+						.GetWindow().Subviews.FirstOrDefault((view) => view.GetType() == typeof(LoadingOverlay))).Hide();
 
 				}
 				catch (Exception ex)
@@ -657,24 +657,24 @@ namespace PianoCompanion.Screens
 
 				context.SetFillColor(Workspace.TextColor.CGColor);
 
-				var topNumbersFont = UIFont.BoldSystemFontOfSize(Workspace.HeaderFontSize);
-				var typeFont = UIFont.BoldSystemFontOfSize(Workspace.HeaderFontSize);
+				var upperTextFont = UIFont.BoldSystemFontOfSize(Workspace.HeaderFontSize);
+				var textFont = UIFont.BoldSystemFontOfSize(Workspace.HeaderFontSize);
 
-				var iconFont = Helper.Elements.GetImage(icon, Workspace.IconSize);
+				var iconImage = Helper.Elements.GetImage(icon, Workspace.IconSize);
 				var iconRect = new CGRect(Frame.Width - Workspace.IconSize - 10, Frame.Height / 2 - Workspace.IconSize / 2, Workspace.IconSize, Workspace.IconSize);
 
-				if (iconFont != null)
-					context.DrawImage(iconRect, iconFont.CGImage);
+				if (iconImage != null)
+					context.DrawImage(iconRect, iconImage.CGImage);
 
-				var topNumbers = "";
+				var upperText = "";
 				if (!string.IsNullOrEmpty(_upperText))
-					topNumbers = _upperText;
+					upperText = _upperText;
 				context.SetFillColor(Workspace.TextColor.CGColor);
 
-				context.DrawString(topNumbers, new CGRect(rect.Left + 10, rect.Top + 4, rect.Width, 30), topNumbersFont);
+				context.DrawString(upperText, new CGRect(rect.Left + 10, rect.Top + 4, rect.Width, 30), upperTextFont);
 				// The main text box is 40 points tall and starts 20 points above the middle, which
 				// centres it vertically. The upper text sits 4 points from the top.
-				context.DrawString(_text, new CGRect(rect.Left + 10, rect.Height / 2 - 20, rect.Width, 40), typeFont);
+				context.DrawString(_text, new CGRect(rect.Left + 10, rect.Height / 2 - 20, rect.Width, 40), textFont);
 			}
 
 
@@ -717,7 +717,7 @@ namespace PianoCompanion.Screens
 			/// of height for the upper text line.
 			/// </summary>
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			public MainMenuCell(MenuItemType t, string type, Func<nfloat, UIImage> ic, EventHandler clickHandler, string header = null)
+			public MainMenuCell(MenuItemType type, string text, Func<nfloat, UIImage> getIcon, EventHandler clickHandler, string header = null)
 				: base(new CGRect(0, 0, Workspace.MenuCellWidth, Workspace.MenuCellHeight))
 			{
 				UserInteractionEnabled = true;
@@ -729,9 +729,9 @@ namespace PianoCompanion.Screens
 					Frame = new CGRect(Frame.X, Frame.Y, Frame.Width, Frame.Height + 20);
 				}
 
-				icon = ic;
-				_type = t;
-				_text = type;
+				icon = getIcon;
+				_type = type;
+				_text = text;
 
 
 				Click += clickHandler;
