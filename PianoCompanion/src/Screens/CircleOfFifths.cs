@@ -31,7 +31,7 @@ namespace PianoCompanion.Screens
 		{
 			preferDoubleSharpAndFlat = new UISwitch();
 			(preferDoubleSharpAndFlat).ValueChanged += PreferAccidentalHandler;
-			var opt = new UIActionSheet(
+			var optionsSheet = new UIActionSheet(
 				                    "Options",
 				                    null,
 				                    LocalizationService.GetMessage("Cancel"),
@@ -40,7 +40,7 @@ namespace PianoCompanion.Screens
 				                    LocalizationService.GetMessage("Circle_II_Prefer")
 				                   );
 
-			opt.Clicked += PreferAccidentalHandler;
+			optionsSheet.Clicked += PreferAccidentalHandler;
 			UIBarButtonItem uIBarButtonItem = null;
 			uIBarButtonItem = new UIBarButtonItem("Help".LocalizedString(), UIBarButtonItemStyle.Plain, delegate(object sender, EventArgs e)
 			{
@@ -49,7 +49,7 @@ namespace PianoCompanion.Screens
 			UIBarButtonItem uIBarButtonItem1 = uIBarButtonItem;
 			uIBarButtonItem = new UIBarButtonItem(UIBarButtonSystemItem.Action, delegate(object sender, EventArgs e)
 			{
-				opt.ShowFrom(NavigationItem.RightBarButtonItem, true);
+				optionsSheet.ShowFrom(NavigationItem.RightBarButtonItem, true);
 			});
 			UIBarButtonItem uIBarButtonItem2 = uIBarButtonItem;
 			NavigationItem.RightBarButtonItems = new UIBarButtonItem[]
@@ -106,9 +106,9 @@ namespace PianoCompanion.Screens
 				ShowScale((e.IsMajor ? _scaleService.Major : _scaleService.NaturalMinor).At(e.Root));
 		}
 
-		private void ShowScale(Scale c)
+		private void ShowScale(Scale scale)
 		{
-			_container.AutoSelectedScale = c;
+			_container.AutoSelectedScale = scale;
 		}
 
 		public override void ViewWillAppear(bool isAnimated)

@@ -27,9 +27,9 @@ namespace PianoCompanion.Screens
 				}
 			}
 			
-			public ReverseScalesDialog(ReverseScales c): base(UITableViewStyle.Plain, null, false)
+			public ReverseScalesDialog(ReverseScales owner): base(UITableViewStyle.Plain, null, false)
 			{
-				_owner = c;
+				_owner = owner;
 
 			}
 			

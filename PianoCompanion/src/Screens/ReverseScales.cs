@@ -81,10 +81,10 @@ namespace PianoCompanion.Screens
 	        VCPiano.ToggleNote(key);
 	    }
 
-        public void ShowChordScales(Chord c)
+        public void ShowChordScales(Chord chord)
         {
             if (_refreshScalesThrottle != null)
-                _refreshScalesThrottle.Parameter = c;
+                _refreshScalesThrottle.Parameter = chord;
         }
 
         public override void UnbindEvents()
@@ -105,8 +105,8 @@ namespace PianoCompanion.Screens
             View.SetCommonBackgroundColor();
 			this.viewPiano.Frame = new CGRect(this.View.Bounds.Width / 2 - this.viewPiano.Bounds.Width / 2, this.View.Bounds.Bottom - this.viewPiano.Bounds.Height, this.viewPiano.Bounds.Width, this.viewPiano.Bounds.Height);
 
-		  	nfloat num = GetTopContentPadding();
-            this._container.View.Frame = new CGRect(0f, num, this.View.Bounds.Width, this.View.Bounds.Height - num);
+		  	nfloat topPadding = GetTopContentPadding();
+            this._container.View.Frame = new CGRect(0f, topPadding, this.View.Bounds.Width, this.View.Bounds.Height - topPadding);
 		}
 
 		public override void ViewDidLayoutSubviews()

@@ -30,7 +30,7 @@ namespace PianoCompanion.Screens
 			container.AddSubview(holder);
 			container.AddSubview(btnSortAlpha);
 			View.AddSubview(container);
-			_refreshScalesThrottle = new Throttle<Chord>(c => { _chord = c; RefreshScales(); });
+			_refreshScalesThrottle = new Throttle<Chord>(chord => { _chord = chord; RefreshScales(); });
 			DataSource.FavouriteScalesChanged += HandleFavouriteScalesChanged;
 		}
 

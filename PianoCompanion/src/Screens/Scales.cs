@@ -205,7 +205,7 @@ namespace PianoCompanion.Screens
 
 		private void UpdateLayout()
 		{
-            SetCommonBackground(tbl0);
+            SetCommonBackground(_scalesTable);
 
 			nfloat topPadding = GetTopContentPadding();
 
@@ -220,7 +220,7 @@ namespace PianoCompanion.Screens
 			MainServices.mainServices.Settings.LastRootSemitoneForScales = this._rootSelector.Container.Container.Root;
 			// The favourites first, then the scales of the root under the help rows' "All scales:".
 			this._sections.Sections.Clear();
-			this._sections.Sections.Add(ScaleRows("Favourites", DataSource.Scales.Where(o => DataSource.ScaleService.FavouriteScales.Any(f => f.Id == o.Id))));
+			this._sections.Sections.Add(ScaleRows("Favourites", DataSource.Scales.Where(scale => DataSource.ScaleService.FavouriteScales.Any(f => f.Id == scale.Id))));
 			this._sections.Sections.Add(this._helpRows);
 			this._sections.Sections.Add(ScaleRows("All scales:", DataSource.Scales));
 			this._scalesTable.ReloadData();
@@ -259,7 +259,7 @@ namespace PianoCompanion.Screens
 
 		public sealed class PickerViewModelEx : PickerViewModel
 		{
-			private Scales _chords;
+			private Scales _scales;
 			public override void Selected(UIPickerView picker, nint row, nint component)
 			{
 			}

@@ -10,11 +10,6 @@ namespace PianoCompanion.Screens
 		UIButton btnRootSelector;
 		UILabel lblClear;
 
-		UITableView tbl0
-		{
-			get { return _scalesTable; }
-		}
-
 		public override void LoadView()
 		{
 			View = new UIView(UIScreen.MainScreen.Bounds);

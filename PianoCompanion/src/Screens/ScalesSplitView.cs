@@ -59,13 +59,13 @@ namespace PianoCompanion.Screens
         public bool SelectMode { set { if (this._scales != null) this._scales.SelectMode = value; } }
         public Scale SelectedScale { get { return this._scales != null ? this._scales.SelectedScale : null; } }
         public event EventHandler<ScaleChangedEventAgrs> ScaleChanged;
-        public void OnChordChanged (EventArgs e)
+        public void OnScaleChanged (EventArgs e)
         {
-            var fn = this.ScaleChanged;
-            var s = this.SelectedScale;
-            if (fn != null && s != null)
+            var handler = this.ScaleChanged;
+            var scale = this.SelectedScale;
+            if (handler != null && scale != null)
             {
-                fn(this._scales, new ScaleChangedEventAgrs(s));
+                handler(this._scales, new ScaleChangedEventAgrs(scale));
             }
         }
 
