@@ -16,7 +16,7 @@ namespace PianoCompanion.Screens
 
         public UserLibrariesChordsDetails DetailsViewController { set { _details = value; RightViewController = value; } }
         public Library Library { set { _library = value; } }
-	    public UserLibraryChords Chords { set { var conv = Converter.ToJsonObject(value.LibraryItem.Items, typeof(object)); _details.SetData(conv as object[]); LeftViewController = value; } }
+	    public UserLibraryChords Chords { set { var items = Converter.ToJsonObject(value.LibraryItem.Items, typeof(object)); _details.SetData(items as object[]); LeftViewController = value; } }
 		#endregion Public Properties
         public UserLibrariesChordsSplitView(Library library)
 		{

@@ -177,21 +177,21 @@ namespace PianoCompanion.Screens
         sealed class ItemsSource : Source
         {
             public ItemsSource(UserLibraryChords container) : base(container) { }
-            UserLibraryChords Items => (UserLibraryChords)Container;
+            UserLibraryChords Owner => (UserLibraryChords)Container;
 
             public override void CommitEditingStyle(UITableView tableView, UITableViewCellEditingStyle style, NSIndexPath indexPath)
             {
-                Items.LibraryItem.RemoveAt((int)indexPath.Row);
-                Items.Refresh();
+                Owner.LibraryItem.RemoveAt((int)indexPath.Row);
+                Owner.Refresh();
             }
 
             public override void MoveRow(UITableView tableView, NSIndexPath from, NSIndexPath to)
             {
                 for (var i = (int)from.Row; i < to.Row; i++)
-                    Items.LibraryItem.MoveDown(i);
+                    Owner.LibraryItem.MoveDown(i);
                 for (var i = (int)from.Row; i > to.Row; i--)
-                    Items.LibraryItem.MoveUp(i);
-                Items.Refresh();
+                    Owner.LibraryItem.MoveUp(i);
+                Owner.Refresh();
             }
         }
     }

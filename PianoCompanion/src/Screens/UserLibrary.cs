@@ -26,11 +26,11 @@ namespace PianoCompanion.Screens
             }
         }
 
-        public void OnSelected(Library l) => Selected?.Invoke(l);
+        public void OnSelected(Library library) => Selected?.Invoke(library);
 
         public event LibrarySelectedHandler Selected;
 
-        private Section s_libraryItem;
+        private Section m_librarySection;
 
         public void Refresh()
         {
@@ -42,25 +42,25 @@ namespace PianoCompanion.Screens
             }
 
 
-            if (s_libraryItem == null || 0 >= s_libraryItem.Count)
+            if (m_librarySection == null || 0 >= m_librarySection.Count)
             {
-                s_libraryItem = new Section()
+                m_librarySection = new Section()
                 {
-                    libraries.Where(f => f.IsCustom && !f.IsFavorites && !f.IsRecords).Select(c => new UserLibraryItemElement(c)).ToArray()
+                    libraries.Where(library => library.IsCustom && !library.IsFavorites && !library.IsRecords).Select(library => new UserLibraryItemElement(library)).ToArray()
                 };
             }
             else
             {
-                s_libraryItem.Clear();
-                s_libraryItem = new Section()
+                m_librarySection.Clear();
+                m_librarySection = new Section()
                 {
-                    libraries.Where(f => f.IsCustom && !f.IsFavorites && !f.IsRecords).Select(c => new UserLibraryItemElement(c)).ToArray()
+                    libraries.Where(library => library.IsCustom && !library.IsFavorites && !library.IsRecords).Select(library => new UserLibraryItemElement(library)).ToArray()
                 };
             }
 
             Root = new RootElement("")
                     {
-                        s_libraryItem
+                        m_librarySection
                     };
         }
 
@@ -88,14 +88,14 @@ namespace PianoCompanion.Screens
                 return;
             }
 
-            s_libraryItem = new Section()
+            m_librarySection = new Section()
             {
-                libraries.Where(f => f.IsCustom && !f.IsFavorites && !f.IsRecords).Select(c => new UserLibraryItemElement(c)).ToArray()
+                libraries.Where(library => library.IsCustom && !library.IsFavorites && !library.IsRecords).Select(library => new UserLibraryItemElement(library)).ToArray()
             };
 
             Root = new RootElement("")
             {
-                s_libraryItem
+                m_librarySection
             };
         }
 
@@ -117,8 +117,8 @@ namespace PianoCompanion.Screens
 
         private void AddNewRow()
         {
-            var alert = new EditUserLibraryDialog(Zendelix.Lexis.Library.UserTitle, AddCompleted);
-            NavigationController.PushViewController(alert, true);
+            var dialog = new EditUserLibraryDialog(Zendelix.Lexis.Library.UserTitle, AddCompleted);
+            NavigationController.PushViewController(dialog, true);
         }
 
         private void ConfigDone(DialogViewController viewController)
@@ -156,22 +156,22 @@ namespace PianoCompanion.Screens
             {
                 return;
             }
-            var alert = new ExportChordsDialog(library, AddCompleted);
-            alert.ShowDialog(s_libraryItem.Count > Library.Visible.Count ? s_libraryItem.Count - Library.Visible.Count : s_libraryItem.Count);
+            var dialog = new ExportChordsDialog(library, AddCompleted);
+            dialog.ShowDialog(m_librarySection.Count > Library.Visible.Count ? m_librarySection.Count - Library.Visible.Count : m_librarySection.Count);
         }
 
         public sealed partial class EditingSource : DialogViewController.Source
         {
             public sealed override void PerformAction(UITableView tableView, Selector action, NSIndexPath indexPath, NSObject sender)
             {
-                var s = Controller.Root[indexPath.Section][indexPath.Row];
+                var element = Controller.Root[indexPath.Section][indexPath.Row];
 
                 switch (action.Name)
                 {
                     case "copy:":
                         {
-                            var z = Controller as UserLibrary;
-                            if (z == null)
+                            var userLibrary = Controller as UserLibrary;
+                            if (userLibrary == null)
                             {
                                 break;
                             }
@@ -180,12 +180,12 @@ namespace PianoCompanion.Screens
                             {
                                 break;
                             }
-                            s.OnTap(Controller, tableView, indexPath);
-                            z.ExportChords(cell.Library);
+                            element.OnTap(Controller, tableView, indexPath);
+                            userLibrary.ExportChords(cell.Library);
                             break;
                         }
                     case "edit:":
-                        s.OnTap(Controller, tableView, indexPath);
+                        element.OnTap(Controller, tableView, indexPath);
                         break;
                     case "delete:":
                         CommitEditingStyle(tableView, UITableViewCellEditingStyle.Delete, indexPath);
@@ -195,8 +195,8 @@ namespace PianoCompanion.Screens
 
             public sealed override void RowSelected(UITableView tableView, NSIndexPath indexPath)
             {
-                var s = Controller.Root[indexPath.Section][indexPath.Row];
-                s.Selected(Controller, tableView, indexPath);
+                var element = Controller.Root[indexPath.Section][indexPath.Row];
+                element.Selected(Controller, tableView, indexPath);
                 tableView.DeselectRow(indexPath, true);
             }
 
@@ -207,35 +207,35 @@ namespace PianoCompanion.Screens
                     return;
                 }
 
-                var s = Controller.Root[indexPath.Section][indexPath.Row];
+                var element = Controller.Root[indexPath.Section][indexPath.Row];
 
-                var t = s as UserLibraryItemElement;
-                if (t == null)
+                var libraryElement = element as UserLibraryItemElement;
+                if (libraryElement == null)
                 {
                     tableView.EndEditing(true);
                     return;
                 }
 
-                var library = t.Library;
+                var library = libraryElement.Library;
 
                 if (library == null)
                 {
                     return;
                 }
 
-                var f = Controller.Root[indexPath.Section] as Section;
-                if (f == null)
+                var section = Controller.Root[indexPath.Section] as Section;
+                if (section == null)
                 {
                     return;
                 }
-                var z = Controller as UserLibrary;
-                if (z == null)
+                var userLibrary = Controller as UserLibrary;
+                if (userLibrary == null)
                 {
                     return;
                 }
 
-                f.RemoveAt(indexPath.Row);
-                z.LoadViewIfNeeded();
+                section.RemoveAt(indexPath.Row);
+                userLibrary.LoadViewIfNeeded();
                 tableView.ReloadSections(new NSIndexSet((nuint)indexPath.Section), UITableViewRowAnimation.Fade);
                 tableView.EndEditing(true);
 
@@ -258,25 +258,25 @@ namespace PianoCompanion.Screens
         {
             public sealed partial class UITableViewCellEx : UITableViewCell
             {
-                public void Update(Library c, UITableView tableView)
+                public void Update(Library library, UITableView tableView)
                 {
-                    Library = c;
+                    Library = library;
                 }
 
                 [Export("Export:")]
-                public void Export(UIMenuController c)
+                public void Export(UIMenuController menuController)
                 {
                     if (Controller == null)
                     {
                         return;
                     }
 
-                    var z = Controller as UserLibrary;
-                    if (z == null)
+                    var userLibrary = Controller as UserLibrary;
+                    if (userLibrary == null)
                     {
                         return;
                     }
-                    z.ExportChords(Library);
+                    userLibrary.ExportChords(Library);
                 }
             }
 
