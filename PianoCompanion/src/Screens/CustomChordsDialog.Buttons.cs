@@ -20,14 +20,14 @@ namespace PianoCompanion.Screens
 		}
 
 		/// <summary>Shows the chord's name in the name row (empty for a new chord) and wires the buttons once.</summary>
-		private void RefreshBladeName()
+		private void RefreshNameEntry()
 		{
-			if (_bladeName == null)
+			if (_nameEntry == null)
 				return;
-			if (_chordIndex >= 0 && string.IsNullOrEmpty(_bladeName.Value))
-				_bladeName.Value = _chord.Name;
-			_bladeName.Changed -= NameChanged;
-			_bladeName.Changed += NameChanged;
+			if (_chordIndex >= 0 && string.IsNullOrEmpty(_nameEntry.Value))
+				_nameEntry.Value = _chord.Name;
+			_nameEntry.Changed -= NameChanged;
+			_nameEntry.Changed += NameChanged;
 			_addBtn.TouchUpInside -= AddTouched;
 			_addBtn.TouchUpInside += AddTouched;
 			_saveBtn.TouchUpInside -= SaveTouched;
@@ -49,7 +49,7 @@ namespace PianoCompanion.Screens
 		/// <summary>A chord needs a name and a root.</summary>
 		private bool IsChordValid()
 		{
-			return _bladeName != null && !string.IsNullOrWhiteSpace(_bladeName.Value) && _rootSelector.Root != null;
+			return _nameEntry != null && !string.IsNullOrWhiteSpace(_nameEntry.Value) && _rootSelector.Root != null;
 		}
 
 		private bool ActivateSaveBtn(IBadgable changed)
@@ -66,7 +66,7 @@ namespace PianoCompanion.Screens
 			}
 			// A copy takes the name: the chord the service holds keeps its old one, by which the service finds it.
 			_chord = _chord.Transformed(_chord.Root, default(ChordService.Alts));
-			_chord.setShortName(_bladeName.Value.Trim());
+			_chord.setShortName(_nameEntry.Value.Trim());
 			_chord.IsCustom = true;
 			if (adding)
 				Add(_chord);

@@ -21,7 +21,7 @@ namespace PianoCompanion.Screens
 				}
 				_rootSelector.Root = (Zendelix.Services.Semitone)_chord.Root;
 				_typeSelector.Root = _chord.TypeIndex;
-				RefreshBladeName();
+				RefreshNameEntry();
 				InitNavBarButtons();
 				_wasChanged = false;
 			} }
@@ -34,7 +34,7 @@ namespace PianoCompanion.Screens
 			_removeBtn.Hidden = _chordIndex == -1;
 			_addBtn.Hidden = _chordIndex >= 0;
 			_saveBtn.Hidden = _chordIndex == -1 || !_wasChanged;
-			NavigationItem.RightBarButtonItems.DoIfNotNull(c => c.ForEach(d => d.Enabled = IsChordValid()));
+			NavigationItem.RightBarButtonItems.DoIfNotNull(items => items.ForEach(item => item.Enabled = IsChordValid()));
 			NavigationItem.RightBarButtonItems = NavigationItem.RightBarButtonItems;
 		}
 
@@ -47,9 +47,9 @@ namespace PianoCompanion.Screens
 			OnChordSaved(chord);
 			OnChordChanged();
 			TryShowWarning(Textes.SuccessfullyAdded);
-			var str = new StringElement(String.Empty);
+			var element = new StringElement(String.Empty);
 			Task.Delay(50).ContinueWith((t) => this.BeginInvokeOnMainThread(() => {
-				_root[0].Elements.Insert(count - 1, str);
+				_root[0].Elements.Insert(count - 1, element);
 			}));
 		}
 		private void Update(Chord chord) {
@@ -84,7 +84,7 @@ namespace PianoCompanion.Screens
 			_typeSelector.Changed += ChordChanged;
 			_root = new RootElement(String.Empty) {
 				new Section("Chord Name") {
-					(_bladeName = new EntryElement(Textes.NotSpecified, String.Empty, "Name", false, true) {
+					(_nameEntry = new EntryElement(Textes.NotSpecified, String.Empty, "Name", false, true) {
 						ForceSetText = Textes.NotSpecified,
 					})
 				},
@@ -97,8 +97,8 @@ namespace PianoCompanion.Screens
 			};
 			Root = _root;
 			this.Style = UITableViewStyle.Grouped;
-			_bladeName.SetFocus(true);
-			RefreshBladeName();
+			_nameEntry.SetFocus(true);
+			RefreshNameEntry();
 			View.AddSubviews(_addBtn, _saveBtn, _removeBtn);
 			ChordChanged (this, new EventArgs ());
 		}
@@ -129,13 +129,13 @@ namespace PianoCompanion.Screens
 
 		protected override void Dispose(bool disposing) {
 			CancelWarning();
-			RefreshBladeName();
+			RefreshNameEntry();
 			base.Dispose(disposing);
 		}
 
 		private RootSelectorElement _rootSelector;
 		private ChordTypeSelectorElement _typeSelector;
-		private EntryElement _bladeName;
+		private EntryElement _nameEntry;
 		private Chord _chord;
 		private int _chordIndex;
 		private RootElement _root;

@@ -31,14 +31,14 @@ namespace PianoCompanion.Screens
 		}
 
 		/// <summary>Shows the scale's name in the name row (empty for a new scale) and follows its edits.</summary>
-		private void RefreshBladeName()
+		private void RefreshNameEntry()
 		{
-			if (_bladeName == null)
+			if (_nameEntry == null)
 				return;
-			if (_scaleIndex >= 0 && string.IsNullOrEmpty(_bladeName.Value))
-				_bladeName.Value = _scale.Name;
-			_bladeName.Changed -= NameChanged;
-			_bladeName.Changed += NameChanged;
+			if (_scaleIndex >= 0 && string.IsNullOrEmpty(_nameEntry.Value))
+				_nameEntry.Value = _scale.Name;
+			_nameEntry.Changed -= NameChanged;
+			_nameEntry.Changed += NameChanged;
 			_addBtn.TouchUpInside -= AddTouched;
 			_addBtn.TouchUpInside += AddTouched;
 			_saveBtn.TouchUpInside -= SaveTouched;
@@ -56,7 +56,7 @@ namespace PianoCompanion.Screens
 		/// <summary>A scale needs a name.</summary>
 		private bool IsScaleValid()
 		{
-			return _bladeName != null && !string.IsNullOrWhiteSpace(_bladeName.Value);
+			return _nameEntry != null && !string.IsNullOrWhiteSpace(_nameEntry.Value);
 		}
 
 		private bool ActivateSaveBtn(IBadgable changed)
@@ -71,7 +71,7 @@ namespace PianoCompanion.Screens
 				TryShowWarning("A scale needs a name");
 				return;
 			}
-			_scale.setName(_bladeName.Value.Trim());
+			_scale.setName(_nameEntry.Value.Trim());
 			_scale.IsCustom = true;
 			if (adding)
 				Add(_scale);

@@ -20,7 +20,7 @@ namespace PianoCompanion.Screens
 					_wasChanged = false;
 					return;
 				}
-				if (_rootSelector == null || _typeSelector == null || _octaveSelector == default(Section) || _sectionName == default(Section) || _bladeName == default(EntryElement))
+				if (_rootSelector == null || _typeSelector == null || _octaveSelector == default(Section) || _sectionName == default(Section) || _nameEntry == default(EntryElement))
 					return;
 				_rootSelector.Root = _scale.Root;
 				_typeSelector.Root = _scale.Type;
@@ -30,16 +30,16 @@ namespace PianoCompanion.Screens
 					                 select (Element)new RadioElement("{0}".F(oct), Textes.OctaveNumber) { Value = oct });
 				curOctave.AddAll(_toNone);
 				curOctave.SelectSections = true;
-				var allSects = _root.Where(c => c != _sectionName).ToArray().Select(c => {
-					var lsect = new Section(c.Caption);
-					lsect.AllowEmptySectionsAfterDeletion = c.AllowEmptySectionsAfterDeletion;
-					lsect.AddAll(c.Elements);
+				var allSects = _root.Where(section => section != _sectionName).ToArray().Select(section => {
+					var lsect = new Section(section.Caption);
+					lsect.AllowEmptySectionsAfterDeletion = section.AllowEmptySectionsAfterDeletion;
+					lsect.AddAll(section.Elements);
 					return lsect;
 				}).ToArray();
 				_root.Clear();
 				_root.Add(allSects);
 				if (_scale.SectionName != null) {
-					if (!allSects.Any(c => c.Caption == _scale.SectionName)) {
+					if (!allSects.Any(section => section.Caption == _scale.SectionName)) {
 						var cSect = new Section(_scale.SectionName);
 						_root.Add(cSect);
 						_root.Add(curOctave);
@@ -50,7 +50,7 @@ namespace PianoCompanion.Screens
 					_root.Insert(0, curOctave);
 				}
 				_root[0].Insert(1, _sectionName);
-				RefreshBladeName();
+				RefreshNameEntry();
 				InitNavBarButtons();
 				_wasChanged = false;
 			} }
@@ -63,7 +63,7 @@ namespace PianoCompanion.Screens
 			_removeBtn.Hidden = _scaleIndex == -1;
 			_addBtn.Hidden = _scaleIndex >= 0;
 			_saveBtn.Hidden = _scaleIndex == -1 || !_wasChanged;
-			NavigationItem.RightBarButtonItems.DoIfNotNull(c => c.ForEach(d => d.Enabled = IsScaleValid()));
+			NavigationItem.RightBarButtonItems.DoIfNotNull(items => items.ForEach(item => item.Enabled = IsScaleValid()));
 			NavigationItem.RightBarButtonItems = NavigationItem.RightBarButtonItems;
 		}
 
@@ -76,9 +76,9 @@ namespace PianoCompanion.Screens
 			OnScaleSaved(scale);
 			OnScaleChanged();
 			TryShowWarning(Textes.SuccessfullyAdded);
-			var str = new StringElement(String.Empty);
+			var element = new StringElement(String.Empty);
 			Task.Delay(50).ContinueWith((t) => this.BeginInvokeOnMainThread(() => {
-				_root[0].Elements.Insert(count - 1, str);
+				_root[0].Elements.Insert(count - 1, element);
 			}));
 		}
 		private void Update(Scale scale) {
@@ -122,13 +122,13 @@ namespace PianoCompanion.Screens
 			}
 
 			_sectionName = new Section(Textes.Category);
-			_bladeName = new EntryElement(Textes.NotSpecified, String.Empty, "Name", false, true)
+			_nameEntry = new EntryElement(Textes.NotSpecified, String.Empty, "Name", false, true)
 			{
 				ForceSetText = Textes.NotSpecified,
 			};
 			_root = new RootElement(String.Empty) {
 				new Section(Textes.Category) {
-					_bladeName
+					_nameEntry
 				},
 				new[] { _octaveSelector },
 				new Section(Textes.Tonality) {
@@ -139,18 +139,18 @@ namespace PianoCompanion.Screens
 				}
 			};
 			Root = _root;
-			_bladeName.SetFocus (true);
+			_nameEntry.SetFocus (true);
 			this.Style = UITableViewStyle.Grouped;
-			RefreshBladeName();
+			RefreshNameEntry();
 			View.AddSubviews(_addBtn, _saveBtn, _removeBtn);
 			ScaleChange (this, new EventArgs ());
 		}
 
 		private void ScaleChange(object sender, EventArgs e) {
 			if (ActivateSaveBtn(sender as IBadgable)) {
-				var _fingering = _scale.Fingerings == null ? null : _scale.Fingerings.FirstOrDefault();
-				_scale = new Scale (_rootSelector.Root, _typeSelector.Root, ((RadioElement)((Section)_root[1]).Elements [_octaveSelector.Elements.IndexOf(_octaveSelector.Elements.OfType<RadioElement>().FirstOrDefault(c => c.Selected) ?? _toNone)]).Value);
-				_scale.Fingerings = _fingering == null ? null :  new [] { _fingering };
+				var fingering = _scale.Fingerings == null ? null : _scale.Fingerings.FirstOrDefault();
+				_scale = new Scale (_rootSelector.Root, _typeSelector.Root, ((RadioElement)((Section)_root[1]).Elements [_octaveSelector.Elements.IndexOf(_octaveSelector.Elements.OfType<RadioElement>().FirstOrDefault(octave => octave.Selected) ?? _toNone)]).Value);
+				_scale.Fingerings = fingering == null ? null :  new [] { fingering };
 				_wasChanged = true;
 			}
 			OnScaleChanged();
@@ -170,7 +170,7 @@ namespace PianoCompanion.Screens
 
 		protected override void Dispose(bool disposing) {
 			CancelWarning();
-			RefreshBladeName();
+			RefreshNameEntry();
 			base.Dispose(disposing);
 		}
 
@@ -178,7 +178,7 @@ namespace PianoCompanion.Screens
 		private ScaleTypeSelectorElement _typeSelector;
 		private Section _octaveSelector;
 		private Section _sectionName;
-		private EntryElement _bladeName;
+		private EntryElement _nameEntry;
 		private Scale _scale;
 		private int _scaleIndex;
 		private RootElement _root;
