@@ -45,11 +45,11 @@ namespace PianoCompanion.Screens.ChordProgression
 			this.Root.Caption = "Choose Key";
 			foreach (var section in Root)
 			{
-				foreach (var rse in section)
+				foreach (var element in section)
 				{
-					if (rse is RadioElementEx)
+					if (element is RadioElementEx)
 					{
-						var radio = (RadioElementEx)rse;
+						var radio = (RadioElementEx)element;
 
 						if (radio.Tag.GetType() == typeof(int))
 						{

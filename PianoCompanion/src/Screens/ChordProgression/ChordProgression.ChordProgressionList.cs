@@ -17,7 +17,7 @@ namespace PianoCompanion.Screens.ChordProgression
 		{
 			void SetCellSize()
 			{
-				var t = this.NaturalInterfaceOrientation;
+				var orientation = this.NaturalInterfaceOrientation;
 				if (this.InterfaceOrientation.IsLandscape()) {
 					this.NaturalInterfaceOrientation = UIInterfaceOrientation.LandscapeRight;
 				} else {
@@ -29,7 +29,7 @@ namespace PianoCompanion.Screens.ChordProgression
 					(PianoCompanion.MainController.Instance.ApplicationRootElement.CollectionHeight + 1) / 2 - 1
 				);
 
-				this.NaturalInterfaceOrientation = t;
+				this.NaturalInterfaceOrientation = orientation;
 			}
 
 

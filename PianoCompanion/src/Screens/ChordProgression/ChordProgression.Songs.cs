@@ -19,7 +19,7 @@ namespace PianoCompanion.Screens.ChordProgression
 
 		void ShowSongs(bool saveMode)
 		{
-			Show(new LoadProgressionDialog(saveMode), d => d.SongSelected += song => {
+			Show(new LoadProgressionDialog(saveMode), dialog => dialog.SongSelected += song => {
 				_playPanel.StopPlayer();
 				TrackManager.Track = SongService.Copy(song.Tracks[0]);
 				_playPanel.Update(TrackManager.Track);

@@ -42,7 +42,7 @@ namespace PianoCompanion.Screens.ChordProgression
 				return;
 			MainController.Instance.ChordProgression = this;
 			View.AddSubview(_info = new UILabel());
-			AddTool("Patterns", () => Show(new PatternsDialog(this), d => d.PatternSelected += track => Done()));
+			AddTool("Patterns", () => Show(new PatternsDialog(this), dialog => dialog.PatternSelected += track => Done()));
 			AddTool("Key", () => Show(new ChooseKeyDialog(Done) { Track = TrackManager.Track }));
 			AddTool("Tempo", () => Show(new TempoDialog(this)));
 			AddTool("Copy", () => Show(new CopyDialog(Done) { Track = TrackManager.Track }));

@@ -29,7 +29,7 @@ namespace PianoCompanion.Screens.ChordProgression
 
 		private readonly Action _okAction;
 		private readonly UISegmentedControl copyModeSegment = new UISegmentedControl("From first", "From last") { SelectedSegment = 0 };
-		private readonly NumericElement numericElement = new NumericElement { Caption = "Times", Minimum = 1, Maximum = 16, Value = 1 };
+		private readonly NumericElement timesElement = new NumericElement { Caption = "Times", Minimum = 1, Maximum = 16, Value = 1 };
 		private readonly NumericElement ChooseMembers = new NumericElement { Caption = "Chords", Minimum = 1, Value = 1 };
 		private readonly ViewElement percentage = new ViewElement("Percentage");
 
@@ -54,7 +54,7 @@ namespace PianoCompanion.Screens.ChordProgression
 			base.ViewDidLoad();
 			Refresh();
 			copyModeSegment.ValueChanged += OnCopyModeChange;
-			numericElement.ValueChanged += OnTimesValueChanged;
+			timesElement.ValueChanged += OnTimesValueChanged;
 			ChooseMembers.ValueChanged += OnStartFromValueChanged;
 		}
 
@@ -65,7 +65,7 @@ namespace PianoCompanion.Screens.ChordProgression
 			StartFrom = ChooseMembers.Value;
 			Root = new RootElement("Copy")
 			{
-				new Section { new ViewElement("Copy", copyModeSegment), ChooseMembers, numericElement },
+				new Section { new ViewElement("Copy", copyModeSegment), ChooseMembers, timesElement },
 				new Section { new StringElement("Copy chords", Copy) },
 				new Section { percentage }
 			};
@@ -75,7 +75,7 @@ namespace PianoCompanion.Screens.ChordProgression
 		void Copy()
 		{
 			int start = copyModeSegment.SelectedSegment == 0 ? 0 : Track.Count - StartFrom;
-			for (int i = 0; i < numericElement.Value && Track.Count > 0; i++)
+			for (int i = 0; i < timesElement.Value && Track.Count > 0; i++)
 				Track.CopyRange(start, StartFrom, Track.Count);
 			_okAction?.Invoke();
 		}
@@ -83,7 +83,7 @@ namespace PianoCompanion.Screens.ChordProgression
 		{
 			var track = Track;
 			var mode = copyModeSegment.SelectedSegment == 0 ? CopyMode.CopyFromFirst : CopyMode.CopyFromLast;
-			var times = numericElement.Value;
+			var times = timesElement.Value;
 
 			if (!track.Position.OnChord && track.Count > 1)
 			{

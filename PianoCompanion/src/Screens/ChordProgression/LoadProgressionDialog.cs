@@ -67,27 +67,27 @@ namespace PianoCompanion.Screens.ChordProgression
 		public override Source CreateSizingSource(bool unevenRows) => new EditingSource(this);
 		void EnterEditMode()
 		{
-			var item = new UIBarButtonItem(UIBarButtonSystemItem.Add, (e, o) =>
+			var addButton = new UIBarButtonItem(UIBarButtonSystemItem.Add, (sender, e) =>
 			{
 				this.AddNewRow();
 			});
 			if (NavigationItem.LeftBarButtonItem == null || NavigationItem.LeftBarButtonItem.Action != EditButtonItem.Action)
 			{
 				this.NavigationItem.LeftItemsSupplementBackButton = false;
-				this.NavigationItem.SetLeftBarButtonItem(item, true);
+				this.NavigationItem.SetLeftBarButtonItem(addButton, true);
 			}
 			this.ConfigEdit(this);
 			this.TableView.SetEditing(true, true);
 		}
 
-		void ConfigEdit(DialogViewController obj)
+		void ConfigEdit(DialogViewController controller)
 		{
-			obj.NavigationItem.LeftItemsSupplementBackButton = false;
-			obj.NavigationItem.HidesBackButton = false;
-			obj.NavigationItem.LeftBarButtonItem = null;
-			EditButtonItem.Clicked += (sender, e) => this.ConfigDone(obj);
-			obj.NavigationItem.SetRightBarButtonItem(this.EditButtonItem, true);
-			obj.TableView.AllowsSelectionDuringEditing = true;
+			controller.NavigationItem.LeftItemsSupplementBackButton = false;
+			controller.NavigationItem.HidesBackButton = false;
+			controller.NavigationItem.LeftBarButtonItem = null;
+			EditButtonItem.Clicked += (sender, e) => this.ConfigDone(controller);
+			controller.NavigationItem.SetRightBarButtonItem(this.EditButtonItem, true);
+			controller.TableView.AllowsSelectionDuringEditing = true;
 		}
 
 		private void AddNewRow()
@@ -97,10 +97,10 @@ namespace PianoCompanion.Screens.ChordProgression
 			SongContainer.Default.GetSongList(TrackManager.Track.Instrument);
 			for (int i = 0; i < SongContainer.Default.Count; i++)
 			{
-				var item = SongContainer.Default.GetNameAt(i);
-				if (!this.Root[0].OfType<StyledMultilineElement>().Any(o => item == o.Tag.ToString()))
+				var name = SongContainer.Default.GetNameAt(i);
+				if (!this.Root[0].OfType<StyledMultilineElement>().Any(element => name == element.Tag.ToString()))
 				{
-					this.Root[0].Insert(1, new StyledMultilineElement(item) { Tag = item });
+					this.Root[0].Insert(1, new StyledMultilineElement(name) { Tag = name });
 
 				}
 			}
@@ -113,12 +113,12 @@ namespace PianoCompanion.Screens.ChordProgression
 			this.TableView.ScrollToRow(NSIndexPath.FromRowSection(rowToSelect, 0), UITableViewScrollPosition.Bottom, true);
 		}
 
-		void ConfigDone(DialogViewController obj)
+		void ConfigDone(DialogViewController controller)
 		{
 			this.TableView.SetEditing(false, true);
-			obj.NavigationItem.LeftBarButtonItem = null;
-			obj.NavigationItem.HidesBackButton = false;
-			obj.NavigationItem.LeftItemsSupplementBackButton = false;
+			controller.NavigationItem.LeftBarButtonItem = null;
+			controller.NavigationItem.HidesBackButton = false;
+			controller.NavigationItem.LeftItemsSupplementBackButton = false;
 		}
 
 		public void Refresh()
@@ -131,7 +131,7 @@ namespace PianoCompanion.Screens.ChordProgression
 			for (int i = 0; i < SongContainer.Default.Count; i++)
 			{
 				var name = SongContainer.Default.GetNameAt(i);
-				if (!this.Root[0].OfType<StyledMultilineElement>().Any(o => name == o.Tag.ToString()))
+				if (!this.Root[0].OfType<StyledMultilineElement>().Any(element => name == element.Tag.ToString()))
 				{
 					this.Root[0].Insert(1, new StyledMultilineElement(name) { Tag = name });
 

@@ -12,14 +12,14 @@ namespace PianoCompanion.Screens.ChordProgression
 		#region Nested Types
 		public sealed class TempoElement : NumericElement
 		{
-			private readonly UIButton button1 = new UIButton();
-			private readonly UILabel label1 = new UILabel();
+			private readonly UIButton tempoButton = new UIButton();
+			private readonly UILabel tempoLabel = new UILabel();
 
 			public TempoElement()
 			{
 				this.EditedValue += (sender, e) =>
 				{
-					button1.SetTitle("Tempo [" + e.Value.ToString() + "]", UIControlState.Normal);
+					tempoButton.SetTitle("Tempo [" + e.Value.ToString() + "]", UIControlState.Normal);
 				};
 			}
 
@@ -36,10 +36,10 @@ namespace PianoCompanion.Screens.ChordProgression
 
 			public override void LayoutSubviews(UIView view)
 			{
-				var rect = button1.Frame;
-				var size = view.Frame;
-				button1.Frame = new CGRect(rect.Location, new CGSize(10, 40));
-				label1.Frame = new CGRect(new CGPoint(10, 0), new CGSize(size.Width - 20, size.Height));
+				var buttonFrame = tempoButton.Frame;
+				var frame = view.Frame;
+				tempoButton.Frame = new CGRect(buttonFrame.Location, new CGSize(10, 40));
+				tempoLabel.Frame = new CGRect(new CGPoint(10, 0), new CGSize(frame.Width - 20, frame.Height));
 			}
 			protected override void Dispose(bool disposing)
 			{

@@ -117,7 +117,7 @@ namespace PianoCompanion.Screens.ChordProgression
         }
 
         /// <summary>Takes the item out of the track and closes its screen.</summary>
-        internal void FilterChord()
+        internal void RemoveChord()
         {
             int index = this.CurrentTrack.Items.IndexOf(this.TrackItem);
             if (index >= 0) this.CurrentTrack.removeItem(index);
@@ -125,30 +125,30 @@ namespace PianoCompanion.Screens.ChordProgression
             this.container.DetailsViewController = null;
         }
 
-        private void ChordTapped(UICollectionViewCell forCell, Chord forChord)
+        private void ChordTapped(UICollectionViewCell cell, Chord chord)
         {
             if (this._editMenuShown) return;
             this._editMenuShown = true;
-            this.TrackItem = this.CurrentTrack.Items.FirstOrDefault(i => i.Item?.Chord == forChord) ?? this.TrackItem;
+            this.TrackItem = this.CurrentTrack.Items.FirstOrDefault(i => i.Item?.Chord == chord) ?? this.TrackItem;
 
             List<UITableSource.Factory.Section> sections = new List<UITableSource.Factory.Section>();
 
-            var cell1 = UITableSource.Factory.CreateStringElement("Remove from Track", true, false);
-            cell1.selected = FilterChord;
-            cell1.iconFile = "assets/songs.png";
+            var removeCell = UITableSource.Factory.CreateStringElement("Remove from Track", true, false);
+            removeCell.selected = RemoveChord;
+            removeCell.iconFile = "assets/songs.png";
 
-            string[] code = forChord.Name.Split(' ');
+            string[] code = chord.Name.Split(' ');
 
             for (int i = 0; i < code.Length; i++)
                 code[i] = code[i].Split('/')[0];
             
-            var cell2 = UITableSource.Factory.CreateStringElement("View Suggestions", false, true);
+            var suggestionsCell = UITableSource.Factory.CreateStringElement("View Suggestions", false, true);
 
-            string type = System.Text.RegularExpressions.Regex.Replace(forChord.Name, @"[^A-Za-z#]", "");
+            string type = System.Text.RegularExpressions.Regex.Replace(chord.Name, @"[^A-Za-z#]", "");
             if (type == "") type = "Maj";
 
-            cell2.selected = delegate { this._chordSuggester.SuggestSpecificChord(type, false, forChord.Root); };
-            cell2.iconFile = "assets/picker.png";
+            suggestionsCell.selected = delegate { this._chordSuggester.SuggestSpecificChord(type, false, chord.Root); };
+            suggestionsCell.iconFile = "assets/picker.png";
             
             string[] suggs;
             
@@ -165,18 +165,18 @@ namespace PianoCompanion.Screens.ChordProgression
             }
             else
                 suggs = new string[] { "This chord is not in a song." };
-            var cell3 = UITableSource.Factory.CreateStringRepeaterElement(suggs, false, false);
-            cell3.selected = delegate
+            var songsCell = UITableSource.Factory.CreateStringRepeaterElement(suggs, false, false);
+            songsCell.selected = delegate
             {
                 this._editMenuShown = false;
                 this.container.DismissModalViewControllerAnimated(true);
             };
                 
-            sections.Add(UITableSource.Factory.CreateSection(new UITableSource.Factory.StringElement[] { cell1, cell2 }, null, null));
+            sections.Add(UITableSource.Factory.CreateSection(new UITableSource.Factory.StringElement[] { removeCell, suggestionsCell }, null, null));
             
-            if (tweets != null) sections.Add(UITableSource.Factory.CreateSection(new UITableSource.Factory.StringElement[] { cell3 }, null, null));
+            if (tweets != null) sections.Add(UITableSource.Factory.CreateSection(new UITableSource.Factory.StringElement[] { songsCell }, null, null));
             
-            UITableSource.Factory.LaunchModal(sections, "Edit Chord", forCell.Frame, this.container, delegate { this._editMenuShown = false; });
+            UITableSource.Factory.LaunchModal(sections, "Edit Chord", cell.Frame, this.container, delegate { this._editMenuShown = false; });
         }
 
         public override void ViewDidLayoutSubviews()

@@ -74,8 +74,8 @@ namespace PianoCompanion.Screens.ChordProgression
 			}
 			public void LayoutSubviews(UIView view)
 			{
-				var size = view.Frame;
-				segment.Frame = new CGRect(10, 10, size.Width - 20, size.Height - 20);
+				var frame = view.Frame;
+				segment.Frame = new CGRect(10, 10, frame.Width - 20, frame.Height - 20);
 			}
 
 			#region NativeClass
@@ -113,12 +113,10 @@ namespace PianoCompanion.Screens.ChordProgression
 		readonly TrackItemInfo trackItemInfo;
 		TrackItem trackItem;
 		UIView touchedShape;
-		Section section = new Section(), section1;
-		readonly NumericElement mrgFirst = new NumericElement { Caption = "Note length (1 eighth … 4 whole)", Minimum = 1, Maximum = 4 };
-		readonly NumericElement mrgNoteCount = new NumericElement { Caption = "Note count", Minimum = 1, Maximum = 8 };
-		NumericElement boxListRequiredTimes => mrgFirst;
-		NumericElement boxListChordStartTime => mrgNoteCount;
-		readonly UIButton removeButton = new UIButton(), ChooseMembers = new UIButton(), ChartMusic = new UIButton();
+		Section section = new Section(), measureSection;
+		readonly NumericElement noteLengthElement = new NumericElement { Caption = "Note length (1 eighth … 4 whole)", Minimum = 1, Maximum = 4 };
+		readonly NumericElement noteCountElement = new NumericElement { Caption = "Note count", Minimum = 1, Maximum = 8 };
+		readonly UIButton removeButton = new UIButton(), musicSheetButton = new UIButton(), ChartMusic = new UIButton();
 
 		UIPopoverController PopupController
 		{
@@ -180,18 +178,18 @@ namespace PianoCompanion.Screens.ChordProgression
 			}
 			else
 			{
-				Root[0].OfType<StaffElement>().First().With(stafflemenet =>
+				Root[0].OfType<StaffElement>().First().With(staffElement =>
 				{
-					stafflemenet.Scale = TrackItem.Scale;
-					stafflemenet.Chord = TrackItem.Item.Chord;
-					stafflemenet.Mode = StaffElementMode.Both;
+					staffElement.Scale = TrackItem.Scale;
+					staffElement.Chord = TrackItem.Item.Chord;
+					staffElement.Mode = StaffElementMode.Both;
 				});
 			}
-			mrgFirst.Value = (TrackItem.Measure.NoteCount == 0) ? 3 : (int)(1 + (float)Math.Log(8.00 / TrackItem.Measure.NoteCount, 2.0));
-			mrgNoteCount.Value = TrackItem.Repeats;
+			noteLengthElement.Value = (TrackItem.Measure.NoteCount == 0) ? 3 : (int)(1 + (float)Math.Log(8.00 / TrackItem.Measure.NoteCount, 2.0));
+			noteCountElement.Value = TrackItem.Repeats;
 
-			Root.Reload(this.mrgFirst, UITableViewRowAnimation.None);
-			Root.Reload(this.mrgNoteCount, UITableViewRowAnimation.None);
+			Root.Reload(this.noteLengthElement, UITableViewRowAnimation.None);
+			Root.Reload(this.noteCountElement, UITableViewRowAnimation.None);
 
 			this.TableView.ReloadRows(new [] { NSIndexPath.FromItemSection(1, 0), NSIndexPath.FromItemSection(2, 0) }, UITableViewRowAnimation.None);
 		}
@@ -218,12 +216,12 @@ namespace PianoCompanion.Screens.ChordProgression
 
 			section.Add(new SegmentedElement(section, TrackItem));
 
-			this.section1 = new Section(string.Empty)
+			this.measureSection = new Section(string.Empty)
 			{
-				mrgFirst,
-				mrgNoteCount
+				noteLengthElement,
+				noteCountElement
 			};
-			this.Root = new RootElement("Track Item") { this.section, this.section1, new Section()
+			this.Root = new RootElement("Track Item") { this.section, this.measureSection, new Section()
 			{
 				new StringElement("Scale: " + (TrackItem.Scale?.ToString() ?? "none"), () => this.NavigationController.PushViewController(new ChooseScaleDialog(trackItemInfo.CurrentTrack, () => trackItemInfo.ShowItem()), true)),
 				new StringElement("Common chords", () => this.PresentModalViewController(new UINavigationController(new CommonChordsChooser(trackItemInfo.CurrentTrack, TrackItem.Scale ?? trackItemInfo.CurrentTrack.Scale, c => OnSelectChord(this, new ChordChangedEventAgrs(c)), () => { })), true)),
@@ -231,14 +229,14 @@ namespace PianoCompanion.Screens.ChordProgression
 
 			this.removeButton.TouchUpInside += (sender, e) =>
 			{
-				this.trackItemInfo.FilterChord();
+				this.trackItemInfo.RemoveChord();
 			};
 			this.removeButton.SetTitle("Remove", UIControlState.Normal);
-			this.ChooseMembers.SetTitle("Music sheet", UIControlState.Normal);
+			this.musicSheetButton.SetTitle("Music sheet", UIControlState.Normal);
 			this.ChartMusic.SetTitle("Chart", UIControlState.Normal);
-			this.View.AddSubviews(this.removeButton, this.ChooseMembers, this.ChartMusic);
+			this.View.AddSubviews(this.removeButton, this.musicSheetButton, this.ChartMusic);
 
-			this.ChooseMembers.TouchUpInside += (sender, e) =>
+			this.musicSheetButton.TouchUpInside += (sender, e) =>
 			{
 				this.DismissModalViewController(true);
 				MusicSheetDialog musicSheetDialog = new MusicSheetDialog(this.trackItemInfo);
@@ -256,15 +254,15 @@ namespace PianoCompanion.Screens.ChordProgression
 				this.NavigationController.PresentModalViewController(navCtrl, true);
 			};
 
-			this.boxListRequiredTimes.ValueChanged += (sender, e) =>
+			this.noteLengthElement.ValueChanged += (sender, e) =>
 			{
-				TrackItem.Measure.NoteCount = 8 >> (mrgFirst.Value - 1);
+				TrackItem.Measure.NoteCount = 8 >> (noteLengthElement.Value - 1);
 				TrackItem.IsDirty = true;
 			};
 
-			this.boxListChordStartTime.ValueChanged += (sender, e) =>
+			this.noteCountElement.ValueChanged += (sender, e) =>
 			{
-				TrackItem.Repeats = mrgNoteCount.Value;
+				TrackItem.Repeats = noteCountElement.Value;
 				TrackItem.IsDirty = true;
 			};
 			UpdateItem();
