@@ -61,28 +61,28 @@ namespace PianoCompanion.Screens
 			EnableSearch = true;
 			HidesBottomBarWhenPushed = true;
 			Update(_scale, true);
-			thisSearchSource = Root[0].Elements.OfType<RootElement>().Select((arg) => { 
-				return new { Name = arg.Summary() };
+			thisSearchSource = Root[0].Elements.OfType<RootElement>().Select((element) => { 
+				return new { Name = element.Summary() };
 			}).ToList<object>();
 
 			RightButtonTitle = null;
-            UIButton _historyButton = new UIButton();
-            _historyButton.SetTitle(Textes.Top10, UIControlState.Normal);
-			var lparams =  _historyButton.Frame;
-			lparams.Size = new CGSize(24f, 24f);
-			_historyButton.Frame = lparams;
-			_historyButton.TouchUpInside += async (sender, e) => {
+            UIButton historyButton = new UIButton();
+            historyButton.SetTitle(Textes.Top10, UIControlState.Normal);
+			var frame =  historyButton.Frame;
+			frame.Size = new CGSize(24f, 24f);
+			historyButton.Frame = frame;
+			historyButton.TouchUpInside += async (sender, e) => {
 				var historySheet = new AlertDialogEx(Textes.Top10);
 				for (int i = 0; i < ScaleHistory.Count; ++i) 
 				{
-					var sc = ScaleHistory[i];
+					var scale = ScaleHistory[i];
 					var okAction = new EventHandler((arg1, e1) => {
 						BeginInvokeOnMainThread(() => {
-							Task.Delay(100).ContinueWith(t => BeginInvokeOnMainThread(() => Update(sc, false)));
+							Task.Delay(100).ContinueWith(t => BeginInvokeOnMainThread(() => Update(scale, false)));
 						});
 					});
 
-					var action = new AlertDialogAction() { Action = UIAlertAction.Create(sc.Name, UIAlertActionStyle.Default, (okAction2) => {
+					var action = new AlertDialogAction() { Action = UIAlertAction.Create(scale.Name, UIAlertActionStyle.Default, (alertAction) => {
 							okAction(null, new EventArgs());
 						})
 					};
@@ -92,7 +92,7 @@ namespace PianoCompanion.Screens
 					historySheet.AddAction(new AlertDialogAction() { Action = UIAlertAction.Create(Textes.Cancel, UIAlertActionStyle.Cancel, null) });
 				historySheet.Show();
 			};
-			NavigationItem.RightBarButtonItem = new NavBarButton(_historyButton);
+			NavigationItem.RightBarButtonItem = new NavBarButton(historyButton);
 		}
 
         public void Reload() 

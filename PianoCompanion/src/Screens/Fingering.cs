@@ -20,11 +20,11 @@ namespace PianoCompanion.Screens
 			set
 			{
 				_scale = value;
-				foreach (var el in ((PianoElementEx)_pianoElement).AllControls)
+				foreach (var control in ((PianoElementEx)_pianoElement).AllControls)
 				{
-					el.Changing -= Fingering_Changing;
-					el.UpdateScale(_scale);
-					el.Changing += Fingering_Changing;
+					control.Changing -= Fingering_Changing;
+					control.UpdateScale(_scale);
+					control.Changing += Fingering_Changing;
 				}
 				UpdateScale();
 			}
@@ -64,8 +64,8 @@ namespace PianoCompanion.Screens
 			base.ViewDidLoad();
 			PianoElementEx.RegisterClassForCellReuseEx (TableView);
 			_pianoElement = new PianoElementEx() { Scale = _scale, InvisibleNoteCount = 36, MaxNote = 108, MinNote = 21, Transposition = 0, Fingering = _fingering};
-			foreach (var el in ((PianoElementEx)_pianoElement).AllControls) {
-				el.Changing += Fingering_Changing;
+			foreach (var control in ((PianoElementEx)_pianoElement).AllControls) {
+				control.Changing += Fingering_Changing;
 			} 
 			Style = UITableViewStyle.Grouped;
 			var fingerChooser = new CellStringElement(Language.Current.Fingerings, (cell) => InvokeOnMainThread( async () =>
@@ -75,18 +75,18 @@ namespace PianoCompanion.Screens
 					} catch (Exception ex) {
 						ShowWarning("The fingerings could not be fetched: " + ex.Message, Warning.StringLength.Long);
 					}
-					var availableFings = _scale.Fingerings.Where(c => IsFingeringFiltered(c)).ToList();
-					var vc = new SingleChoiseDialog((obj) => { 
+					var availableFings = _scale.Fingerings.Where(fingering => IsFingeringFiltered(fingering)).ToList();
+					var dialog = new SingleChoiseDialog((index) => { 
 					}) { Title = Textes.ChooseFingering, CancelButtonEnabled = true };
 					
-					await vc.AttachDialog(new Section() { new PianoElementEx() { Scale = _scale, Fingering = _fingering } });
-					vc.Items = availableFings.Select((arg) => arg.Name).ToList();
-					vc.SelectedIndex = availableFings.IndexOf(_fingering);
-					vc.ItemChanged = (index) => {
+					await dialog.AttachDialog(new Section() { new PianoElementEx() { Scale = _scale, Fingering = _fingering } });
+					dialog.Items = availableFings.Select((fingering) => fingering.Name).ToList();
+					dialog.SelectedIndex = availableFings.IndexOf(_fingering);
+					dialog.ItemChanged = (index) => {
 						Song.EnsurePlayerStopped();
 						_fingering = availableFings[index];
 						((PianoElementEx)_pianoElement).Fingering = _fingering;
-						vc.Home(false);
+						dialog.Home(false);
 						ReloadData();
 					};
 				}));
@@ -109,8 +109,8 @@ namespace PianoCompanion.Screens
 				},
 				new Section("Your fingering") { (_fingersEntry = new EntryElement("Fingers", _fingering.RightHand, null)), new StringElement("Save fingering", SaveFingering) }
 			});
-			thisSearchSource = Root[0].Elements.OfType<RootElement>().Select((arg) => { 
-				return new { Name = arg.Summary() };
+			thisSearchSource = Root[0].Elements.OfType<RootElement>().Select((element) => { 
+				return new { Name = element.Summary() };
 			}).ToList<object>();
 
 			var btnInformation = new UIButton(new CGRect(0, 0, 22, 22));
@@ -160,8 +160,8 @@ namespace PianoCompanion.Screens
 
 		private void UpdateScale()
 		{
-			var _player = Song;
-			if (_player == null)
+			var player = Song;
+			if (player == null)
 				return;
 			Song.EnsurePlayerStopped();
 		}
@@ -230,7 +230,7 @@ namespace PianoCompanion.Screens
 	
 				}
 
-				public void Bind(Fingering owner, Zendelix.Dto.FingeringDto scale, int[] highLightedNotes, int[] notesToHighLight)
+				public void Bind(Fingering owner, Zendelix.Dto.FingeringDto fingering, int[] highLightedNotes, int[] notesToHighLight)
 				{
 
 				}

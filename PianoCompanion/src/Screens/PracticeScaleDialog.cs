@@ -25,8 +25,8 @@ namespace PianoCompanion.Screens {
 			base.ViewDidLoad();
 			EnableSearch = false;
 
-			var srch = new Action(delegate {
-				NavigationController.PushViewController(new ScaleDialogEx(Song.Scale, (c) => { Scale = c; }), true);
+			var chooseScale = new Action(delegate {
+				NavigationController.PushViewController(new ScaleDialogEx(Song.Scale, (scale) => { Scale = scale; }), true);
 			});
 			if (Root == null) {
 				Style = UITableViewStyle.Grouped;
@@ -49,14 +49,14 @@ namespace PianoCompanion.Screens {
 						new CheckboxElement("Legato") { Value = Song.Scale.Info.IsLegatoOn }
 					},
 					new Section("Others") {
-						new StringElement("Scale: " + Song.Scale.Name, srch) { Accessory = UITableViewCellAccessory.DisclosureIndicator }
+						new StringElement("Scale: " + Song.Scale.Name, chooseScale) { Accessory = UITableViewCellAccessory.DisclosureIndicator }
 					}
 				};
 
 				this.HidesBottomBarWhenPushed = false;
 				var save = new Action<int>[] { v => Song.Scale.Info.Tempo = v, v => Song.Scale.Info.OctaveInc = v, v => Song.Scale.Info.MeasureCount = v, v => Song.Scale.Info.WholeNoteMultiplyer = v,
 					v => Song.Scale.Info.VolumeSynthesizer = v, v => Song.Scale.Info.VolumeWholeNote = v, v => Song.Scale.Info.VolumeOneFromEcho = v, v => Song.Scale.Info.VolumeMetronome = v };
-				var numbers = Root.SelectMany(s => s.Elements).OfType<NumericElement>().ToArray();
+				var numbers = Root.SelectMany(section => section.Elements).OfType<NumericElement>().ToArray();
 				for (int i = 0; i < numbers.Length; i++) {
 					var set = save[i];
 					numbers[i].ValueChanged += (s, e) => set(e.Value);

@@ -49,7 +49,7 @@ namespace PianoCompanion.Screens
 
 		void Refresh()
 		{
-			var favourite = ScaleService.FavouriteScales.Any(o => o.Id == _scale.Id);
+			var favourite = ScaleService.FavouriteScales.Any(scale => scale.Id == _scale.Id);
 			Title = _scale.ToString();
 			var root = new RootElement(Title);
 			root.Add(Section(Title, new ActionElement(string.Join(" ", _scale.NoteNames), null)));
@@ -59,7 +59,7 @@ namespace PianoCompanion.Screens
 			root.Add(Section("Keyboard and staff", new KeyboardElement { View = piano },
 				new StaffElement { View = new VCStaff(Container.Instance.Get<StaffScripts>(), null) { Frame = new CGRect(0, 0, 600, 160), Scale = _scale } }));
 			root.Add(Section("Chords", new ScaleChordsElement(_scale)));
-			root.Add(Section("Similar scales", new SimilarScalesElement(_scale, s => Scale = s)));
+			root.Add(Section("Similar scales", new SimilarScalesElement(_scale, similar => Scale = similar)));
 			root.Add(Section(String.Empty, new ActionElement("Play", Play), new ActionElement(favourite ? "Remove from favourites" : "Add to favourites", () => {
 				ScaleService.AddRemoveFavouriteScale(_scale.Id, favourite);
 				Refresh();

@@ -43,7 +43,7 @@ namespace PianoCompanion.Screens
             var radioSelect = new RadioGroup(SelectedIndex);
             Root = new RootElement (Title, radioSelect);
             
-            var declareSelected = new EventHandler((o, e) => {
+            var declareSelected = new EventHandler((sender, e) => {
                 ItemChanged((byte)radioSelect.Selected);
             });
             Root.Add(new Section() {
