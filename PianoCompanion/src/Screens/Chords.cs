@@ -119,24 +119,21 @@ namespace PianoCompanion.Screens
 				                             LocalizationService.GetMessage("Edit custom chord")
 				                            ); 
 				this.optionsSheet.Clicked += this.AddCustomChordsDialogHandler;
-				UIBarButtonItem uIBarButtonItem = null;
-				uIBarButtonItem = new UIBarButtonItem(
+				UIBarButtonItem helpButton = new UIBarButtonItem(
 				                                       "Help".LocalizedString(),
 				                                       UIBarButtonItemStyle.Plain,
 				                                       delegate(object sender, EventArgs e)
 				{
 				}
 				                                      );
-				UIBarButtonItem uIBarButtonItem1 = uIBarButtonItem;
-				uIBarButtonItem = new UIBarButtonItem(
+				UIBarButtonItem actionButton = new UIBarButtonItem(
 				                                       UIBarButtonSystemItem.Action,
 				                                       delegate(object sender, EventArgs e)
 				{
 					this.optionsSheet.ShowFrom(base.NavigationItem.RightBarButtonItem, true);
 				}
 				                                      );
-				UIBarButtonItem uIBarButtonItem2 = uIBarButtonItem;
-				base.NavigationItem.RightBarButtonItems = new UIBarButtonItem[] { uIBarButtonItem1, uIBarButtonItem2 };
+				base.NavigationItem.RightBarButtonItems = new UIBarButtonItem[] { helpButton, actionButton };
 			}
 		}
 

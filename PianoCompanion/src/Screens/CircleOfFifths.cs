@@ -30,7 +30,7 @@ namespace PianoCompanion.Screens
 		private void CreateNavBarRightButtons()
 		{
 			preferDoubleSharpAndFlat = new UISwitch();
-			(preferDoubleSharpAndFlat).ValueChanged += PreferAccidentalHandler;
+			preferDoubleSharpAndFlat.ValueChanged += PreferAccidentalHandler;
 			var optionsSheet = new UIActionSheet(
 				                    "Options",
 				                    null,
@@ -41,21 +41,18 @@ namespace PianoCompanion.Screens
 				                   );
 
 			optionsSheet.Clicked += PreferAccidentalHandler;
-			UIBarButtonItem uIBarButtonItem = null;
-			uIBarButtonItem = new UIBarButtonItem("Help".LocalizedString(), UIBarButtonItemStyle.Plain, delegate(object sender, EventArgs e)
+			UIBarButtonItem helpButton = new UIBarButtonItem("Help".LocalizedString(), UIBarButtonItemStyle.Plain, delegate(object sender, EventArgs e)
 			{
 				Alert("Help".LocalizedString(), "Tap a key on the outer ring for its major scale, on the inner ring for its minor scale.");
 			});
-			UIBarButtonItem uIBarButtonItem1 = uIBarButtonItem;
-			uIBarButtonItem = new UIBarButtonItem(UIBarButtonSystemItem.Action, delegate(object sender, EventArgs e)
+			UIBarButtonItem actionButton = new UIBarButtonItem(UIBarButtonSystemItem.Action, delegate(object sender, EventArgs e)
 			{
 				optionsSheet.ShowFrom(NavigationItem.RightBarButtonItem, true);
 			});
-			UIBarButtonItem uIBarButtonItem2 = uIBarButtonItem;
 			NavigationItem.RightBarButtonItems = new UIBarButtonItem[]
 				{
-					uIBarButtonItem1,
-					uIBarButtonItem2
+					helpButton,
+					actionButton
 				};
 		}
         

@@ -149,7 +149,7 @@ namespace PianoCompanion.Screens
 		private void ScaleChange(object sender, EventArgs e) {
 			if (ActivateSaveBtn(sender as IBadgable)) {
 				var fingering = _scale.Fingerings == null ? null : _scale.Fingerings.FirstOrDefault();
-				_scale = new Scale (_rootSelector.Root, _typeSelector.Root, ((RadioElement)((Section)_root[1]).Elements [_octaveSelector.Elements.IndexOf(_octaveSelector.Elements.OfType<RadioElement>().FirstOrDefault(octave => octave.Selected) ?? _toNone)]).Value);
+				_scale = new Scale (_rootSelector.Root, _typeSelector.Root, ((RadioElement)_root[1].Elements [_octaveSelector.Elements.IndexOf(_octaveSelector.Elements.OfType<RadioElement>().FirstOrDefault(octave => octave.Selected) ?? _toNone)]).Value);
 				_scale.Fingerings = fingering == null ? null :  new [] { fingering };
 				_wasChanged = true;
 			}

@@ -92,7 +92,7 @@ namespace PianoCompanion.Screens
 				}));
 			TapAccessibility.Accessibile(fingerChooser, true);
 			fingerChooser.GetActiveCell = () => {
-				var lcell = ((CellStringElement)fingerChooser).GetCell();
+				var lcell = fingerChooser.GetCell();
 				lcell.TextLabel.TextColor = OwnerTheme.Current.CommonTextColor.ToUI();
 				lcell.Accessory = UITableViewCellAccessory.None;
 				lcell.TextLabel.Font = FromTargetFontSize(17);

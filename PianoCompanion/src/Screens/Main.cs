@@ -698,7 +698,7 @@ namespace PianoCompanion.Screens
 				{
 					// Click fires with null EventArgs on every touch end, wherever the finger was
 					// lifted.
-					Click((object)this, null);
+					Click(this, null);
 				}
 
 				SetNeedsDisplay();

@@ -1,9 +1,7 @@
 using System;
 using Foundation;
 using UIKit;
-using
-
- MonoTouch.Dialog;
+using MonoTouch.Dialog;
 using Zendelix.Dto;
 using PianoCompanion.Engine.Services;
 using PianoCompanion.Controls;

@@ -62,7 +62,7 @@ namespace PianoCompanion.Screens
 			this.View.AddSubview(this._container.View);
 			this._container.LeftViewController = _dialog = new ReverseScalesDialog(this);
 
-		    favouritesContainer = (UIView)btnFavourites.GetSuperView(2);
+		    favouritesContainer = btnFavourites.GetSuperView(2);
 
 			UpdateLayout();
 			ConfigNavBarButtons();

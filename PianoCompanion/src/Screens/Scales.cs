@@ -99,23 +99,20 @@ namespace PianoCompanion.Screens
 				                            );
 				optionsSheet.Clicked += AddCustomScaleDialogHandler;
 
-				UIBarButtonItem uIBarButtonItem = null;
-				uIBarButtonItem = new UIBarButtonItem(
+				UIBarButtonItem helpButton = new UIBarButtonItem(
 				                                       "Help".LocalizedString(),
 				                                       UIBarButtonItemStyle.Plain,
 				                                       delegate(object sender, EventArgs e) { }
 				                                      );
 
-				UIBarButtonItem uIBarButtonItem1 = uIBarButtonItem;
-				uIBarButtonItem = new UIBarButtonItem(
+				UIBarButtonItem actionButton = new UIBarButtonItem(
 				                                       UIBarButtonSystemItem.Action,
 				                                       delegate(object sender, EventArgs e)
 				{
 					optionsSheet.ShowFrom(base.NavigationItem.RightBarButtonItem, true);
 				}
 				                                      );
-				UIBarButtonItem uIBarButtonItem2 = uIBarButtonItem;
-				base.NavigationItem.RightBarButtonItems = new UIBarButtonItem[] { uIBarButtonItem1, uIBarButtonItem2 };
+				base.NavigationItem.RightBarButtonItems = new UIBarButtonItem[] { helpButton, actionButton };
 			}
 		}
 

@@ -223,7 +223,7 @@ namespace PianoCompanion.Screens
                     return;
                 }
 
-                var section = Controller.Root[indexPath.Section] as Section;
+                var section = Controller.Root[indexPath.Section];
                 if (section == null)
                 {
                     return;
