@@ -62,7 +62,7 @@ namespace PianoCompanion.Screens
 			public void RefreshScales(Scale newlyAdded = null)
 			{
 				Root = new RootElement("Reverse Scales");
-				foreach (var grouped in DataSource.Scales.GroupBy(o => DataSource.ScalesSortOrder == ScalesSortOrder.Alpha ? "Reverse Scales" : o.Name))
+				foreach (var grouped in DataSource.Scales.GroupBy(scale => DataSource.ScalesSortOrder == ScalesSortOrder.Alpha ? "Reverse Scales" : scale.Name))
 				{
 					var section = new Section(grouped.Key);
 					foreach (var scale in grouped)

@@ -13,7 +13,7 @@ namespace PianoCompanion.Screens
 		public ScaleDialogEx(Scale scale, Action<Scale> picked) : base(new RootElement("Scale"))
 		{
 			var section = new Section();
-			foreach (var other in Container.Instance.Get<PianoCompanion.Engine.Services.ScaleService>().Scales.Values.Where(o => !o.IsRemoved).Select(o => o.At(scale.Root)))
+			foreach (var other in Container.Instance.Get<PianoCompanion.Engine.Services.ScaleService>().Scales.Values.Where(s => !s.IsRemoved).Select(s => s.At(scale.Root)))
 				section.Add(new StringElement(other.ToString(), () => { other.Info = scale.Info; picked(other); NavigationController.PopViewController(true); }));
 			Root.Add(section);
 		}
