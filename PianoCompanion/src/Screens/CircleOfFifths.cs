@@ -30,8 +30,8 @@ namespace PianoCompanion.Screens
 		private void CreateNavBarRightButtons()
 		{
 			preferDoubleSharpAndFlat = new UISwitch();
-			(preferDoubleSharpAndFlat).ValueChanged += PreferAccidentalHandler;
-			var opt = new UIActionSheet(
+			preferDoubleSharpAndFlat.ValueChanged += PreferAccidentalHandler;
+			var optionsSheet = new UIActionSheet(
 				                    "Options",
 				                    null,
 				                    LocalizationService.GetMessage("Cancel"),
@@ -40,22 +40,19 @@ namespace PianoCompanion.Screens
 				                    LocalizationService.GetMessage("Circle_II_Prefer")
 				                   );
 
-			opt.Clicked += PreferAccidentalHandler;
-			UIBarButtonItem uIBarButtonItem = null;
-			uIBarButtonItem = new UIBarButtonItem("Help".LocalizedString(), UIBarButtonItemStyle.Plain, delegate(object sender, EventArgs e)
+			optionsSheet.Clicked += PreferAccidentalHandler;
+			UIBarButtonItem helpButton = new UIBarButtonItem("Help".LocalizedString(), UIBarButtonItemStyle.Plain, delegate(object sender, EventArgs e)
 			{
 				Alert("Help".LocalizedString(), "Tap a key on the outer ring for its major scale, on the inner ring for its minor scale.");
 			});
-			UIBarButtonItem uIBarButtonItem1 = uIBarButtonItem;
-			uIBarButtonItem = new UIBarButtonItem(UIBarButtonSystemItem.Action, delegate(object sender, EventArgs e)
+			UIBarButtonItem actionButton = new UIBarButtonItem(UIBarButtonSystemItem.Action, delegate(object sender, EventArgs e)
 			{
-				opt.ShowFrom(NavigationItem.RightBarButtonItem, true);
+				optionsSheet.ShowFrom(NavigationItem.RightBarButtonItem, true);
 			});
-			UIBarButtonItem uIBarButtonItem2 = uIBarButtonItem;
 			NavigationItem.RightBarButtonItems = new UIBarButtonItem[]
 				{
-					uIBarButtonItem1,
-					uIBarButtonItem2
+					helpButton,
+					actionButton
 				};
 		}
         
@@ -106,9 +103,9 @@ namespace PianoCompanion.Screens
 				ShowScale((e.IsMajor ? _scaleService.Major : _scaleService.NaturalMinor).At(e.Root));
 		}
 
-		private void ShowScale(Scale c)
+		private void ShowScale(Scale scale)
 		{
-			_container.AutoSelectedScale = c;
+			_container.AutoSelectedScale = scale;
 		}
 
 		public override void ViewWillAppear(bool isAnimated)

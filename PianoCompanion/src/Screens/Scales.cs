@@ -99,23 +99,20 @@ namespace PianoCompanion.Screens
 				                            );
 				optionsSheet.Clicked += AddCustomScaleDialogHandler;
 
-				UIBarButtonItem uIBarButtonItem = null;
-				uIBarButtonItem = new UIBarButtonItem(
+				UIBarButtonItem helpButton = new UIBarButtonItem(
 				                                       "Help".LocalizedString(),
 				                                       UIBarButtonItemStyle.Plain,
 				                                       delegate(object sender, EventArgs e) { }
 				                                      );
 
-				UIBarButtonItem uIBarButtonItem1 = uIBarButtonItem;
-				uIBarButtonItem = new UIBarButtonItem(
+				UIBarButtonItem actionButton = new UIBarButtonItem(
 				                                       UIBarButtonSystemItem.Action,
 				                                       delegate(object sender, EventArgs e)
 				{
 					optionsSheet.ShowFrom(base.NavigationItem.RightBarButtonItem, true);
 				}
 				                                      );
-				UIBarButtonItem uIBarButtonItem2 = uIBarButtonItem;
-				base.NavigationItem.RightBarButtonItems = new UIBarButtonItem[] { uIBarButtonItem1, uIBarButtonItem2 };
+				base.NavigationItem.RightBarButtonItems = new UIBarButtonItem[] { helpButton, actionButton };
 			}
 		}
 
@@ -205,7 +202,7 @@ namespace PianoCompanion.Screens
 
 		private void UpdateLayout()
 		{
-            SetCommonBackground(tbl0);
+            SetCommonBackground(_scalesTable);
 
 			nfloat topPadding = GetTopContentPadding();
 
@@ -220,7 +217,7 @@ namespace PianoCompanion.Screens
 			MainServices.mainServices.Settings.LastRootSemitoneForScales = this._rootSelector.Container.Container.Root;
 			// The favourites first, then the scales of the root under the help rows' "All scales:".
 			this._sections.Sections.Clear();
-			this._sections.Sections.Add(ScaleRows("Favourites", DataSource.Scales.Where(o => DataSource.ScaleService.FavouriteScales.Any(f => f.Id == o.Id))));
+			this._sections.Sections.Add(ScaleRows("Favourites", DataSource.Scales.Where(scale => DataSource.ScaleService.FavouriteScales.Any(f => f.Id == scale.Id))));
 			this._sections.Sections.Add(this._helpRows);
 			this._sections.Sections.Add(ScaleRows("All scales:", DataSource.Scales));
 			this._scalesTable.ReloadData();
@@ -259,7 +256,7 @@ namespace PianoCompanion.Screens
 
 		public sealed class PickerViewModelEx : PickerViewModel
 		{
-			private Scales _chords;
+			private Scales _scales;
 			public override void Selected(UIPickerView picker, nint row, nint component)
 			{
 			}

@@ -1,9 +1,7 @@
 using System;
 using Foundation;
 using UIKit;
-using
-
- MonoTouch.Dialog;
+using MonoTouch.Dialog;
 using Zendelix.Dto;
 using PianoCompanion.Engine.Services;
 using PianoCompanion.Controls;
@@ -27,9 +25,9 @@ namespace PianoCompanion.Screens
 				}
 			}
 			
-			public ReverseScalesDialog(ReverseScales c): base(UITableViewStyle.Plain, null, false)
+			public ReverseScalesDialog(ReverseScales owner): base(UITableViewStyle.Plain, null, false)
 			{
-				_owner = c;
+				_owner = owner;
 
 			}
 			
@@ -64,7 +62,7 @@ namespace PianoCompanion.Screens
 			public void RefreshScales(Scale newlyAdded = null)
 			{
 				Root = new RootElement("Reverse Scales");
-				foreach (var grouped in DataSource.Scales.GroupBy(o => DataSource.ScalesSortOrder == ScalesSortOrder.Alpha ? "Reverse Scales" : o.Name))
+				foreach (var grouped in DataSource.Scales.GroupBy(scale => DataSource.ScalesSortOrder == ScalesSortOrder.Alpha ? "Reverse Scales" : scale.Name))
 				{
 					var section = new Section(grouped.Key);
 					foreach (var scale in grouped)
