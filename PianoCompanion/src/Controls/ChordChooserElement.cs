@@ -18,8 +18,8 @@ namespace PianoCompanion.Controls {
 
         public Scale Scale { get; set; }
 
-        public static void RegisterClassForCellReuse (UITableView c) {
-            c.RegisterClassForCellReuse (typeof (UITableViewCellEx), CellId);
+        public static void RegisterClassForCellReuse (UITableView tableView) {
+            tableView.RegisterClassForCellReuse (typeof (UITableViewCellEx), CellId);
         }
 
         void OnTabChanged () {

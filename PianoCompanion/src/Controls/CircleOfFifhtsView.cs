@@ -97,9 +97,9 @@ namespace PianoCompanion.Controls
 			majorColor = MainServices.mainServices.Theme.THEME_CIRCLE_FIFTHS_MAJOR_COLOR.CGColor;
 		}
 
-		public override void Draw(CGRect c)
+		public override void Draw(CGRect rect)
 		{
-			base.Draw (c);
+			base.Draw (rect);
 
 			CGContext g = UIGraphics.GetCurrentContext ();
     			
@@ -205,7 +205,7 @@ namespace PianoCompanion.Controls
 			#endregion
 		}
 
-		private void drawLabel(CGContext c, nfloat X, nfloat Y, float A, string word, float sizemod, bool tonic = false) 
+		private void drawLabel(CGContext context, nfloat X, nfloat Y, float angle, string word, float sizemod, bool tonic = false) 
 		{		
 		    	int fontSize = (int)(Frame.Width / 23) + 1;
 			
@@ -229,9 +229,9 @@ namespace PianoCompanion.Controls
 		    	nfloat OFFSET_W = tonic ? 2.0f : 1.0f;
 
 			// The centre label sits at the centre, minor keys (ending in m) on the inner ring, major keys on the outer.
-			double[] d = f(A, word == MainServices.mainServices.StringProvider.CFLabel ? 0 : word.EndsWith("m") ? (R0 + R2) / 2 : (R2 + R3) / 2);
+			double[] d = f(angle, word == MainServices.mainServices.StringProvider.CFLabel ? 0 : word.EndsWith("m") ? (R0 + R2) / 2 : (R2 + R3) / 2);
 			CGRect textFrame = new CGRect (X + (float) (d[0] * R0) - WORD_W - OFFSET_W , Y + (float) (d[1] * R0) - WORD_H - OFFSET_H, sizemod * size.Width, sizemod * size.Height);
-			c.DrawString(word, textFrame, UIFont.SystemFontOfSize (fontSize));
+			context.DrawString(word, textFrame, UIFont.SystemFontOfSize (fontSize));
 			#endregion
     		}
 		
@@ -241,20 +241,20 @@ namespace PianoCompanion.Controls
 			return new[] { Math.Sin(A) * R / R0, -Math.Cos(A) * R / R0 };
 		}
 
-		static nfloat Clamp(nfloat v, nfloat min, nfloat max)
+		static nfloat Clamp(nfloat value, nfloat min, nfloat max)
 		{
-			return v < min ? min : v > max ? max : v;
+			return value < min ? min : value > max ? max : value;
 		}
 
 		public void InitLabels(){
 			SetNeedsDisplay ();
 		}
 
-		public override void TouchesEnded (NSSet c, UIEvent e)
+		public override void TouchesEnded (NSSet touches, UIEvent e)
 		{
 			mouseDown = false;
 
-			UITouch touch = (UITouch)((NSSet)c).AnyObject;
+			UITouch touch = (UITouch)((NSSet)touches).AnyObject;
 			// A tap reports the current segment again, even when it has not changed.
 			if (e == null || touch.TapCount > 0)
 				OnSelected (new SelectedEventArgs (selectedSegment));
@@ -262,16 +262,16 @@ namespace PianoCompanion.Controls
 			SetNeedsDisplay ();
           		e.Dispose();
 
-		  	base.TouchesEnded (c, e);	
+		  	base.TouchesEnded (touches, e);	
 		}
 		
 		/// <summary>
 		/// Only stores the position. The segment for a moving finger is worked out in the Draw pass
 		/// that SetNeedsDisplay triggers.
 		/// </summary>
-		public override void TouchesMoved (NSSet c, UIEvent e)
+		public override void TouchesMoved (NSSet touches, UIEvent e)
 		{
-			UITouch touch = ((UITouch)c.AnyObject);
+			UITouch touch = ((UITouch)touches.AnyObject);
 			CGPoint p = touch.LocationInView (this);
 
 			xCenter = p.X;
@@ -281,14 +281,14 @@ namespace PianoCompanion.Controls
 
 			SetNeedsDisplay ();
 
-		  	base.TouchesMoved (c, e);	
+		  	base.TouchesMoved (touches, e);	
 		}
 		
-		public override void TouchesBegan (NSSet c, UIEvent e)
+		public override void TouchesBegan (NSSet touches, UIEvent e)
 		{
 			mouseDown = true;
 
-			UITouch touch = ((UITouch)c.AnyObject);
+			UITouch touch = ((UITouch)touches.AnyObject);
 
 			CGPoint p = touch.LocationInView (this);
 			xCenter = p.X;
@@ -326,7 +326,7 @@ namespace PianoCompanion.Controls
 
 			SetNeedsDisplay ();
 
-		  	base.TouchesBegan (c, e);	
+		  	base.TouchesBegan (touches, e);	
 		}
 		
 		protected sealed override void Dispose (bool disposing)

@@ -10,9 +10,9 @@ namespace PianoCompanion.Controls {
         public event EventHandler Changing;
 
         void OnChanging (object sender, EventArgs e) {
-            var c = Changing;
-            if (c != null) {
-                c (this, e);
+            var handler = Changing;
+            if (handler != null) {
+                handler (this, e);
             }
         }
     }

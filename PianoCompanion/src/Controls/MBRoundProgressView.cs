@@ -12,7 +12,7 @@ namespace PianoCompanion.Controls
 	/// </summary>
 	public sealed class MBRoundProgressView : UIProgressView
 	{
-	    public override void Draw(CGRect c)
+	    public override void Draw(CGRect rect)
 	    {
 	    }
 	}

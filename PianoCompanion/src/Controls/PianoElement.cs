@@ -57,8 +57,8 @@ namespace PianoCompanion.Controls {
             }
         }
 
-        public static void RegisterClassForCellReuse (UITableView c) {
-            c.RegisterClassForCellReuse (typeof (PianoCell), CellId);
+        public static void RegisterClassForCellReuse (UITableView tableView) {
+            tableView.RegisterClassForCellReuse (typeof (PianoCell), CellId);
         }
 
         public void UpdateFingering (FingeringShortDto fingering) {

@@ -92,12 +92,12 @@ namespace PianoCompanion.Controls
 		}
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-		public RootSelector (UIViewController c, SelectorMode e)
+		public RootSelector (UIViewController parent, SelectorMode mode)
 		{
 			_localization = TinyIoCContainer.Current.Resolve<ILocalization>();
 
-			_parent = c;
-			_mode = e;
+			_parent = parent;
+			_mode = mode;
 
 			_btnRoot = new UIButton ();
 			_btnRoot.BackgroundColor = ChordArpeggiatorHelpers.BlueDarkLight;
@@ -144,11 +144,11 @@ namespace PianoCompanion.Controls
 		}
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-		void btnFavourites_TouchDown(object c, EventArgs e)
+		void btnFavourites_TouchDown(object sender, EventArgs e)
 		{
 			_parent.View.EndEditing(true);
 
-			var btn = (UIButton) c;
+			var btn = (UIButton) sender;
 			btn.Selected = !btn.Selected;
 
 			if (FavouriteChanged != null)
@@ -156,7 +156,7 @@ namespace PianoCompanion.Controls
 		}
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        void btnRoot_TouchUpInside (object c, EventArgs e)
+        void btnRoot_TouchUpInside (object sender, EventArgs e)
 		{
 			ShowPopup ();
 		}
@@ -178,7 +178,7 @@ namespace PianoCompanion.Controls
 		}
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        void btnInversion_TouchUpInside (object c, EventArgs e)
+        void btnInversion_TouchUpInside (object sender, EventArgs e)
 		{
 			_parent.View.EndEditing(true);
 			_inversionActionSheet = new UIActionSheet ();
@@ -207,7 +207,7 @@ namespace PianoCompanion.Controls
 		}
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        void inversionActionSheet_Clicked (object c, UIButtonEventArgs e)
+        void inversionActionSheet_Clicked (object sender, UIButtonEventArgs e)
 		{
 			if (e.ButtonIndex == _inversionActionSheet.ButtonCount - 1)
 				return;
@@ -226,9 +226,9 @@ namespace PianoCompanion.Controls
 		}
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        void SetButtonText (UIButton c, string e)
+        void SetButtonText (UIButton button, string text)
 		{
-			c.SetTitle (e, UIControlState.Normal);
+			button.SetTitle (text, UIControlState.Normal);
 		}
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -280,9 +280,9 @@ namespace PianoCompanion.Controls
 		}
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected sealed override void Dispose (bool c)
+        protected sealed override void Dispose (bool disposing)
 		{
-			base.Dispose (c);
+			base.Dispose (disposing);
 
 			InversionChanged = null;
 
@@ -290,14 +290,14 @@ namespace PianoCompanion.Controls
 		}
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        void OnRootChanged(Semitone c)
+        void OnRootChanged(Semitone root)
 		{
 			if (_mode == SelectorMode.RootAndFavourites)
-				_btnFavourite.Selected = TinyIoCContainer.Current.Resolve<StatisticsService>().IsRootAddedToFavourites(c);
-			Root = c;
-			Container.Container.Root = c;
+				_btnFavourite.Selected = TinyIoCContainer.Current.Resolve<StatisticsService>().IsRootAddedToFavourites(root);
+			Root = root;
+			Container.Container.Root = root;
 			_parent.DismissViewController(true, null);
-			_rootChanged?.Invoke(c);
+			_rootChanged?.Invoke(root);
 		}
 
         static UIImage _buttonHighlightedBackground;

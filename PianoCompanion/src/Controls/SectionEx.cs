@@ -12,9 +12,9 @@ namespace PianoCompanion.Controls {
             }
 
             private void RightButtonTouched (object sender, EventArgs e) {
-                var c = RightTouched;
-                if (c != null) {
-                    c (this, e);
+                var handler = RightTouched;
+                if (handler != null) {
+                    handler (this, e);
                 }
             }
 

@@ -10,8 +10,8 @@ namespace PianoCompanion.Controls {
     public sealed partial class SimilarScalesElement : Element, IElementSizing {
         const string CellId = "SimilarScalesCell";
 
-        public static void RegisterClassForCellReuse (UITableView c) {
-            c.RegisterClassForCellReuse (typeof (UITableViewCellEx), CellId);
+        public static void RegisterClassForCellReuse (UITableView tableView) {
+            tableView.RegisterClassForCellReuse (typeof (UITableViewCellEx), CellId);
         }
 
         protected sealed override void Dispose (bool disposing) {

@@ -41,9 +41,9 @@ namespace PianoCompanion.Controls {
         }
 
         void OnLabelTouched (object sender, EventArgs e) {
-            var c = LabelTouched;
-            if (c != null) {
-                c (this, new NumericElementEventArgs ((int)slider.Value));
+            var handler = LabelTouched;
+            if (handler != null) {
+                handler (this, new NumericElementEventArgs ((int)slider.Value));
             }
         }
 

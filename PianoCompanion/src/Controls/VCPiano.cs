@@ -364,19 +364,19 @@ namespace PianoCompanion.Controls
                 if (_clickable)
                 {
                     if (key.Tag == 0 || key.Tag == 65536)
-                        key.TouchDown += delegate (object o, EventArgs en)
+                        key.TouchDown += delegate (object sender, EventArgs e)
                         {
                             if (_touchToPlayChord)
-                                this.KeyTouchdDownHndler(o, en);
+                                this.KeyTouchdDownHndler(sender, e);
                             if (!this._clickable) return;
                             if (this._mode == PianoMode.Hide || this._mode == PianoMode.Dimmed) return;
                             PianoSounds.PlayNote((int)key.Tag);
                         };
                     else
-                        key.TouchDown += delegate (object o, EventArgs en)
+                        key.TouchDown += delegate (object sender, EventArgs e)
                         {
                             if (_touchToPlayChord)
-                                this.KeyTouchdDownHndler(o, en);
+                                this.KeyTouchdDownHndler(sender, e);
                             
                             if (!this._clickable) return;
                             if (this._mode == PianoMode.Hide || this._mode == PianoMode.Dimmed) return;
@@ -384,7 +384,7 @@ namespace PianoCompanion.Controls
                             PianoSounds.PlayNote((int)key.Tag);
                         };
 
-                    key.TouchUpInside += delegate (object o, EventArgs en)
+                    key.TouchUpInside += delegate (object sender, EventArgs e)
                     {
                         if (this._keyPressed != null) this._keyPressed((int)key.Tag);
                         

@@ -208,10 +208,10 @@ namespace PianoCompanion.Controls
 			this._webview.ExecJS(runScript);
         }
 
-        private void OnStaffEvent(object a, EventArgs b)
+        private void OnStaffEvent(object sender, EventArgs e)
         {
             this.Alpha = 1f;
-            var args = TriggeredEventArgs.CreateEvent((StringDictionary)a);
+            var args = TriggeredEventArgs.CreateEvent((StringDictionary)sender);
             if (args.EventName == "noteHighlightedEvent")
             {
                 ((TriggeredEventArgs)args).arguments = ((TriggeredEventArgs)args).arguments.Replace("'", "");
