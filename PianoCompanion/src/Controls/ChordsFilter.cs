@@ -88,12 +88,12 @@ namespace PianoCompanion.Controls
 		{
 			// The control is held in a local so the field can be cleared before the control is
 			// disposed.
-			var _ch = _chordsFilter;
+			var control = _chordsFilter;
 			_refreshNeeded = null;
 			_chordsFilter = null;
 
-			if (_ch != null)
-				_ch.Dispose ();
+			if (control != null)
+				control.Dispose ();
 
 			base.Dispose (disposing);
 		}

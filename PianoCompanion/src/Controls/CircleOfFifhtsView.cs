@@ -40,8 +40,8 @@ namespace PianoCompanion.Controls
 
 		private bool mouseDown = false;
 		
-		private nfloat xCenter = 0.0f;
-		private nfloat yCenter = 0.0f;
+		private nfloat xTouch = 0.0f;
+		private nfloat yTouch = 0.0f;
 		private nfloat xNorm = 0.0f;
 		private nfloat yNorm = 0.0f;
 
@@ -131,15 +131,15 @@ namespace PianoCompanion.Controls
 				// in [-π/2, π/2], positive above the centre. Left-half touches take π minus it and
 				// lower-right touches +2π, so alpha ends up in [0, 2π). A touch exactly at the
 				// centre divides zero by zero and gives NaN, but lies on no ring.
-				double R = Math.Sqrt(Math.Pow(xCenter - bounds.Width / 2, 2.0f) + Math.Pow(yCenter - bounds.Height / 2, 2.0f));
-				float alpha = (float) Math.Asin((bounds.Height / 2 - yCenter) / R);
-				if(xCenter < bounds.Width / 2)
+				double R = Math.Sqrt(Math.Pow(xTouch - bounds.Width / 2, 2.0f) + Math.Pow(yTouch - bounds.Height / 2, 2.0f));
+				float alpha = (float) Math.Asin((bounds.Height / 2 - yTouch) / R);
+				if(xTouch < bounds.Width / 2)
 				{
 					alpha = (float) Math.PI - alpha;
 				}
        				else
        				{
-       					if(yCenter > bounds.Height / 2)
+       					if(yTouch > bounds.Height / 2)
        						alpha += (float) (2 * Math.PI);
        				}
 
@@ -165,8 +165,8 @@ namespace PianoCompanion.Controls
 				}
 				else
 				{
-					X = (float)xCenter;
-					Y = (float)yCenter;
+					X = (float)xTouch;
+					Y = (float)yTouch;
 					newSelectedSegment = selectedSegment;
 				}
 
@@ -209,15 +209,15 @@ namespace PianoCompanion.Controls
 		{		
 		    	int fontSize = (int)(Frame.Width / 23) + 1;
 			
-			string temp;
+			string measured;
 			// Only the string measured for size is shortened; the drawn text is the whole word.
 			// Words ending in m or M keep one character and others at most two.
 			if(word.EndsWith("OM", StringComparison.OrdinalIgnoreCase) || word.EndsWith("MM", StringComparison.OrdinalIgnoreCase) || word.EndsWith("M", StringComparison.OrdinalIgnoreCase) || word.EndsWith("m", StringComparison.Ordinal))
-				temp = word.Substring(0, 1);
+				measured = word.Substring(0, 1);
 			else
-				temp = word.Substring(0, Math.Min(2, word.Length));
+				measured = word.Substring(0, Math.Min(2, word.Length));
 			
-			CGSize size = temp.StringSize (UIFont.SystemFontOfSize (fontSize));
+			CGSize size = measured.StringSize (UIFont.SystemFontOfSize (fontSize));
 			
 			#region Draw Text
 			// The word's stored height over the CF-LABEL height, times the measured height. The
@@ -229,16 +229,16 @@ namespace PianoCompanion.Controls
 		    	nfloat OFFSET_W = tonic ? 2.0f : 1.0f;
 
 			// The centre label sits at the centre, minor keys (ending in m) on the inner ring, major keys on the outer.
-			double[] d = f(angle, word == MainServices.mainServices.StringProvider.CFLabel ? 0 : word.EndsWith("m") ? (R0 + R2) / 2 : (R2 + R3) / 2);
-			CGRect textFrame = new CGRect (X + (float) (d[0] * R0) - WORD_W - OFFSET_W , Y + (float) (d[1] * R0) - WORD_H - OFFSET_H, sizemod * size.Width, sizemod * size.Height);
+			double[] direction = Direction(angle, word == MainServices.mainServices.StringProvider.CFLabel ? 0 : word.EndsWith("m") ? (R0 + R2) / 2 : (R2 + R3) / 2);
+			CGRect textFrame = new CGRect (X + (float) (direction[0] * R0) - WORD_W - OFFSET_W , Y + (float) (direction[1] * R0) - WORD_H - OFFSET_H, sizemod * size.Width, sizemod * size.Height);
 			context.DrawString(word, textFrame, UIFont.SystemFontOfSize (fontSize));
 			#endregion
     		}
 		
-		/// <summary>The direction of angle A (clockwise from the top), scaled to a label's distance R over R0.</summary>
-		static double[] f(float A, float R)
+		/// <summary>The direction of the angle (clockwise from the top), scaled to a label's distance R over R0.</summary>
+		static double[] Direction(float angle, float R)
 		{
-			return new[] { Math.Sin(A) * R / R0, -Math.Cos(A) * R / R0 };
+			return new[] { Math.Sin(angle) * R / R0, -Math.Cos(angle) * R / R0 };
 		}
 
 		static nfloat Clamp(nfloat value, nfloat min, nfloat max)
@@ -274,8 +274,8 @@ namespace PianoCompanion.Controls
 			UITouch touch = ((UITouch)touches.AnyObject);
 			CGPoint p = touch.LocationInView (this);
 
-			xCenter = p.X;
-			yCenter = p.Y;
+			xTouch = p.X;
+			yTouch = p.Y;
 
           		e.Dispose();
 
@@ -291,19 +291,19 @@ namespace PianoCompanion.Controls
 			UITouch touch = ((UITouch)touches.AnyObject);
 
 			CGPoint p = touch.LocationInView (this);
-			xCenter = p.X;
-			yCenter = p.Y;
-			xNorm = Clamp ((float)xCenter, 0f, Bounds.Width - 1f);
-			yNorm = Clamp ((float)yCenter, 0f, Bounds.Height - 1f);
+			xTouch = p.X;
+			yTouch = p.Y;
+			xNorm = Clamp ((float)xTouch, 0f, Bounds.Width - 1f);
+			yNorm = Clamp ((float)yTouch, 0f, Bounds.Height - 1f);
 
 			// TouchMoved event only fires if the finger moves. "Touched" event is therefore manual.
 			{
-				double R = Math.Sqrt (Math.Pow (xCenter - Bounds.Width / 2, 2f) + Math.Pow (yCenter - Bounds.Height / 2, 2f));
-				double alpha = Math.Asin ((Bounds.Height / 2 - yCenter) / R);
-				if (xCenter < Bounds.Width / 2) {
+				double R = Math.Sqrt (Math.Pow (xTouch - Bounds.Width / 2, 2f) + Math.Pow (yTouch - Bounds.Height / 2, 2f));
+				double alpha = Math.Asin ((Bounds.Height / 2 - yTouch) / R);
+				if (xTouch < Bounds.Width / 2) {
 					alpha = Math.PI - alpha;
 				} else {
-					if (yCenter > Bounds.Height / 2)
+					if (yTouch > Bounds.Height / 2)
 						alpha += 2 * Math.PI;
 				}
 
@@ -337,7 +337,7 @@ namespace PianoCompanion.Controls
 			selectedSegment = top = 0;
 			currentState = State.UP;
 			mouseDown = false;
-			xCenter = yCenter = xNorm = yNorm = 0.0f;
+			xTouch = yTouch = xNorm = yNorm = 0.0f;
 			
 			strokeColor = textColor = selectedColor = centerColor = minorColor = majorColor = null;
 			base.Dispose (disposing);

@@ -18,7 +18,7 @@ namespace PianoCompanion.Controls {
     /// <summary>A number row: its caption, its value, and − and + buttons that keep the value within Minimum and Maximum.</summary>
     public partial class NumericElement {
         public NumericElement () {
-            value = new UILabel ();
+            valueLabel = new UILabel ();
             Stepper.ValueChanged += OnStepperValueChanged;
         }
 
@@ -36,7 +36,7 @@ namespace PianoCompanion.Controls {
         public override UITableViewCell GetCell (UITableView tv) {
             var cell = new UITableViewCellEx { Parent = this };
             cell.TextLabel.Text = Caption;
-            cell.AddSubviews (value, Stepper);
+            cell.AddSubviews (valueLabel, Stepper);
             return cell;
         }
 

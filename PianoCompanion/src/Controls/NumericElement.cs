@@ -15,7 +15,7 @@ namespace PianoCompanion.Controls {
     }
 
     public partial class NumericElement : Element {
-        UILabel value;
+        UILabel valueLabel;
         int maxValue;
 
         public UIView Container { get; set; }
@@ -66,20 +66,20 @@ namespace PianoCompanion.Controls {
         }
 
         protected void UpdateValueText () {
-            value.Text = Value.ToString ();
+            valueLabel.Text = Value.ToString ();
         }
 
         public virtual void LayoutSubviews (UIView container) {
             const int margins = Constants.ELEMENT_MARGIN;
             var bounds = container.Bounds;
 
-            value.Frame = new CGRect (bounds.Right - Stepper.Bounds.Width - 7 - 60, bounds.Y, 60, Height);
+            valueLabel.Frame = new CGRect (bounds.Right - Stepper.Bounds.Width - 7 - 60, bounds.Y, 60, Height);
             Stepper.Frame = new CGRect (bounds.Right - Stepper.Bounds.Width - 2 * margins, bounds.GetMidY () - Stepper.Bounds.Height / 2, Stepper.Bounds.Width, Stepper.Bounds.Height);
         }
 
         protected override void Dispose (bool disposing) {
             if (disposing) {
-                value.SafeDispose ();
+                valueLabel.SafeDispose ();
             }
             base.Dispose (disposing);
         }

@@ -74,13 +74,13 @@ namespace PianoCompanion.Controls {
                 if (cell == null) {
                     return;
                 }
-                var pc = (PianoCell)cell;
+                var pianoCell = (PianoCell)cell;
 
                 if (_scale != null) {
-                    pc.Bind (_scale, fingers, notes);
+                    pianoCell.Bind (_scale, fingers, notes);
                 }
                 else {
-                    pc.Bind (_chord, null);
+                    pianoCell.Bind (_chord, null);
                 }
             });
         }
@@ -131,10 +131,10 @@ namespace PianoCompanion.Controls {
             title.Frame = new CGRect (margins, margins, bounds.Width - 2 * margins, size.Height);
 
             var offset = title.Frame.Bottom + margins;
-            var f = CGRect.FromLTRB (bounds.X, bounds.Y + offset, bounds.GetMidX (), bounds.Height - offset);
-            piano.Frame = f;
-            f.Offset (bounds.GetMidX (), 0);
-            staff.Frame = f;
+            var frame = CGRect.FromLTRB (bounds.X, bounds.Y + offset, bounds.GetMidX (), bounds.Height - offset);
+            piano.Frame = frame;
+            frame.Offset (bounds.GetMidX (), 0);
+            staff.Frame = frame;
         }
 
         public void Bind (PianoCompanion.Engine.Services.Scale scale, int[] fingers, int[] notes) {
@@ -160,8 +160,8 @@ namespace PianoCompanion.Controls {
 
         protected override void Dispose (bool disposing) {
             if (disposing) {
-                foreach (var n in new[] { "piano", "staff", "title" }) {
-                    (GetType ().GetField (n, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue (this) as IDisposable).SafeDispose ();
+                foreach (var field in new[] { "piano", "staff", "title" }) {
+                    (GetType ().GetField (field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue (this) as IDisposable).SafeDispose ();
                 }
             }
             base.Dispose (disposing);

@@ -42,26 +42,26 @@ namespace PianoCompanion.Controls {
         public sealed override void Selected (DialogViewController dc, UITableView tableView, NSIndexPath path) {
             tableView.CellAt (path).SetHighlighted (false, true);
 
-            var s = new UIActionSheet ("Root note");
+            var sheet = new UIActionSheet ("Root note");
             
-            foreach (var i in Semitone.NotesWithSharps) {
-                s.AddButton (i.Name);
+            foreach (var note in Semitone.NotesWithSharps) {
+                sheet.AddButton (note.Name);
             }
             if (IsNullable) {
-                s.AddButton ("None");
+                sheet.AddButton ("None");
             }
-            s.AddButton ("Cancel");
-            s.CancelButtonIndex = s.ButtonCount - 1;
+            sheet.AddButton ("Cancel");
+            sheet.CancelButtonIndex = sheet.ButtonCount - 1;
 
-            s.Clicked += (dummy, args) => {
-                if (args.ButtonIndex == s.CancelButtonIndex) {
+            sheet.Clicked += (sender, args) => {
+                if (args.ButtonIndex == sheet.CancelButtonIndex) {
                     return;
                 }
 
                 UpdateSemitone (null, args.ButtonIndex == 12 ? null : (Semitone)(int)args.ButtonIndex);
                 tableView.ReloadData ();
             };
-            s.ShowInView (dc.View.Window);
+            sheet.ShowInView (dc.View.Window);
         }
 
         void UpdateSemitone (UITableViewCell cell, Semitone semitone) {

@@ -223,15 +223,15 @@ namespace PianoCompanion.Controls
 		{
 			// The toggle is held in a local so the field can be cleared, and it is disposed only
 			// after the base disposal.
-			var _off = _sharpFlatToggle;
+			var toggle = _sharpFlatToggle;
 
 			_sharpFlatToggle = null;
 			_noteButtons = null;
 
 			base.Dispose (disposing);
 
-			if (_off != null)
-				_off.Dispose ();
+			if (toggle != null)
+				toggle.Dispose ();
 		}
 	}
 }

@@ -18,9 +18,9 @@ namespace PianoCompanion.Controls
 		const float PREFERENCE_X = 40, STAFF_MIDDLE = 30, GAP_STAFF_LINE = 8;
 
 		StaffView note;
-		object presenter;
-		int? element, scaleIndex;
-		int cnt;
+		object shownItem;
+		int? octave, scaleIndex;
+		int segmentCount;
 		readonly OctaveBlock octaveBlock = new OctaveBlock ();
 		readonly UIView in1 = new UIView (), in2 = new UIView (), in3 = new UIView (), in4 = new UIView (), in5 = new UIView (), in6 = new UIView ();
 		UIView in2and5 { get { return in2; } }

@@ -44,15 +44,15 @@ namespace PianoCompanion.Controls
 		{
 			this.BackgroundColor = UIColor.Clear;
 			base.LayoutSubviews();
-			if (presenter != null && element != null)
+			if (shownItem != null && octave != null)
 			{
-				if (presenter is Chord)
+				if (shownItem is Chord)
 				{
-					this.Bind(presenter as Chord);
+					this.Bind(shownItem as Chord);
 				}
 				else
 				{
-					this.Bind(presenter as Scale, element, scaleIndex);
+					this.Bind(shownItem as Scale, octave, scaleIndex);
 				}
 			}
 
@@ -63,8 +63,8 @@ namespace PianoCompanion.Controls
 			var origin = new CGPoint(width / 2 - PREFERENCE_X / 2, STAFF_MIDDLE - GAP_STAFF_LINE);
 			in1.Frame = new CGRect(origin, new CGSize(PREFERENCE_X, 4));
 			var height = this.Frame.Height;
-			cnt = 3 * (4) + 2;
-			var segmentHeight = height / cnt;
+			segmentCount = 3 * (4) + 2;
+			var segmentHeight = height / segmentCount;
 			in2.Frame = new CGRect(origin.X, origin.Y - segmentHeight * 2, PREFERENCE_X, 4);
 			in3.Frame = new CGRect(origin.X, origin.Y - segmentHeight, PREFERENCE_X, 4);
 			in4.Frame = new CGRect(origin.X, origin.Y + segmentHeight, PREFERENCE_X, 4);
@@ -79,11 +79,11 @@ namespace PianoCompanion.Controls
 			this.BackgroundColor = UIColor.Clear;
 			if (Mode == default(StaffElementMode))
 			{
-				this.presenter = scale;
-				this.element = octave;
+				this.shownItem = scale;
+				this.octave = octave;
 				this.scaleIndex = scaleIndex;
 				this.BackgroundColor = UIColor.White;
-				in1.BackgroundColor = presenter is Scale || presenter is Chord ? UIColor.Black : light;
+				in1.BackgroundColor = shownItem is Scale || shownItem is Chord ? UIColor.Black : light;
 				in2and5.BackgroundColor = gray;
 				in3and4.BackgroundColor = gray;
 				in4and6.BackgroundColor = gray;
@@ -100,10 +100,10 @@ namespace PianoCompanion.Controls
 					octaveBlock.SetOctave("-");
 					octaveBlock.ScaleIndex = null;
 				}
-				var nativeScale = presenter as Scale;
-				foreach (var aItem in nativeScale.Natives)
+				var nativeScale = shownItem as Scale;
+				foreach (var natural in nativeScale.Natives)
 				{
-					switch (aItem)
+					switch (natural)
 					{
 						case ScaleNoteIndexEnum.C:
 							in1.BackgroundColor = UIColor.Black;
@@ -134,12 +134,12 @@ namespace PianoCompanion.Controls
 
 		public void Bind(Chord chord, int? enableIndex = null)
 		{
-			this.presenter = chord;
-			this.element = null;
+			this.shownItem = chord;
+			this.octave = null;
 			this.BackgroundColor = UIColor.Clear;
 			if (Mode == default(StaffElementMode))
 			{
-				in1.BackgroundColor = presenter is Scale || presenter is Chord ? UIColor.Black : light;
+				in1.BackgroundColor = shownItem is Scale || shownItem is Chord ? UIColor.Black : light;
 				in2and5.BackgroundColor = gray;
 				in3and4.BackgroundColor = gray;
 				in4and6.BackgroundColor = gray;
@@ -147,10 +147,10 @@ namespace PianoCompanion.Controls
 				octaveBlock.ForeColor = UIColor.LightGray;
 				octaveBlock.SetOctave("-");
 				octaveBlock.ScaleIndex = null;
-				var nativeScale = presenter as Scale;
-				foreach (var aItem in nativeScale?.Natives ?? Enumerable.Empty<ScaleNoteIndexEnum>())
+				var nativeScale = shownItem as Scale;
+				foreach (var natural in nativeScale?.Natives ?? Enumerable.Empty<ScaleNoteIndexEnum>())
 				{
-					switch (aItem)
+					switch (natural)
 					{
 						case ScaleNoteIndexEnum.C:
 							in1.BackgroundColor = UIColor.Black;

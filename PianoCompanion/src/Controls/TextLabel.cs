@@ -35,9 +35,9 @@ namespace PianoCompanion.Controls
 		public override void Draw (CGRect rect)
 		{
 			base.Draw (rect);
-			var ctr = UIGraphics.GetCurrentContext();
-			ctr.SetFillColor(new UIColor(0, 0, 0, 0).CGColor);
-			ctr.FillRect(rect);
+			var context = UIGraphics.GetCurrentContext();
+			context.SetFillColor(new UIColor(0, 0, 0, 0).CGColor);
+			context.FillRect(rect);
 			
 			if (this._lblText == null) return;
 			

@@ -257,9 +257,9 @@ namespace PianoCompanion.Controls
 
             if (this.keys != null)
             {
-                foreach (UIButton b in keys)
+                foreach (UIButton key in keys)
                 {
-                    b.RemoveFromSuperview();
+                    key.RemoveFromSuperview();
                 }
             }
 
@@ -467,7 +467,7 @@ namespace PianoCompanion.Controls
 
             int[] fingers = chord?.Fingerings.Count > 0 ? chord.Fingerings[(int)(chord.Fingerings.Count * 0.4)] : null;
             if (_touchToPlayChord) this.SelectedFormula(Chord.GetFormulaUsingOctave(chord == null ? 0 : chord.BassNote > 12 ? chord.BassNote - 12 : chord.BassNote, showNotes));
-            int c = 0;
+            int fingerIndex = 0;
             foreach (var key in this.keys)
             {
                 if (!key.Enabled) continue;
@@ -476,8 +476,8 @@ namespace PianoCompanion.Controls
                     if ((int)key.Tag % 12 == note)
                     {
                         key.IsPressed(true, false);
-                        if (fingers != null && fingers.Length > c && fingers[c] > 0 && key.Type == PianoKeyType.WhiteKey) this.AddCircleForFinger(key, fingers[c], (int)key.Tag % 12 == chord.Root);
-                        c++;
+                        if (fingers != null && fingers.Length > fingerIndex && fingers[fingerIndex] > 0 && key.Type == PianoKeyType.WhiteKey) this.AddCircleForFinger(key, fingers[fingerIndex], (int)key.Tag % 12 == chord.Root);
+                        fingerIndex++;
                         break;
                     }
                 }

@@ -49,10 +49,10 @@ namespace PianoCompanion.Controls
             }
         }
         
-        public VCStaff(StaffScripts _staffScripts, Engine.Services.Settings _settings)
+        public VCStaff(StaffScripts staffScripts, Engine.Services.Settings settings)
         {
             BackgroundColor = UIColor.Clear;
-            this._staffScripts = _staffScripts;
+            this._staffScripts = staffScripts;
         }
 
         public VCStaff() : this(null, null)
@@ -149,7 +149,7 @@ namespace PianoCompanion.Controls
             }
         }
 
-        public void ShowChord(Chord chord, int? root)
+        public void ShowChord(Chord chord, int? octave)
         {
             this.Reset();
             if (this._chord == null || chord == null || this.IsBass != false)
@@ -159,16 +159,16 @@ namespace PianoCompanion.Controls
 
             // One entry per chord note, spelled as the chord spells it, in the octave of its letter (C4 = 60: B#4 sounds 72, Cb5 71); the last is 0.
             string[] chordNotes = chord.NotesString.Replace("♭", "b").Replace("♯", "#").Replace("𝄫", "bb").Replace("𝄪", "##").Split(' ');
-            int[] midi = chord.GetFormulaUsingOctave(root ?? 4);
-            string hehe = "var chordNotes = {";
+            int[] midi = chord.GetFormulaUsingOctave(octave ?? 4);
+            string notesJs = "var chordNotes = {";
             for (int i = 0; i < chordNotes.Length && i < midi.Length; i++)
             {
                 int accidental = chordNotes[i].Count(c => c == '#') - chordNotes[i].Count(c => c == 'b');
-                hehe += "\"" + chordNotes[i] + "/" + ((midi[i] - accidental) / 12 - 1) + "\": " + (i == chordNotes.Length - 1 ? 0 : 1) + ", ";
+                notesJs += "\"" + chordNotes[i] + "/" + ((midi[i] - accidental) / 12 - 1) + "\": " + (i == chordNotes.Length - 1 ? 0 : 1) + ", ";
             }
-            hehe += "};";
+            notesJs += "};";
 
-            var runScript = this._staffScripts.CreateNewScript(hehe);
+            var runScript = this._staffScripts.CreateNewScript(notesJs);
 			
 			this._webview.ExecJS(runScript);
         }
@@ -189,21 +189,21 @@ namespace PianoCompanion.Controls
             string[] names = scale.NoteNames;
 
             // Each note spelled as the scale spells it, in the octave of its letter (C4 = 60: B♯ of MIDI 72 is B#/4).
-            string hehe = "var scaleNotes = {";
+            string notesJs = "var scaleNotes = {";
             int i = 0;
-            foreach (int j in notes)
+            foreach (int note in notes)
             {
-                string firstNote = names[i % names.Length].Replace("♭", "b").Replace("♯", "#").Replace("𝄫", "bb").Replace("𝄪", "##");
+                string noteName = names[i % names.Length].Replace("♭", "b").Replace("♯", "#").Replace("𝄫", "bb").Replace("𝄪", "##");
 
                 string added = "";
-                hehe += "\"" + firstNote + "/" + ((j - firstNote.Count(c => c == '#') + firstNote.Count(c => c == 'b')) / 12 - 1) + added + "\": 1";
+                notesJs += "\"" + noteName + "/" + ((note - noteName.Count(c => c == '#') + noteName.Count(c => c == 'b')) / 12 - 1) + added + "\": 1";
                 if (i != notes.Length - 1)
-                    hehe += ",";
+                    notesJs += ",";
                 i++;
             }
-            hehe += "};";
+            notesJs += "};";
 
-            var runScript = this._staffScripts.CreateNewScript(hehe);
+            var runScript = this._staffScripts.CreateNewScript(notesJs);
 			
 			this._webview.ExecJS(runScript);
         }
@@ -233,7 +233,7 @@ namespace PianoCompanion.Controls
 
         public interface IStaffView
         {
-            string ExecJS(string checkLoadScript);
+            string ExecJS(string script);
         }
     }
 
