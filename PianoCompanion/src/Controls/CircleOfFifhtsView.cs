@@ -254,7 +254,7 @@ namespace PianoCompanion.Controls
 		{
 			mouseDown = false;
 
-			UITouch touch = (UITouch)((NSSet)touches).AnyObject;
+			UITouch touch = (UITouch)touches.AnyObject;
 			// A tap reports the current segment again, even when it has not changed.
 			if (e == null || touch.TapCount > 0)
 				OnSelected (new SelectedEventArgs (selectedSegment));

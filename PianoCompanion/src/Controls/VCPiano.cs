@@ -696,7 +696,7 @@ namespace PianoCompanion.Controls
 
             var convert = ConvertPointToView(center, this.Superview);
             var button = new UIButton(new CGRect((float)convert.X + (key.Type == PianoKeyType.WhiteKey ? 5f * (getSize() >= 60 ? 1f : 2) : 0), (float)convert.Y - 85f, size, size));
-            button.Layer.CornerRadius = (float)Utils.RetinaSchm((float)((size) / 2), 0);
+            button.Layer.CornerRadius = (float)Utils.RetinaSchm((size) / 2, 0);
             button.Layer.BackgroundColor = color;
             button.Layer.MasksToBounds = true;
             button.TitleLabel.Font = FingerFont;

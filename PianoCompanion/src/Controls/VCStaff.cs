@@ -214,11 +214,11 @@ namespace PianoCompanion.Controls
             var args = TriggeredEventArgs.CreateEvent((StringDictionary)sender);
             if (args.EventName == "noteHighlightedEvent")
             {
-                ((TriggeredEventArgs)args).arguments = ((TriggeredEventArgs)args).arguments.Replace("'", "");
+                args.arguments = args.arguments.Replace("'", "");
             }
             else if (args.EventName == "scaleNoteClickedEvent")
             {
-                ((TriggeredEventArgs)args).arguments = ((int.Parse(((TriggeredEventArgs)args).arguments) + 21) % 12 + 60 + (int.Parse(((TriggeredEventArgs)args).arguments) + 21 > 7 ? 0 : 12)) + "";
+                args.arguments = ((int.Parse(args.arguments) + 21) % 12 + 60 + (int.Parse(args.arguments) + 21 > 7 ? 0 : 12)) + "";
             }
             
         }
