@@ -19,16 +19,15 @@ namespace PianoCompanion.Controls {
         }
 
         public void LayoutSubviews (UIView container) {
-            var price = this;
             const int margins = Constants.ELEMENT_MARGIN;
             var bounds = container.Bounds;
             var size = Parent.GetHeight (null, null, bounds.Width);
-            var ps = price.DetailTextLabel.StringSize (price.Caption, UITableViewCell.DefaultFont, new CGSize (float.MaxValue, float.MaxValue));
+            var ps = DetailTextLabel.StringSize (Caption, UITableViewCell.DefaultFont, new CGSize (float.MaxValue, float.MaxValue));
 
-            price.TextLabel.Frame = new CGRect (bounds.X - 2 * margins + size.Width, bounds.Y, bounds.Width + 2 * margins - size.Width - ps.Width, size.Height);
-            var frame = price.TextLabel.Frame;
+            TextLabel.Frame = new CGRect (bounds.X - 2 * margins + size.Width, bounds.Y, bounds.Width + 2 * margins - size.Width - ps.Width, size.Height);
+            var frame = TextLabel.Frame;
             frame.Offset (bounds.Right - ps.Width - 2 * margins, 0);
-            price.DetailTextLabel.Frame = frame.MutateSize (width: ps.Width, height: ps.Height);
+            DetailTextLabel.Frame = frame.MutateSize (width: ps.Width, height: ps.Height);
         }
     }
 }

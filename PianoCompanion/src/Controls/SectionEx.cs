@@ -26,8 +26,7 @@ namespace PianoCompanion.Controls {
         public SectionEx (string caption, EventHandler touched = null) {
             Caption = caption;
 
-            var hView = new SectionHeaderEx (caption, touched);
-            HeaderView = hView;
+            HeaderView = new SectionHeaderEx (caption, touched);
         }
         
         protected sealed override void Dispose (bool disposing) {
