@@ -35,7 +35,7 @@ namespace PianoCompanion.Controls
 
         public static void PreLoad()
         {
-            for (int i = 0; i < 2; i++)
+            for (int i = 0; i < MAX_SIZES; i++)
             {
                 _whiteKey[i] = "assets/Key_White_" + i + ".png";
                 _whiteKeyRoot[i] = "assets/Key_White_Root_" + i + ".png";
