@@ -5,18 +5,18 @@ using UIKit;
 using PianoCompanion.Engine.Services;
 
 namespace PianoCompanion.Controls {
-    /// <summary>A row choosing the type of a chord among the built-in chord types, in an action sheet; Root is the type's number.</summary>
+    /// <summary>A row choosing the type of a chord among the built-in chord types, in an action sheet; TypeIndex is the type's number.</summary>
     public sealed class ChordTypeSelectorElement : Element, IBadgable {
         public ChordTypeSelectorElement () : base ("Type") {
         }
 
-        public int Root { get; set; }
+        public int TypeIndex { get; set; }
 
         public event EventHandler Changed;
 
         public override UITableViewCell GetCell (UITableView tv) {
             var cell = base.GetCell (tv);
-            cell.DetailTextLabel.Text = ChordService.Catalogue [Root].Name;
+            cell.DetailTextLabel.Text = ChordService.Catalogue [TypeIndex].Name;
             return cell;
         }
 
@@ -25,7 +25,7 @@ namespace PianoCompanion.Controls {
             foreach (var type in ChordService.Catalogue)
                 sheet.AddButton (type.Name);
             sheet.Clicked += (sender, args) => {
-                Root = (int)args.ButtonIndex;
+                TypeIndex = (int)args.ButtonIndex;
                 Changed?.Invoke (this, EventArgs.Empty);
                 tableView.ReloadData ();
             };

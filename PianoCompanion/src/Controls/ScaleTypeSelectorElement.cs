@@ -10,16 +10,16 @@ namespace PianoCompanion.Controls {
     /// <summary>A row choosing the type of a scale among the built-in scales, in an action sheet.</summary>
     public sealed class ScaleTypeSelectorElement : Element, IBadgable {
         public ScaleTypeSelectorElement (ScaleType type) : base ("Type") {
-            Root = type;
+            Type = type;
         }
 
-        public ScaleType Root { get; set; }
+        public ScaleType Type { get; set; }
 
         public event EventHandler Changed;
 
         public override UITableViewCell GetCell (UITableView tv) {
             var cell = base.GetCell (tv);
-            cell.DetailTextLabel.Text = DataSource.ScaleService.Scales [(int)Root].Name;
+            cell.DetailTextLabel.Text = DataSource.ScaleService.Scales [(int)Type].Name;
             return cell;
         }
 
@@ -29,7 +29,7 @@ namespace PianoCompanion.Controls {
             foreach (var scale in scales)
                 sheet.AddButton (scale.Name);
             sheet.Clicked += (sender, args) => {
-                Root = (ScaleType)scales [(int)args.ButtonIndex].Id;
+                Type = (ScaleType)scales [(int)args.ButtonIndex].Id;
                 Changed?.Invoke (this, EventArgs.Empty);
                 tableView.ReloadData ();
             };

@@ -20,7 +20,7 @@ namespace PianoCompanion.Screens
 					return;
 				}
 				_rootSelector.Root = (Zendelix.Services.Semitone)_chord.Root;
-				_typeSelector.Root = _chord.TypeIndex;
+				_typeSelector.TypeIndex = _chord.TypeIndex;
 				RefreshBladeName();
 				InitNavBarButtons();
 				_wasChanged = false;
@@ -79,7 +79,7 @@ namespace PianoCompanion.Screens
 			};
 			_rootSelector.Changed += ChordChanged;
 			_typeSelector = new ChordTypeSelectorElement () {
-				Root = _chord.TypeIndex,
+				TypeIndex = _chord.TypeIndex,
 			};
 			_typeSelector.Changed += ChordChanged;
 			_root = new RootElement(String.Empty) {
@@ -106,7 +106,7 @@ namespace PianoCompanion.Screens
 		private void ChordChanged(object sender, EventArgs e) {
 			var isValid = ActivateSaveBtn(sender as IBadgable);
 			if (isValid) {
-				_chord = ChordService.Build ((int)_rootSelector.Root, _typeSelector.Root);
+				_chord = ChordService.Build ((int)_rootSelector.Root, _typeSelector.TypeIndex);
 				_wasChanged = true;
 			}
 			OnChordChanged();

@@ -23,7 +23,7 @@ namespace PianoCompanion.Screens
 				if (_rootSelector == null || _typeSelector == null || _octaveSelector == default(Section) || _sectionName == default(Section) || _bladeName == default(EntryElement))
 					return;
 				_rootSelector.Root = _scale.Root;
-				_typeSelector.Root = _scale.Type;
+				_typeSelector.Type = _scale.Type;
 
 				Section curOctave = new Section(Textes.OctaveNumber);
 				curOctave.AddAll(from oct in Enumerable.Range(1, 4)
@@ -149,7 +149,7 @@ namespace PianoCompanion.Screens
 		private void ScaleChange(object sender, EventArgs e) {
 			if (ActivateSaveBtn(sender as IBadgable)) {
 				var _fingering = _scale.Fingerings == null ? null : _scale.Fingerings.FirstOrDefault();
-				_scale = new Scale (_rootSelector.Root, _typeSelector.Root, ((RadioElement)((Section)_root[1]).Elements [_octaveSelector.Elements.IndexOf(_octaveSelector.Elements.OfType<RadioElement>().FirstOrDefault(c => c.Selected) ?? _toNone)]).Value);
+				_scale = new Scale (_rootSelector.Root, _typeSelector.Type, ((RadioElement)((Section)_root[1]).Elements [_octaveSelector.Elements.IndexOf(_octaveSelector.Elements.OfType<RadioElement>().FirstOrDefault(c => c.Selected) ?? _toNone)]).Value);
 				_scale.Fingerings = _fingering == null ? null :  new [] { _fingering };
 				_wasChanged = true;
 			}

@@ -28,13 +28,13 @@ namespace PianoCompanion.Screens
 		{
 			base.ViewDidLoad();
 			_root = new RootSelectorElement((Zendelix.Services.Semitone)ChordItem.Root);
-			_type = new ChordTypeSelectorElement { Root = Math.Max(ChordItem.TypeIndex, 0) };
+			_type = new ChordTypeSelectorElement { TypeIndex = Math.Max(ChordItem.TypeIndex, 0) };
 			Root.Add(new Section { _root, _type });
 			if (_library != null)
 				Root.Add(new Section { new StringElement("Remove", Remove) });
 			NavigationItem.RightBarButtonItem = new UIBarButtonItem("Save", UIBarButtonItemStyle.Plain, (s, e) => {
 				NavigationController.PopViewController(true);
-				Saved?.Invoke(ChordService.Build((int)_root.Root, _type.Root));
+				Saved?.Invoke(ChordService.Build((int)_root.Root, _type.TypeIndex));
 			});
 		}
 
