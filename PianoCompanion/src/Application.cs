@@ -291,10 +291,10 @@ namespace PianoCompanion
             piano.SustainControl = null;
             piano.NotationFormatControl = null;
             piano.FunctionEnterControl = null;
-            piano.OctaveUpTextlette = null;
-            piano.OctaveDownTextlette = null;
-            piano.SustainTextlette = null;
-            piano.ListenBackupTextlette = null;
+            piano.OctaveUpLabel = null;
+            piano.OctaveDownLabel = null;
+            piano.SustainLabel = null;
+            piano.ListenBackupLabel = null;
             piano.KeyboardHeightSizingConstraint = null;
             piano.KeyboardWidthSizingConstraint = null;
             piano.PerformanceNotationController = null;

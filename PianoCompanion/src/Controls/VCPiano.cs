@@ -140,10 +140,10 @@ namespace PianoCompanion.Controls
         public UIControl SustainControl { get; set; }
         public UIControl NotationFormatControl { get; set; }
         public UIControl FunctionEnterControl { get; set; }
-        public UILabel OctaveUpTextlette { get; set; }
-        public UILabel OctaveDownTextlette { get; set; }
-        public UILabel SustainTextlette { get; set; }
-        public UILabel ListenBackupTextlette { get; set; }
+        public UILabel OctaveUpLabel { get; set; }
+        public UILabel OctaveDownLabel { get; set; }
+        public UILabel SustainLabel { get; set; }
+        public UILabel ListenBackupLabel { get; set; }
         public NSObject KeyboardHeightSizingConstraint { get; set; }
         public NSObject KeyboardWidthSizingConstraint { get; set; }
 
