@@ -12,9 +12,9 @@ namespace PianoCompanion.Controls {
             }
 
             private void RightButtonTouched (object sender, EventArgs e) {
-                var c = RightTouched;
-                if (c != null) {
-                    c (this, e);
+                var handler = RightTouched;
+                if (handler != null) {
+                    handler (this, e);
                 }
             }
 
@@ -26,8 +26,7 @@ namespace PianoCompanion.Controls {
         public SectionEx (string caption, EventHandler touched = null) {
             Caption = caption;
 
-            var hView = new SectionHeaderEx (caption, touched);
-            HeaderView = hView;
+            HeaderView = new SectionHeaderEx (caption, touched);
         }
         
         protected sealed override void Dispose (bool disposing) {

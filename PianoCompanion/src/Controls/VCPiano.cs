@@ -140,10 +140,10 @@ namespace PianoCompanion.Controls
         public UIControl SustainControl { get; set; }
         public UIControl NotationFormatControl { get; set; }
         public UIControl FunctionEnterControl { get; set; }
-        public UILabel OctaveUpTextlette { get; set; }
-        public UILabel OctaveDownTextlette { get; set; }
-        public UILabel SustainTextlette { get; set; }
-        public UILabel ListenBackupTextlette { get; set; }
+        public UILabel OctaveUpLabel { get; set; }
+        public UILabel OctaveDownLabel { get; set; }
+        public UILabel SustainLabel { get; set; }
+        public UILabel ListenBackupLabel { get; set; }
         public NSObject KeyboardHeightSizingConstraint { get; set; }
         public NSObject KeyboardWidthSizingConstraint { get; set; }
 
@@ -257,9 +257,9 @@ namespace PianoCompanion.Controls
 
             if (this.keys != null)
             {
-                foreach (UIButton b in keys)
+                foreach (UIButton key in keys)
                 {
-                    b.RemoveFromSuperview();
+                    key.RemoveFromSuperview();
                 }
             }
 
@@ -364,19 +364,19 @@ namespace PianoCompanion.Controls
                 if (_clickable)
                 {
                     if (key.Tag == 0 || key.Tag == 65536)
-                        key.TouchDown += delegate (object o, EventArgs en)
+                        key.TouchDown += delegate (object sender, EventArgs e)
                         {
                             if (_touchToPlayChord)
-                                this.KeyTouchdDownHndler(o, en);
+                                this.KeyTouchdDownHndler(sender, e);
                             if (!this._clickable) return;
                             if (this._mode == PianoMode.Hide || this._mode == PianoMode.Dimmed) return;
                             PianoSounds.PlayNote((int)key.Tag);
                         };
                     else
-                        key.TouchDown += delegate (object o, EventArgs en)
+                        key.TouchDown += delegate (object sender, EventArgs e)
                         {
                             if (_touchToPlayChord)
-                                this.KeyTouchdDownHndler(o, en);
+                                this.KeyTouchdDownHndler(sender, e);
                             
                             if (!this._clickable) return;
                             if (this._mode == PianoMode.Hide || this._mode == PianoMode.Dimmed) return;
@@ -384,7 +384,7 @@ namespace PianoCompanion.Controls
                             PianoSounds.PlayNote((int)key.Tag);
                         };
 
-                    key.TouchUpInside += delegate (object o, EventArgs en)
+                    key.TouchUpInside += delegate (object sender, EventArgs e)
                     {
                         if (this._keyPressed != null) this._keyPressed((int)key.Tag);
                         
@@ -467,7 +467,7 @@ namespace PianoCompanion.Controls
 
             int[] fingers = chord?.Fingerings.Count > 0 ? chord.Fingerings[(int)(chord.Fingerings.Count * 0.4)] : null;
             if (_touchToPlayChord) this.SelectedFormula(Chord.GetFormulaUsingOctave(chord == null ? 0 : chord.BassNote > 12 ? chord.BassNote - 12 : chord.BassNote, showNotes));
-            int c = 0;
+            int fingerIndex = 0;
             foreach (var key in this.keys)
             {
                 if (!key.Enabled) continue;
@@ -476,8 +476,8 @@ namespace PianoCompanion.Controls
                     if ((int)key.Tag % 12 == note)
                     {
                         key.IsPressed(true, false);
-                        if (fingers != null && fingers.Length > c && fingers[c] > 0 && key.Type == PianoKeyType.WhiteKey) this.AddCircleForFinger(key, fingers[c], (int)key.Tag % 12 == chord.Root);
-                        c++;
+                        if (fingers != null && fingers.Length > fingerIndex && fingers[fingerIndex] > 0 && key.Type == PianoKeyType.WhiteKey) this.AddCircleForFinger(key, fingers[fingerIndex], (int)key.Tag % 12 == chord.Root);
+                        fingerIndex++;
                         break;
                     }
                 }
@@ -696,7 +696,7 @@ namespace PianoCompanion.Controls
 
             var convert = ConvertPointToView(center, this.Superview);
             var button = new UIButton(new CGRect((float)convert.X + (key.Type == PianoKeyType.WhiteKey ? 5f * (getSize() >= 60 ? 1f : 2) : 0), (float)convert.Y - 85f, size, size));
-            button.Layer.CornerRadius = (float)Utils.RetinaSchm((float)((size) / 2), 0);
+            button.Layer.CornerRadius = (float)Utils.RetinaSchm((size) / 2, 0);
             button.Layer.BackgroundColor = color;
             button.Layer.MasksToBounds = true;
             button.TitleLabel.Font = FingerFont;
