@@ -6,6 +6,6 @@ namespace Zendelix.iOS.Helper
 {
 	public sealed class Image
 	{
-		static string tallImageSuffix;
+		static string tallMagic;
     }
 }
