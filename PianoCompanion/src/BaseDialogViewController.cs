@@ -129,7 +129,7 @@ namespace PianoCompanion
         }
 
         /// <summary>The rows a search looks through.</summary>
-        protected System.Collections.Generic.List<object> thisSearchSource { get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+        protected System.Collections.Generic.List<object> SearchSource { get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
 
         public bool CancelButtonEnabled { get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
 

@@ -282,8 +282,8 @@ namespace PianoCompanion.Controls
                         bool isRoot = MainApp.Instance.Settings.KeyboardC3 && (x + MainApp.Instance.Settings.Offset) % 24 == 0;
                         if (x <= maxKeys - 25 && isRoot && first)
                         {
-                            this._contentWidth += Utils.RetinaSchm(15);
-                            firstKeyOffset = ((float)Utils.RetinaSchm(15, 0)) / 24;
+                            this._contentWidth += Utils.DeviceSize(15);
+                            firstKeyOffset = ((float)Utils.DeviceSize(15, 0)) / 24;
                         }
                         nfloat countWhiteKeysAhead = 0;
                         Func<int, bool> isWhiteKeyFx = (num) => new int[] { 0, 2, 4, 5, 7, 9, 11 }.Contains((num + 12 * 5) % 12);
@@ -313,8 +313,8 @@ namespace PianoCompanion.Controls
 
                     if (x <= maxKeys - 13 && isRoot && first)
                     {
-                        this._contentWidth += Utils.RetinaSchm(15);
-                        firstKeyOffset = whiteKeys * (((float)Utils.RetinaSchm(15, 0)) / 24);
+                        this._contentWidth += Utils.DeviceSize(15);
+                        firstKeyOffset = whiteKeys * (((float)Utils.DeviceSize(15, 0)) / 24);
                     }
 
 
@@ -325,7 +325,7 @@ namespace PianoCompanion.Controls
 
 
                     bool disabled = MainApp.Instance.Settings.KeyboardC3 && ((x == 0 && MainApp.Instance.Settings.Offset == 0) || (x + 1 == maxKeys && x % 12 != 0 && last));
-                    this.keys.Add(x == 0 && MainApp.Instance.Settings.Offset == 0 ? new PianoKey(this._x + this._contentWidth + Utils.RetinaSchm(20), 35 + Utils.RetinaSchm(10, 5), this._mode, isWhiteKeyFx(x + MainApp.Instance.Settings.Offset) ? PianoKeyType.WhiteKey : PianoKeyType.BlackKey, disabled ? PianoKeyMode.None : PianoKeyMode.RootNotes, firstKeyOffset, x + MainApp.Instance.Settings.Offset) : new PianoKey(this._x + this._contentWidth + firstKeyOffset, 4, this._mode, isWhiteKeyFx(x + MainApp.Instance.Settings.Offset) ? PianoKeyType.WhiteKey : PianoKeyType.BlackKey, disabled ? PianoKeyMode.None : PianoKeyMode.RootNotes, firstKeyOffset, x + MainApp.Instance.Settings.Offset));
+                    this.keys.Add(x == 0 && MainApp.Instance.Settings.Offset == 0 ? new PianoKey(this._x + this._contentWidth + Utils.DeviceSize(20), 35 + Utils.DeviceSize(10, 5), this._mode, isWhiteKeyFx(x + MainApp.Instance.Settings.Offset) ? PianoKeyType.WhiteKey : PianoKeyType.BlackKey, disabled ? PianoKeyMode.None : PianoKeyMode.RootNotes, firstKeyOffset, x + MainApp.Instance.Settings.Offset) : new PianoKey(this._x + this._contentWidth + firstKeyOffset, 4, this._mode, isWhiteKeyFx(x + MainApp.Instance.Settings.Offset) ? PianoKeyType.WhiteKey : PianoKeyType.BlackKey, disabled ? PianoKeyMode.None : PianoKeyMode.RootNotes, firstKeyOffset, x + MainApp.Instance.Settings.Offset));
                     this._contentWidth += firstKeyOffset;
                     
                 }
@@ -336,7 +336,7 @@ namespace PianoCompanion.Controls
                 actualWidth = _contentWidth + (float)2 * firstKeyOffset + (firstKeyOffset - 76);
             }
 
-            int added = MainApp.Instance.Settings.Version >= 4 ? (int)Utils.RetinaSchm(getSize() == 25 ? -194f : -188f) : 0;
+            int added = MainApp.Instance.Settings.Version >= 4 ? (int)Utils.DeviceSize(getSize() == 25 ? -194f : -188f) : 0;
             this.ContentSize = new CGSize(actualWidth + added, this.Frame.Height - 5f);
 
             if (MainApp.Instance.Settings.Version < 4)
@@ -571,30 +571,30 @@ namespace PianoCompanion.Controls
 
         private void AddCircleForNote(PianoKey key, string intervalName, int degree)
         {
-            var center = new CGPoint(key.Frame.X + (key.Frame.Width / 2f), key.Frame.Y + key.Frame.Height - Utils.RetinaSchm(45));
+            var center = new CGPoint(key.Frame.X + (key.Frame.Width / 2f), key.Frame.Y + key.Frame.Height - Utils.DeviceSize(45));
             var convert = ConvertPointToView(center, this.Superview);
-            var button = new UIButton(new CGRect((float)convert.X, (float)convert.Y, (float)Utils.RetinaSchm(26, 0), (float)Utils.RetinaSchm(26, 0)));
-            button.Layer.CornerRadius = Utils.RetinaSchm(13, 0);
+            var button = new UIButton(new CGRect((float)convert.X, (float)convert.Y, (float)Utils.DeviceSize(26, 0), (float)Utils.DeviceSize(26, 0)));
+            button.Layer.CornerRadius = Utils.DeviceSize(13, 0);
             button.Layer.BackgroundColor = new CGColor(244f / 255f, 67f / 255f, 54f / 255f);
             button.Layer.MasksToBounds = true;
             if (key.Type == PianoKeyType.BlackKey)
             {
-                convert = ConvertPointToView(new CGPoint(key.Frame.X + (key.Frame.Width / 2f), key.Frame.Y + key.Frame.Height - Utils.RetinaSchm(100)), this.Superview);
+                convert = ConvertPointToView(new CGPoint(key.Frame.X + (key.Frame.Width / 2f), key.Frame.Y + key.Frame.Height - Utils.DeviceSize(100)), this.Superview);
                 button.Frame = new CGRect((float)convert.X, (float)convert.Y, 30, 30);
             }
             this.Superview.AddSubview(button);
             this._notes.Add(button);
             UILabel label = new UILabel();
             label.Text = intervalName;
-            label.Font = UIFont.SystemFontOfSize(Utils.RetinaSchm(26, 0));
+            label.Font = UIFont.SystemFontOfSize(Utils.DeviceSize(26, 0));
             label.TextAlignment = UITextAlignment.Center;
             label.TextColor = new UIColor(1, 1, 1, 1);
-            label.Frame = new CGRect(0, (this.keys[0].Frame.Height - 2.5f), (float)Utils.RetinaSchm(53, 0), (float)Utils.RetinaSchm(53, 0));
+            label.Frame = new CGRect(0, (this.keys[0].Frame.Height - 2.5f), (float)Utils.DeviceSize(53, 0), (float)Utils.DeviceSize(53, 0));
             label.AdjustsFontSizeToFitWidth = true;
             label.MinimumFontSize = 6;
             if (getSize() == 49 && (degree - MainApp.Instance.Settings.Offset > 7))
             {
-                label.Frame = new CGRect(-15, (this.keys[0].Frame.Height - 2.5f), (float)Utils.RetinaSchm(53, 0), (float)Utils.RetinaSchm(53, 0));
+                label.Frame = new CGRect(-15, (this.keys[0].Frame.Height - 2.5f), (float)Utils.DeviceSize(53, 0), (float)Utils.DeviceSize(53, 0));
             }
 
             button.AddSubview(label);
@@ -612,7 +612,7 @@ namespace PianoCompanion.Controls
                 if (key.Type == PianoKeyType.WhiteKey)
                 {
                     point.X += 1;
-                    point.Y += (MainApp.Instance.Settings.Version >= 4 ? Utils.RetinaSchm(-5) : 0);
+                    point.Y += (MainApp.Instance.Settings.Version >= 4 ? Utils.DeviceSize(-5) : 0);
                 }
                 else
                 {
@@ -673,8 +673,8 @@ namespace PianoCompanion.Controls
                     }
                 }
                 
-                button.Frame = new CGRect((float)point.X, (float)point.Y, (float)Utils.RetinaSchm(26, 0), (float)Utils.RetinaSchm(26, 0));
-                label.Frame = new CGRect(0, 0, (float)Utils.RetinaSchm(26, 0), (float)Utils.RetinaSchm(26, 0));
+                button.Frame = new CGRect((float)point.X, (float)point.Y, (float)Utils.DeviceSize(26, 0), (float)Utils.DeviceSize(26, 0));
+                label.Frame = new CGRect(0, 0, (float)Utils.DeviceSize(26, 0), (float)Utils.DeviceSize(26, 0));
  
             };
             key.LayoutSubviews();
@@ -689,14 +689,14 @@ namespace PianoCompanion.Controls
             if (getSize() <= 49) size = isRootKey ? 60f : 40f;
             if (getSize() <= 37) size = isRootKey ? 40f : 30f;
             if (getSize() <= 25) size = isRootKey ? 40f : 30f;
-            size = (float)Utils.RetinaSchm((int)size, 0);
+            size = (float)Utils.DeviceSize((int)size, 0);
             var color = finger == 1 ? FifthFinger : finger == 2 ? FourthFinger : finger == 3 ? ThirdFinger : finger == 4 ? SecondFinger : FirstFinger;
             var center = new CGPoint(key.Frame.X + (key.Frame.Width / 2f), key.Frame.Y + key.Frame.Height - (size + 10));
             
 
             var convert = ConvertPointToView(center, this.Superview);
             var button = new UIButton(new CGRect((float)convert.X + (key.Type == PianoKeyType.WhiteKey ? 5f * (getSize() >= 60 ? 1f : 2) : 0), (float)convert.Y - 85f, size, size));
-            button.Layer.CornerRadius = (float)Utils.RetinaSchm((size) / 2, 0);
+            button.Layer.CornerRadius = (float)Utils.DeviceSize((size) / 2, 0);
             button.Layer.BackgroundColor = color;
             button.Layer.MasksToBounds = true;
             button.TitleLabel.Font = FingerFont;

@@ -45,7 +45,7 @@ namespace PianoCompanion.Controls
         {
             get
             {
-                return (float)Utils.RetinaSchm(25 + ((MainApp.Instance.Settings.Version - 3) * 0.3f), 0);
+                return (float)Utils.DeviceSize(25 + ((MainApp.Instance.Settings.Version - 3) * 0.3f), 0);
             }
         }
         
@@ -135,7 +135,7 @@ namespace PianoCompanion.Controls
             }
             if (this._setup)
             {
-                if (Utils.RetinaSchm(1, 0) + MainApp.Instance.Settings.Version < 3)
+                if (Utils.DeviceSize(1, 0) + MainApp.Instance.Settings.Version < 3)
                 {                    
                     if (this._chord != null) this.ShowChord(this._chord, this._octave);
                     if (this._scale != null) this.ShowScale(this._scale, this._octave, this._octave);

@@ -61,7 +61,7 @@ namespace PianoCompanion.Screens
 			EnableSearch = true;
 			HidesBottomBarWhenPushed = true;
 			Update(_scale, true);
-			thisSearchSource = Root[0].Elements.OfType<RootElement>().Select((element) => { 
+			SearchSource = Root[0].Elements.OfType<RootElement>().Select((element) => { 
 				return new { Name = element.Summary() };
 			}).ToList<object>();
 

@@ -109,7 +109,7 @@ namespace PianoCompanion.Screens
 				},
 				new Section("Your fingering") { (_fingersEntry = new EntryElement("Fingers", _fingering.RightHand, null)), new StringElement("Save fingering", SaveFingering) }
 			});
-			thisSearchSource = Root[0].Elements.OfType<RootElement>().Select((element) => { 
+			SearchSource = Root[0].Elements.OfType<RootElement>().Select((element) => { 
 				return new { Name = element.Summary() };
 			}).ToList<object>();
 

@@ -78,21 +78,21 @@ namespace PianoCompanion.Screens.ChordProgression
             var scrollview = new UIScrollView();
             this.View.AddSubview(scrollview);
 
-            scrollview.MaximumZoomScale = Utils.RetinaSchm(70, 0);
-            scrollview.MinimumZoomScale = Utils.RetinaSchm(35, 0);            
-            scrollview.ZoomScale = Utils.RetinaSchm(70, 0);
+            scrollview.MaximumZoomScale = Utils.DeviceSize(70, 0);
+            scrollview.MinimumZoomScale = Utils.DeviceSize(35, 0);            
+            scrollview.ZoomScale = Utils.DeviceSize(70, 0);
 
 
             this._progression = new ChordProgression();
             this._progression.Initialize(false, true);
             this._progression.Action = this.ChordTapped;
-            this._progression.Configure(Utils.RetinaSchm(110, 200), 0, 0);            
+            this._progression.Configure(Utils.DeviceSize(110, 200), 0, 0);            
             this.AddChildViewController(this._progression);
             scrollview.AddSubview(this._progression.View);
 
             this._chordSuggester = new ChordSuggester();
             this._chordSuggester.BackgroundColor = UIColor.Clear;
-            this._chordSuggester.Frame = new CGRect(0, Utils.RetinaSchm(80, 150), this.View.Frame.Width, 200);
+            this._chordSuggester.Frame = new CGRect(0, Utils.DeviceSize(80, 150), this.View.Frame.Width, 200);
             this.View.AddSubview(this._chordSuggester);            
             this._chordSuggester.ChordSelected = this.ReplaceChord;
  
